@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+
+namespace ComponentWizard {
+    class MatlabWriter : ScriptWriter {
+
+        public MatlabWriter() : base(2, "% ") { }
+
+        public void WriteSubroutine(List<ParameterType> parameters, Script script, string name_format, params object[] args) {
+            string name = string.Format(name_format, args);
+            this.WriteHeader(60, parameters, script, name);
+
+            this.BeginLine(true);
+
+            this.Append("function [");
+            {
+                bool first = false;
+                for (int i = 0, count = parameters.Count; i < count; i++) {
+                    if ((parameters[i].Direction & ParameterDir.OUT) != 0) {
+                        if (first) {
+                            this.Append(", ");
+                        }
+
+                        if (parameters[i].BaseType == DataType.Complex) {
+                            this.Append("OUT_{0}_REAL, OUT_{0}_IMAG", parameters[i].Name);
+                        }
+                        else {
+                            this.Append("OUT_{0}", parameters[i].Name);
+                        }
+
+                        first = true;
+                    }
+                }
+                if (!first) { //  Empty name when no outputs
+                    this.Append("OUT");
+                }
+            }
+            this.Append("] = ");
+            this.Append(name_format, args);
+            this.Append("(");
+
+            {
+                bool first = false;
+                for (int i = 0, count = parameters.Count; i < count; i++) {
+                    if ((parameters[i].Direction & ParameterDir.IN) != 0) {
+                        if (first) {
+                            this.Append(", ");
+                        }
+
+                        if (parameters[i].BaseType == DataType.Complex) {
+                            this.Append("IN_{0}_REAL, IN_{0}_IMAG", parameters[i].Name);
+                        }
+                        else {
+                            this.Append("IN_{0}", parameters[i].Name);
+                        }
+
+                        first = true;
+                    }
+                }
+            }
+
+            this.Append(")");
+            this.AppendLine();
+        }
+
+        public override void WriteParameterDescription(ParameterType param, ParameterDir dir) {
+            object s = param.Count != 0 ? (object)param.Count : string.Format("IN_{0}_N", param.Name);
+
+            if (dir == ParameterDir.IN) {
+                switch (param.BaseType) {
+                    case DataType.Complex:
+                        this.WriteComment("      IN_{0}_REAL     Dimension: {1}     Real part of complex signal {0}", param.Name, s);
+                        this.WriteComment("      IN_{0}_IMAG     Dimension: {1}     Imaginary part of complex signal {0}", param.Name, s);
+                        break;
+                    case DataType.Real:
+                        this.WriteComment("      IN_{0}     Dimension: {1}     Real signal {0}", param.Name, s);
+                        break;
+                    case DataType.Integer:
+                        this.WriteComment("      IN_{0}     Dimension: {1}     Integer signal {0}", param.Name, s);
+                        break;
+                    case DataType.Logical:
+                        this.WriteComment("      IN_{0}     Dimension: {1}     Logical signal {0}", param.Name, s);
+                        break;
+                }
+            }
+            else if (dir == ParameterDir.OUT) {
+                switch (param.BaseType) {
+                    case DataType.Complex:
+                        this.WriteComment("      OUT_{0}_REAL     Dimension: {1}     Real part of complex signal {0}", param.Name, s);
+                        this.WriteComment("      OUT_{0}_IMAG     Dimension: {1}     Imaginary part of complex signal {0}", param.Name, s);
+                        break;
+                    case DataType.Real:
+                        this.WriteComment("      OUT_{0}     Dimension: {1}     Real signal {0}", param.Name, s);
+                        break;
+                    case DataType.Integer:
+                        this.WriteComment("      OUT_{0}     Dimension: {1}     Integer signal {0}", param.Name, s);
+                        break;
+                    case DataType.Logical:
+                        this.WriteComment("      OUT_{0}     Dimension: {1}     Logical signal {0}", param.Name, s);
+                        break;
+                }
+            }
+
+            this.WriteComment("");
+        }
+
+        public override void WriteFunctionDescription(string name, Script script) {
+            this.WriteComment("MatLab Function \"{0}\"", name);
+            this.WriteComment("");
+            this.WriteComment("   The implementation for the component '{0}' function '{1}'", script.Parent.Name, script.Name);
+            this.WriteComment("   Note: This MatLab function header was automatically generated by the PSCAD Component Wizard.");
+            this.WriteComment("");
+        }
+    }
+}

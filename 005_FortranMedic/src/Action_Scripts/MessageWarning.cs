@@ -1,0 +1,46 @@
+using System.Windows.Forms;
+
+public class MessageWarning : IMessage
+{
+	private string subject;
+
+	private string prefix;
+
+	private string defaultPrefix;
+
+	private string message;
+
+	public MessageWarning(string A_0)
+	{
+		int stringId = 10;
+		this.defaultPrefix = TimestampForm.DecodeString("\0", stringId);
+		this.message = "";
+		this.subject = A_0;
+		this.prefix = "";
+		this.message = this.defaultPrefix + TimestampForm.DecodeString("\0", stringId) + this.subject + TimestampForm.DecodeString("\0", stringId);
+	}
+
+	public MessageWarning(string A_0, string A_1)
+	{
+		int stringId = 7;
+		this.defaultPrefix = TimestampForm.DecodeString("\0", stringId);
+		this.message = "";
+		this.subject = A_0;
+		if (!string.IsNullOrEmpty(A_1))
+		{
+			this.prefix = A_1;
+		}
+		else
+		{
+			this.prefix = this.defaultPrefix;
+		}
+		this.message = this.prefix + TimestampForm.DecodeString("\0", stringId) + this.subject + TimestampForm.DecodeString("\0", stringId);
+	}
+
+	public override bool Validate()
+	{
+		int stringId = 11;
+		MessageBox.Show(this.message, TimestampForm.DecodeString("\0", stringId));
+		return false;
+	}
+}

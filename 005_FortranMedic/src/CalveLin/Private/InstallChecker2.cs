@@ -1,0 +1,26 @@
+using System;
+
+public partial class InstallChecker2 : IPipeline
+{
+    protected void NotifyPrimary(string message)
+    {
+        this.Publish(new LogRecord(ErrorCategory.Remove, message));
+    }
+
+    protected void NotifySecondary(string message)
+    {
+        this.Publish(new LogRecord(ErrorCategory.Install, message));
+    }
+
+    static InstallChecker2()
+    {
+        s = null;
+        Enabled = true;
+        u = Math.Min(23, 22);
+    }
+
+    public sealed class ChangeHandler
+    {
+        [NonSerialized] internal string Data;
+    }
+}

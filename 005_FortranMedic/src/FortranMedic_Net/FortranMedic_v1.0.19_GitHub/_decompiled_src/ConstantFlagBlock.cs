@@ -1,0 +1,71 @@
+using System;
+
+public partial class ConstantFlagBlock : ReportBase, IPipeline {
+	private static void Strings(string baseName, string context, bool enabled, string primaryValue, string secondaryValue) {
+		int stringKey = 15;
+		string fileName = string.Format(TimestampForm.DecodeString("", stringKey), baseName, TimestampForm.DecodeString("", stringKey), TimestampForm.DecodeString("", stringKey));
+		string destPath = string.Format(TimestampForm.DecodeString("", stringKey), baseName, TimestampForm.DecodeString("", stringKey));
+		string format = string.Format(TimestampForm.DecodeString("", stringKey), baseName, TimestampForm.DecodeString("", stringKey));
+		int combinedId = Reporter.a(new FileImportTask(fileName, baseName, context, TimestampForm.DecodeString("", stringKey), TimestampForm.DecodeString("", stringKey)));
+		int primaryId = Reporter.a(new FileImportTask(destPath, baseName, context, TimestampForm.DecodeString("", stringKey), ""));
+		int secondaryId = Reporter.a(new FileImportTask(format, baseName, context, "", TimestampForm.DecodeString("", stringKey)));
+		if (!enabled) {
+			return;
+		}
+		bool bothEmpty = false;
+		bool primaryMissingSuffix = false;
+		bool primaryHasMarker = false;
+		bool secondaryMissingSuffix = false;
+		bool secondaryHasMarker = false;
+		if (string.IsNullOrEmpty(primaryValue) && string.IsNullOrEmpty(secondaryValue)) {
+			bothEmpty = true;
+		} else {
+			if (!string.IsNullOrEmpty(primaryValue)) {
+				if (!primaryValue.EndsWith(TimestampForm.DecodeString("", stringKey))) {
+					primaryMissingSuffix = true;
+				}
+				if (primaryValue.Contains(TimestampForm.DecodeString("", stringKey))) {
+					primaryHasMarker = true;
+				}
+			}
+			if (!string.IsNullOrEmpty(secondaryValue)) {
+				if (!secondaryValue.EndsWith(TimestampForm.DecodeString("", stringKey))) {
+					secondaryMissingSuffix = true;
+				}
+				if (secondaryValue.Contains(TimestampForm.DecodeString("", stringKey))) {
+					secondaryHasMarker = true;
+				}
+			}
+		}
+		if (!(bothEmpty | primaryMissingSuffix | primaryHasMarker | secondaryMissingSuffix | secondaryHasMarker)) {
+			return;
+		}
+		ReportBase.d();
+		ReportBase.f(ReportBase.BasePrefix + baseName);
+		if (bothEmpty) {
+			ReportBase.a(combinedId, ReportBase.ty + TimestampForm.DecodeString("", stringKey));
+			return;
+		}
+		if (primaryMissingSuffix | primaryHasMarker) {
+			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", stringKey) + primaryValue);
+			if (primaryMissingSuffix & primaryHasMarker) {
+				ReportBase.a(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			} else if (primaryMissingSuffix) {
+				ReportBase.a(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			} else {
+				ReportBase.a(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			}
+		}
+		if (!(secondaryMissingSuffix | secondaryHasMarker)) {
+			return;
+		}
+		ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", stringKey) + secondaryValue);
+		if (secondaryMissingSuffix & secondaryHasMarker) {
+			ReportBase.a(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+		} else if (secondaryMissingSuffix) {
+			ReportBase.a(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+		} else {
+			ReportBase.a(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+		}
+	}
+}

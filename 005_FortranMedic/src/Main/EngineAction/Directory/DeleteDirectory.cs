@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+public class FolderCreationTask : IMessage
+{
+    string _message;
+    string _directory;
+    bool _quiet;
+
+    [NonSerialized]
+    internal string errorText;
+
+    public FolderCreationTask(string message, string directory)
+    {
+        _message = message;
+        _directory = directory;
+        _quiet = false;
+    }
+
+    public FolderCreationTask(string message, string directory, bool quiet)
+    {
+        _message = message;
+        _directory = directory;
+        _quiet = quiet;
+    }
+
+    public override bool Execute()
+    {
+        bool actionSuccess;
+        int status = 9;
+        string errorMessage;
+
+        actionSuccess = false;
+
+        try
+        {
+            #region "Display message box to user if required"
+            if (!_quiet)
+            {
+                if (MessageBox.Show(_message, TimestampForm.DecodeString("", status), MessageBoxButtons.OKCancel) != DialogResult.OK)
+                    return actionSuccess;
+            }
+            #endregion
+
+            #region Check for prerequisites
+            if (string.IsNullOrEmpty(_directory))
+                throw new Exception(TimestampForm.DecodeString("", status));
+            #endregion
+
+            #region Create the directory if it does not exist
+            if (!Directory.Exists(_directory))
+                Directory.CreateDirectory(_directory);
+            #endregion
+
+            bool recursive = true;
+            FolderVisibility.SetDirectoryAccess(_directory, recursive);
+
+            actionSuccess = true;
+        }
+        #region Exception handlers
+        #region Catch UnauthorizedAccess Exceptions
+        catch (UnauthorizedAccessException ex)
+        {
+            errorMessage = string.Format(TimestampForm.DecodeString("", status), ex.Message);
+            if (!IoHelper.IsUserInteractive())
+                errorMessage += TimestampForm.DecodeString("", status); // Customize Error message
+
+            if (!_quiet)
+            { MessageBox.Show(errorMessage, TimestampForm.DecodeString("", status), MessageBoxButtons.OK); }
+        }
+        #endregion
+        #region Catch all exceptions
+        catch (Exception ex)
+        {
+            errorMessage = string.Format(TimestampForm.DecodeString("", status), ex.Message);
+            if (!_quiet)
+                MessageBox.Show(errorMessage, TimestampForm.DecodeString("", status), MessageBoxButtons.OK);
+        }
+        #endregion
+        #endregion
+
+        return actionSuccess;
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+
+public partial class AppConfiguration : ReportBase
+{
+	private static bool IsSupported(string value)
+	{
+		return false;
+	}
+
+	private void ReportDirectory(string label, string value, IMessage message, bool allowMultiple)
+	{
+		ReportBase.f(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 0) + value);
+		string[] parts = PathSplitter.c(value);
+		if (value == null)
+		{
+			ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			return;
+		}
+		if (string.IsNullOrEmpty(value))
+		{
+			ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			return;
+		}
+		if (parts.Length == 0)
+		{
+			ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			return;
+		}
+		if (parts.Length > 1 && !allowMultiple)
+		{
+			ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			return;
+		}
+		for (int i = 0; i < parts.Length; i++)
+		{
+			string text = parts[i];
+			ReportBase.f(ReportBase.ty + text);
+			if (Directory.Exists(text))
+			{
+				ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 0));
+			}
+			else
+			{
+				ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			}
+		}
+	}
+
+	protected void ApplyEnvironmentVariable(EnvironmentVariableTarget target, string name, string value, DisplayMode mode)
+	{
+		int num = 13;
+		if (RegistryScanner6.ScanX86Entries() && this.IsCompatible())
+		{
+			ReportBase.a(Reporter.a(new VariableSetter(target, name, value, mode)), ReportBase.tz + TimestampForm.DecodeString("", num));
+			return;
+		}
+		if (RegistryScanner6.ScanWowEntries())
+		{
+			ReportBase.b(Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", num))), ReportBase.tz + TimestampForm.DecodeString("", num));
+		}
+	}
+
+	static AppConfiguration()
+	{
+		int num = 13;
+		DefaultNames = new string[1] { TimestampForm.DecodeString("", num) };
+		MinimumVersion = new Version(12, 1);
+		LegacyVersion = new Version(19, 2, 2469);
+		MinimumVersion2 = new Version(19, 2, 1);
+		BetaVersion = new Version(19, 0, 0);
+		PreviewVersion = new Version(19, 0);
+		LegacyVersion2 = new Version(19, 1);
+		BaseVersion = new Version(19, 2);
+		FormatVersion = new Version(9, 0);
+		ApiVersion = new Version(18, 0);
+	}
+}
+public class ConfigEntry2
+{
+	public string Key;
+
+	public bool? IsEnabled;
+
+	public string Value;
+
+	[NonSerialized]
+	internal string RuntimeNote;
+
+	public ConfigEntry2()
+	{
+		this.Key = null;
+		this.IsEnabled = false;
+		this.Value = null;
+	}
+
+	public ConfigEntry2(string A_0)
+	{
+		this.Key = A_0;
+		this.IsEnabled = false;
+		this.Value = null;
+	}
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+
+public partial class MainForm : Form
+{
+	private void WriteLogFile(string folder)
+	{
+		try
+		{
+			string machine = "";
+			if (IsExcludedUser)
+				machine = Environment.MachineName + TimestampForm.DecodeString("", 8);
+
+			string date = Environment.UserName + "@MM@" + machine + DateTime.Now.ToString("yyyy_MM_ss_mm", CultureInfo.InvariantCulture);
+			string file = "";
+			try
+			{
+				if (IoHelper.HasOption() && !IoHelper.IsRestricted())
+					file = "-$6";
+			}
+			catch
+			{
+			}
+
+			string log_folder = Path.Combine(folder, date + file + TimestampForm.DecodeString("", 8));
+			LogInfo(TimestampForm.DecodeString("", 8));
+			int inc = Reporter.Register(new LogFolderMessage(folder));
+			LogInfoFrom(inc, "@MM@" + log_folder);
+
+			if (!Directory.Exists(folder))
+				Directory.CreateDirectory(folder);
+
+			FileHelper2.Create(log_folder);
+			LogInfo(TimestampForm.DecodeString("", 8));
+		}
+		catch (Exception t)
+		{
+			LogErrorFrom(null, "Failed to start Logging - " + t.Message);
+		}
+		isBusy2 = true;
+	}
+
+	private static bool IsExcludedUser
+	{
+		get
+		{
+			try
+			{
+				string uname = Environment.UserName;
+				if (String.Compare(uname, "Domain", true) == 0 || String.Compare(uname, "-$6", true) == 0)
+					return true;
+			}
+			catch
+			{
+			}
+			try
+			{
+				if (Environment.MachineName.ToLower().StartsWith("domain"))
+					return true;
+			}
+			catch
+			{
+			}
+			try
+			{
+				if (Environment.UserDomainName.ToLower().StartsWith("domain"))
+					return true;
+			}
+			catch
+			{
+			}
+			return false;
+		}
+	}
+
+	public void AddHandler(HostAdapter handler)
+	{
+		HostAdapter current = handlers;
+		HostAdapter previous;
+		do
+		{
+			previous = current;
+			HostAdapter combined = (HostAdapter)Delegate.Combine(previous, handler);
+			current = Interlocked.CompareExchange(ref handlers, combined, previous);
+		}
+		while ((object)current != (object)previous);
+	}
+
+	public void RemoveHandler(HostAdapter handler)
+	{
+		HostAdapter current = handlers;
+		HostAdapter previous;
+		do
+		{
+			previous = current;
+			HostAdapter remaining = (HostAdapter)Delegate.Remove(previous, handler);
+			current = Interlocked.CompareExchange(ref handlers, remaining, previous);
+		}
+		while ((object)current != (object)previous);
+	}
+
+	protected void RaiseLogged(LogRecord A_0)
+	{
+		try
+		{
+			HostAdapter log_LogEvent = handlers;
+			if (log_LogEvent != null && A_0 != null)
+				log_LogEvent.Invoke(this, A_0);
+		}
+		catch
+		{
+		}
+	}
+
+	private void Dispatch(LogRecord A_0)
+	{
+		RaiseLogged(A_0);
+	}
+
+	private void LogSessionStart()
+	{
+		Dispatch(new LogRecord(CompressionLevel.Value1));
+	}
+
+	private void LogHeader()
+	{
+		Dispatch(new LogRecord(ErrorCategory.Value0, TimestampForm.DecodeString("", 6)));
+	}
+
+	private void LogWithFlag(string A_0, bool A_1)
+	{
+		Dispatch(new LogRecord(ErrorCategory.Value0, A_0, A_1));
+	}
+
+	private void LogInfo(string A_0)
+	{
+		Dispatch(new LogRecord(ErrorCategory.Value0, A_0));
+	}
+
+	private void LogInfoFrom(object A_0, string A_1)
+	{
+		Dispatch(new LogRecord(A_0, ErrorCategory.Value0, A_1));
+	}
+
+	protected void LogError(string A_0)
+	{
+		Dispatch(new LogRecord((object)null, ErrorCategory.Value7, A_0));
+	}
+
+	protected void LogErrorFrom(object A_0, string A_1)
+	{
+		Dispatch(new LogRecord(A_0, ErrorCategory.Value7, A_1));
+	}
+
+	private void LogWarning(string A_0)
+	{
+		Dispatch(new LogRecord(ErrorCategory.Value6, A_0));
+	}
+
+	private void LogDebug(string A_0)
+	{
+		Dispatch(new LogRecord(ErrorCategory.Value3, A_0));
+	}
+}

@@ -1,0 +1,8 @@
+namespace GlobalSubstitutionsForms
+{
+    public interface IDataGroup
+    {
+        string Category { get; set; }
+        string Group { get; set; }
+    }
+}

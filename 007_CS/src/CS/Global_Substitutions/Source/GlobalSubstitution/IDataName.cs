@@ -1,0 +1,10 @@
+using System;
+
+namespace GlobalSubstitutionsForms
+{
+    public interface IDataName
+    {
+        string Name { get; set; }
+        event EventHandler<EventArgs> OnNameChanged;
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+using OutputConverterGUI.Properties;
+
+using I = OutputConverterGUI.Command_Line_Interface.CommandInterpreter;
+
+namespace OutputConverterGUI.Command_Line_Interface
+{
+    public abstract class BaseCommandLineException : Exception
+    {
+        protected BaseCommandLineException(string child_message) : 
+            base(string.Format(ConsoleExceptions.sExceptionStart, Parser.LastCommand) + child_message) { }
+    }
+}

@@ -1,0 +1,212 @@
+using System;
+using System.Globalization;
+using System.Windows.Forms;
+
+public partial class MainForm : Form
+{
+    #region Закрытие формы
+    private void HandleFormClosing(object sender, FormClosingEventArgs e)
+    {
+        if (Accepted)
+            return;
+
+        if (Cancelled)
+            return;
+
+        DialogResult result = MessageBox.Show(ScopeNames.DecodeText("", 15), ScopeNames.DecodeText("", 15), MessageBoxButtons.YesNoCancel);
+
+        if (result == DialogResult.No)
+        {
+            e.Cancel = false;
+            return;
+        }
+
+        if (result == DialogResult.Cancel)
+        {
+            e.Cancel = true;
+            ShowText(ScopeNames.DecodeText("", 15));
+            return;
+        }
+
+        if (result != DialogResult.Yes)
+            return;
+
+        if (ValidateInput())
+        {
+            e.Cancel = false;
+            return;
+        }
+
+        e.Cancel = true;
+
+        // вернуть пользователя на страницу с ошибкой
+        if (IsSixthOptionChecked())
+        {
+            int index = FindPreviousPageIndex(OptionsTab, -1);
+            if (index != -1)
+                tabControl.SelectedIndex = index;
+            return;
+        }
+
+        if (!HasSecondOptionChecked())
+            return;
+
+        if (FindPageIndex(generalTab2, -1) == -1)
+            return;
+
+        tabControl.SelectedTab = generalTab2;
+    }
+    #endregion
+
+    #region Командная строка
+    public bool ParseArguments(string[] args)
+    {
+        lastArgument = "";
+
+        if (args == null || args.Length < 1)
+        {
+            ShowWarning(ScopeNames.DecodeText("", 8));
+            return false;
+        }
+
+        for (int i = 1; i < args.Length; i++)
+        {
+            string argument = args[i].Trim();
+            ShowText(ScopeNames.DecodeText("", 8) + argument + ScopeNames.DecodeText("", 8));
+
+            string[] parts = argument.Split(new char[] { '=' }, StringSplitOptions.None);
+
+            string name = parts.Length > 1 ? parts[0] + ScopeNames.DecodeText("", 8) : parts[0];
+            string value = parts.Length > 1 ? parts[1] : "";
+            value = StripQuotes(value);
+
+            bool recognized = false;
+
+            if (string.Compare(name, ScopeNames.DecodeText("", 8), true) == 0)
+            {
+                if (string.Compare(value, ScopeNames.DecodeText("", 8), true) == 0)
+                    value = ScopeNames.DecodeText("", 8);
+
+                lastArgument = value;
+                recognized = true;
+            }
+            else if (string.Compare(name, PlatformChecks.ju, true) == 0)
+            {
+                recognized = true;
+            }
+
+            if (!recognized)
+                ShowWarning(ScopeNames.DecodeText("", 8) + args[i] + ScopeNames.DecodeText("", 8));
+        }
+
+        return true;
+    }
+
+    private static string StripQuotes(string value)
+    {
+        if (string.IsNullOrEmpty(value))
+            return value;
+
+        if (value.Contains(ScopeNames.DecodeText("", 5)))
+            value = value.Replace(ScopeNames.DecodeText("", 5), "");
+
+        return value;
+    }
+    #endregion
+
+    #region Пункты меню
+    private void OnFinishLoad(object sender, EventArgs e)
+    {
+        this.LoadItems();
+        this.RenderItems();
+        this.DumpPages();
+    }
+
+    private void OnPrimaryAction(object sender, EventArgs e)
+    {
+        ShellIntegration.f();
+    }
+
+    private void OnSecondaryAction(object sender, EventArgs e)
+    {
+        InitializeLocalDataFolder();
+    }
+
+    private void OnTertiaryAction(object sender, EventArgs e)
+    {
+        BrowseForFolder();
+    }
+
+    private void OnOkClicked(object sender, EventArgs e)
+    {
+        ShowDefaultNotice();
+        ShowText(ScopeNames.DecodeText("", 2));
+
+        if (!this.ValidateInput())
+            return;
+
+        Accepted = true;
+        DialogResult = DialogResult.OK;
+        Close();
+    }
+
+    private void ShowTimestamp(object sender, EventArgs e)
+    {
+        this.Update();
+        try
+        {
+            MessageBox.Show(ScopeNames.DecodeText("", 19) + GetBuildStamp() + ScopeNames.DecodeText("", 19)
+                + DateTime.Now.ToString(dateFormat, DateTimeFormatInfo.InvariantInfo),
+                ScopeNames.DecodeText("", 19), MessageBoxButtons.OK);
+        }
+        catch
+        {
+        }
+    }
+
+    private void OnDataChanged(object sender, EventArgs e)
+    {
+        ShowReport2();
+    }
+
+    private void OnSelectionChanged(object sender, EventArgs e)
+    {
+        ShowReport();
+    }
+
+    private void OnItemActivated(object sender, EventArgs e)
+    {
+        this.q();
+    }
+
+    private void OnValueChanged(object sender, EventArgs e)
+    {
+        this.ShowHelp();
+    }
+
+    private void OnRefreshRequested(object sender, EventArgs e)
+    {
+        BuildReport();
+    }
+
+    private void OnExportRequested(object sender, EventArgs e)
+    {
+        this.BuildReportAndShow();
+    }
+
+    private void OnImportRequested(object sender, EventArgs e)
+    {
+        this.u();
+    }
+
+    private void OnResetRequested(object sender, EventArgs e)
+    {
+        ShowReport3();
+    }
+
+    private void OnSaveRequested(object sender, EventArgs e)
+    {
+        ShowSummary();
+    }
+    #endregion
+}

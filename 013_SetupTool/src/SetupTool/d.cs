@@ -1,0 +1,153 @@
+using System;
+using System.Drawing;
+using System.IO.Ports;
+using System.Net.Sockets;
+using System.Text;
+using System.Windows.Forms;
+
+public partial class MainForm : Form
+{
+    private bool ConfirmExport()
+    {
+        bool Result = true;
+        string rowWord;
+        int errorCount;
+        //check wrong entries in the grid
+        errorCount = CheckGridValues(dataGrid2);
+        if (errorCount > 0)
+        {
+            if (errorCount == 1)
+            {
+                rowWord = ScopeNames.DecodeText("", 1);
+            }
+            else
+            {
+                rowWord = ScopeNames.DecodeText("", 1);
+            }
+            if (MessageBox.Show(ScopeNames.DecodeText("", 1) + errorCount.ToString() + ScopeNames.DecodeText("", 1) + rowWord + ScopeNames.DecodeText("", 1) + rowWord + ScopeNames.DecodeText("", 1), "Message",
+            MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+            {
+                Result = false;
+            }
+        }
+        return Result;
+    }
+
+    private void BuildReport()
+    {
+        try
+        {
+            StringBuilder report = new StringBuilder();
+            if (IsThirdOptionChecked() && !IsLegacyModeSelected())
+            {
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                report.AppendLine("");
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                report.AppendLine("");
+            }
+            else
+            {
+                if (!IsThirdOptionChecked())
+                {
+                    report.AppendLine(ScopeNames.DecodeText("", 11));
+                    report.AppendLine("");
+                    report.AppendLine(ScopeNames.DecodeText("", 11));
+                    report.AppendLine("");
+                }
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                report.AppendLine("");
+                string modeName = "";
+                if (IsLegacyModeSelected() && IsSixthOptionChecked())
+                {
+                    modeName = ScopeNames.DecodeText("", 11);
+                }
+                else if (IsLegacyModeSelected())
+                {
+                    modeName = ScopeNames.DecodeText("", 11);
+                }
+                else
+                {
+                    modeName = ScopeNames.DecodeText("", 11);
+                }
+                report.AppendLine(ScopeNames.DecodeText("", 11) + modeName + ScopeNames.DecodeText("", 11));
+                report.AppendLine("");
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                report.AppendLine("");
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                report.AppendLine(CacheFolder());
+                report.AppendLine("");
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                report.AppendLine(ScopeNames.DecodeText("", 11));
+                if (!IsThirdOptionChecked() || plainRadio.Checked)
+                {
+                    report.AppendLine("");
+                    report.AppendLine(ScopeNames.DecodeText("", 11));
+                }
+                if (!IsThirdOptionChecked() || AlternateOptionRadio.Checked)
+                {
+                    report.AppendLine("");
+                    report.AppendLine(ScopeNames.DecodeText("", 11));
+                }
+            }
+            MessageBox.Show(report.ToString(), ScopeNames.DecodeText("", 11), MessageBoxButtons.OK);
+        }
+        catch (Exception ex)
+        {
+            ShowValue(null, ex.Message);
+        }
+    }
+
+    private void DispatchSelectedFormat()
+    {
+        if (plainRadio.Checked)
+        {
+            BuildXmlFile();
+        }
+        else if (AlternateOptionRadio.Checked && ExpandedRadio.Checked)
+        {
+            BuildXmlFile();
+        }
+    }
+
+    private void OnEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
+    {
+        try
+        {
+            if (e.Control is DataGridViewTextBoxEditingControl)
+            {
+                DataGridViewTextBoxEditingControl textBox = (DataGridViewTextBoxEditingControl)e.Control;
+                textBox.TextChanged -= new EventHandler(this.OnGridSelectionChanged);
+                textBox.TextChanged += new EventHandler(this.OnGridSelectionChanged);
+                e.CellStyle.BackColor = Color.White;
+            }
+        }
+        catch (Exception ex)
+        {
+            ShowValue(null, ScopeNames.DecodeText("", 17) + ex.Message);
+        }
+    }
+
+    private void OnGridSelectionChanged(object sender, EventArgs e)
+    {
+        ShowText(ScopeNames.DecodeText("", 7) + ReadCurrentCell());
+        try
+        {
+            if (dataGrid2.CurrentCell != null)
+            {
+                int rowIndex = dataGrid2.CurrentCell.RowIndex;
+                int columnIndex = dataGrid2.CurrentCell.ColumnIndex;
+                if (rowIndex >= 0 && columnIndex == 1)
+                {
+                    ProcessRow(dataGrid2.Rows[rowIndex], false);
+                }
+                RequiresValidation = true;
+            }
+        }
+        catch (Exception ex)
+        {
+            ShowValue(null, ScopeNames.DecodeText("", 7) + ex.Message);
+        }
+    }
+}

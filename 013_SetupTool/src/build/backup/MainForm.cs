@@ -1,0 +1,309 @@
+using System;
+using System.Text;
+using System.Windows.Forms;
+using System.Management;
+using System.Security;
+using System.Security.Cryptography;
+using Microsoft.Win32;
+using System.ServiceProcess;
+using SetupTool;
+
+public partial class MainForm : Form
+{
+    private void ApplyLmVersion()
+    {
+        if (radioAutoRadio.Checked == true)
+        {
+            global::RegistryConfig.LmVersion = eLMVersion.LM125;
+        }
+        else if (radioLargeRadio.Checked == true)
+        {
+            global::RegistryConfig.LmVersion = eLMVersion.LM127;
+        }
+        else if (radioLm128.Checked == true)
+        {
+            global::RegistryConfig.LmVersion = eLMVersion.LM128;
+        }
+        else if (plainRadio.Checked == true)
+        {
+            global::RegistryConfig.LmVersion = eLMVersion.LM130;
+        }
+        else if (AlternateOptionRadio.Checked == true)
+        {
+            global::RegistryConfig.LmVersion = eLMVersion.LM142;
+        }
+        else
+        {
+            global::RegistryConfig.LmVersion = eLMVersion.None;
+        }
+    }
+
+    private void RefreshTabLayout()
+    {
+        int tabsCount;
+
+        if (radioAutoRadio.Checked)
+        {
+            fifthOptionRadio.Checked = false;
+            fifthOptionRadio.Enabled = false;
+            filterWarningsRadio.Checked = false;
+            filterWarningsRadio.Enabled = false;
+            filterErrorsRadio.Checked = false;
+            filterErrorsRadio.Enabled = false;
+        }
+        else
+        {
+            fifthOptionRadio.Enabled = true;
+            filterWarningsRadio.Enabled = true;
+            filterErrorsRadio.Enabled = true;
+        }
+
+        #region LM Version
+        if (radioAutoRadio.Checked)
+        {
+            ShowText(BasePath + "\\"
+               + "Installer"
+               + "\\" + "LicenseManager125-64bit.xml");
+            RemoveTab(generalTab);
+            RemoveTab(OptionsTab);
+            tabsCount = GetTabIndex(radioTab, 1);
+            InsertTab(gridTab, tabsCount + 1);
+            InsertTab(filterTab, tabsCount + 2);
+            InsertTab(generalTab2, tabsCount + 3);
+
+            autoRefreshCheck.Checked = true;
+
+            RemoveTab(OptionsTab);
+        }
+        else if (radioLargeRadio.Checked == true)
+        {
+            ShowText(BasePath + "\\"
+                + "Installer"
+                + "\\" + "LicenseManager125-32bit.xml");
+            RemoveTab(generalTab);
+            RemoveTab(OptionsTab);
+            tabsCount = GetTabIndex(radioTab, 1);
+            InsertTab(gridTab, tabsCount + 1);
+            InsertTab(filterTab, tabsCount + 2);
+            InsertTab(generalTab2, tabsCount + 3);
+
+            autoRefreshCheck.Checked = false;
+
+            RemoveTab(OptionsTab);
+        }
+        else if (radioLm128.Checked)
+        {
+            ShowText(BasePath + "\\"
+               + "Installer"
+               + "\\" + "LicenseManager128-32bit.xml");
+
+            RemoveTab(generalTab);
+            RemoveTab(OptionsTab);
+            tabsCount = GetTabIndex(radioTab, 1);
+            InsertTab(gridTab, tabsCount + 1);
+            InsertTab(filterTab, tabsCount + 2);
+            InsertTab(generalTab2, tabsCount + 3);
+
+            autoRefreshCheck.Checked = true;
+
+            RemoveTab(OptionsTab);
+        }
+        else if (plainRadio.Checked)
+        {
+            ShowText(BasePath + "\\"
+                + "Installer"
+                + "\\" + "LicenseManager130-32bit.xml");
+            RemoveTab(generalTab);
+            tabsCount = GetTabIndex(radioTab, 1);
+            InsertTab(OptionsTab, tabsCount + 1);
+            InsertTab(gridTab, tabsCount + 2);
+            InsertTab(filterTab, tabsCount + 3);
+            InsertTab(generalTab2, tabsCount + 4);
+
+            autoRefreshCheck.Checked = true;
+        }
+        else if (AlternateOptionRadio.Checked == true)
+        {
+            ShowText(BasePath + "\\"
+               + "Installer"
+               + "\\" + "LicenseManager142-32bit.xml");
+
+            RemoveTab(gridTab);
+            RemoveTab(filterTab);
+            RemoveTab(generalTab2);
+
+            tabsCount = GetTabIndex(radioTab, 1);
+            InsertTab(generalTab, tabsCount + 1);
+
+            if (ExpandedRadio.Checked == true)
+            {
+                InsertTab(OptionsTab, tabsCount + 2);
+            }
+            else
+            {
+                RemoveTab(OptionsTab);
+            }
+        }
+        else
+        {
+            RemoveTab(generalTab);
+            RemoveTab(OptionsTab);
+            RemoveTab(gridTab);
+            RemoveTab(filterTab);
+            RemoveTab(generalTab2);
+        }
+        #endregion
+    }
+
+    bool HasSecondOptionChecked()
+    {
+        if (radioLm128.Checked)
+        {
+            return true;
+        }
+        else if (radioAutoRadio.Checked)
+        {
+            return true;
+        }
+        else if (plainRadio.Checked)
+        {
+            return true;
+        }
+        else if (radioLargeRadio.Checked == true)
+        {
+            return true;
+        }
+        else if (ExpandedRadio.Checked == true)
+        {
+            return false;
+        }
+        else if (AlternateOptionRadio.Checked == true)
+        {
+            return false;
+        }
+        else
+        {
+            return false;
+        }
+    }
+
+    bool IsLegacyModeSelected()
+    {
+        if (plainRadio.Checked)
+        {
+            return true;
+        }
+        else if (AlternateOptionRadio.Checked == true)
+        {
+            return true;
+        }
+        else
+        {
+            return false;
+        }
+    }
+
+    bool IsSixthOptionChecked()
+    {
+        if (AlternateOptionRadio.Checked)
+        {
+            return true;
+        }
+        else
+        {
+            return false;
+        }
+    }
+
+    bool IsThirdOptionChecked()
+    {
+        if (radioLm128.Checked)
+        {
+            return true;
+        }
+        else if (radioAutoRadio.Checked)
+        {
+            return true;
+        }
+        else if (plainRadio.Checked)
+        {
+            return true;
+        }
+        else if (radioLargeRadio.Checked == true)
+        {
+            return true;
+        }
+        else if (AlternateOptionRadio.Checked == true)
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    private void BuildReportAndShow()
+    {
+        try
+        {
+            StringBuilder stg = new StringBuilder();
+
+            if (!IsThirdOptionChecked() || HasSecondOptionChecked())
+            {
+                //Installer
+                stg.AppendLine("\"" + "Installer".Insert(1, "#") + "\"");
+                stg.AppendLine("");
+                //Installer Windows Requirements
+                stg.AppendLine("\"" + "Installer Windows Requirements".Insert(1, "#") + "\"");
+                stg.AppendLine("");
+                //License Manager
+                stg.AppendLine("\"" + "License Manager".Insert(1, "#") + "\"");
+                stg.AppendLine("\"" + "NEX10_MSI_Install_NT_x86.exe".Insert(1, "#") + "\"");
+                stg.AppendLine("\"" + "NEX130_MSI_Install_NT_x64.exe".Insert(1, "#") + "\"");
+                stg.AppendLine("");
+                //Certificates for Spectrum Core 11.2.1
+                stg.AppendLine("\"" + "Certificates for Spectrum Core 11.2.1".Insert(1, "#") + "\"");
+                stg.AppendLine("");
+                //AirMessage
+                stg.AppendLine("Air Message".Insert(1, "#"));
+                stg.AppendLine("");
+            }
+
+            if (!IsThirdOptionChecked() || IsLegacyModeSelected())
+            {
+                //Spectrum Core Dynamic Reconfiguration
+                stg.AppendLine("\"" + "Spectrum Core Dynamic Reconfiguration".Insert(1, "#") + "\"");
+                stg.AppendLine("");
+                //Upgrade to version 12.5
+                stg.AppendLine("\"" + "Upgrade to version 12.5".Insert(1, "#") + "\"");
+                stg.AppendLine("");
+            }
+
+            if (!IsThirdOptionChecked() || IsSixthOptionChecked())
+            {
+                //Spectrum Core
+                stg.AppendLine("\"" + "Spectrum Core".Insert(1, "#") + "\"");
+                stg.AppendLine("");
+                //Dalvotra Desktop Configurator
+                stg.AppendLine("\"" + "Dalvotra Desktop Configurator".Insert(1, "#") + "\"");
+                stg.AppendLine("");
+            }
+
+            MessageBox.Show(stg.ToString(), "f", MessageBoxButtons.OK);
+        }
+        catch (Exception ex) 
+        {
+            ShowValue(null, ex.Message);
+        }
+    }
+
+    private void LoadItems()
+    {
+        itemStore.d();
+        loadedItems = itemStore.c();
+    }
+
+    private void RenderItems()
+    {
+        gridPresenter.FillRows(loadedItems);
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Xml;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Drawing.Design;
+using XmlFormManager.Editor;
+using XmlProperty;
+
+namespace XmlFormManager
+{
+    /// <summary>
+    /// This class is used for handling string Parameter Nodes
+    /// </summary>
+    [SerializeParameter("Conditional")]
+    [Editor(typeof(ParameterTextEditor), typeof(UITypeEditor))]
+    [AddMenuItem("(Experimental) Cond CDataSection Property", 50, AccessLevel.Experimental, "This Property is for modifying text located in a CData Section")]
+    class XmlConditional: XmlParameterWriter
+    {
+        #region Static Implementations
+        /// <summary>
+        /// This function is used to create a Parameter element.
+        /// </summary>
+        /// <param name="doc">A reference to the parent document</param>
+        /// <param name="name">The name of this type of element</param>
+        /// <param name="type">The type name of this element</param>
+        /// <returns></returns>
+        new public static XmlElement CreateXml(XmlDocument doc, string name, Type type)
+        {
+            XmlElement xEntry = XmlParameterWriter.CreateXml(doc, "CData", type, "0");
+            return xEntry;
+        }
+        #endregion
+        #region Functions
+        /// <summary>
+        /// This function is used to translate properties from an older form to a newer form.
+        /// </summary>
+        /// <param name="xml"></param>
+        public override void TranslateXml(XmlElement xml)
+        {
+            base.TranslateXml(xml);
+        }
+        /// <summary>
+        /// This function is used to parse values from the xml file into properties
+        /// </summary>
+        /// <param name="xml"></param>
+        public override void ParseXml(XmlElement xml)
+        {
+            base.ParseXml(xml);
+        }
+        /// <summary>
+        /// This function is used to format values from the properties into the xml file.
+        /// </summary>
+        /// <param name="xml"></param>
+        public override void FormatXml(XmlElement xml)
+        {
+            base.FormatXml(xml);
+        }
+        #endregion
+        /// <summary>
+        /// gets/sets the Name of this parameter writer.
+        /// </summary>
+        [DisplayName("Name"), Category("Data"), Browsable(false), ReadOnly(false)]
+        public override string Name { get { return base.Name; } }
+        /// <summary>
+        /// This property return the help index id
+        /// </summary>
+        [Browsable(false)]
+        public override string HelpIndex { get { return "ParameterEditorCData"; } }
+    }
+}

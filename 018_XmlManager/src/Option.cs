@@ -1,0 +1,14 @@
+using System;
+
+public class Option
+{
+    public string Name;
+    public bool IsEnabled;
+    [NonSerialized]
+    internal string Comment;
+    public Option()
+    {
+        this.Name = @"";
+        this.IsEnabled = false;
+    }
+}

@@ -1,0 +1,1 @@
+public enum SupportStatus {Supported=0, VersionNotSupported, FamilyNotSupported}

@@ -1,0 +1,1 @@
+public enum TargetPlatform {Any, x86, x64}

@@ -1,0 +1,1 @@
+public enum CheckResult {Unknown, Passed, Failed}

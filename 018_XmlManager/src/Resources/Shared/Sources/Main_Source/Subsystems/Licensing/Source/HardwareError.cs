@@ -1,0 +1,5 @@
+public interface ILicenseHandler {
+    void Open();
+    void Close();
+    void Flush();
+}

@@ -1,0 +1,5 @@
+using System;
+
+public sealed class SessionInfo {
+    [NonSerialized] internal string Payload;
+}

@@ -1,0 +1,1 @@
+public enum StorageLocation {Unknown=0, HKCU, HKLM, UserReg=HKCU, PublicReg=HKLM, UserFile, PublicFile}
