@@ -1,7 +1,7 @@
 using TopologyView;
 using Xunit;
 
-namespace Helpers.Tests
+namespace Libraries.Tests
 {
     public class TopologyObjectTests
     {
