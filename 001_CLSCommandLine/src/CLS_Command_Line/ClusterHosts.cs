@@ -51,9 +51,9 @@ namespace CLS_Utility
         {
             string workspace = Path.GetFileNameWithoutExtension(file);
             string working_directory = Path.GetDirectoryName(file);
-            string bat = string.Format("{0}\\{1}.{2}.bat", working_directory, workspace, hostname);
+            string bat = Path.Combine(working_directory, string.Format("{0}.{1}.bat", workspace, hostname));
             batchFile = bat;
-            bat = string.Format("{0}\\{1}.{2}.kill.bat", working_directory, workspace, hostname);
+            bat = Path.Combine(working_directory, string.Format("{0}.{1}.kill.bat", workspace, hostname));
             killFile = bat;
         }
 

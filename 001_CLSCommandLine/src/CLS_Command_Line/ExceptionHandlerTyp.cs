@@ -4,7 +4,7 @@ namespace CLS_Utility
 {
     public static class ExceptionHandler
     {
-        public static bool IsCritical(Exception ex)
+        public static bool IsCritical(this Exception ex)
         {
             // this seems to be the standard
             if (ex is OutOfMemoryException)

@@ -33,7 +33,7 @@ namespace CLS_Simulations
             sProjectWorkingDir = string.Empty;
             sPsExecPath = system_configuration.getSettings().psExec;
         }
-        private string selectNodeValue(XmlElement e, string s)
+        internal static string selectNodeValue(XmlElement e, string s)
         {
             string x;
             XmlElement f = (XmlElement)e.SelectSingleNode(s); 
@@ -100,13 +100,13 @@ namespace CLS_Simulations
             } else
             {
                 // subnet to select local subnet on external network
-                localhost_ip_address = localhost_ip_addresses.Where((ip) => { return (sBatchFiles.Contains(string.Format("{0}\\{1}.{2}.bat", sProjectWorkingDir, sFname, ip))); }).FirstOrDefault();
+                localhost_ip_address = localhost_ip_addresses.Where((ip) => { return (sBatchFiles.Contains(Path.Combine(sProjectWorkingDir, string.Format("{0}.{1}.bat", sFname, ip)))); }).FirstOrDefault();
             }
             if (localhost_ip_address != string.Empty && rtb != null)
             {
                 rtb.AppendText("Invoking simulations from host " + localhost_ip_address + "\n");
             }
-            string localhost_batch_file = string.Format("{0}\\{1}.{2}.bat", sProjectWorkingDir, sFname, localhost_ip_address);
+            string localhost_batch_file = Path.Combine(sProjectWorkingDir, string.Format("{0}.{1}.bat", sFname, localhost_ip_address));
             for (int i = 0; i < sBatchFiles.Count; ++i)
             {
                 if (sBatchFiles[i] == localhost_batch_file)
