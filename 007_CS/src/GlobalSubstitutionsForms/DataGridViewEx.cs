@@ -10,7 +10,7 @@ namespace GlobalSubstitutionsForms
     /// the GetClipboardContent method might be overridden. In case the cell is being edited,
     /// we grab correct selected data directly from embedded TextCell edit control.
     /// </summary>
-    class DataGridViewEx : DataGridView
+    public class DataGridViewEx : DataGridView
     {
         public override DataObject GetClipboardContent()
         {

@@ -7,7 +7,7 @@ namespace GlobalSubstitutionsForms
     /// <summary>
     /// All the data we have to work with is in global instance of this class.
     /// </summary>
-    class DataSource : IDisposable
+    public class DataSource : IDisposable
     {
         private IDataSource oSource;
         private List<SingleViewDataSource> oSingleViewSources;

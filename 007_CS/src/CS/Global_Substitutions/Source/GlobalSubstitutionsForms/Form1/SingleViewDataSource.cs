@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace GlobalSubstitutionsForms
 {
-    class SingleViewDataSource
+    public class SingleViewDataSource
     {
         public SingleViewDataSource(IEnumerable<IDataName> names, IDataValues values)
         {
@@ -39,7 +39,7 @@ namespace GlobalSubstitutionsForms
         public List<SingleValueDataSource> Value { get; private set; }
     }
 
-    class SingleValueDataSource
+    public class SingleValueDataSource
     {
         public SingleValueDataSource(IDataName name, IDataValues value)
         {
