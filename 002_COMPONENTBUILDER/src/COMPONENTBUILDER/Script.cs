@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml;
 using System.ComponentModel;
@@ -116,8 +117,8 @@ namespace ComponentWizard
         /// <returns></returns>
         public String GenerateC(Documents documents)
         {
-            String macro_path = String.Format(@".\Resources\C\{0}_C.c", Parent.Name);
-            String fort_path = String.Format(@".\Resources\FORTRAN\{0}.f", Parent.Name);
+            String macro_path = Path.Combine("Resources", "C", String.Format("{0}_C.c", Parent.Name));
+            String fort_path = Path.Combine("Resources", "FORTRAN", String.Format("{0}.f", Parent.Name));
             List<ParameterType> par = new List<ParameterType>();
             getParameters(par);
 
@@ -184,7 +185,7 @@ namespace ComponentWizard
         /// <returns></returns>
         public String GenerateF(Documents documents)
         {
-            String path = String.Format(@".\Resources\FORTRAN\{0}.f", Parent.Name);
+            String path = Path.Combine("Resources", "FORTRAN", String.Format("{0}.f", Parent.Name));
             List<ParameterType> par = new List<ParameterType>();
             getParameters(par);
 
@@ -216,7 +217,7 @@ namespace ComponentWizard
         public String GenerateM(Documents documents)
         {
 
-            String path = String.Format(@".\Resources\MatLab\{0}_{1}.m", Parent.Name, Name);
+            String path = Path.Combine("Resources", "MatLab", String.Format("{0}_{1}.m", Parent.Name, Name));
             List<ParameterType> par = new List<ParameterType>();
             getParameters(par);
 
@@ -295,10 +296,6 @@ namespace ComponentWizard
             {
                 Port prt = Parent.GetPort(index);
                 DataType blType = prt.DataType;
-                if (prt.Type == PortType.Power)
-                {
-                    blType = DataType.Real;
-                }
                 var add_dir = ParameterDir.IN;
                 switch (prt.Type)
                 {

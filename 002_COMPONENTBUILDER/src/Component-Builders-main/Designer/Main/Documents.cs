@@ -18,7 +18,7 @@ namespace ComponentWizard
         /// <returns></returns>
         protected static String GetPathPart(String full_path)
         {
-            int i = full_path.LastIndexOf('\\');
+            int i = full_path.LastIndexOf(Path.DirectorySeparatorChar);
             return (i != -1 ? full_path.Substring(0, i) : "");
         }
 
