@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace LayerManager
 {
-    internal class DataGridViewLayerStateCell :
+    public class DataGridViewLayerStateCell :
         DataGridViewTextBoxCell
     {
         public DataGridViewLayerStateCell() :

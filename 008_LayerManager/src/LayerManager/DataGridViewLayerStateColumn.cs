@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace LayerManager
 {
-    internal class DataGridViewLayerStateColumn :
+    public class DataGridViewLayerStateColumn :
         DataGridViewColumn
     {
         public DataGridViewLayerStateColumn() :

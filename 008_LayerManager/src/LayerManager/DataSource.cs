@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace LayerManager
 {
-    internal class DataSource :
+    public class DataSource :
         IDisposable
     {
         #region Fields

@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace LayerManager
 {
-    internal class LayerComponent
+    public class LayerComponent
     {
         public LayerComponent(Layer parent, ILayerComponent source)
         {

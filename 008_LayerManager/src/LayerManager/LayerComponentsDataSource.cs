@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace LayerManager
 {
-    internal class ComponentsDataSource :
+    public class ComponentsDataSource :
         List<LayerComponent>,
         ITypedList,
         IDisposable

@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace LayerManager
 {
-    internal class Layer
+    public class Layer
     {
         public Layer(ILayer source)
         {
