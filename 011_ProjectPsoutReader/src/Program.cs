@@ -13,7 +13,10 @@ namespace OutputConverterGUI
         public const int ATTACH_PARENT_PROCESS = -1;
 
         [DllImport("kernel32.dll", EntryPoint = "AttachConsole")]
-        public static extern bool AttachConsole(int dwProcessId);
+        private static extern bool AttachConsoleNative(int dwProcessId);
+
+        // kernel32 is only on Windows; elsewhere the program already writes to the console it was started from
+        public static bool AttachConsole(int dwProcessId) => Environment.OSVersion.Platform != PlatformID.Win32NT || AttachConsoleNative(dwProcessId);
 
         [DllImport("kernel32.dll", EntryPoint = "GetConsoleWindow")]
         private static extern IntPtr GetConsoleWindow();
@@ -27,8 +30,6 @@ namespace OutputConverterGUI
         {
             try
             {
-                Application.EnableVisualStyles();
-                Application.SetCompatibleTextRenderingDefault(false);
                 AttachConsole(ATTACH_PARENT_PROCESS);
                 if (args.Contains("-run- -the- -config- -tests-"))
                 {
@@ -58,6 +59,8 @@ namespace OutputConverterGUI
                     }
                     return;
                 }
+                Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new PsoutViewer());
             }
             catch (Exception x)

@@ -23,7 +23,7 @@ namespace OutputConverterGUI.Exporting
 		public OUTExportData(InterleaverData interleaver, string destination, string naming_scheme, IEnumerable<Trace> traces, Run run, PsoutFile psout, int batch_size)
 		{
 			BatchSize = batch_size;
-			Destination = createPathAvoidCollision(destination + "\\" + naming_scheme);
+			Destination = createPathAvoidCollision(System.IO.Path.Combine(destination, naming_scheme));
 			Interleaver = interleaver;
 			NamingScheme = naming_scheme;
 			Traces = traces.ToList();

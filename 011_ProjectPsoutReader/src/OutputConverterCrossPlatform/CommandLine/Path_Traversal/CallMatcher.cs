@@ -21,12 +21,12 @@ namespace OutputConverterGUI.Command_Line_Interface.Path_Traversal
         {
             int index;
             
-            if(int.TryParse(path_segment, out index) && index >= 0 && index <= parent.GetCount())
+            if(int.TryParse(path_segment, out index) && index >= 0 && index < parent.GetCount())
             {
                 return parent.GetCall(index);
             }
 
-            if (index < 0 || index > parent.GetCount())
+            if (index < 0 || index >= parent.GetCount())
             {
                 throw new OutOfRangeException(Segments, path_segment, index, 0, parent.GetCount());
             }
@@ -60,7 +60,7 @@ namespace OutputConverterGUI.Command_Line_Interface.Path_Traversal
             // Accessing is done through an accessor provided to the function. 
             for(int i = 0, c = parent.GetCount(); i < c; i++)
             {
-                CallNode current_node = parent.FetchCall(i);
+                CallNode current_node = parent.GetCall(i);
 
                 bool test = current_node != null && String.Equals(get_string(current_node), to_match, StringComparison.OrdinalIgnoreCase);
 

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Linq;
 
 using I = OutputConverterGUI.Properties.FileNameFormatting;
-using Messages = OutputConverterGUI.Properties.Messages;
 using Progress = OutputConverterGUI.Properties.ExportProgress;
 using Resources = OutputConverterGUI.Properties.Resources;
 using SysIO = System.IO;

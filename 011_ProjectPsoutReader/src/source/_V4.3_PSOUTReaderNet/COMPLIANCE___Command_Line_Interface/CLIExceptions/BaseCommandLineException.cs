@@ -2,7 +2,6 @@ using System;
 
 using OutputConverterGUI.Properties;
 
-using I = OutputConverterGUI.Command_Line_Interface.CommandInterpreter;
 
 namespace OutputConverterGUI.Command_Line_Interface
 {
