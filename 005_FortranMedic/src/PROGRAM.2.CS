@@ -7,8 +7,6 @@ using System.Text;
 
 public static partial class ExceptionFormatter
 {
-	private static PathFilter[] Buffers;
-
 	private static string FormatTargetInvocation(TargetInvocationException exception, string context, DetailLevel level)
 	{
 		const int key = 3;

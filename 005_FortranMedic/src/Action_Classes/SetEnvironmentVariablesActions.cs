@@ -19,7 +19,7 @@ public class EnvironmentVariableUpdater : IMessage
         this._value = value;
     }
 
-    public override bool TryApply()
+    public override bool Execute()
     {
         try
         {

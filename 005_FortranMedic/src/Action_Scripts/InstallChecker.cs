@@ -17,7 +17,7 @@ public class InstallChecker : IMessage
 		this.title = this.title.Replace(TimestampForm.DecodeString("\0", stringId), this.name);
 	}
 
-	public override bool Validate()
+	public override bool Execute()
 	{
 		int stringId = 9;
 		bool result;

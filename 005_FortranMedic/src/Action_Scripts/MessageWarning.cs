@@ -37,7 +37,7 @@ public class MessageWarning : IMessage
 		this.message = this.prefix + TimestampForm.DecodeString("\0", stringId) + this.subject + TimestampForm.DecodeString("\0", stringId);
 	}
 
-	public override bool Validate()
+	public override bool Execute()
 	{
 		int stringId = 11;
 		MessageBox.Show(this.message, TimestampForm.DecodeString("\0", stringId));

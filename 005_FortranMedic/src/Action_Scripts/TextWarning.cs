@@ -9,7 +9,7 @@ public class TextWarning : IMessage
 		this.text = A_0;
 	}
 
-	public override bool Validate()
+	public override bool Execute()
 	{
 		int stringId = 14;
 		MessageBox.Show(TimestampForm.DecodeString("\0", stringId) + this.text + TimestampForm.DecodeString("\0", stringId), TimestampForm.DecodeString("\0", stringId));

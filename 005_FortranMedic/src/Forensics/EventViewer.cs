@@ -29,7 +29,7 @@ public class EventLogCollector : ReportBase, IPipeline {
 		Initialize();
 	}
 
-	protected override void Initialize() {
+	protected void Initialize() {
 	}
 
 	public override void RunThird() {

@@ -2,7 +2,7 @@ using System;
 using Microsoft.Win32;
 
 public partial class AppConfiguration : ReportBase {
-    protected override void DetectInstall() {
+    protected void DetectInstall() {
       FailureCount = 0;
 
       RegistryKey hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);

@@ -4,7 +4,7 @@ using System.Text;
 
 public partial class AppConfiguration : ReportBase
 {
-    protected override void RunChecks()
+    protected void RunChecks()
     {
         int key = 0;
         int messageId;

@@ -113,7 +113,7 @@ public class RuntimeDetector : ReportBase, IPipeline
 	{
 	}
 
-	protected override void Flush()
+	protected void Flush()
 	{
 	}
 

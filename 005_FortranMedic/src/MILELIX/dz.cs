@@ -1,4 +1,4 @@
-public static class PlatformExtensions
+public static partial class PlatformExtensions
 {
     public static TokenKind ParseKind(string name, TokenKind defaultValue)
     {

@@ -156,7 +156,7 @@ public class EnvironmentPathEditor : ReportBase, IPipeline
         ApplyPathChanges();
     }
 
-    protected override void ApplyPathChanges()
+    protected void ApplyPathChanges()
     {
         // Check that COMSPEC points to a single, existing command shell
         try

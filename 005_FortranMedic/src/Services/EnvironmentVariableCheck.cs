@@ -28,7 +28,7 @@ public class EnvironmentVariableCheck : IMessage
         this.value = value;
     }
 
-    public override bool Validate()
+    public override bool Execute()
     {
         string text;
         string text2;

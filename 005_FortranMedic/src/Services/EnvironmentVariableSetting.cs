@@ -29,7 +29,7 @@ public class EnvironmentVariableSetting : IMessage
         this.value = value;
     }
 
-    public override bool Validate()
+    public override bool Execute()
     {
         string text;
         try

@@ -49,7 +49,7 @@ public class RegistryScanner3 : ReportBase, IPipeline
 		}
 	}
 
-	protected override void Reset()
+	protected void Reset()
 	{
 		cache = new EntryCache();
 	}

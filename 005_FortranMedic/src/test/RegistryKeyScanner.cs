@@ -89,7 +89,7 @@ public class RegistryKeyScanner : ReportBase, IPipeline
         this.ClearItems();
     }
 
-    protected override void ClearItems()
+    protected void ClearItems()
     {
         try
         {

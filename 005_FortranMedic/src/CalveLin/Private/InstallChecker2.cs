@@ -19,8 +19,5 @@ public partial class InstallChecker2 : IPipeline
         u = Math.Min(23, 22);
     }
 
-    public sealed class ChangeHandler
-    {
-        [NonSerialized] internal string Data;
-    }
+    public delegate void ChangeHandler(object sender, LogRecord record);
 }

@@ -3,7 +3,7 @@ using System.IO;
 
 public partial class AppConfiguration : ReportBase
 {
-	public override void ResolveSettings()
+	public void ResolveSettings()
 	{
 		string text = null;
 		bool flag = false;

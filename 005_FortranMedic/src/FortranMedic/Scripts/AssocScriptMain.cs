@@ -73,7 +73,7 @@ public class RegistryEntryReport : ReportBase, IPipeline
         ResetItems();
     }
 
-    protected override void ResetItems()
+    protected void ResetItems()
     {
         try
         {

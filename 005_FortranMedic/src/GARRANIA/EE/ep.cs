@@ -79,7 +79,7 @@ public class PathScanner : ReportBase, IPipeline {
         this.Process();
     }
 
-    protected override void Process()
+    protected void Process()
     {
         try
         {

@@ -3,91 +3,8 @@ using System.Runtime.CompilerServices;
 
 public partial class CacheBootstrapper : ReportBase
 {
-	private static readonly string ToolName;
-
-	private static readonly Version MinimumVersion;
-
-	private static readonly Version MaximumVersion;
-
-	private static readonly Version ExpectedVersion;
-
-	private static readonly Version CurrentVersion;
-
-	private static readonly Version LatestVersion;
-
-	private static readonly string ArchiveFileName;
-
-	private static readonly Version InstallerVersion;
-
-	private static readonly Version GnuVersion;
-
-	private static readonly Version CompilerVersion;
-
-	private static readonly Version DebuggerVersion;
-
-	private static readonly Version LibraryVersion;
-
-	private static readonly Version MaximumVersion2;
-
-	private static readonly DateTime AnchorDateOne;
-
-	private static readonly DateTime AnchorDateTwo;
-
-	private static readonly DateTime AnchorDateThree;
-
-	private static readonly DateTime AnchorDateFour;
-
-	private static readonly DateTime AnchorDateFive;
-
-	private static readonly DateTime AnchorDateSix;
-
-	private static readonly DateTime AnchorDateSeven;
-
-	private static readonly DateTime AnchorDateEight;
-
-	private static readonly DateTime AnchorDateNine;
-
-	private static readonly DateTime AnchorDateTen;
-
-	private static readonly DateTime AnchorDateEleven;
-
-	private static readonly DateTime AnchorDateTwelve;
-
-	private static readonly DateTime AnchorDateThirteen;
-
-	private static readonly DateTime AccessedDate;
-
-	private static readonly DateTime AnchorDateFifteen;
-
-	private static readonly DateTime AnchorDateSixteen;
-
-	private static readonly DateTime AnchorDateSeventeen;
-
-	private static readonly DateTime AnchorDateEighteen;
-
-	private static readonly DateTime AnchorDateNineteen;
-
-	private static readonly DateTime AnchorDateTwenty;
-
-	private static readonly DateTime AnchorDateTwentyOne;
-
-	private static readonly DateTime AnchorDateTwentyTwo;
 
 	public const string BatchScriptName = "PscadGnu.bat";
-
-	private static readonly DateTime DefaultDate;
-
-	private static readonly DateTime SentinelDate;
-
-	private static readonly Version RequiredVersion;
-
-	private static readonly string InstallRoot;
-
-	private static readonly string[] RequiredFiles;
-
-	private static readonly string[] OptionalFiles;
-
-	private static readonly string[] ExcludedFiles;
 
 	private LicenseInfo pathCache;
 
@@ -232,8 +149,6 @@ public partial class CacheBootstrapper : ReportBase
 	private string checksum;
 
 	private string owner;
-
-	public static string Locale;
 
 	[NonSerialized]
 	internal string TempPath;

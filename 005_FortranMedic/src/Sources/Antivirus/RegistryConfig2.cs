@@ -278,7 +278,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
         this.Populate();
     }
 
-    protected override void Populate()
+    protected void Populate()
     {
         this.entries = new EntryCache();
         if (string.Compare(this.GetValueKey(), TimestampForm.DecodeString("", 19), true) != 0)

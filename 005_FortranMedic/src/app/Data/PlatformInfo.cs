@@ -310,7 +310,7 @@ public class InstallLocator : ReportBase, IPipeline
         this.BuildEntries();
     }
 
-    protected override void BuildEntries()
+    protected void BuildEntries()
     {
         this.entries = new EntryCache();
 

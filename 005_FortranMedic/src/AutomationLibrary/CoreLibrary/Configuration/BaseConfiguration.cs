@@ -90,7 +90,7 @@ public class AutomationSettings : ReportBase, IPipeline
         ResetState();
     }
 
-    protected override void ResetState()
+    protected void ResetState()
     {
         _entries = new EntryCache();
     }

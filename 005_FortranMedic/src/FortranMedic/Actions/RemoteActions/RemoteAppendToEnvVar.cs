@@ -43,7 +43,7 @@ public class RemoteAppendToEnvVar : IMessage
     /// Will run the action
     /// </summary>
     /// <returns></returns>
-    public override bool Apply ()
+    public override bool Execute()
     {
         try
         {

@@ -60,7 +60,7 @@ public class EnvironmentOperation : IMessage
     /// Will remove a string from an environment variable
     /// </summary>
     /// <returns></returns>
-    public override bool Resolve()
+    public override bool Execute()
     {
         try
         {

@@ -166,7 +166,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
         }
     }
 
-    protected override void ReadRegistryValues()
+    protected void ReadRegistryValues()
     {
         this.registryHits = 0;
         RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
@@ -304,7 +304,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
         this.EvaluateVersion();
     }
 
-    protected override void EvaluateVersion()
+    protected void EvaluateVersion()
     {
         string entryName = null;
         int messageKey;

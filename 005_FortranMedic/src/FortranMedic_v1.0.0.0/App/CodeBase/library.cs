@@ -225,7 +225,7 @@ public class RegistryConfigLoader : ReportBase, IPipeline
         this.Write();
     }
 
-    protected override void Write()
+    protected void Write()
     {
         entries = new EntryCache();
         if (string.Compare(this.Prefix(), TimestampForm.DecodeString("", 19), true) != 0)

@@ -1,5 +1,5 @@
 public partial class DiagnosticReporter : ReportBase, IPipeline  {
-	protected override void Execute2() {
+	protected void Execute2() {
 		TokenKind product;
 		this.Writer = new EntryCache();
 

@@ -206,7 +206,7 @@ public class ServiceStatusReporter : ReportBase, IPipeline
         BuildReport();
     }
 
-    protected override void BuildReport()
+    protected void BuildReport()
     {
         entries = new EntryCache();
         string label = TimestampForm.DecodeString("", 4);

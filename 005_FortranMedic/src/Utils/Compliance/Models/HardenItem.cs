@@ -264,7 +264,7 @@ internal class NetFrameworkCheck : ReportBase
         this.Target = newTarget;
     }
 
-    public override void DetectFramework()
+    public void DetectFramework()
     {
         string releaseKeyPath = null;
         string label = "";
@@ -631,7 +631,7 @@ internal class NetFrameworkCheck : ReportBase
         }
     }
 
-    public override void Report()
+    public void Report()
     {
         try
         {

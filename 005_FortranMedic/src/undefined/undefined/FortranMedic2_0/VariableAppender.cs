@@ -31,7 +31,7 @@ public class VariableAppender : IMessage
 		this.newValue = newValue;
 	}
 
-	public override bool Validate()
+	public override bool Execute()
 	{
 		try
 		{

@@ -36,7 +36,7 @@ public class VariableJoiner : IMessage
 		this.value = value;
 	}
 
-	public override bool Validate()
+	public override bool Execute()
 	{
 		try
 		{

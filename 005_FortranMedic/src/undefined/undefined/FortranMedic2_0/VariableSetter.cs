@@ -31,7 +31,7 @@ public class VariableSetter : IMessage
 		this.mode = mode;
 	}
 
-	public override bool Validate()
+	public override bool Execute()
 	{
 		try
 		{

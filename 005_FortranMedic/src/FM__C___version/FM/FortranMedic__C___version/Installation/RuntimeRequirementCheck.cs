@@ -51,7 +51,7 @@ public class RuntimeRequirementCheck : ReportBase
 	[NonSerialized]
 	internal string CachedLabel;
 
-	public override void Execute()
+	public void Execute()
 	{
 		try
 		{
@@ -62,7 +62,7 @@ public class RuntimeRequirementCheck : ReportBase
 		}
 	}
 
-	protected override void CollectReport()
+	protected void CollectReport()
 	{
 		string trimmedPath = null;
 		string warningText;
@@ -382,7 +382,7 @@ public class RuntimeRequirementCheck : ReportBase
 		}
 	}
 
-	protected override void ReadRegistryValues()
+	protected void ReadRegistryValues()
 	{
 		RegistryView registryView = RuntimeRegistryCache.GetRegistryView(GetPlatform());
 		RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView);
@@ -438,7 +438,7 @@ public class RuntimeRequirementCheck : ReportBase
 		SetProductName(FindEntry(GetPackageName()));
 	}
 
-	public override void ScanDirectories()
+	public void ScanDirectories()
 	{
 		try
 		{
@@ -517,7 +517,7 @@ public class RuntimeRequirementCheck : ReportBase
 		return null;
 	}
 
-	public override void WriteReport()
+	public void WriteReport()
 	{
 		try
 		{

@@ -199,7 +199,7 @@ public class Installer : ReportBase, IPipeline
         this.Process();
     }
 
-    protected override void Process()
+    protected void Process()
     {
         this.entries = new EntryCache();
         int id = 0;

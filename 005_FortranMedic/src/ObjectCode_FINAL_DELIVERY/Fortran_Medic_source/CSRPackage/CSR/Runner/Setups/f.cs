@@ -117,7 +117,7 @@ public abstract class RuntimeLocator : ReportBase
 
 	#region Detection
 
-	protected override void Detect()
+	protected void Detect()
 	{
 		int id;
 		messageLog = new EntryCache();
@@ -568,7 +568,7 @@ public abstract class RuntimeLocator : ReportBase
 		return !string.IsNullOrEmpty(GetKeyName());
 	}
 
-	public override void ResolveAll()
+	public void ResolveAll()
 	{
 		try
 		{
@@ -669,7 +669,7 @@ public abstract class RuntimeLocator : ReportBase
 		SetDisplayName(string.Format(TimestampForm.DecodeString("", 12), GetKeyName().Replace(TimestampForm.DecodeString("", 12), ""), PlatformExtensions.PlatformLabel(GetArchitecture())));
 	}
 
-	protected override void ScanRegistry()
+	protected void ScanRegistry()
 	{
 		RegistryKey rootKey = null;
 		RegistryKey subKey = null;
@@ -841,7 +841,7 @@ public abstract class RuntimeLocator : ReportBase
 	{
 	}
 
-	public override void Emit()
+	public void Emit()
 	{
 		string variableName;
 		string variableValue;

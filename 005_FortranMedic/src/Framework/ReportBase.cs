@@ -1,0 +1,144 @@
+using System;
+
+/// <summary>
+/// Base of the diagnostic checks. RunFirst collects, RunSecond analyses (through p or v), RunThird writes the
+/// report. The static members write report lines as LogRecords to the handlers added to Logged.
+/// </summary>
+public abstract class ReportBase
+{
+	public static string BasePrefix = "    ";
+	public static string Indent = "    ";
+	public static string ItemIndent = "        ";
+	public static string DetailPrefix = "        ";
+	public static string DetailIndent = "            ";
+	public static string tx = "  ";
+	public static string ty = "    + ";
+	public static string tz = "    - ";
+	public static string ua = "      ";
+	public static string k = "  * ";
+	public static string l = "  > ";
+	public static string Bullet = "  * ";
+	public static string ListHeader = "  ";
+	public static string Separator = "----------------------------------------";
+	public static string PrimaryDistribution = "Primary";
+	public static string SecondaryDistribution = "Secondary";
+	public static string ArchiveDistribution = "Archive";
+
+	/// <summary>Receives every report line.</summary>
+	public static event HostAdapter Logged;
+
+	/// <summary>Collects (checks without a collect step do nothing here).</summary>
+	public virtual void RunFirst()
+	{
+	}
+
+	/// <summary>Analyses what was collected.</summary>
+	public virtual void RunSecond()
+	{
+		p();
+	}
+
+	/// <summary>Writes the report.</summary>
+	public virtual void RunThird()
+	{
+	}
+
+	protected virtual void p()
+	{
+	}
+
+	protected virtual void v()
+	{
+	}
+
+	private static void Write(LogRecord record)
+	{
+		HostAdapter handler = Logged;
+		if (handler != null)
+		{
+			handler(null, record);
+		}
+	}
+
+	/// <summary>A blank line between report sections.</summary>
+	public static void d()
+	{
+		Write(new LogRecord(ErrorCategory.Value0, ""));
+	}
+
+	/// <summary>A plain report line.</summary>
+	public static void f(string text)
+	{
+		Write(new LogRecord(ErrorCategory.Value0, text));
+	}
+
+	/// <summary>A heading (emphasised when the flag is set).</summary>
+	public static void a(string text, bool emphasis)
+	{
+		Write(new LogRecord(ErrorCategory.Value0, text, emphasis));
+	}
+
+	/// <summary>A report line linked to the action id that Reporter gave (null: no action).</summary>
+	public static void a(object actionId, string text)
+	{
+		Write(new LogRecord(actionId, ErrorCategory.Value0, text));
+	}
+
+	/// <summary>An error line linked to an action id.</summary>
+	public static void b(object actionId, string text)
+	{
+		Write(new LogRecord(actionId, ErrorCategory.Value7, text));
+	}
+
+	/// <summary>A detail (debug) line.</summary>
+	public static void b(string text)
+	{
+		Write(new LogRecord(ErrorCategory.Value3, text));
+	}
+
+	/// <summary>A warning line.</summary>
+	public static void c(string text)
+	{
+		Write(new LogRecord(ErrorCategory.Value6, text));
+	}
+
+	/// <summary>True on a 64-bit operating system.</summary>
+	public static bool h()
+	{
+		return Environment.Is64BitOperatingSystem;
+	}
+
+	public static void WriteLine(string text) { f(text); }
+
+	public static void AddLine(string text) { f(text); }
+
+	public static void AppendLine(string text) { f(text); }
+
+	public static void AddToReport(string text) { f(text); }
+
+	public static void WriteEntry(object actionId, string text) { a(actionId, text); }
+
+	public static void AddRow(object actionId, string text) { a(actionId, text); }
+
+	public static void AddItem(object actionId, string text) { a(actionId, text); }
+
+	public static void WriteMessage(object actionId, string text) { a(actionId, text); }
+
+	public static void WriteTitle(string text, bool emphasis) { a(text, emphasis); }
+
+	public static void WriteHeading(string text, bool emphasis) { a(text, emphasis); }
+
+	public static void AddHeading(string text, bool emphasis) { a(text, emphasis); }
+
+	public static void WriteBlankLine() { d(); }
+
+	public static void NewLine() { d(); }
+
+	public static void AddSpacer() { d(); }
+
+	public static void AddBlankLine() { d(); }
+
+	public static void StartGroup() { d(); }
+
+	public static void Reset() { d(); }
+}

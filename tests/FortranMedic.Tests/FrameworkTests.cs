@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using Xunit;
+
+public class FrameworkTests
+{
+	[Fact]
+	public void ReportLinesReachTheHandlersWithKindAndActionId()
+	{
+		var records = new List<LogRecord>();
+		HostAdapter handler = (sender, record) => records.Add(record);
+		ReportBase.Logged += handler;
+		try
+		{
+			ReportBase.f("plain");
+			ReportBase.b((object)7, "broken");
+			ReportBase.c("careful");
+			ReportBase.a("Heading", true);
+		}
+		finally
+		{
+			ReportBase.Logged -= handler;
+		}
+		Assert.Equal(4, records.Count);
+		Assert.Equal(ErrorCategory.Value0, records[0].Category);
+		Assert.Equal(-1, records[0].ActionId);
+		Assert.Equal(ErrorCategory.Value7, records[1].Category);
+		Assert.Equal(7, records[1].ActionId);
+		Assert.Equal(ErrorCategory.Value6, records[2].Category);
+		Assert.True(records[3].Emphasis);
+	}
+
+	[Fact]
+	public void DecoderReversesTheFamilyScheme()
+	{
+		Assert.Equal("", TimestampForm.DecodeString("", 4));
+		// "Ab" encoded with the family's scheme for key 4 (seed 869701225).
+		int seed = 869701090 + 4 + 59 + 72;
+		char[] encoded = new char[2];
+		string plain = "Ab";
+		for (int i = 0; i < plain.Length; i++)
+		{
+			int hi = (plain[i] >> 8) ^ (seed++ & 255);
+			int lo = (plain[i] & 255) ^ (seed++ & 255);
+			encoded[i] = (char)((lo << 8) | hi);
+		}
+		Assert.Equal(plain, TimestampForm.DecodeString(new string(encoded), 4));
+	}
+
+	private class CountingAction : IMessage
+	{
+		public int Runs;
+
+		public override bool Execute()
+		{
+			Runs++;
+			return true;
+		}
+	}
+
+	[Fact]
+	public void ReporterRunsOnlyRegisteredActionsWhileEnabled()
+	{
+		Reporter.a();
+		var action = new CountingAction();
+		int id = Reporter.Register(action);
+		Assert.Equal(0, id);
+		Reporter.Enabled = false;
+		Assert.False(Reporter.Run(id));
+		Reporter.Enabled = true;
+		Assert.True(Reporter.Run(id));
+		Assert.False(Reporter.Run(id + 1));
+		Reporter.a();
+		Assert.False(Reporter.Run(id));
+		Assert.Equal(1, action.Runs);
+	}
+}
