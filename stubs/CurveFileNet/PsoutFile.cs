@@ -9,8 +9,8 @@
 //   RUN                                                      starts the next run
 //   VALUES|trace id|v1 v2 v3 ...                             the trace's values in that run (invariant culture)
 //
-// The time trace is the one with no domain (ID 3 in PSCAD files). A trace that is the domain of other traces and
-// has a domain itself is an alternate domain: its values are times, and the traces on it get interleaved.
+// The time trace is its own domain (ID 3 in PSCAD files). A trace that is the domain of other traces and has
+// another trace as its domain is an alternate domain: its values are times, and the traces on it get interleaved.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -197,7 +197,7 @@ namespace CurveFileNet
 
         public Trace GetDomain() => DomainID == 0 ? null : run.FindByID(DomainID);
 
-        public bool IsAlternateDomain() => GetDomain() != null && run.IsDomainOfAny(this);
+        public bool IsAlternateDomain() => DomainID != id && GetDomain() != null && run.IsDomainOfAny(this);
 
         public bool ShouldBeInterleaved() => GetDomain()?.IsAlternateDomain() == true;
 

@@ -141,8 +141,9 @@ namespace ProjectPsoutReader.Tests
             // Power is on the alternate domain (0, 0.004, 0.008 s) and is held over the time steps
             Assert.Equal(new double[] { 0, 25, 25, 25, 25, 50, 50, 50, 50, 75, 75, 75 }, values.Select(v => v[2]).ToArray());
 
-            Run("-input", Sample, "-run", "1", "-id", "4", "-output", dir, "-export");
-            Assert.True(File.Exists(Path.Combine(dir, "sample_2", "sample_01.out")));
+            // a second export goes to sample_2; with only the interleaved trace marked, time is still the domain column
+            Run("-input", Sample, "-run", "1", "-id", "11", "-output", dir, "-export");
+            Assert.Equal(rows.Select(r => r.Substring(0, 24) + r.Substring(48)), File.ReadAllLines(Path.Combine(dir, "sample_2", "sample_01.out")));
         }
 
         [Fact]
@@ -193,7 +194,7 @@ namespace ProjectPsoutReader.Tests
         {
             string dir = NewFolder();
             string big = Path.Combine(dir, "big.psout");
-            var text = new StringBuilder("PSOUT|1\nCALL|1|0|A|A\nTRACE|3|0|0|time|time|Time|s|Time\nTRACE|4|1|3|A|A|G|kV|A\nRUN\n");
+            var text = new StringBuilder("PSOUT|1\nCALL|1|0|A|A\nTRACE|3|0|3|time|time|Time|s|Time\nTRACE|4|1|3|A|A|G|kV|A\nRUN\n");
             text.Append("VALUES|3|").Append(string.Join(" ", Enumerable.Range(0, 800000).Select(i => (i * 1e-5).ToString("R", System.Globalization.CultureInfo.InvariantCulture)))).Append('\n');
             text.Append("VALUES|4|").Append(string.Join(" ", Enumerable.Range(0, 800000).Select(i => (i % 100).ToString()))).Append('\n');
             File.WriteAllText(big, text.ToString());
