@@ -8,13 +8,13 @@ public static class ScopeNames
         switch (format)
         {
             case BindMode.Localhost:
-                return DecodeText("", 18);
+                return "Localhost";
             case BindMode.Expanded:
-                return DecodeText("", 18);
+                return "Expanded";
             case BindMode.All:
-                return DecodeText("", 18);
+                return "All";
             default:
-                return DecodeText("", 18);
+                return "None";
         }
     }
 

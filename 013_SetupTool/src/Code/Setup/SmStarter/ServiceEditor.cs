@@ -43,6 +43,8 @@ public partial class MainForm : Form
     {
         int RowIndex, CellIndex;
 
+        if (dataGrid2.CurrentCell == null)
+            return;
         RowIndex = dataGrid2.CurrentCell.RowIndex;
         CellIndex = dataGrid2.CurrentCell.ColumnIndex;
         if (CellIndex == 1 || CellIndex == 2)
@@ -176,14 +178,14 @@ public partial class MainForm : Form
             else
                 xmlDoc.LoadXml(sharedTitle);
 
-            XmlNodeList xmlNodeList = xmlDoc.DocumentElement.SelectNodes(ScopeNames.DecodeText("", dk));
+            XmlNodeList xmlNodeList = xmlDoc.DocumentElement.SelectNodes("Machine");
             intRows = 0;
             foreach (XmlNode node in xmlNodeList)
             {
-                string strName = GetAttributeValue(node, ScopeNames.DecodeText("", dk));
+                string strName = GetAttributeValue(node, "number");
                 strName = GetFriendlyName(strName);
-                string strValue = GetAttributeValue(node, ScopeNames.DecodeText("", dk));
-                string strType = GetAttributeValue(node, ScopeNames.DecodeText("", dk));
+                string strValue = GetAttributeValue(node, "description");
+                string strType = GetAttributeValue(node, "type");
                 int RowNum = dataGrid2.Rows.Add();
                 DataGridViewRow row = dataGrid2.Rows[RowNum];
                 FillRow(row, strName, strValue, strType);

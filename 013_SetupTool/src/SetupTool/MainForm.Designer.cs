@@ -1,0 +1,129 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+public partial class MainForm : Form
+{
+    private System.ComponentModel.IContainer components;
+    private MenuStrip menuStrip;
+    private TabControl tabControl;
+    private TabPage radioTab, generalTab, generalTab2, OptionsTab, gridTab, filterTab;
+    private RadioButton radioAutoRadio, radioLargeRadio, radioLm128, plainRadio, AlternateOptionRadio;
+    private RadioButton fifthOptionRadio, filterWarningsRadio, filterErrorsRadio;
+    private RadioButton LocalhostRadio, ExpandedRadio, AllRadio;
+    private CheckBox autoRefreshCheck;
+    private Label classLabel, detailLabel, addressLabel;
+    private NumericUpDown countInput;
+    private DataGridView dataGrid2, adaptersGrid;
+    private Button refreshButton, okButton, cancelButton;
+    private ListBox statusList;
+    private ToolTip toolTip;
+
+    private void InitializeComponent()
+    {
+        components = new System.ComponentModel.Container();
+        toolTip = new ToolTip(components);
+        SuspendLayout();
+
+        menuStrip = new MenuStrip();
+        menuStrip.Items.Add(Menu("&File",
+            Item("Open program folder", OnPrimaryAction), Item("Create data folder", OnSecondaryAction),
+            Item("Installer folder...", OnTertiaryAction), Item("Reload machine list", OnImportRequested),
+            Item("E&xit", (s, e) => Close())));
+        menuStrip.Items.Add(Menu("&Info",
+            Item("Selection", OnDataChanged), Item("Components", OnExportRequested), Item("Report", OnRefreshRequested),
+            Item("Summary", OnResetRequested), Item("Upgrade Configuration File", OnSaveRequested), Item("Time stamp", ShowTimestamp)));
+        menuStrip.Items.Add(Menu("&Help", Item("Command line", OnValueChanged), Item("About", OnSelectionChanged)));
+
+        tabControl = new TabControl { Location = new Point(8, 30), Size = new Size(624, 330) };
+        radioTab = Page("License Manager");
+        generalTab = Page("Listen Scope");
+        OptionsTab = Page("Machines");
+        gridTab = Page("Network Adapters");
+        filterTab = Page("Messages");
+        generalTab2 = Page("Network");
+        tabControl.TabPages.Add(radioTab);
+
+        radioAutoRadio = Radio(radioTab, "License Manager 12.5", 16);
+        radioLargeRadio = Radio(radioTab, "License Manager 12.7", 46);
+        radioLm128 = Radio(radioTab, "License Manager 12.8", 76);
+        plainRadio = Radio(radioTab, "License Manager 13.0", 106);
+        AlternateOptionRadio = Radio(radioTab, "License Manager 14.2", 136);
+
+        LocalhostRadio = Radio(generalTab, "", 16);
+        ExpandedRadio = Radio(generalTab, "", 46);
+        AllRadio = Radio(generalTab, "", 76);
+
+        fifthOptionRadio = Radio(filterTab, "All messages", 16);
+        filterWarningsRadio = Radio(filterTab, "Warnings", 46);
+        filterErrorsRadio = Radio(filterTab, "Errors", 76);
+
+        dataGrid2 = new DataGridView { Dock = DockStyle.Fill, RowHeadersWidth = 24 };
+        dataGrid2.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Machine Number", Width = 120 });
+        dataGrid2.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Description", AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
+        var choice = new DataGridViewComboBoxColumn { HeaderText = "Role", Width = 110 };
+        choice.Items.AddRange("None", "Client", "Server");
+        dataGrid2.Columns.Add(choice);
+        OptionsTab.Controls.Add(dataGrid2);
+
+        adaptersGrid = new DataGridView { Location = new Point(8, 8), Size = new Size(600, 250), RowHeadersVisible = false };
+        refreshButton = new Button { Text = "Refresh", Location = new Point(8, 266), Width = 90 };
+        refreshButton.Click += OnItemActivated;
+        gridTab.Controls.AddRange(new Control[] { adaptersGrid, refreshButton });
+
+        generalTab2.Controls.AddRange(new Control[] {
+            new Label { Text = "Address class:", Location = new Point(16, 20), AutoSize = true },
+            classLabel = new Label { Location = new Point(180, 20), AutoSize = true },
+            new Label { Text = "Address:", Location = new Point(16, 50), AutoSize = true },
+            detailLabel = new Label { Location = new Point(180, 50), AutoSize = true },
+            new Label { Text = "Network (10=A 11=B 12=C 13=D):", Location = new Point(16, 84), AutoSize = true },
+            countInput = new NumericUpDown { Location = new Point(240, 80), Width = 60, Minimum = 10, Maximum = 13 },
+            new Label { Text = "Network address:", Location = new Point(16, 118), AutoSize = true },
+            addressLabel = new Label { Location = new Point(180, 118), AutoSize = true },
+            autoRefreshCheck = new CheckBox { Text = "Allow the next larger network", Location = new Point(16, 150), AutoSize = true } });
+        countInput.ValueChanged += OnSaveClick;
+
+        statusList = new ListBox { Location = new Point(8, 366), Size = new Size(624, 108), HorizontalScrollbar = true };
+        okButton = new Button { Text = "OK", Location = new Point(456, 484), Width = 84 };
+        okButton.Click += OnOkClicked;
+        cancelButton = new Button { Text = "Cancel", Location = new Point(548, 484), Width = 84 };
+        cancelButton.Click += (s, e) => { Cancelled = true; Close(); };
+
+        ClientSize = new Size(640, 516);
+        Controls.AddRange(new Control[] { tabControl, statusList, okButton, cancelButton, menuStrip });
+        MainMenuStrip = menuStrip;
+        FormBorderStyle = FormBorderStyle.FixedDialog;
+        MaximizeBox = false;
+        StartPosition = FormStartPosition.CenterScreen;
+        Text = "Setup Tool";
+        AcceptButton = okButton;
+        Load += OnFinishLoad;
+        FormClosing += HandleFormClosing;
+        ResumeLayout(false);
+        PerformLayout();
+    }
+
+    private static ToolStripMenuItem Menu(string text, params ToolStripItem[] items)
+    {
+        var menu = new ToolStripMenuItem(text);
+        menu.DropDownItems.AddRange(items);
+        return menu;
+    }
+
+    private static ToolStripMenuItem Item(string text, EventHandler handler)
+    {
+        return new ToolStripMenuItem(text, null, handler);
+    }
+
+    private static TabPage Page(string text)
+    {
+        return new TabPage(text) { Padding = new Padding(3), UseVisualStyleBackColor = true };
+    }
+
+    private static RadioButton Radio(TabPage page, string text, int top)
+    {
+        var radio = new RadioButton { Text = text, Location = new Point(16, top), AutoSize = true };
+        page.Controls.Add(radio);
+        return radio;
+    }
+}

@@ -1,0 +1,17 @@
+using System.Diagnostics;
+using System.Windows.Forms;
+
+/// <summary>Command-line option that is accepted and needs no value.</summary>
+public static class PlatformChecks
+{
+    public static readonly string ju = "/noplatformcheck";
+}
+
+/// <summary>Opens the program folder in the desktop's file browser.</summary>
+public static class ShellIntegration
+{
+    public static void f()
+    {
+        Process.Start(new ProcessStartInfo(Application.StartupPath) { UseShellExecute = true });
+    }
+}
