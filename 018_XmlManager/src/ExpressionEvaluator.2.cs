@@ -13,13 +13,13 @@ public static partial class ExpressionEvaluator {
             long sourceEnd = -1L;
             bool sourceIsFramework = false;
             if (!string.IsNullOrEmpty(source)) {
-                sourceRecord = CacheRecord.a(source);
+                sourceRecord = CacheRecord.Parse(source);
                 LicenseRequest sourceRequest = new LicenseRequest();
-                sourceRequest.LoadFromXml(sourceRecord.u());
+                sourceRequest.LoadFromXml(sourceRecord.GetNode());
                 sourceRequest.WriteSections();
-                sourceStart = sourceRequest.Product().ak();
-                sourceEnd = sourceRequest.Product().y();
-                sourceIsFramework = FrameworkDetector.IsFrameworkVersion(sourceRequest.Session().q());
+                sourceStart = sourceRequest.Product().GetFirstValue();
+                sourceEnd = sourceRequest.Product().GetSecondValue();
+                sourceIsFramework = FrameworkDetector.IsFrameworkVersion(sourceRequest.Session().GetVersion());
             }
 
             string entry = ProtectedStore.ResolveEntry(target, source);
@@ -85,12 +85,12 @@ public static partial class ExpressionEvaluator {
             try {
                 CacheRecord storedRecord = ProtectedStore.ReadDocument(ActivationState.Item1, entry);
                 LicenseRequest storedRequest = new LicenseRequest();
-                storedRequest.LoadFromXml(storedRecord.u());
+                storedRequest.LoadFromXml(storedRecord.GetNode());
                 storedRequest.WriteSections();
-                storedStart = storedRequest.Product().ak();
-                storedEnd = storedRequest.Product().y();
-                storedInvalid = storedRequest.Product() == null || storedRequest.Product().r();
-                storedIsFramework = FrameworkDetector.IsFrameworkVersion(storedRequest.Session().q());
+                storedStart = storedRequest.Product().GetFirstValue();
+                storedEnd = storedRequest.Product().GetSecondValue();
+                storedInvalid = storedRequest.Product() == null || storedRequest.Product().IsEmpty();
+                storedIsFramework = FrameworkDetector.IsFrameworkVersion(storedRequest.Session().GetVersion());
             } catch {
             }
             bool storedCanAdvance = CanAdvance(storedIsFramework, storedStart);

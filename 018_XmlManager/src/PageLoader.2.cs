@@ -6,11 +6,7 @@ using System.Text;
 
 public partial class PageLoader
 {
-	public sealed class EngineSink
-	{
-		[NonSerialized]
-		internal string StateValue;
-	}
+	public delegate void EngineSink(object sender, ExportItem item);
 
 	static PageLoader()
 	{
@@ -102,14 +98,14 @@ public partial class PageLoader
 			LogDefaultMessage();
 			string sessionText = SettingsFile.ConvertChars("", num);
 			ResolvePath(connection.PortText());
-			CacheRecord requestRecord = CacheRecord.r();
+			CacheRecord requestRecord = CacheRecord.CreateDefault();
 			LicenseRequest request = new LicenseRequest();
-			request.LoadFromXml(requestRecord.u());
+			request.LoadFromXml(requestRecord.GetNode());
 			request.ResetSections();
-			request.SetIdentity(record.Title(), record.Summary());
+			request.SetIdentity(record.Title, record.Summary);
 			request.SetRequest(connection.Host(), connection.Database(), connection.UserName(), SettingsFile.ConvertChars("", num), sessionText);
 			request.CommitSections();
-			string requestText = requestRecord.b();
+			string requestText = requestRecord.ToXml();
 			CacheEntry entry = ResolveLicense(connection.UserName(), record);
 			if (entry.Source != ErrorCode2.Code0)
 			{
@@ -121,20 +117,20 @@ public partial class PageLoader
 			{
 				try
 				{
-					string responseText = options.ay(requestText);
+					string responseText = options.Query(requestText);
 					if (options != null)
 					{
-						options.h();
+						options.Close();
 						options = null;
 					}
-					CacheRecord response = CacheRecord.a(responseText);
-					LastResult = response.f();
+					CacheRecord response = CacheRecord.Parse(responseText);
+					LastResult = response.GetStatus();
 					ReadXmlNodes(response);
-					response.d();
-					responseText = response.b();
+					response.Normalize();
+					responseText = response.ToXml();
 					if (LastResult == ErrorCode2.Code0)
 					{
-						DataSetFactory factory = new DataSetFactory(response.t());
+						DataSetFactory factory = new DataSetFactory(response.GetContent());
 						dataSet = factory.n();
 						if (dataSet == null || dataSet.Tables == null || dataSet.Tables[0] == null || dataSet.Tables[0].Rows == null || dataSet.Tables[0].Rows.Count == 0)
 						{
@@ -143,7 +139,7 @@ public partial class PageLoader
 					}
 					if (LastResult == ErrorCode2.Code0)
 					{
-						RaiseValueChanged(response.n());
+						RaiseValueChanged(response.GetVersion());
 					}
 					else
 					{
@@ -170,7 +166,7 @@ public partial class PageLoader
 			{
 				if (options != null)
 				{
-					options.g();
+					options.Abort();
 					options = null;
 				}
 			}
@@ -211,17 +207,17 @@ public partial class PageLoader
 	public static void CreateSettings(string author, string category, string publisher, string tags, string name, string url, string identifier, string owner, bool isPublished, string title, string summary)
 	{
 		RecordBase bc = RecordBase.CreateDefault();
-		bc.Author(author);
-		bc.Category(category);
-		bc.Publisher(publisher);
-		bc.Tags(tags);
-		bc.Name(name);
-		bc.Url(url);
-		bc.Identifier(identifier);
-		bc.Owner(owner);
-		bc.IsPublished(isPublished);
-		bc.Title(title);
-		bc.Summary(summary);
+		bc.Author = author;
+		bc.Category = category;
+		bc.Publisher = publisher;
+		bc.Tags = tags;
+		bc.Name = name;
+		bc.Url = url;
+		bc.Identifier = identifier;
+		bc.Owner = owner;
+		bc.IsPublished = isPublished;
+		bc.Title = title;
+		bc.Summary = summary;
 		defaultContext = bc;
 	}
 

@@ -8,25 +8,25 @@ public partial class PageLoader
 {
     public static void ReadXmlNodes(CacheRecord record)
     {
-        if (record == null || record.s() == null)
+        if (record == null || record.GetNode() == null)
         {
             return;
         }
-        foreach (XmlNode node in record.c())
+        foreach (XmlNode node in record.GetItems())
         {
             XmlSettingReader reader = new XmlSettingReader(node);
-            XmlSettingReader.Placement2 placement = reader.Placement();
+            XmlSettingReader.Placement2 placement = reader.Placement;
             if (placement == XmlSettingReader.Placement2.Center)
             {
-                LogGroupMessage(reader.Name());
+                LogGroupMessage(reader.Name);
             }
             else if (placement != XmlSettingReader.Placement2.Right)
             {
-                LogInfoMessage(reader.Name());
+                LogInfoMessage(reader.Name);
             }
             else
             {
-                LogWithSource(null, reader.Name());
+                LogWithSource(null, reader.Name);
             }
         }
     }

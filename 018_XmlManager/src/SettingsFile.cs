@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-public class SettingsFile
+public partial class SettingsFile
 {
     private SortedList _values;
     private string _text;

@@ -24,14 +24,14 @@ public static partial class ExpressionEvaluator
             bool? newFlag = null;
             if (!string.IsNullOrEmpty(document))
             {
-                record = CacheRecord.a(document);
+                record = CacheRecord.Parse(document);
                 LicenseRequest request = new LicenseRequest();
-                request.LoadFromXml(record.u());
+                request.LoadFromXml(record.GetNode());
                 request.WriteSections();
-                newCount = request.Product().ak();
-                newLimit = request.Product().y();
-                newIsFramework = FrameworkDetector.IsFrameworkVersion(request.Session().q());
-                newFlag = request.Product().l();
+                newCount = request.Product().GetFirstValue();
+                newLimit = request.Product().GetSecondValue();
+                newIsFramework = FrameworkDetector.IsFrameworkVersion(request.Session().GetVersion());
+                newFlag = request.Product().IsEnabled();
             }
 
             WriteLineBreak();
@@ -127,12 +127,12 @@ public static partial class ExpressionEvaluator
             {
                 CacheRecord storedRecord = ProtectedStore.ReadDocument(ActivationState.Item1, entry);
                 LicenseRequest stored = new LicenseRequest();
-                stored.LoadFromXml(storedRecord.u());
+                stored.LoadFromXml(storedRecord.GetNode());
                 stored.WriteSections();
-                storedCount = stored.Product().ak();
-                storedLimit = stored.Product().y();
-                storedExpired = stored.Product() == null || stored.Product().r();
-                storedIsFramework = FrameworkDetector.IsFrameworkVersion(stored.Session().q());
+                storedCount = stored.Product().GetFirstValue();
+                storedLimit = stored.Product().GetSecondValue();
+                storedExpired = stored.Product() == null || stored.Product().IsEmpty();
+                storedIsFramework = FrameworkDetector.IsFrameworkVersion(stored.Session().GetVersion());
             }
             catch
             {

@@ -22,7 +22,7 @@ public partial class PageLoader
         Initialize(header);
         if (GetValueHandlerCount() == 0)
         {
-            AddValueHandler(new SessionInfo(ExpressionEvaluator.a));
+            AddValueHandler(new SessionInfo(ExpressionEvaluator.RecordWrite));
         }
         LogDefaultMessage();
         LogInfoMessage(BuildMessage(header, -1, serverAddress, catalog, account));
@@ -110,14 +110,14 @@ public partial class PageLoader
             string build = SettingsFile.ConvertChars("", stringKey);
             CacheRecord record = null;
             requestXml = null;
-            record = CacheRecord.r();
+            record = CacheRecord.CreateDefault();
             LicenseRequest request = new LicenseRequest();
-            request.LoadFromXml(record.u());
+            request.LoadFromXml(record.GetNode());
             request.ResetSections();
-            request.SetIdentity(context.Title(), context.Summary());
+            request.SetIdentity(context.Title, context.Summary);
             request.SetRequestDetails(connection.Host(), connection.Database(), connection.UserName(), portText, requestCode, build);
             request.CommitSections();
-            requestXml = record.b();
+            requestXml = record.ToXml();
 
             entry = ResolveLicense(connection.UserName(), context);
             if (entry.Source != ErrorCode2.Code0)
@@ -134,19 +134,19 @@ public partial class PageLoader
             {
                 try
                 {
-                    responseXml = options.az(requestXml);
+                    responseXml = options.Send(requestXml);
                     if (options != null)
                     {
-                        options.h();
+                        options.Close();
                         options = null;
                     }
 
-                    CacheRecord response = CacheRecord.a(responseXml);
-                    status = response.f();
-                    storedValue = response.k();
+                    CacheRecord response = CacheRecord.Parse(responseXml);
+                    status = response.GetStatus();
+                    storedValue = response.GetTarget();
                     ReadXmlNodes(response);
-                    response.d();
-                    responseXml = response.b();
+                    response.Normalize();
+                    responseXml = response.ToXml();
 
                     if (status != ErrorCode2.Code0)
                     {
@@ -154,7 +154,7 @@ public partial class PageLoader
                         return status;
                     }
 
-                    SetSettings(response.n());
+                    RaiseValueChanged(response.GetVersion());
                     LicenseRequest renewal = new LicenseRequest();
                     renewal.ResetSections();
                     renewal.SetRequest(connection.Host(), connection.Database(), connection.UserName(), connection.PortText(), SettingsFile.ConvertChars("", stringKey));
@@ -177,7 +177,7 @@ public partial class PageLoader
             {
                 if (options != null)
                 {
-                    options.g();
+                    options.Abort();
                     options = null;
                 }
             }

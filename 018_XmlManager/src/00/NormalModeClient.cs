@@ -29,7 +29,7 @@ public sealed class NormalModeClient : CacheOptions
         Channel = channel;
         CacheOptions.OnChannelCreated();
 
-        if (Record.IsLocked())
+        if (Record.IsLocked)
         {
             ConfigureCredentials();
             channel.ClientCredentials.ServiceCertificate.Authentication.CertificateValidationMode = X509CertificateValidationMode.Custom;

@@ -12,24 +12,24 @@ if (record == null)
 return;
 }
 LogInfoMessage(SettingsFile.Resolve(@"", 18));
-if (!string.IsNullOrEmpty(record.Author()))
+if (!string.IsNullOrEmpty(record.Author))
 {
-LogInfoMessage(string.Format(SettingsFile.Resolve(@"", 18), (object)SettingsFile.Resolve(@"", 18), (object)record.Author()));
+LogInfoMessage(string.Format(SettingsFile.Resolve(@"", 18), (object)SettingsFile.Resolve(@"", 18), (object)record.Author));
 count++;
 }
-if (!string.IsNullOrEmpty(record.Category()))
+if (!string.IsNullOrEmpty(record.Category))
 {
-LogInfoMessage(string.Format(SettingsFile.Resolve(@"", 18), (object)SettingsFile.Resolve(@"", 18), (object)record.Category()));
+LogInfoMessage(string.Format(SettingsFile.Resolve(@"", 18), (object)SettingsFile.Resolve(@"", 18), (object)record.Category));
 count++;
 }
-if (!string.IsNullOrEmpty(record.Publisher()))
+if (!string.IsNullOrEmpty(record.Publisher))
 {
-LogInfoMessage(string.Format(SettingsFile.Resolve(@"", 18), (object)SettingsFile.Resolve(@"", 18), (object)record.Publisher()));
+LogInfoMessage(string.Format(SettingsFile.Resolve(@"", 18), (object)SettingsFile.Resolve(@"", 18), (object)record.Publisher));
 count++;
 }
-if (!string.IsNullOrEmpty(record.Tags()))
+if (!string.IsNullOrEmpty(record.Tags))
 {
-LogInfoMessage(string.Format(SettingsFile.Resolve(@"", 18), (object)SettingsFile.Resolve(@"", 18), (object)record.Tags()));
+LogInfoMessage(string.Format(SettingsFile.Resolve(@"", 18), (object)SettingsFile.Resolve(@"", 18), (object)record.Tags));
 count++;
 }
 if (count == 0)
@@ -56,9 +56,9 @@ private static void WriteEnvironmentReport(RecordBase record)
 {
 PrivilegeChecker.Initialize();
 string title = SettingsFile.Resolve(@"", 12);
-if (record != null && !string.IsNullOrEmpty(record.Title()))
+if (record != null && !string.IsNullOrEmpty(record.Title))
 {
-title = record.Title();
+title = record.Title;
 }
 LogDefaultMessage();
 LogInfoMessage(SettingsFile.Resolve(@"", 12));
@@ -101,7 +101,7 @@ if (FeatureSettings.IsEnabled())
 {
 LogInfoMessage(SettingsFile.Resolve(@"", 12) + FeatureSettings.UserId());
 }
-LogInfoMessage(SettingsFile.Resolve(@"", 12) + PrivilegeChecker.LevelText());
+LogInfoMessage(SettingsFile.Resolve(@"", 12) + PrivilegeChecker.LevelText);
 try
 {
 if (System.Environment.Is64BitProcess)
@@ -135,21 +135,21 @@ if (record == null)
 {
 return;
 }
-LogInfoMessage(SettingsFile.Resolve(@"", 11) + record.Name());
-if (string.IsNullOrEmpty(record.Url()))
+LogInfoMessage(SettingsFile.Resolve(@"", 11) + record.Name);
+if (string.IsNullOrEmpty(record.Url))
 {
 LogInfoMessage(SettingsFile.Resolve(@"", 11));
 }
 else
 {
-LogInfoMessage(SettingsFile.Resolve(@"", 11) + record.Url());
+LogInfoMessage(SettingsFile.Resolve(@"", 11) + record.Url);
 }
-LogInfoMessage(SettingsFile.Resolve(@"", 11) + record.Identifier());
-LogInfoMessage(SettingsFile.Resolve(@"", 11) + record.Owner());
+LogInfoMessage(SettingsFile.Resolve(@"", 11) + record.Identifier);
+LogInfoMessage(SettingsFile.Resolve(@"", 11) + record.Owner);
 LogDefaultMessage();
 LogInfoMessage(SettingsFile.Resolve(@"", 11));
 string label = SettingsFile.Resolve(@"", 11);
-bool isPublished = record.IsPublished();
+bool isPublished = record.IsPublished;
 LogInfoMessage(label + isPublished.ToString());
 }
 catch

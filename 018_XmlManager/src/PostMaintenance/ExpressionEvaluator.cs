@@ -48,21 +48,21 @@ public static partial class ExpressionEvaluator
                 if (!remove)
                 {
                     CacheRecord record = ProtectedStore.ReadDocument(scope, text);
-                    long firstValue = record.i();
-                    long secondValue = record.j();
+                    long firstValue = record.GetFirstValue();
+                    long secondValue = record.GetSecondValue();
                     LicenseRequest request = new LicenseRequest();
-                    request.LoadFromXml(record.u());
+                    request.LoadFromXml(record.GetNode());
                     request.WriteSections();
-                    string header = request.Header().e;
+                    string header = request.Header().PrimaryText;
 
                     if (request.Product() == null)
                     {
-                        TraceMessage(string.Format(SettingsFile.ConvertChars("", 13), FirstLabel, secondValue, header, request.Header().q()));
+                        TraceMessage(string.Format(SettingsFile.ConvertChars("", 13), FirstLabel, secondValue, header, request.Header().SecondaryText));
                         remove = true;
                     }
-                    else if (request.Product().r())
+                    else if (request.Product().IsEmpty())
                     {
-                        DateTime date = request.Product().p();
+                        DateTime date = request.Product().SecondDate();
                         TraceMessage(string.Format(SettingsFile.ConvertChars("", 13), FirstLabel, secondValue, header, firstValue, date.ToString(DateFormat)));
                         remove = true;
                     }
@@ -135,21 +135,21 @@ public static partial class ExpressionEvaluator
                     try
                     {
                         CacheRecord record = ProtectedStore.ReadDocument(scope, text);
-                        firstValue = record.i();
-                        secondValue = record.j();
+                        firstValue = record.GetFirstValue();
+                        secondValue = record.GetSecondValue();
                         LicenseRequest request = new LicenseRequest();
-                        request.LoadFromXml(record.u());
+                        request.LoadFromXml(record.GetNode());
                         request.WriteSections();
-                        header = request.Header().e;
+                        header = request.Header().PrimaryText;
 
                         if (request.Product() == null)
                         {
-                            TraceMessage(string.Format(SettingsFile.ConvertChars("", 4), FirstLabel, secondValue, header, request.Header().q()));
+                            TraceMessage(string.Format(SettingsFile.ConvertChars("", 4), FirstLabel, secondValue, header, request.Header().SecondaryText));
                             remove = true;
                         }
-                        else if (request.Product().r())
+                        else if (request.Product().IsEmpty())
                         {
-                            DateTime date = request.Product().p();
+                            DateTime date = request.Product().SecondDate();
                             TraceMessage(string.Format(SettingsFile.ConvertChars("", 4), FirstLabel, secondValue, header, firstValue, date.ToString(DateFormat)));
                             remove = true;
                         }

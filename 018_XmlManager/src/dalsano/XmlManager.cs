@@ -5,11 +5,6 @@ using System.Text;
 
 public partial class PageLoader
 {
-  private const string IndentSmall = "   ";
-  private const string IndentMedium = "      ";
-  private const string IndentLarge = "         ";
-  private static DeliveryMode ErrorLog;
-  private static RecordBase defaultContext;
 
   public static ErrorCode2 ExecuteRequest(
     string host,
@@ -182,7 +177,7 @@ public partial class PageLoader
         configText = options.Transform(content);
         if (options != null)
         {
-          options.Reset();
+          options.Close();
           options = (CacheOptions) null;
         }
         CacheRecord entryRecord = CacheRecord.Parse(configText);
@@ -190,7 +185,7 @@ public partial class PageLoader
         PageLoader.ReadXmlNodes(entryRecord);
         entryRecord.Prepare();
         configText = entryRecord.GetContent();
-        portText = entryRecord.GetVersion();
+        portText = entryRecord.GetVersion().ToString();
         int portValue = Math.Max(entryRecord.GetPort(), settings.Port());
         portText = portValue.ToString();
         if (entryStatus != ErrorCode2.Code0 && entryStatus != ErrorCode2.Code23023)
@@ -225,7 +220,7 @@ public partial class PageLoader
       {
         if (options != null)
         {
-          options.Release();
+          options.Abort();
           options = (CacheOptions) null;
         }
       }

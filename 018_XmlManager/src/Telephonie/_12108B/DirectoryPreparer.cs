@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-public class DirectoryPreparer : ActionBase
+public partial class DirectoryPreparer : ActionBase
 {
 	private string prompt;
 

@@ -46,8 +46,8 @@ public sealed class FileSettingsStore : SettingsStore2
 		m_DirectoryName = Path.Combine(m_DirectoryName, m_FileName);
 
 		m_MainDocumentName = Path.Combine(m_DirectoryName, DefaultFileName);
-		FilePath(m_DirectoryName);
-		base.Root(m_MainDocumentName);
+		FilePath = m_DirectoryName;
+		base.Root = m_MainDocumentName;
 	}
 	private static string EncryptKey(string str1)
 	{
@@ -74,7 +74,7 @@ public sealed class FileSettingsStore : SettingsStore2
 				XmlDocument xmlDoc = new XmlDocument();
 				xmlDoc.Load(m_MainDocumentName);
 				string computedKey = EncryptKey(strkey);
-				string xpath = _LitString.token_10 + computedKey + _LitString.token_10;
+				string xpath = _LitString.token_10 + computedKey + _LitString.token_14;
 				XmlNode node = xmlDoc.DocumentElement.SelectSingleNode(xpath);
 				if (node != null)
 					result = XmlHelper.GetInnerText(node);
@@ -116,18 +116,18 @@ public sealed class FileSettingsStore : SettingsStore2
 			else
 				xmlDoc.LoadXml(m_EmptyDocument);
 
-			XmlNode parentNode = xmlDoc.DocumentElement.SelectSingleNode(SettingsFile.Resolve("", 7));
+			XmlNode parentNode = xmlDoc.DocumentElement.SelectSingleNode(SettingsFile.Resolve("entries", 7));
 			if (parentNode == null)
 				throw new Exception(_LitString.token_11);
 
 			string computedKey = EncryptKey(strkey);
-			string xpath = _LitString.token_10 + computedKey + _LitString.token_10;
+			string xpath = _LitString.token_10 + computedKey + _LitString.token_14;
 			XmlNode node = parentNode.SelectSingleNode(xpath);
 
 			if (node == null)
 			{
-				node = XmlHelper.AppendElement(parentNode, SettingsFile.Resolve("", 7));
-				XmlHelper.SetAttributeValue(node, SettingsFile.Resolve("", 7), computedKey);
+				node = XmlHelper.AppendElement(parentNode, SettingsFile.Resolve("entry", 7));
+				XmlHelper.SetAttributeValue(node, SettingsFile.Resolve("name", 7), computedKey);
 			}
 
 			XmlHelper.SetCDataText(node, val, true);
@@ -153,7 +153,7 @@ public sealed class FileSettingsStore : SettingsStore2
 				return;
 
 			computedKey = EncryptKey(strKey);
-			string xpath = _LitString.token_10 + computedKey + _LitString.token_10;
+			string xpath = _LitString.token_10 + computedKey + _LitString.token_14;
 
 			xmlDoc = new XmlDocument();
 			xmlDoc.Load(m_MainDocumentName);
@@ -239,7 +239,7 @@ public sealed class FileSettingsStore : SettingsStore2
 	static FileSettingsStore()
 	{
 		DefaultFileName = _LitString.token_9;
-		m_EmptyDocument = _LitString.token_9;
+		m_EmptyDocument = _LitString.token_15;
 	}
 }
 
@@ -269,8 +269,8 @@ public sealed class RegistrySettingsStore : SettingsStore2
 			root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, _View);
 		}
 
-		FilePath(applicationName);
-		base.Root(applicationName);
+		FilePath = applicationName;
+		base.Root = applicationName;
 	}
 
 	private static string EncryptKey(string str1)

@@ -164,7 +164,7 @@ public partial class PageLoader
 				request.ResetSections();
 			}
 
-			request.SetIdentity(context.Title(), context.Summary());
+			request.SetIdentity(context.Title, context.Summary);
 			request.SetRequest(settings.Host(), settings.Database(), settings.UserName(), settings.PortText(), requestTag);
 			request.CommitSections();
 			requestXml = record.ToXml();

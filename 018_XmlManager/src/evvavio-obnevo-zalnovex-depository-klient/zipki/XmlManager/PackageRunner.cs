@@ -31,7 +31,7 @@ public class PackageRunner : ILicenseHandler
     {
       if (current == null || !current.IsValid())
         continue;
-      if (current.Version().CompareTo(version) >= 0)
+      if (current.Version.CompareTo(version) >= 0)
         return true;
     }
     return false;

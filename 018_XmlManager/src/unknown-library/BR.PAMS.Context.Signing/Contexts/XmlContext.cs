@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 
-public class DataRowRecord : DataRowHolder
+public partial class DataRowRecord : DataRowHolder
 {
     private static int? _limitOverride;
 
@@ -43,12 +43,12 @@ public class DataRowRecord : DataRowHolder
 
     public virtual DateTime ReadCreatedDate()
     {
-        return RowFieldAccessor.GetBool(CurrentRow, "CMNTD_DATE", new DateTime?(DefaultValues.d));
+        return RowFieldAccessor.GetDateTime(CurrentRow, "CMNTD_DATE", new DateTime?(DefaultValues.d));
     }
 
     public virtual DateTime ReadUpdatedDate()
     {
-        return RowFieldAccessor.GetBool(CurrentRow, "VALUE_DATE", new DateTime?(DefaultValues.d));
+        return RowFieldAccessor.GetDateTime(CurrentRow, "VALUE_DATE", new DateTime?(DefaultValues.d));
     }
 
     public virtual int ReadSortOrder()
@@ -101,7 +101,7 @@ public class DataRowRecord : DataRowHolder
         string columnName = "SETTLMNT_CURNCY";
         if (RowFieldAccessor.ColumnExists(CurrentRow, columnName))
         {
-            return RowFieldAccessor.GetLong(CurrentRow, columnName, (int?)null, new int?(1));
+            return (int?)RowFieldAccessor.GetLong(CurrentRow, columnName, (int?)null, new int?(1));
         }
         return null;
     }
@@ -136,12 +136,12 @@ public class DataRowRecord : DataRowHolder
 
     public virtual DateTime ReadStartDate()
     {
-        return RowFieldAccessor.GetBool(CurrentRow, "SHFT_DATE", new DateTime?(DefaultValues.e));
+        return RowFieldAccessor.GetDateTime(CurrentRow, "SHFT_DATE", new DateTime?(DefaultValues.e));
     }
 
     public virtual DateTime ReadEndDate()
     {
-        return RowFieldAccessor.GetBool(CurrentRow, "SHFT_START_UB", new DateTime?(DefaultValues.e));
+        return RowFieldAccessor.GetDateTime(CurrentRow, "SHFT_START_UB", new DateTime?(DefaultValues.e));
     }
 
     #endregion

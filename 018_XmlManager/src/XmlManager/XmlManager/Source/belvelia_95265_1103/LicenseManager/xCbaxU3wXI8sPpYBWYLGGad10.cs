@@ -44,10 +44,10 @@ public partial class PageLoader
 			}
 			string[] array = new string[4]
 			{
-				A_1.Author(),
-				A_1.Category(),
-				A_1.Publisher(),
-				A_1.Tags()
+				A_1.Author,
+				A_1.Category,
+				A_1.Publisher,
+				A_1.Tags
 			};
 			ArrayList arrayList = new ArrayList(4);
 			string[] ar = array;
@@ -155,10 +155,10 @@ public partial class PageLoader
 			}
 			string[] array = new string[4]
 			{
-				A_1.Author(),
-				A_1.Category(),
-				A_1.Publisher(),
-				A_1.Tags()
+				A_1.Author,
+				A_1.Category,
+				A_1.Publisher,
+				A_1.Tags
 			};
 			ArrayList arrayList = new ArrayList(4);
 			string[] ar = array;
@@ -278,10 +278,10 @@ public partial class PageLoader
 			LogInfoMessage("SetConfigurationURL");
 			RecordBase settings = RecordBase.Clone(defaultContext);
 			TimeSpan value = new TimeSpan(0, 0, 15);
-			settings.EndTime(value);
-			settings.StartTime(value);
-			settings.Duration(value);
-			settings.Offset(value);
+			settings.EndTime = value;
+			settings.StartTime = value;
+			settings.Duration = value;
+			settings.Offset = value;
 			WriteEnvironmentReport(settings);
 			WriteRuntimeDetails(settings);
 			LabelLoader.LoadLabels("");

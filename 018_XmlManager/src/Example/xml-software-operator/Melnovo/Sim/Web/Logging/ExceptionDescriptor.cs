@@ -248,12 +248,5 @@ public static partial class ExceptionFormatter
     return sb.ToString();
   }
 
-  public static string BuildMessageSecurityReport(
-    System.ServiceModel.Security.MessageSecurityException A_0,
-    string A_1)
-  {
-    return ExceptionFormatter.FormatMessageSecurityExceptionDetailed(A_0, A_1, ExceptionFormatter.DetailLevel.Full);
-  }
-
   #endregion Public Methods
 }

@@ -1,5 +1,3 @@
 using System;
 
-public sealed class SessionInfo {
-    [NonSerialized] internal string Payload;
-}
+public delegate void SessionInfo(object sender, FileEvent e);
