@@ -156,7 +156,7 @@ namespace Xml_Comparator
         {
             if (Action != null)
             {
-                if (e.RowIndex > 0 && e.RowIndex < GridView.RowCount)
+                if (e.RowIndex >= 0 && e.RowIndex < GridView.RowCount)
                 {
                     DataGridViewRow row = GridView.Rows[e.RowIndex];
                     if (row != null)
@@ -273,7 +273,7 @@ namespace Xml_Comparator
         {
             if (cDataTable != null)
             {
-                DataRowCollection Collection = cDataTable.AsDataView().ToTable(true, ComparatorConstants.COL_COMPONENT).Rows;
+                DataRowCollection Collection = new DataView(cDataTable).ToTable(true, ComparatorConstants.COL_COMPONENT).Rows;
                 if (btnFilterComponent.DropDownItems.Count != Collection.Count)
                 {
                     btnFilterComponent.DropDownItems.Clear();

@@ -7,7 +7,7 @@ using System.Xml.Linq;
 
 namespace Xml_Comparator
 {
-    class ComparatorConstants
+    public class ComparatorConstants
     {
         public static String EL_VERTEX = "vertex";
         public static String EL_ROW = "row";

@@ -32,7 +32,7 @@ namespace Xml_Comparator
             var results = ComparatorConstants.createResultsTable();
             ComparisonMatcher matcher;
 
-            if( Options.ComparisonType != ComparatorOptions.TYPE_SIMPLE )
+            if( Options.ComparisonType != ComparatorOptions.CompareType.Simple )
                 matcher = new ComplexComparisonMatcher( oHelper );
             else
                 matcher = new SimpleComparisonMatcher( oHelper );
