@@ -267,7 +267,9 @@ internal partial class XmlDocumentEventHandler
 	}
 }
 
-public class UEvaluate : IDisposable
+namespace EvaluateLib
+{
+public partial class UEvaluate : IDisposable
 {
 	private unsafe WEvaluate* pEv;
 
@@ -301,6 +303,7 @@ public class UEvaluate : IDisposable
 		GC.SuppressFinalize(this);
 		GC.KeepAlive(this);
 	}
+}
 }
 
 namespace c

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using MFCMIFC80;
 
 using XmlFormDesigner;
 using XmlFormManager;

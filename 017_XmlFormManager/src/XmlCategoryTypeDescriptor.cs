@@ -38,7 +38,8 @@ namespace XmlFormDesigner
 
                 ArrayList arr_peer_prop = new ArrayList();
                 xmlCategoryWriter.ForEachParameter((p) => {
-                    arr_peer_prop.Add(createParameterDescriptor(p, xmlParamlist));
+                    var descriptor = createParameterDescriptor(p, xmlParamlist);
+                    if (descriptor != null) arr_peer_prop.Add(descriptor);
                 });
 
                 arr_peer_prop.Sort();

@@ -24,7 +24,7 @@ namespace XmlFormManager
         public abstract void FormatXml(XmlElement xml);
         public abstract void RemoveSelf();
         public event EventHandler<PropertyEventArgs> OnChanged;
-        protected void SetProperty<T>(ref T field, T value, string property_name)
+        protected void SetProperty<T>(ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string property_name = null)
         {
             object old_value = field;
             field = value;

@@ -15,7 +15,7 @@ using System.Xml.Schema;
 using System.Drawing;
 using XmlFormManager.Properties;
 using XmlFormManager.Editor;
-using ManagedTools.Exceptions;
+using CLS_Utility;
 
 namespace XmlFormManager
 {

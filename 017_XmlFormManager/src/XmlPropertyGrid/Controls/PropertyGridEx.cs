@@ -34,7 +34,7 @@ namespace XmlFormManager.Editor
             Enter += new EventHandler(this.propertyGrid_Enter);
 
             // find Scrollbar
-            Control pgvControl = PropertyGridEx.FindControl(this.Controls, "PropertyGridView");
+            Control pgvControl = PropertyGridEx.FindControl(this.Controls, "PropertyGridView") ?? getGridControl();
             if (pgvControl != null)
             {
                 System.Reflection.FieldInfo sbInfo = pgvControl.GetType().GetField("scrollBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -49,8 +49,7 @@ namespace XmlFormManager.Editor
             }
 
             // find Toolstrip
-            oToolStrip = (ToolStrip)this.GetType().BaseType.InvokeMember
-                ("toolStrip", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, this, null);
+            oToolStrip = (ToolStrip)GridField(this, typeof(PropertyGrid), "toolStrip", "toolbar");
             if (oToolStrip != null)
                 oToolStrip.Renderer = new ToolStripSystemRenderer();
         }
@@ -158,7 +157,17 @@ namespace XmlFormManager.Editor
 
             System.Reflection.FieldInfo fi = pgControl.GetType().GetField("allGridEntries", System.Reflection.BindingFlags.DeclaredOnly |
                         System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            return (GridItemCollection)fi.GetValue(pgControl);
+            if (fi != null)
+                return (GridItemCollection)fi.GetValue(pgControl);
+            // Mono's grid view keeps no flat list: collect the entries under the root
+            GridItemCollection all = (GridItemCollection)Activator.CreateInstance(typeof(GridItemCollection), true);
+            MethodInfo add = typeof(GridItemCollection).GetMethod("Add", BindingFlags.NonPublic | BindingFlags.Instance);
+            Action<GridItem> collect = null;
+            collect = item => { foreach (GridItem child in item.GridItems) { add.Invoke(all, new object[] { child }); collect(child); } };
+            GridItem root = GridField(this, typeof(PropertyGrid), "root_grid_item") as GridItem;
+            if (root != null)
+                collect(root);
+            return all;
         }
 
         public GridItem findGridItem(int index)
@@ -260,9 +269,28 @@ namespace XmlFormManager.Editor
         /// Return the internal PropertyGridView
         public Control getGridControl()
         {
-            Control gridView = (Control)typeof(PropertyGrid).InvokeMember("gridView",
-                           BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField, null, this, null);
-            return gridView;
+            return (Control)GridField(this, typeof(PropertyGrid), "gridView", "property_grid_view");
+        }
+
+        /// Value of the first of the named private fields that the type has (names differ between .NET and Mono)
+        static object GridField(object target, Type type, params string[] names)
+        {
+            foreach (string name in names)
+            {
+                FieldInfo fi = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                if (fi != null)
+                    return fi.GetValue(target);
+            }
+            return null;
+        }
+
+        /// Width of the label column: .NET keeps it in labelWidth, Mono in SplitterLocation
+        int getLabelWidth()
+        {
+            Control gridView = getGridControl();
+            object lw = GridField(gridView, gridView.GetType(), "labelWidth")
+                ?? gridView.GetType().GetProperty("SplitterLocation", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public)?.GetValue(gridView, null);
+            return lw is int ? (int)lw : -1;
         }
 
         // The special control which is used to edit in line styls
@@ -312,7 +340,8 @@ namespace XmlFormManager.Editor
             {
                 Control gridView = getGridControl();
                 BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public;
-                return (int)gridView.GetType().GetProperty("InternalLabelWidth", flags).GetValue(gridView, BindingFlags.GetProperty, null, null, null);
+                PropertyInfo pi = gridView.GetType().GetProperty("InternalLabelWidth", flags);
+                return pi != null ? (int)pi.GetValue(gridView, BindingFlags.GetProperty, null, null, null) : getLabelWidth();
             }
         }
         #endregion
@@ -320,23 +349,21 @@ namespace XmlFormManager.Editor
         #region Forward call
         public void setSplitterPosition(int pos)
         {
-            object temp = typeof(PropertyGrid).InvokeMember("gridView",
-                           BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField, null, this, null);
-            temp.GetType().InvokeMember("MoveSplitterTo", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod, null, temp, new Object[] { pos });
+            object temp = getGridControl();
+            MethodInfo move = temp.GetType().GetMethod("MoveSplitterTo", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (move != null)
+                move.Invoke(temp, new Object[] { pos });
+            else if (Width > 0) // Mono: the splitter is set as a fraction of the width
+                temp.GetType().GetProperty("SplitterPercent", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public)?.SetValue(temp, Math.Min(0.95, Math.Max(0.05, (double)pos / Width)), null);
 
             // set DrawFlatToolbar through reflection
             PropertyInfo pi = GetType().GetProperty("DrawFlatToolbar", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
-            pi.SetValue(this, true, null);
+            pi?.SetValue(this, true, null);
         }
 
         protected override void OnResize(EventArgs e)
         {
-            object temp = typeof(PropertyGrid).InvokeMember("gridView",
-                           BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField, null, this, null);
-            object lw = temp.GetType().InvokeMember("labelWidth", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, temp, null);
-            int pos = -1;
-            if (lw is int)
-                pos = (int)lw;
+            int pos = getLabelWidth();
 
             base.OnResize(e);
 
@@ -353,13 +380,7 @@ namespace XmlFormManager.Editor
         {
             get 
             {
-                object temp = typeof(PropertyGrid).InvokeMember("gridView",
-                               BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField, null, this, null);
-                object lw = temp.GetType().InvokeMember("labelWidth", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, temp, null);
-                int pos = -1;
-                if (lw is int)
-                    pos = (int)lw;
-                return pos;
+                return getLabelWidth();
             }
             set
             {
@@ -372,10 +393,7 @@ namespace XmlFormManager.Editor
         {
             get
             {
-                object temp = typeof(PropertyGrid).InvokeMember("gridView",
-                               BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.GetField, null, this, null);
-
-                return (double)((int)temp.GetType().InvokeMember("labelWidth", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.GetField, null, temp, null)) / Width;
+                return (double)getLabelWidth() / Width;
             }
             set
             {
@@ -428,6 +446,9 @@ namespace XmlFormManager.Editor
  
                     }
                 }
+                Panel help = GridField(this, typeof(PropertyGrid), "help_panel") as Panel; // Mono
+                if (help != null)
+                    return help.Height / Font.Height;
             }
             catch (Exception ex)
             {
@@ -457,8 +478,14 @@ namespace XmlFormManager.Editor
  
                         HelpVisible = true; // show it 
               
-                        break;
+                        return;
                     }
+                }
+                Panel help = GridField(this, typeof(PropertyGrid), "help_panel") as Panel; // Mono
+                if (help != null)
+                {
+                    help.Height = lines * Font.Height;
+                    HelpVisible = true;
                 }
             }
             catch (Exception ex)
@@ -475,7 +502,7 @@ namespace XmlFormManager.Editor
         #endregion
         public static bool IsCtrlKeyDown()
         {
-            return (((int)GetKeyState(Keys.ControlKey) & 1) == 1);
+            return (Control.ModifierKeys & Keys.Control) == Keys.Control;
         }
         private static KeyStates GetKeyState(Keys key)
         {

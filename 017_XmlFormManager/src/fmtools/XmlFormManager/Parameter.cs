@@ -106,7 +106,7 @@ namespace XmlFormManager
 
     public virtual XmlNode FormatDefaultParamlist(XmlElement xml_paramlist)
     {
-      XmlElement xml_param = xml_paramlist.SelectSingleNode(string.Format("{0}[{1}='{2}']", "param", "name", Name)) as XmlElement;
+      XmlElement xml_param = xml_paramlist.SelectSingleNode(string.Format("{0}[@{1}='{2}']", "param", "name", Name)) as XmlElement;
       if (xml_param == null)
       {
         xml_param = xml_paramlist.OwnerDocument.CreateElement("param");

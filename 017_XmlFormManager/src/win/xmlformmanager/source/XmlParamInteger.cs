@@ -217,7 +217,7 @@ namespace XmlFormManager
             } else if (rxSubstitution.IsMatch(newvalue)) {
                 return string.Empty;
             } else if (rxVariable.IsMatch(newvalue)) {
-                if (Content == ContentType.All) {
+                if (Content == ContentType.Variable) {
                     return string.Empty;
                 } else {
                     return string.Format("Variable '{0}' not allowed in this parameter.", newvalue);
