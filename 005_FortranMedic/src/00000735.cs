@@ -81,7 +81,7 @@ public class Logger : IPipeline
                 NetFrameworkCheck check = new NetFrameworkCheck();
                 check.SetTarget(kind);
                 check.DetectFramework();
-                if (check.IsInstalled() && !checks.ContainsKey(check.BuildDescription()))
+                if (check.IsInstalled && !checks.ContainsKey(check.BuildDescription()))
                 {
                     object value = check;
                     checks.Add(check.BuildDescription(), value);
@@ -250,7 +250,7 @@ public class Logger : IPipeline
             while (dictionaryEnumerator.MoveNext())
             {
                 DictionaryEntry dictionaryEntry = (DictionaryEntry)dictionaryEnumerator.Current;
-                if (((NetFrameworkCheck)dictionaryEntry.Value).Target() == kind)
+                if (((NetFrameworkCheck)dictionaryEntry.Value).Target == kind)
                 {
                     return true;
                 }
@@ -315,11 +315,11 @@ public class Logger : IPipeline
             {
                 DictionaryEntry dictionaryEntry = (DictionaryEntry)dictionaryEnumerator.Current;
                 NetFrameworkCheck check = (NetFrameworkCheck)dictionaryEntry.Value;
-                if ((int)check.Target() < (int)kind)
+                if ((int)check.Target < (int)kind)
                 {
                     continue;
                 }
-                bool targetExtended = IsExtendedKind(check.Target());
+                bool targetExtended = IsExtendedKind(check.Target);
                 if (!extended || targetExtended)
                 {
                     return true;

@@ -40,7 +40,7 @@ public partial class CacheBootstrapper : ReportBase
 		{
 			return result;
 		}
-		string text3 = Path.Combine(this.OutputPath, TimestampForm.DecodeString("Q+k#", 17));
+		string text3 = System.IO.Path.Combine(this.OutputPath, TimestampForm.DecodeString("Q+k#", 17));
 		if (!File.Exists(text3))
 		{
 			return result;

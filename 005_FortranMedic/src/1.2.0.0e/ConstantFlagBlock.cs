@@ -241,7 +241,7 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		{
 			return;
 		}
-		ProgramFilesPath = Path.Combine(FolderLocator.LocalRoot(), TimestampForm.DecodeString("", 8));
+		ProgramFilesPath = Path.Combine(FolderLocator.LocalRoot, TimestampForm.DecodeString("", 8));
 		ProgramFilesExists = Directory.Exists(ProgramFilesPath);
 		if (ProgramFilesExists)
 		{

@@ -29,7 +29,7 @@ public class InstallChecker : IMessage
 				return false;
 			}
 			LibraryPathResolver resolver = LibraryPathResolver.Instance();
-			if (resolver == null || !resolver.f())
+			if (resolver == null || !resolver.IsConfigured())
 			{
 				MessageBox.Show(TimestampForm.DecodeString("\0", stringId), this.title);
 				return false;
@@ -38,7 +38,7 @@ public class InstallChecker : IMessage
 			{
 				return false;
 			}
-			string libraryFolder = LibraryPathResolver.Instance().g();
+			string libraryFolder = LibraryPathResolver.Instance().InstallDirectory();
 			if (string.IsNullOrEmpty(libraryFolder))
 			{
 				MessageBox.Show(TimestampForm.DecodeString("\0", stringId), this.title);

@@ -204,17 +204,17 @@ public partial class AppConfiguration : ReportBase
                 }
 
                 XmlDocumentLoader document = (XmlDocumentLoader)ObjectCache.Find(header);
-                if (document.State() == XmlDocumentLoader.LoadState.Validating)
+                if (document.State == XmlDocumentLoader.LoadState.Validating)
                 {
-                    messageId = Reporter.Register(new TextLinesFileWriter(document.SourcePath(), header));
-                    Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key) + header + TimestampForm.DecodeString("", key) + document.Label() + TimestampForm.DecodeString("", key));
-                    Options.AddWithKey(messageId, ReportBase.DetailPrefix + TimestampForm.DecodeString("", key) + document.Description());
+                    messageId = Reporter.Register(new TextLinesFileWriter(document.SourcePath, header));
+                    Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key) + header + TimestampForm.DecodeString("", key) + document.Label + TimestampForm.DecodeString("", key));
+                    Options.AddWithKey(messageId, ReportBase.DetailPrefix + TimestampForm.DecodeString("", key) + document.Description);
                 }
-                else if (document.State() == XmlDocumentLoader.LoadState.Saving)
+                else if (document.State == XmlDocumentLoader.LoadState.Saving)
                 {
-                    messageId = Reporter.Register(new TextLinesFileWriter(document.SourcePath(), header));
-                    Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key) + header + TimestampForm.DecodeString("", key) + document.Label() + TimestampForm.DecodeString("", key) + ArgumentText);
-                    Options.AddWithKey(messageId, ReportBase.DetailPrefix + TimestampForm.DecodeString("", key) + document.Description());
+                    messageId = Reporter.Register(new TextLinesFileWriter(document.SourcePath, header));
+                    Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key) + header + TimestampForm.DecodeString("", key) + document.Label + TimestampForm.DecodeString("", key) + ArgumentText);
+                    Options.AddWithKey(messageId, ReportBase.DetailPrefix + TimestampForm.DecodeString("", key) + document.Description);
                 }
             }
         }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 
 /// <summary>
 /// Base of the diagnostic checks. RunFirst collects, RunSecond analyses (through p or v), RunThird writes the
@@ -19,6 +21,8 @@ public abstract class ReportBase
 	public static string l = "  > ";
 	public static string Bullet = "  * ";
 	public static string ListHeader = "  ";
+	public static string ItemPrefix = "      ";
+	public static string SubItemPrefix = "          ";
 	public static string Separator = "----------------------------------------";
 	public static string PrimaryDistribution = "Primary";
 	public static string SecondaryDistribution = "Secondary";
@@ -141,4 +145,65 @@ public abstract class ReportBase
 	public static void StartGroup() { d(); }
 
 	public static void Reset() { d(); }
+
+	public static void Out(string text) { f(text); }
+
+	public static void WriteText(string text) { f(text); }
+
+	public static void WriteItem(object actionId, string text) { a(actionId, text); }
+
+	public static void Report(object actionId, string text) { a(actionId, text); }
+
+	public static void Report(string text, bool emphasis) { a(text, emphasis); }
+
+	public static void NewSection() { d(); }
+
+	/// <summary>The files in the folder that match the pattern (none when the folder is missing).</summary>
+	protected string[] a(string folder, string pattern)
+	{
+		try
+		{
+			if (!string.IsNullOrEmpty(folder) && Directory.Exists(folder))
+			{
+				return Directory.GetFiles(folder, string.IsNullOrEmpty(pattern) ? "*" : pattern);
+			}
+		}
+		catch (Exception)
+		{
+		}
+		return new string[0];
+	}
+
+	/// <summary>
+	/// The folders of a path list (separated by ';') that hold the file, looked for in the folder itself or,
+	/// when subFolder is given, in that subfolder.
+	/// </summary>
+	protected string[] a(string pathList, string fileName, string subFolder)
+	{
+		List<string> found = new List<string>();
+		if (string.IsNullOrEmpty(pathList) || string.IsNullOrEmpty(fileName))
+		{
+			return found.ToArray();
+		}
+		foreach (string entry in pathList.Split(';'))
+		{
+			try
+			{
+				string folder = Environment.ExpandEnvironmentVariables(entry.Trim().Trim('"'));
+				if (folder.Length == 0)
+				{
+					continue;
+				}
+				string look = string.IsNullOrEmpty(subFolder) ? folder : Path.Combine(folder, subFolder);
+				if (File.Exists(Path.Combine(look, fileName)) && !found.Contains(folder))
+				{
+					found.Add(folder);
+				}
+			}
+			catch (Exception)
+			{
+			}
+		}
+		return found.ToArray();
+	}
 }

@@ -228,8 +228,8 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			}
 
 			this.msDocumentsPath = FolderLocator.GetFolderPathByKind(FolderLocator.FolderKind.Documents);
-			this.msProgramFilesRoot = FolderLocator.ProgramFilesRoot();
-			this.msLocalRoot = FolderLocator.LocalRoot();
+			this.msProgramFilesRoot = FolderLocator.ProgramFilesRoot;
+			this.msLocalRoot = FolderLocator.LocalRoot;
 			this.msDriveFolders = this.FindDriveFolders();
 			this.maRootFolders = this.FindTopFolders(this.msProgramFilesRoot, this.msLocalRoot);
 			this.maNestedFolders = this.FindNestedFolders(this.msProgramFilesRoot, this.msLocalRoot);
@@ -971,7 +971,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 
 		try
 		{
-			string localRoot = FolderLocator.LocalRoot();
+			string localRoot = FolderLocator.LocalRoot;
 			if (Directory.Exists(localRoot))
 			{
 				string[] localEntries = Directory.GetFileSystemEntries(localRoot, TimestampForm.DecodeString("", 15), SearchOption.TopDirectoryOnly);
@@ -1016,10 +1016,10 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			string[] excluded = new string[]
 			{
 				Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFilesX86),
-				Path.Combine(FolderLocator.LocalRoot(), TimestampForm.DecodeString("", 15)),
+				Path.Combine(FolderLocator.LocalRoot, TimestampForm.DecodeString("", 15)),
 				Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-				FolderLocator.ProgramFilesRoot(),
-				FolderLocator.LocalRoot()
+				FolderLocator.ProgramFilesRoot,
+				FolderLocator.LocalRoot
 			};
 			for (int index = 0; index < excluded.Length; index++)
 			{

@@ -152,14 +152,14 @@ public class RegistryKeyScanner : ReportBase, IPipeline
                     }
                 }
             }
-            if (this.entries != null && this.entries.Count > 0)
+            if (this.entries != null && this.entries.Count() > 0)
             {
                 ReportBase.d();
                 ReportBase.a(null, ReportBase.BasePrefix + global::TimestampForm.DecodeString("", num));
-                for (int i = 0; i < this.entries.Count; i++)
+                for (int i = 0; i < this.entries.Count(); i++)
                 {
-                    CacheEntry entry = (CacheEntry)this.entries.Items[i];
-                    ReportBase.a(entry.Value, ReportBase.ty + entry.Key);
+                    CacheEntry entry = (CacheEntry)this.entries.Items()[i];
+                    ReportBase.a(entry.Value(), ReportBase.ty + entry.Key());
                 }
             }
         }

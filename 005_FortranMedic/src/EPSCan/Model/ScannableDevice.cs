@@ -10,26 +10,16 @@ public class EntryCache
     [NonSerialized]
     internal string title;
 
-    public ArrayList Items
+    public ArrayList Items()
     {
-        get
-        {
-            return _scanSize;
-        }
-        private set
-        {
-            _scanSize = value;
-        }
+        return _scanSize;
     }
 
-    public int Count
+    public int Count()
     {
-        get
-        {
-            if (Items == null)
-                return 0;
-            return Items.Count;
-        }
+        if (Items() == null)
+            return 0;
+        return Items().Count;
     }
 
     /// <summary>
@@ -37,7 +27,7 @@ public class EntryCache
     /// </summary>
     public EntryCache()
     {
-        Items = new ArrayList();
+        _scanSize = new ArrayList();
     }
 
     /// <summary>
@@ -74,9 +64,9 @@ public class EntryCache
 
             if (option != null)
             {
-                if (!string.IsNullOrEmpty(option.Key))
+                if (!string.IsNullOrEmpty(option.Key()))
                 {
-                    this.Items.Add(option);
+                    this.Items().Add(option);
                 }
             }
         }
@@ -102,12 +92,12 @@ public class EntryCache
                 if (option != null)
                 {
                     var userSetting = new CacheEntry(Reporter.a(option), Key);
-                    this.Items.Add(userSetting);
+                    this.Items().Add(userSetting);
                 }
                 else
                 {
                     var userSetting = new CacheEntry(null, Key);
-                    this.Items.Add(userSetting);
+                    this.Items().Add(userSetting);
                 }
             }
         }
@@ -131,7 +121,7 @@ public class EntryCache
             if (!string.IsNullOrEmpty(Key))
             {
                 var userSetting = new CacheEntry(option, Key);
-                this.Items.Add(userSetting);
+                this.Items().Add(userSetting);
             }
         }
         catch

@@ -7,8 +7,8 @@ public class CacheEntry
     [NonSerialized]
     internal string label;
 
-    public object Value { get => _value; private set => _value = value; }
-    public string Key { get => _key; private set => _key = value; }
+    public object Value() => _value;
+    public string Key() => _key;
 
     /// <summary>
     /// Initialises a new instance of <see cref="CacheEntry"/> class by setting the entry value and its key.

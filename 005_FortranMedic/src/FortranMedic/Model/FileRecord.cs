@@ -109,7 +109,7 @@ public class FileRecord : XmlDocumentLoader
     {
         int key = 10;
         base.Initialize();
-        base.SourcePath(sourcePath);
+        base.SourcePath = sourcePath;
         this.SetFilePath(filePath);
         this.atLeastMinimum = (string.Compare(this.FilePath(), TimestampForm.DecodeString("", key)) >= 0);
         string text;
@@ -121,7 +121,7 @@ public class FileRecord : XmlDocumentLoader
         {
             text = TimestampForm.DecodeString("", key);
         }
-        base.Label(text);
+        base.Label = text;
         this.SetLastWriteTime(TimestampForm.DecodeString("", key));
         this.SetSourcePath("");
         this.SetLabel("");
@@ -135,15 +135,15 @@ public class FileRecord : XmlDocumentLoader
             || (string.Compare(this.FilePath(), TimestampForm.DecodeString("", key)) >= 0
                 && string.Compare(this.FilePath(), TimestampForm.DecodeString("", key)) <= 0))
         {
-            base.IsLoaded(true);
+            base.IsLoaded = true;
             return;
         }
-        base.IsLoaded(false);
+        base.IsLoaded = false;
     }
 
     public void Initialize()
     {
-        base.State(LoadState.Idle);
+        base.State = LoadState.Idle;
     }
 
     public override LoadState GetFailedState()
@@ -151,46 +151,46 @@ public class FileRecord : XmlDocumentLoader
         int key = 1;
         try
         {
-            if (base.State() != LoadState.Idle)
+            if (base.State != LoadState.Idle)
             {
-                return base.State();
+                return base.State;
             }
-            if (!base.IsLoaded())
+            if (!base.IsLoaded)
             {
-                base.State(LoadState.Loaded);
-                return base.State();
+                base.State = LoadState.Loaded;
+                return base.State;
             }
-            base.State(LoadState.Failed);
+            base.State = LoadState.Failed;
             if (string.IsNullOrEmpty(this.FilePath()))
             {
-                base.State(LoadState.Loading);
-                return base.State();
+                base.State = LoadState.Loading;
+                return base.State;
             }
-            if (!base.IsNonEmpty(base.SourcePath()))
+            if (!base.IsNonEmpty(base.SourcePath))
             {
-                base.State(LoadState.Parsed);
-                return base.State();
+                base.State = LoadState.Parsed;
+                return base.State;
             }
-            base.Description(Path.Combine(base.SourcePath(), base.Label()));
-            if (!base.FileExists(base.Description()))
+            base.Description = Path.Combine(base.SourcePath, base.Label);
+            if (!base.FileExists(base.Description))
             {
-                base.State(LoadState.Validating);
-                return base.State();
+                base.State = LoadState.Validating;
+                return base.State;
             }
-            FileInfo info = new FileInfo(base.Description());
+            FileInfo info = new FileInfo(base.Description);
             if (info != null)
             {
                 this.SetFileLength(info.Length);
             }
-            base.State(LoadState.Reset);
-            if (base.CanOpenFile(base.Description()))
+            base.State = LoadState.Reset;
+            if (base.CanOpenFile(base.Description))
             {
-                base.State(LoadState.Validated);
-                return base.State();
+                base.State = LoadState.Validated;
+                return base.State;
             }
-            this.UpdateLastWriteTime(base.Description());
-            base.State(LoadState.Saving);
-            string[] lines = File.ReadAllLines(base.Description());
+            this.UpdateLastWriteTime(base.Description);
+            base.State = LoadState.Saving;
+            string[] lines = File.ReadAllLines(base.Description);
             this.SetMatchCount(0);
             if (lines != null)
             {
@@ -210,19 +210,19 @@ public class FileRecord : XmlDocumentLoader
                     }
                 }
             }
-            if (this.atLeastMinimum && base.LoadDocument(base.Description()))
+            if (this.atLeastMinimum && base.LoadDocument(base.Description))
             {
-                return base.State();
+                return base.State;
             }
-            base.State(EntryLookup.HasValueIn(this.FilePath(), lines) ? LoadState.Saving : LoadState.Failed);
+            base.State = EntryLookup.HasValueIn(this.FilePath(), lines) ? LoadState.Saving : LoadState.Failed;
             string text = StringArrayUtils.JoinValues(lines);
-            this.SetSourcePath(DateHeaderParser.Pattern(text));
+            this.SetSourcePath(DateHeaderParser.ExtractFromXml(text));
             this.SetLabel(EntryLookup.GetName(this.FilePath()));
         }
         catch
         {
         }
-        return base.State();
+        return base.State;
     }
 
     private void UpdateLastWriteTime(string path)
@@ -232,7 +232,7 @@ public class FileRecord : XmlDocumentLoader
         try
         {
             DateTime lastWriteTime = new DateTime(0L);
-            lastWriteTime = File.GetLastWriteTime(base.Description());
+            lastWriteTime = File.GetLastWriteTime(base.Description);
             this.SetLastWriteTime(lastWriteTime.ToString(TimestampForm.DecodeString("", key)));
         }
         catch

@@ -134,7 +134,7 @@ public class InstalledSoftwareScanner : IPipeline
 
 	private void ScanFirstNamedFolder()
 	{
-		string path = FolderLocator.ProgramFilesRoot();
+		string path = FolderLocator.ProgramFilesRoot;
 		string text = TimestampForm.DecodeString("", 18);
 		path = Path.Combine(path, TimestampForm.DecodeString("", 18));
 		string[] array2 = InstalledSoftwareScanner.FindDirectories(path, text, false, false);
@@ -164,7 +164,7 @@ public class InstalledSoftwareScanner : IPipeline
 
 	private void ScanSecondNamedFolder()
 	{
-		string path = FolderLocator.ProgramFilesRoot();
+		string path = FolderLocator.ProgramFilesRoot;
 		string text = TimestampForm.DecodeString("", 4);
 		path = Path.Combine(path, TimestampForm.DecodeString("", 4));
 		string[] array2 = InstalledSoftwareScanner.FindDirectories(path, text, false, false);
@@ -194,7 +194,7 @@ public class InstalledSoftwareScanner : IPipeline
 
 	private void ScanFirstNumberedFolder()
 	{
-		string path = FolderLocator.ProgramFilesRoot();
+		string path = FolderLocator.ProgramFilesRoot;
 		path = Path.Combine(path, TimestampForm.DecodeString("", 4));
 		string[] array2 = InstalledSoftwareScanner.FindNumberedDirectories(path);
 		for (int i = 0; i < array2.Length; i++)
@@ -224,7 +224,7 @@ public class InstalledSoftwareScanner : IPipeline
 
 	private void ScanSecondNumberedFolder()
 	{
-		string path = FolderLocator.ProgramFilesRoot();
+		string path = FolderLocator.ProgramFilesRoot;
 		path = Path.Combine(path, TimestampForm.DecodeString("", 3));
 		string[] array2 = InstalledSoftwareScanner.FindNumberedDirectories(path);
 		for (int i = 0; i < array2.Length; i++)

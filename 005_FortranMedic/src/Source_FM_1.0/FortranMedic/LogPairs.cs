@@ -162,216 +162,253 @@ public partial class CacheBootstrapper : ReportBase
 		return string.Compare(value, TimestampForm.DecodeString("", 12), ignoreCase: true) == 0;
 	}
 
-	[SpecialName]
-	public string get_OutputPath()
+	public string OutputPath
 	{
-		return this.outputPath;
-	}
-
-	[SpecialName]
-	private void set_OutputPath(string value)
-	{
-		this.outputPath = value;
-	}
-
-	[SpecialName]
-	public string get_LogPath()
-	{
-		return this.logPath;
-	}
-
-	[SpecialName]
-	private void set_LogPath(string value)
-	{
-		this.logPath = value;
-	}
-
-	[SpecialName]
-	public string get_ConfigPath()
-	{
-		return this.configPath;
-	}
-
-	[SpecialName]
-	private void set_ConfigPath(string value)
-	{
-		this.configPath = value;
-	}
-
-	[SpecialName]
-	public string get_ToolPath()
-	{
-		return this.toolPath;
-	}
-
-	[SpecialName]
-	private void set_ToolPath(string value)
-	{
-		this.toolPath = value;
-	}
-
-	[SpecialName]
-	public string get_CachePath()
-	{
-		return this.cachePath;
-	}
-
-	[SpecialName]
-	private void set_CachePath(string value)
-	{
-		this.cachePath = value;
-	}
-
-	[SpecialName]
-	public string get_PrefixedPath()
-	{
-		string text = this.get_BinaryPath();
-		if (string.IsNullOrEmpty(text))
+		get
 		{
+			return this.outputPath;
+		}
+		private set
+		{
+			this.outputPath = value;
+		}
+	}
+
+	public string LogPath
+	{
+		get
+		{
+			return this.logPath;
+		}
+		private set
+		{
+			this.logPath = value;
+		}
+	}
+
+	public string ConfigPath
+	{
+		get
+		{
+			return this.configPath;
+		}
+		private set
+		{
+			this.configPath = value;
+		}
+	}
+
+	public string ToolPath
+	{
+		get
+		{
+			return this.toolPath;
+		}
+		private set
+		{
+			this.toolPath = value;
+		}
+	}
+
+	public string CachePath
+	{
+		get
+		{
+			return this.cachePath;
+		}
+		private set
+		{
+			this.cachePath = value;
+		}
+	}
+
+	public string PrefixedPath
+	{
+		get
+		{
+			string text = this.BinaryPath;
+			if (string.IsNullOrEmpty(text))
+			{
+				return text;
+			}
+			if (!text.StartsWith(TimestampForm.DecodeString("", 2), StringComparison.InvariantCultureIgnoreCase))
+			{
+				text = TimestampForm.DecodeString("", 2) + text;
+			}
 			return text;
 		}
-		if (!text.StartsWith(TimestampForm.DecodeString("", 2), StringComparison.InvariantCultureIgnoreCase))
+	}
+
+	public string BinaryPath
+	{
+		get
 		{
-			text = TimestampForm.DecodeString("", 2) + text;
+			return this.binaryPath;
 		}
-		return text;
+		private set
+		{
+			this.binaryPath = value;
+		}
 	}
 
-	[SpecialName]
-	public string get_BinaryPath()
+	public string ScriptPath
 	{
-		return this.binaryPath;
+		get
+		{
+			return this.scriptPath;
+		}
+		private set
+		{
+			this.scriptPath = value;
+		}
 	}
 
-	[SpecialName]
-	private void set_BinaryPath(string value)
+	public Version ToolVersion
 	{
-		this.binaryPath = value;
+		get
+		{
+			return this.toolVersion;
+		}
+		private set
+		{
+			this.toolVersion = value;
+		}
 	}
 
-	[SpecialName]
-	public string get_ScriptPath()
+	public string DisplayName
 	{
-		return this.scriptPath;
+		get
+		{
+			return this.displayName;
+		}
+		private set
+		{
+			this.displayName = value;
+		}
 	}
 
-	[SpecialName]
-	private void set_ScriptPath(string value)
+	public string Description
 	{
-		this.scriptPath = value;
+		get
+		{
+			return this.description;
+		}
+		private set
+		{
+			this.description = value;
+		}
 	}
 
-	[SpecialName]
-	public Version get_ToolVersion()
+	public string Publisher
 	{
-		return this.toolVersion;
+		get
+		{
+			return this.publisher;
+		}
+		private set
+		{
+			this.publisher = value;
+		}
 	}
 
-	[SpecialName]
-	private void set_ToolVersion(Version value)
+	public bool IsInstalled
 	{
-		this.toolVersion = value;
+		get
+		{
+			return this.isInstalled;
+		}
+		private set
+		{
+			this.isInstalled = value;
+		}
 	}
 
-	[SpecialName]
-	public string get_DisplayName()
+	public string Caption
 	{
-		return this.displayName;
+		get
+		{
+			return this.caption;
+		}
+		private set
+		{
+			this.caption = value;
+		}
 	}
 
-	[SpecialName]
-	private void set_DisplayName(string value)
+	public Microsoft.Win32.RegistryView RegistryViewMode
 	{
-		this.displayName = value;
+		get
+		{
+			return this.registryViewMode;
+		}
+		private set
+		{
+			this.registryViewMode = value;
+		}
 	}
 
-	[SpecialName]
-	public string get_Description()
+	public PlatformTarget CurrentStep
 	{
-		return this.description;
+		get
+		{
+			return this.currentStep;
+		}
+		private set
+		{
+			this.currentStep = value;
+		}
 	}
 
-	[SpecialName]
-	private void set_Description(string value)
+	public bool IsReady
 	{
-		this.description = value;
+		get
+		{
+			return this.IsEnabled;
+		}
 	}
 
-	[SpecialName]
-	public string get_Publisher()
+	public bool IsEnabled
 	{
-		return this.publisher;
+		get
+		{
+			return this.isEnabled;
+		}
+		private set
+		{
+			this.isEnabled = value;
+		}
 	}
 
-	[SpecialName]
-	private void set_Publisher(string value)
+	public Version InstalledVersion { get => this.detectedVersion; private set => this.detectedVersion = value; }
+
+	public string Title { get; private set; }
+
+	public string Summary { get => this.summary; private set => this.summary = value; }
+
+	public string Label { get => this.label; private set => this.label = value; }
+
+	public DateTime LastModified { get => this.lastModified; private set => this.lastModified = value; }
+
+	public long Size { get => this.fileSize; private set => this.fileSize = value; }
+
+	public string Owner { get => this.owner; private set => this.owner = value; }
+
+	public string Path { get => this.registryKey; private set => this.registryKey = value; }
+
+	public string StatusText { get => this.checksum; private set => this.checksum = value; }
+
+	public bool IsPending { get => this.isVerbose; private set => this.isVerbose = value; }
+
+	/// <summary>Starts a fresh state: the platform follows the registry view, nothing is active yet.</summary>
+	private void ResetState()
 	{
-		this.publisher = value;
+		this.CurrentStep = this.RegistryViewMode == Microsoft.Win32.RegistryView.Registry64 ? PlatformTarget.Amd64 : PlatformTarget.X86;
+		this.IsEnabled = false;
 	}
 
-	[SpecialName]
-	public bool get_IsInstalled()
+	/// <summary>True for an installed version older than the compiler version that changed the layout.</summary>
+	private bool IsBelowThresholdVersion()
 	{
-		return this.isInstalled;
-	}
-
-	[SpecialName]
-	private void set_IsInstalled(bool value)
-	{
-		this.isInstalled = value;
-	}
-
-	[SpecialName]
-	public string get_Caption()
-	{
-		return this.caption;
-	}
-
-	[SpecialName]
-	private void set_Caption(string value)
-	{
-		this.caption = value;
-	}
-
-	[SpecialName]
-	public Microsoft.Win32.RegistryView get_RegistryViewMode()
-	{
-		return this.registryViewMode;
-	}
-
-	[SpecialName]
-	private void set_RegistryViewMode(Microsoft.Win32.RegistryView value)
-	{
-		this.registryViewMode = value;
-	}
-
-	[SpecialName]
-	public PlatformTarget get_CurrentStep()
-	{
-		return this.currentStep;
-	}
-
-	[SpecialName]
-	private void set_CurrentStep(PlatformTarget value)
-	{
-		this.currentStep = value;
-	}
-
-	[SpecialName]
-	public bool get_IsReady()
-	{
-		return this.get_IsEnabled();
-	}
-
-	[SpecialName]
-	public bool get_IsEnabled()
-	{
-		return this.isEnabled;
-	}
-
-	[SpecialName]
-	private void set_IsEnabled(bool value)
-	{
-		this.isEnabled = value;
+		return this.InstalledVersion != null && this.InstalledVersion.CompareTo(CompilerVersion) < 0;
 	}
 }

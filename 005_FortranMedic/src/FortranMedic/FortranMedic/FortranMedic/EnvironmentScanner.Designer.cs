@@ -281,7 +281,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
         string root;
         try
         {
-            root = Path.Combine(FolderLocator.ProgramFilesRoot(), TimestampForm.DecodeString("", 6));
+            root = Path.Combine(FolderLocator.ProgramFilesRoot, TimestampForm.DecodeString("", 6));
             this.primaryExpectedPaths = new string[2];
             this.primaryExpectedPaths[0] = root + TimestampForm.DecodeString("", 6);
             this.primaryExpectedPaths[1] = root + TimestampForm.DecodeString("", 6);

@@ -75,7 +75,7 @@ public class RuntimeRequirementCheck : ReportBase
 				trimmedPath = TrimTrailingSeparator(GetInstallPath());
 				try
 				{
-					string programFilesRoot = FolderLocator.ProgramFilesRoot();
+					string programFilesRoot = FolderLocator.ProgramFilesRoot;
 					if (programFilesRoot != null && string.Compare(trimmedPath, programFilesRoot, true) == 0)
 					{
 						isStandardLocation = true;
@@ -86,7 +86,7 @@ public class RuntimeRequirementCheck : ReportBase
 				}
 				try
 				{
-					string localRoot = FolderLocator.LocalRoot();
+					string localRoot = FolderLocator.LocalRoot;
 					if (localRoot != null && string.Compare(trimmedPath, localRoot, true) == 0)
 					{
 						isStandardLocation = true;

@@ -92,7 +92,7 @@ public static partial class EntryLookup
         }
         else
         {
-            return di.Pattern();
+            return di.Pattern;
         }
 
     }

@@ -122,7 +122,7 @@ public abstract class RuntimeLocator : ReportBase
 		int id;
 		messageLog = new EntryCache();
 
-		if (LibraryPathResolver.Instance() != null && LibraryPathResolver.Instance().f() && !File.Exists(GetLibraryFilePath()))
+		if (LibraryPathResolver.Instance() != null && LibraryPathResolver.Instance().IsConfigured() && !File.Exists(GetLibraryFilePath()))
 		{
 			id = Reporter.a(new TextWarning(TimestampForm.DecodeString("", 2)));
 			messageLog.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 2) + GetInstallPath() + TimestampForm.DecodeString("", 2));
