@@ -302,11 +302,21 @@ public static class FileAccessGranter
 
     private static void Grant(string path, IdentityReference who, FileSystemRights rights, bool inherit)
     {
-        DirectoryInfo info = new DirectoryInfo(path);
-        DirectorySecurity security = info.GetAccessControl();
-        InheritanceFlags flags = inherit ? InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit : InheritanceFlags.None;
-        security.AddAccessRule(new FileSystemAccessRule(who, rights, flags, PropagationFlags.None, AccessControlType.Allow));
-        info.SetAccessControl(security);
+        try
+        {
+            DirectoryInfo info = new DirectoryInfo(path);
+            DirectorySecurity security = info.GetAccessControl();
+            InheritanceFlags flags = inherit ? InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit : InheritanceFlags.None;
+            security.AddAccessRule(new FileSystemAccessRule(who, rights, flags, PropagationFlags.None, AccessControlType.Allow));
+            info.SetAccessControl(security);
+        }
+        catch (PlatformNotSupportedException)
+        {
+            // No access-control lists on this platform: there is nothing to grant.
+        }
+        catch (NotImplementedException)
+        {
+        }
     }
 
     private static bool? Has(string path, IdentityReference who, FileSystemRights rights)

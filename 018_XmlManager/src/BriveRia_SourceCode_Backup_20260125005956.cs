@@ -566,7 +566,7 @@ public static class XmlHelper
 			{
 			if (parent != null)
 				{
-				xpath = SettingsFile.ConvertChars("", 0);
+				xpath = SettingsFile.ConvertChars("text()", 0);
 				found = parent.SelectSingleNode(xpath);
 				if (found != null)
 					{

@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.ServiceModel;
+using Xunit;
+
+public class LibraryTests
+{
+    private const string Licence =
+        "<license status=\"0\" target=\"lic1\" version=\"3\"><header identity=\"host-1\" secret=\"s\" />" +
+        "<product first=\"{0}\" second=\"10\" enabled=\"true\" expiry=\"2030-01-01T00:00:00Z\" />" +
+        "<session version=\"4.0\" /><request name=\"lic1\" version=\"1\" /></license>";
+
+    [Fact]
+    public void Decoders_ReturnTheirTextUnchanged()
+    {
+        Assert.Equal("", SettingsFile.ConvertChars("", 3));
+        Assert.Equal("entries", SettingsFile.Resolve("entries", 7));
+    }
+
+    [Fact]
+    public void CacheRecord_ParsesStatusTargetAndSections()
+    {
+        CacheRecord record = CacheRecord.Parse(string.Format(Licence, 2));
+        Assert.Equal(ErrorCode2.Code0, record.GetStatus());
+        Assert.Equal("lic1", record.GetTarget());
+        Assert.Equal(3L, record.GetVersion());
+        Assert.Equal(2L, record.GetFirstValue());
+        Assert.Equal(ErrorCode2.Code23009, CacheRecord.Parse("<license />").GetStatus());
+        Assert.Throws<System.Xml.XmlException>(() => CacheRecord.Parse("<other />"));
+    }
+
+    [Fact]
+    public void LicenseRequest_CommitWritesTheSectionsBack()
+    {
+        CacheRecord record = CacheRecord.CreateDefault();
+        LicenseRequest request = new LicenseRequest();
+        request.LoadFromXml(record.GetNode());
+        request.ResetSections();
+        request.SetIdentity("me", "secret");
+        request.SetRequest("host", "db", "user", "80", "tag");
+        request.CommitSections();
+        LicenseRequest read = new LicenseRequest();
+        read.LoadFromXml(CacheRecord.Parse(record.ToXml()).GetNode());
+        read.WriteSections();
+        Assert.Equal("me", read.Header().Identity);
+        Assert.Equal("db", read.Request().Database);
+        Assert.True(read.Product().IsEmpty());
+    }
+
+    [Fact]
+    public void ExceptionFormatter_ClassifiesAndFormatsWcfAndSocketErrors()
+    {
+        Assert.Equal(ErrorCode2.Code10061, ExceptionFormatter.Classify(new SocketException(10061)));
+        Assert.Equal(ErrorCode2.Code21005, ExceptionFormatter.Classify(new EndpointNotFoundException("no endpoint")));
+        Assert.Contains("no endpoint", ExceptionFormatter.Describe(new EndpointNotFoundException("no endpoint"), null));
+        Assert.False(string.IsNullOrEmpty(ExceptionFormatter.FormatSocketException(new SocketException(10061), null)));
+    }
+
+    [Fact]
+    public void LicenceStore_InstallUpdateAndRemove()
+    {
+        ExpressionEvaluator.State = ProductEdition.Item2;
+        Assert.Equal(ErrorCode2.Code0, ExpressionEvaluator.ResolveMode());
+        // Code24040: the file is written but this platform has no ACL to grant on it.
+        Assert.Contains(ExpressionEvaluator.Execute(string.Format(Licence, 1), "lic1"), new[] { ErrorCode2.Code0, ErrorCode2.Code24040 });
+        Assert.True(ProtectedStore.StoreFileExists(ActivationState.Item0, "lic1"));
+        CacheRecord stored = ProtectedStore.ReadDocument(ActivationState.Item0, "lic1");
+        Assert.Equal(1L, stored.GetFirstValue());
+        Assert.Contains(ExpressionEvaluator.Execute(string.Format(Licence, 2), "lic1"), new[] { ErrorCode2.Code0, ErrorCode2.Code24040 });
+        Assert.Equal(2L, ProtectedStore.ReadDocument(ActivationState.Item0, "lic1").GetFirstValue());
+        Assert.Equal(ErrorCode2.Code0, ProtectedStore.DeleteStoredFile(ActivationState.Item0, "lic1", "remove"));
+        Assert.False(ProtectedStore.StoreFileExists(ActivationState.Item0, "lic1"));
+    }
+
+    [Theory]
+    [InlineData(StorageLocation.HKCU, StorageFormat.XmlFile)]
+    [InlineData(StorageLocation.UserFile, StorageFormat.XmlContainer)]
+    [InlineData(StorageLocation.UserFile, StorageFormat.XmlFile)]
+    public void SettingsBackEnds_SaveReadListAndDelete(StorageLocation location, StorageFormat format)
+    {
+        SettingsStore2 store = SettingsStore2.CreateStore(location, format, "XmlManagerTests", "XmlManagerTests", "");
+        Assert.True(store.Save("first", "<a>1</a>"));
+        Assert.Equal("<a>1</a>", store.Read("first"));
+        Assert.Contains("first", store.ListNames());
+        store.Delete("first");
+        Assert.True(string.IsNullOrEmpty(store.Read("first")));
+    }
+}
