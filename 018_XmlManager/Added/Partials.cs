@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.ServiceModel;
 using System.ServiceModel.Security;
 using System.Text;
+using System.Xml;
 
 public static partial class ExceptionFormatter
 {
@@ -181,4 +182,32 @@ public partial class DirectoryPreparer
     {
         Cancelled = cancelled;
     }
+}
+
+// Typed value kept in an XML node: the value's type and data under the node, its name and alias in <values>,
+// attributes in <attributes>, dates in <dates>.
+public partial class ArticleRecord
+{
+    private readonly XmlNode configNode;
+    private readonly XmlNode valueNode;
+    private readonly XmlNode attributeNode;
+    private readonly XmlNode dateNode2;
+    private readonly string DateFormat = DateTimeFormatter.DateFormat;
+
+    public ArticleRecord(XmlNode node)
+    {
+        if (node == null)
+            throw new ArgumentNullException("node");
+        configNode = node;
+        valueNode = XmlHelper.SelectOrAppendElement(node, "values");
+        attributeNode = XmlHelper.SelectOrAppendElement(node, "attributes");
+        dateNode2 = XmlHelper.SelectOrAppendElement(node, "dates");
+    }
+
+    public DateTime Created() { return GetStartTime(); }
+
+    public DateTime Modified() { return GetEndTime(); }
+
+    // Size of the record's XML in bytes.
+    private long s() { return Encoding.UTF8.GetByteCount(configNode.OuterXml); }
 }
