@@ -33,13 +33,13 @@ public partial class MainForm : Form
         gridPresenter.Initialize();
 
         ParseArguments(Environment.GetCommandLineArgs());
+        RegistryConfig.LoadSettings(lastArgument);
         bool protectionEnabled = RegistryConfig.IsInstalled();
         if (protectionEnabled && !string.IsNullOrEmpty(lastArgument))
         {
             ShowErrorMessage();
-            lastArgument = "";
+            RegistryConfig.LoadSettings(null);
         }
-        RegistryConfig.LoadSettings(lastArgument);
         LicenseSettingsControl_Load();
         if (protectionEnabled)
             LicenseSettingsControl_Load_();

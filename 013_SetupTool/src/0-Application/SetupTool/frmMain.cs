@@ -13,7 +13,7 @@ public partial class MainForm : Form
         if (Cancelled)
             return;
 
-        DialogResult result = MessageBox.Show(ScopeNames.DecodeText("", 15), ScopeNames.DecodeText("", 15), MessageBoxButtons.YesNoCancel);
+        DialogResult result = MessageBox.Show("Save the settings before closing?", "Setup Tool", MessageBoxButtons.YesNoCancel);
 
         if (result == DialogResult.No)
         {
