@@ -107,11 +107,12 @@ namespace CLS_Simulations
                 rtb.AppendText("Invoking simulations from host " + localhost_ip_address + "\n");
             }
             string localhost_batch_file = Path.Combine(sProjectWorkingDir, string.Format("{0}.{1}.bat", sFname, localhost_ip_address));
+            Task local_task = null;
             for (int i = 0; i < sBatchFiles.Count; ++i)
             {
                 if (sBatchFiles[i] == localhost_batch_file)
                 {
-                    launchAsTask(sBatchFiles[i]);
+                    local_task = launchAsTask(sBatchFiles[i]);
                 } else
                 {
                     string hostname = vCluster[i].getHostname();
@@ -120,15 +121,16 @@ namespace CLS_Simulations
                     launchRemoteProcesses(command, args, rtb);
                 }
             }   
+            local_task?.Wait();
         }
-        async private void launchAsTask(string command)
+        async private Task launchAsTask(string command)
         {
             try 
             {
                 Action<string> launchLocalProcesses = new Action<string>(this.launchLocalProcesses);
                 Task task = new Task(() => { launchLocalProcesses(command); });
                 task.Start();
-                await task;
+                await task.ConfigureAwait(false);
             }
             catch (Exception e)
             {
