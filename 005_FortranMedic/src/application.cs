@@ -52,7 +52,7 @@ public static partial class PlatformExtensions
 
     public static String FormatSummary(this KeyBinding A_0)
     {
-        return string.Format(TimestampForm.DecodeString("\u001a\n\u001e\r俥䉃䃽㽿", 3), A_0.GetName(), A_0.GetSubfolder());
+        return string.Format(TimestampForm.DecodeString("\u001a\n\u001e\r俥䉃䃽㽿", 3), A_0.GetName(), A_0.GetSubtitle());
     }
 
     public static String GetTitle(this KeyBinding A_0)

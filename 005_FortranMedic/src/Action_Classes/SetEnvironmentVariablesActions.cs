@@ -23,7 +23,7 @@ public class EnvironmentVariableUpdater : IMessage
     {
         try
         {
-            SelectionDialog pathSelect;
+            SelectionForm pathSelect;
             var dirs = _dirs;
             bool pathUpdated;
             bool variableSet;
@@ -42,20 +42,20 @@ public class EnvironmentVariableUpdater : IMessage
                 }
             }
 
-            pathSelect = new SelectionDialog();
-            pathSelect.Caption = "Machine";
-            pathSelect.FirstDetail = _name;
-            pathSelect.SecondDetail = _value;
-            pathSelect.SelectedChoice = ValidationMode.Value3;
-            pathSelect.RefreshLabels();
+            pathSelect = new SelectionForm();
+            pathSelect.Localizer = "Machine";
+            pathSelect.FirstValue = _name;
+            pathSelect.SecondValue = _value;
+            pathSelect.Selected = ZoomLevel.Value3;
+            pathSelect.RefreshView();
 
             if (pathSelect.ShowDialog() != DialogResult.OK)
                 return false;
 
             Cursor.Current = Cursors.WaitCursor;
-            switch (pathSelect.SelectedChoice)
+            switch (pathSelect.Selected)
             {
-                case ValidationMode.Value0:
+                case ZoomLevel.Value0:
                     try
                     {
                         variableSet = EnvVarEditor.UpdateVariable(EnvironmentVariableTarget.Machine, _name, _value, DisplayMode.Value0);
@@ -74,7 +74,7 @@ public class EnvironmentVariableUpdater : IMessage
                     Cursor.Current = Cursors.Default;
                     return variableSet;
 
-                case ValidationMode.Value1:
+                case ZoomLevel.Value1:
                     try
                     {
                         variableSet = EnvVarEditor.UpdateVariable(EnvironmentVariableTarget.Machine, _name, _value, DisplayMode.Value1);
@@ -93,7 +93,7 @@ public class EnvironmentVariableUpdater : IMessage
                     Cursor.Current = Cursors.Default;
                     return variableSet;
 
-                case ValidationMode.Value2:
+                case ZoomLevel.Value2:
                     try
                     {
                         pathUpdated = EnvVarEditor.RemovePathEntry(_environmentTarget, _name, _value);

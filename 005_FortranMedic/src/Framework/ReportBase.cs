@@ -158,6 +158,49 @@ public abstract class ReportBase
 
 	public static void NewSection() { d(); }
 
+	public static void Clear() { d(); }
+
+	public static void Open(string text, bool emphasis) { a(text, emphasis); }
+
+	public static void Info(string text) { f(text); }
+
+	/// <summary>Writes a prepared record.</summary>
+	public static void a(LogRecord record)
+	{
+		if (record != null)
+		{
+			Write(record);
+		}
+	}
+
+	/// <summary>The entries of a ';'-separated list value.</summary>
+	protected string[] h(string value)
+	{
+		return PathSplitter.c(value);
+	}
+
+	/// <summary>The files under the folder that match the pattern.</summary>
+	protected string[] b(string folder, string pattern, SearchOption option)
+	{
+		try
+		{
+			if (!string.IsNullOrEmpty(folder) && Directory.Exists(folder))
+			{
+				return Directory.GetFiles(folder, pattern, option);
+			}
+		}
+		catch (Exception)
+		{
+		}
+		return new string[0];
+	}
+
+	/// <summary>True when the entry is one of the paths.</summary>
+	protected bool d(string[] paths, string entry)
+	{
+		return PathSplitter.h(paths, entry);
+	}
+
 	/// <summary>The files in the folder that match the pattern (none when the folder is missing).</summary>
 	protected string[] a(string folder, string pattern)
 	{

@@ -33,6 +33,13 @@ public static class PathSplitter
 
 	public static bool IsNullOrEmpty(string[] items) { return g(items); }
 
+	/// <summary>The entry that is the value (in normal form), or null.</summary>
+	public static string g(string[] items, string value)
+	{
+		int index = e(items, value);
+		return index < 0 ? null : items[index];
+	}
+
 	/// <summary>The list value of the entries.</summary>
 	public static string f(string[] items)
 	{

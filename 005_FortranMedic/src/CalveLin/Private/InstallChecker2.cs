@@ -14,9 +14,9 @@ public partial class InstallChecker2 : IPipeline
 
     static InstallChecker2()
     {
-        s = null;
+        installedProducts = null;
         Enabled = true;
-        u = Math.Min(23, 22);
+        attemptCount = Math.Min(23, 22);
     }
 
     public delegate void ChangeHandler(object sender, LogRecord record);

@@ -137,7 +137,7 @@ public static class RuntimeGuard
 				if (kind != ColorPalette.Value0 && !Logger.MatchesKind(kind))
 				{
 					result = false;
-					report.AppendFormat(TimestampForm.DecodeString("", num2) + PlatformExtensions.ToLabel(kind), new object[0]);
+					report.AppendFormat(TimestampForm.DecodeString("", num2) + NetFrameworkCheck.DescribeTarget(kind), new object[0]);
 					report.AppendLine();
 				}
 			}
@@ -147,7 +147,7 @@ public static class RuntimeGuard
 				if (token != TokenKind.Value0 && !InstallChecker2.IsAllowed(token))
 				{
 					result = false;
-					report.AppendFormat(TimestampForm.DecodeString("", num2) + PlatformExtensions.ToAlternateText(token), new object[0]);
+					report.AppendFormat(TimestampForm.DecodeString("", num2) + PlatformExtensions.GetLabel(token), new object[0]);
 					report.AppendLine();
 				}
 			}
@@ -176,7 +176,7 @@ public static class RuntimeGuard
 		ArrayList result = new ArrayList(30);
 		if (kind != ColorPalette.Value0 && !Logger.MatchesKind(kind))
 		{
-			result.Add(PlatformExtensions.ToLabel(kind));
+			result.Add(NetFrameworkCheck.DescribeTarget(kind));
 		}
 		if (products != null && products.Count > 0)
 		{
@@ -184,7 +184,7 @@ public static class RuntimeGuard
 			{
 				if (token != TokenKind.Value0 && !IsHostValid(token))
 				{
-					result.Add(PlatformExtensions.ToAlternateText(token));
+					result.Add(PlatformExtensions.GetLabel(token));
 				}
 			}
 		}

@@ -175,7 +175,7 @@ public static class ReportLogger
         }
         else
         {
-            log_info(string.Format(TimestampForm.DecodeString("", 11), TimestampForm.DecodeString("", 11), PlatformExtensions.GetCategoryName(format)));
+            log_info(string.Format(TimestampForm.DecodeString("", 11), TimestampForm.DecodeString("", 11), program_name(format)));
         }
 
         if (has_source)

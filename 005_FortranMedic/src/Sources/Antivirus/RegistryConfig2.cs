@@ -13,7 +13,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
 
     private string subKeyPath;
     private string valueName;
-    private hm hive;
+    private PlatformTarget hive;
     private RegistryView view;
     private string dataPath;
     private string keyPath;
@@ -74,10 +74,10 @@ public class RegistryConfig2 : ReportBase, IPipeline
         this.valueName = value;
     }
 
-    public hm GetHive() => 
+    public PlatformTarget GetHive() => 
         this.hive;
 
-    private void SetHive(hm value)
+    private void SetHive(PlatformTarget value)
     {
         this.hive = value;
     }
@@ -184,7 +184,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
         return this.GetValueName().Contains(TimestampForm.DecodeString("", 2));
     }
 
-    public void Configure(string subKey, string name, hm platform, RegistryView keyView)
+    public void Configure(string subKey, string name, PlatformTarget platform, RegistryView keyView)
     {
         this.SetSubKeyPath(subKey);
         this.SetValueName(name);
@@ -295,7 +295,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
         ColorPalette palette = ColorPalette.Crop;
         if (!Logger.MatchesKind(palette))
         {
-            string message = string.Format(TimestampForm.DecodeString("", 19), reportPrefix, PlatformExtensions.ToLabel(palette));
+            string message = string.Format(TimestampForm.DecodeString("", 19), reportPrefix, NetFrameworkCheck.DescribeTarget(palette));
             int key = Reporter.a(new TextMessage(message));
             this.entries.AddWithKey(key, message);
         }

@@ -326,13 +326,13 @@ public class InstallLocator : ReportBase, IPipeline
 
         if (!this.HasValidInstall()) {
             if (!Logger.MatchesKind(ColorPalette.Crop)) {
-                string text = string.Format(TimestampForm.DecodeString("", 4), ProductTitle, PlatformExtensions.ToLabel(ColorPalette.Crop));
+                string text = string.Format(TimestampForm.DecodeString("", 4), ProductTitle, NetFrameworkCheck.DescribeTarget(ColorPalette.Crop));
                 int status = Reporter.Evaluate(new TextMessage(text));
                 this.entries.AddWithKey(status, text);
             }
         } else {
             if (!Logger.MatchesKind(ColorPalette.Border)) {
-                string text = string.Format(TimestampForm.DecodeString("", 4), ProductTitle, PlatformExtensions.ToLabel(ColorPalette.Border));
+                string text = string.Format(TimestampForm.DecodeString("", 4), ProductTitle, NetFrameworkCheck.DescribeTarget(ColorPalette.Border));
                 int status = Reporter.Evaluate(new TextMessage(text));
                 this.entries.AddWithKey(status, text);
             }

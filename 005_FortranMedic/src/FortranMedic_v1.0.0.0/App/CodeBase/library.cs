@@ -242,7 +242,7 @@ public class RegistryConfigLoader : ReportBase, IPipeline
 
         if (!Logger.MatchesKind(ColorPalette.Border))
         {
-            string text = string.Format(TimestampForm.DecodeString("", 19), ComponentTitle, PlatformExtensions.ToLabel(ColorPalette.Border));
+            string text = string.Format(TimestampForm.DecodeString("", 19), ComponentTitle, NetFrameworkCheck.DescribeTarget(ColorPalette.Border));
             int id = Reporter.Register(new TextMessage(text));
             entries.AddWithKey(id, text);
         }

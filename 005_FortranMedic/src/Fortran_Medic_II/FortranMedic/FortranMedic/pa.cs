@@ -94,7 +94,7 @@ public class EntryStore : IPipeline
 		{
 			try
 			{
-				((RuntimeLocator)this.entries.GetByIndex(num)).Process();
+				((RuntimeLocator)this.entries.GetByIndex(num)).RunSecond();
 			}
 			catch
 			{

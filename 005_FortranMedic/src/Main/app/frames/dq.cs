@@ -27,14 +27,14 @@ public partial class DiagnosticReporter : ReportBase, IPipeline  {
 		}
 
 		try {
-			if(this.Source.IsLoaded()) {
-				if(this.Source.State() == XmlDocumentLoader.LoadState.Validating || this.Source.State() == XmlDocumentLoader.LoadState.Validated) {
+			if(this.Source.IsLoaded) {
+				if(this.Source.State == XmlDocumentLoader.LoadState.Validating || this.Source.State == XmlDocumentLoader.LoadState.Validated) {
 					int id = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 4) + this.HostPath() + TimestampForm.DecodeString("", 4)));
 					this.Writer.AddWithKey(id, TimestampForm.DecodeString("", 4));
-				} else if(this.Source.State() == XmlDocumentLoader.LoadState.Closed) {
+				} else if(this.Source.State == XmlDocumentLoader.LoadState.Closed) {
 					int id = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 4)));
 					this.Writer.AddWithKey(id, TimestampForm.DecodeString("", 4));
-				} else if(this.Source.State() == XmlDocumentLoader.LoadState.Reset && string.IsNullOrEmpty(this.Source.Label())) {
+				} else if(this.Source.State == XmlDocumentLoader.LoadState.Reset && string.IsNullOrEmpty(this.Source.Label)) {
 					int id = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 4) + this.HostPath() + TimestampForm.DecodeString("", 4)));
 					this.Writer.AddWithKey(id, TimestampForm.DecodeString("", 4));
 				}
@@ -43,7 +43,7 @@ public partial class DiagnosticReporter : ReportBase, IPipeline  {
 		}
 
 		try {
-			if(this.Reader.State() == XmlDocumentLoader.LoadState.Validating || this.Reader.State() == XmlDocumentLoader.LoadState.Validated) {
+			if(this.Reader.State == XmlDocumentLoader.LoadState.Validating || this.Reader.State == XmlDocumentLoader.LoadState.Validated) {
 				int id = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 4) + this.HostPath() + TimestampForm.DecodeString("", 4)));
 				this.Writer.AddWithKey(id, TimestampForm.DecodeString("", 4));
 			} else if(this.Reader.Initialize()) {
