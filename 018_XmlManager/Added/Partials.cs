@@ -137,6 +137,13 @@ public static partial class ExpressionEvaluator
         return ProtectedStore.CreateTempFile(EnumExtensions.IsDataKind(State) ? ActivationState.Item0 : ActivationState.Item1);
     }
 
+    // Removes expired, empty and truncated licence files of the known versions from the store.
+    public static void PurgeExpired()
+    {
+        PurgeSingleScopeFiles();
+        PurgeAllScopeFiles();
+    }
+
     // Port of a licence server known for the version rank, or -1.
     public static int FindIndex(int rank, string userName, string database)
     {

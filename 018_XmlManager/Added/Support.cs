@@ -449,15 +449,15 @@ public static class DateTimeFormatter
     public static string FormatWithPattern(DateTime value, string pattern) { return value.ToString(pattern, CultureInfo.InvariantCulture); }
 }
 
-// Licence XML kept in the registry under the licence manager's key (used when the file store is off).
+// Licence XML kept as one file per entry in the licence manager's folder (used when the file store is off).
 public static class AppSettings
 {
     public const string ApplicationKey = "Brirolix BELVELIA Research Centre\\LicenseManager";
-    public static StorageLocation Location = StorageLocation.HKCU;
+    public static StorageLocation Location = StorageLocation.UserFile;
 
     private static SettingsStore2 Store
     {
-        get { return new RegistrySettingsStore(Location, ApplicationKey); }
+        get { return new LocalFileStore(Location, ApplicationKey, ""); }
     }
 
     public static bool HasEntry(string path) { return Store.Exists(path); }
@@ -467,7 +467,7 @@ public static class AppSettings
     public static void WriteSetting(string path, string xml)
     {
         if (!Store.Save(path, xml))
-            throw new InvalidOperationException("The licence could not be written to the registry.");
+            throw new InvalidOperationException("The licence could not be written to " + BuildConnectionString() + ".");
     }
 
     // Checks that the answer is a licence document before it is stored.
@@ -480,9 +480,10 @@ public static class AppSettings
             throw new InvalidOperationException("The licence document was not granted.");
     }
 
+    // Folder of the licence files.
     public static string BuildConnectionString()
     {
-        return (Location == StorageLocation.HKLM ? "HKEY_LOCAL_MACHINE\\" : "HKEY_CURRENT_USER\\") + ApplicationKey;
+        return Store.FilePath;
     }
 }
 

@@ -56,16 +56,17 @@ namespace LicenseServer
         public const int RefusedStatus = 23020;
 
         public int Ping(int data) { return data + 1; }
-        public string Query(string data) { return Refuse(); }
-        public string Login(string data) { return Refuse(); }
-        public string Request(string data) { return Refuse(); }
-        public string Renew(string data) { return Refuse(); }
-        public string Release(string data) { return Refuse(); }
-        public string RequestLicenseGroups(string data) { return Refuse(); }
-        public string RequestLicenseFromGroup(string data) { return Refuse(); }
+        public string Query(string data) { return Refuse("Query"); }
+        public string Login(string data) { return Refuse("Login"); }
+        public string Request(string data) { return Refuse("Request"); }
+        public string Renew(string data) { return Refuse("Renew"); }
+        public string Release(string data) { return Refuse("Release"); }
+        public string RequestLicenseGroups(string data) { return Refuse("RequestLicenseGroups"); }
+        public string RequestLicenseFromGroup(string data) { return Refuse("RequestLicenseFromGroup"); }
 
-        private static string Refuse()
+        private static string Refuse(string operation)
         {
+            Console.WriteLine("{0}: refused", operation);
             return "<license status=\"" + RefusedStatus + "\" />";
         }
     }

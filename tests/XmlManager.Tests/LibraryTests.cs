@@ -73,6 +73,21 @@ public class LibraryTests
         Assert.False(ProtectedStore.StoreFileExists(ActivationState.Item0, "lic1"));
     }
 
+    [Fact]
+    public void LicenceStore_PurgeRemovesOnlyExpiredLicences()
+    {
+        Assert.Equal(ErrorCode2.Code0, ExpressionEvaluator.ResolveMode());
+        string name = FrameworkDetector.SingleName[0];
+        string current = string.Format(Licence, 1);
+        ProtectedStore.WriteDocument(ActivationState.Item1, name, CacheRecord.Parse(current), "install");
+        ExpressionEvaluator.PurgeExpired();
+        Assert.True(ProtectedStore.StoreFileExists(ActivationState.Item1, name));
+        ProtectedStore.DeleteStoredFile(ActivationState.Item1, name, "remove");
+        ProtectedStore.WriteDocument(ActivationState.Item1, name, CacheRecord.Parse(current.Replace("2030", "2020")), "install");
+        ExpressionEvaluator.PurgeExpired();
+        Assert.False(ProtectedStore.StoreFileExists(ActivationState.Item1, name));
+    }
+
     [Theory]
     [InlineData(StorageLocation.HKCU, StorageFormat.XmlFile)]
     [InlineData(StorageLocation.UserFile, StorageFormat.XmlContainer)]

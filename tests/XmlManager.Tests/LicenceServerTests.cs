@@ -18,7 +18,7 @@ public class LicenceServerTests : IDisposable
 
     public void Dispose()
     {
-        host.Close();
+        host.Abort();
     }
 
     [Fact]
@@ -64,6 +64,25 @@ public class LicenceServerTests : IDisposable
         DataSet set = PageLoader.LoadDataSet("127.0.0.1", "user", "licences", PageLoaderContext());
         Assert.Equal(0, set.Tables.Count);
         Assert.Equal((ErrorCode2)LicenseServer.LicenseService.RefusedStatus, PageLoader.LastResult);
+    }
+
+    [Fact]
+    public void ExecuteRequest_RenewalOfAStoredLicenceIsRefusedAndTheStoredOneStays()
+    {
+        ExpressionEvaluator.State = ProductEdition.Item0;
+        string stored = "<license status=\"0\"><header identity=\"id\" secret=\"s\" primary=\"Licence client\" secondary=\"Me\" />" +
+            "<product first=\"1\" second=\"10\" issued=\"2020-01-01T00:00:00Z\" expiry=\"2030-01-01T00:00:00Z\" />" +
+            "<platform name=\"" + PlatformSection.CurrentName() + "\" /><request name=\"lic1\" /><content>renew me</content></license>";
+        AppSettings.WriteSetting(PageLoader.ResolvePath(""), stored);
+        try
+        {
+            Assert.Equal((ErrorCode2)LicenseServer.LicenseService.RefusedStatus, PageLoader.ExecuteRequest("127.0.0.1", "user", "licences", "", PageLoaderContext()));
+            Assert.Equal(stored, AppSettings.ReadSetting(PageLoader.ResolvePath("")));
+        }
+        finally
+        {
+            SettingsStore2.CreateStore(StorageLocation.UserFile, StorageFormat.XmlFile, AppSettings.ApplicationKey, null, "").Delete(PageLoader.ResolvePath(""));
+        }
     }
 
     private static RecordBase PageLoaderContext()
