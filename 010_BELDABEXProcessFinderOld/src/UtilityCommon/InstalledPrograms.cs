@@ -504,7 +504,7 @@ namespace UtilityCommon
 				try
 					{
 					string[] SubKeyNamesList = StartingKey.GetSubKeyNames();
-					if (Strings.IsNullOrEmpty(SubKeyNamesList))
+					if (Segments.IsNullOrEmpty(SubKeyNamesList))
 						{
 						ProcessUpdateKeyName(KeyName, StartingKey, List);
 						}
@@ -592,7 +592,7 @@ namespace UtilityCommon
 				if (StartingKey != null && List != null)
 					{
 					string[] SubKeyNamesList = StartingKey.GetSubKeyNames();
-					if (!Strings.IsNullOrEmpty(SubKeyNamesList))
+					if (!Segments.IsNullOrEmpty(SubKeyNamesList))
 						{
 						foreach (string s in SubKeyNamesList)
 							{
@@ -1215,7 +1215,7 @@ namespace UtilityCommon
 					}
 				}
 			//Check Programs
-			if (!Strings.IsNullOrEmpty(_ProcessNames))
+			if (!Segments.IsNullOrEmpty(_ProcessNames))
 				{
 				int KeyCount = _ProcessNames.Length;
 				SearchKey[] ProcessNames = new SearchKey[KeyCount];

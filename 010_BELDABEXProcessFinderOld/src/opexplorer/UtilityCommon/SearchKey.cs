@@ -109,7 +109,7 @@ namespace UtilityCommon
 
         private static String[] ToStringArray(string[] value)
         {
-            if (Strings.IsNullOrEmpty(value))
+            if (Segments.IsNullOrEmpty(value))
             {
                 return new string[0];
             }
@@ -126,7 +126,7 @@ namespace UtilityCommon
             String[] r = new string[0];
 
 
-            if (!Strings.IsNullOrEmpty(List))
+            if (!Segments.IsNullOrEmpty(List))
             {
                 r = new string[List.Length];
                 for (int j = 0; j < List.Length; j++)
