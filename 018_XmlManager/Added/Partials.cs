@@ -158,7 +158,12 @@ public partial class PageLoader
     {
         if (engine == null)
         {
-            engine = new FileLogger { FileName = string.IsNullOrEmpty(name) ? "XmlManager.log" : name + ".log" };
+            engine = new FileLogger
+            {
+                RootDirectory = AppSettings.BuildConnectionString(),
+                SubDirectory = "Logs",
+                FileName = string.IsNullOrEmpty(name) ? "XmlManager.log" : name + ".log"
+            };
             if (engine.Open())
                 AddLogHandler(engine.HandleEvent);
         }

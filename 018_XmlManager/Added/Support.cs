@@ -292,9 +292,14 @@ public static class Base64Codec
 // Grants and checks access rights on folders (Windows ACLs; where the platform has none, only existence counts).
 public static class FileAccessGranter
 {
+    // The current user's SID, or null where the platform has none.
     private static SecurityIdentifier CurrentUser
     {
-        get { return WindowsIdentity.GetCurrent().User; }
+        get
+        {
+            try { return WindowsIdentity.GetCurrent().User; }
+            catch (NotImplementedException) { return null; }
+        }
     }
 
     private static readonly SecurityIdentifier Users = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
@@ -302,6 +307,8 @@ public static class FileAccessGranter
 
     private static void Grant(string path, IdentityReference who, FileSystemRights rights, bool inherit)
     {
+        if (who == null)
+            return;
         try
         {
             DirectoryInfo info = new DirectoryInfo(path);
@@ -323,6 +330,8 @@ public static class FileAccessGranter
     {
         if (!Directory.Exists(path))
             return false;
+        if (who == null)
+            return null;
         try
         {
             AuthorizationRuleCollection rules = new DirectoryInfo(path).GetAccessControl().GetAccessRules(true, true, typeof(SecurityIdentifier));
@@ -417,11 +426,12 @@ public static class LabelLoader
 // Element names of the environment and licence documents (the shipped values are lost; these follow their uses).
 public static class StringTable2
 {
-    public const string Fragment03 = "Domain", Fragment04 = "User", Fragment05 = "Machine", Fragment08 = "Processor",
-        Fragment09 = "Cores", Fragment10 = "Memory", Fragment22 = "OS", Fragment23 = "Version", Fragment24 = "Build",
-        Fragment25 = "ServicePack", Fragment26 = "Architecture", Fragment27 = "Bios", Fragment28 = "Manufacturer",
-        Fragment29 = "SerialNumber", Fragment30 = "Uuid", Fragment31 = "Board", Fragment32 = "Product",
-        Fragment33 = "Time", Fragment34 = "Value", Fragment35 = "Zone", Fragment38 = "Host";
+    public const string Fragment38 = "<environment><host><user /><system /><time /></host></environment>";
+    public const string Fragment03 = "host", Fragment04 = "host", Fragment05 = "user", Fragment08 = "user",
+        Fragment09 = "system", Fragment10 = "time", Fragment22 = "domain", Fragment23 = "user", Fragment24 = "machine",
+        Fragment25 = "processor", Fragment26 = "os", Fragment27 = "bios", Fragment28 = "osVersion",
+        Fragment29 = "architecture", Fragment30 = "language", Fragment31 = "languageCode", Fragment32 = "registry",
+        Fragment33 = "management", Fragment34 = "created", Fragment35 = "updated";
 }
 
 public static class StringTable3
@@ -432,7 +442,7 @@ public static class StringTable3
 
 public static class StringTable4
 {
-    public const string Value06 = "User", Value07 = ".//User", Value16 = "XmlManager";
+    public const string Value06 = "User", Value07 = ".//User", Value16 = "license";
 }
 
 // Date handling of the licence documents.
@@ -606,6 +616,9 @@ public class SettingsStore
     private readonly LicenseScope scope;
     public string Template = "license";
 
+    // What the protectors encrypt: nothing, the Template element (NodeOnly) or the whole document.
+    public ContentScope Content = ContentScope.None;
+
     private SettingsStore(LicenseScope scope) { this.scope = scope; }
 
     public static SettingsStore CreateUserScoped() { return new SettingsStore(LicenseScope.User); }
@@ -614,7 +627,7 @@ public class SettingsStore
     public LicenseScope ReadScope() { return scope; }
     public LicenseScope WriteScope() { return scope; }
     public bool IsUserScope() { return scope == LicenseScope.User; }
-    public ContentScope NodeFilter() { return ContentScope.None; }
+    public ContentScope NodeFilter() { return Content; }
     public Encoding TextEncoding() { return new UTF8Encoding(false); }
     public Encoding FallbackEncoding() { return Encoding.UTF8; }
     public string Location() { return "XmlManagerKey"; }

@@ -178,8 +178,8 @@ public class XmlEncryptionProvider : EncryptorBase
         {
             throw new Exception("No key was found for the encryption algorithm!");
         }
-        string name = "";
-        string keyIdentifier = "";
+        string name = this.Options.Location();
+        string keyIdentifier = this.Options.Name();
         XmlDocument document = new XmlDocument
         {
             PreserveWhitespace = true
@@ -205,8 +205,8 @@ public class XmlEncryptionProvider : EncryptorBase
         {
             throw new Exception("No key was found for the encryption algorithm!");
         }
-        string name = "";
-        string keyIdentifier = "";
+        string name = this.Options.Location();
+        string keyIdentifier = this.Options.Name();
         XmlDocument document = new XmlDocument
         {
             PreserveWhitespace = true
