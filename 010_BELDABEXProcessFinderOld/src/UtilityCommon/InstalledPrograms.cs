@@ -157,6 +157,7 @@ namespace UtilityCommon
 			{
 			PathSegments_Machine = GetEnvironmentVariableSegments("PATH", EnvironmentVariableTarget.Machine);
 			PathSegments_User = GetEnvironmentVariableSegments("PATH", EnvironmentVariableTarget.User);
+			PathSegments_Process = GetEnvironmentVariableSegments("PATH", EnvironmentVariableTarget.Process);
 			}
 		private static void GetPrograms()
 			{

@@ -21,7 +21,11 @@ namespace UtilityCommon {
         public static string GetShortPathName(string LongPath) {
             StringBuilder sb = new StringBuilder("", 255);
 
-            if(GetShortPathName(LongPath, sb, sb.Capacity) == 0) {
+            try {
+                if(GetShortPathName(LongPath, sb, sb.Capacity) == 0) {
+                    return null;
+                }
+            } catch(System.Exception) { // kernel32 missing (not Windows)
                 return null;
             }
 
@@ -31,7 +35,11 @@ namespace UtilityCommon {
         public static string GetLongPathName(string ShortPath) {
             StringBuilder sb = new StringBuilder("", 255);
 
-            if(GetLongPathName(ShortPath, sb, sb.Capacity) == 0) {
+            try {
+                if(GetLongPathName(ShortPath, sb, sb.Capacity) == 0) {
+                    return null;
+                }
+            } catch(System.Exception) { // kernel32 missing (not Windows)
                 return null;
             }
 
