@@ -20,7 +20,7 @@ public partial class CacheBootstrapper : ReportBase
 		this.Title = "";
 		this.BinaryPath = A_0.Section;
 		this.RegistryViewMode = A_0.View;
-		this.IsSeptenary = A_0.Kind;
+		this.CurrentStep = A_0.Kind;
 		this.Info = ExportTarget.Value0;
 		this.IsSenary = false;
 		this.IsQuaternary = false;
@@ -240,7 +240,7 @@ public partial class CacheBootstrapper : ReportBase
 				RuntimeOptions.SetOverride(this.ScriptPath);
 			}
 			this.Owner = FileInspector2.GetSpecialBuild(this.Label);
-			this.Path = this.TryRegister();
+			this.IsVerified = this.TryRegister();
 			if (this.ScriptPath == TimestampForm.DecodeString("", 4))
 			{
 				System.DateTime date = this.LastModified.Date;

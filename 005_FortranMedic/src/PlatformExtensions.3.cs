@@ -15,7 +15,7 @@ public static partial class PlatformExtensions
 		case KeyBinding.Value8:
 			return VersionS;
 		case KeyBinding.Value11:
-			return act;
+			return VersionT;
 		case KeyBinding.Value14:
 			return VersionU;
 		case KeyBinding.Value16:

@@ -167,6 +167,15 @@ public abstract class ServiceClientBase
 
 	protected ConnectionInfo EndpointConfig;
 
+	/// <summary>Notes in the log that the service channel was created.</summary>
+	protected void onInitalisedWCFService()
+	{
+		if (IsEnabled)
+		{
+			LogInfo(LogPrefix + "channel created for " + AddressValue);
+		}
+	}
+
 	public DirectoryState OpenChannelInternal(int attempt)
 	{
 		string address = null;

@@ -342,6 +342,6 @@ public enum CipherAlgorithm
 /// <summary>Whether a whole document or single elements are encrypted.</summary>
 public enum CipherMode
 {
-	Element,
-	Whole
+	Whole = 1,
+	Element
 }

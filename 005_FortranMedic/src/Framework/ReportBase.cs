@@ -23,6 +23,7 @@ public abstract class ReportBase
 	public static string ListHeader = "  ";
 	public static string ItemPrefix = "      ";
 	public static string SubItemPrefix = "          ";
+	public static string SectionPrefix = "  ";
 	public static string Separator = "----------------------------------------";
 	public static string PrimaryDistribution = "Primary";
 	public static string SecondaryDistribution = "Secondary";
@@ -157,6 +158,57 @@ public abstract class ReportBase
 	public static void Report(string text, bool emphasis) { a(text, emphasis); }
 
 	public static void NewSection() { d(); }
+
+	public static void WriteLinkedEntry(object actionId, string text) { a(actionId, text); }
+
+	/// <summary>The value with its environment references expanded.</summary>
+	protected static string ExpandValue(string value) { return IMessage.e(value); }
+
+	/// <summary>The files of the list that exist.</summary>
+	protected string[] a(string[] files)
+	{
+		List<string> found = new List<string>();
+		foreach (string file in files ?? new string[0])
+		{
+			if (!string.IsNullOrEmpty(file) && File.Exists(file))
+			{
+				found.Add(file);
+			}
+		}
+		return found.ToArray();
+	}
+
+	/// <summary>The existing files of the list built for 64-bit (wide) or 32-bit machines, by their PE header.</summary>
+	protected string[] a(string[] files, bool wide)
+	{
+		List<string> found = new List<string>();
+		foreach (string file in a(files))
+		{
+			try
+			{
+				using (BinaryReader reader = new BinaryReader(File.OpenRead(file)))
+				{
+					reader.BaseStream.Seek(0x3C, SeekOrigin.Begin);
+					reader.BaseStream.Seek(reader.ReadInt32() + 4, SeekOrigin.Begin);
+					ushort machine = reader.ReadUInt16();
+					if ((machine == 0x8664) == wide)
+					{
+						found.Add(file);
+					}
+				}
+			}
+			catch (Exception)
+			{
+			}
+		}
+		return found.ToArray();
+	}
+
+	/// <summary>The entries that contain the text (and, when given, the second text).</summary>
+	protected string[] a(string[] entries, string text, string also)
+	{
+		return PathSplitter.a(PathSplitter.f(entries), text, also);
+	}
 
 	public static void Clear() { d(); }
 

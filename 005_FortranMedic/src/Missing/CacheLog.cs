@@ -51,11 +51,13 @@ public static partial class CacheLog
 		ArrayList list = new ArrayList();
 		try
 		{
-			using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Name, PathName, StartMode, Description FROM Win32_Service"))
+			using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Name, PathName, StartMode, Description, StartName FROM Win32_Service"))
 			{
 				foreach (ManagementObject service in searcher.Get())
 				{
-					list.Add(new ServiceEntry((string)service["Name"], ExecutableOf((string)service["PathName"]), (string)service["StartMode"], (string)service["Description"]));
+					ServiceEntry entry = new ServiceEntry((string)service["Name"], ExecutableOf((string)service["PathName"]), (string)service["StartMode"], (string)service["Description"]);
+					entry.AccountName = (string)service["StartName"];
+					list.Add(entry);
 				}
 			}
 		}
@@ -242,6 +244,7 @@ public class ServiceEntry
 	public string ServiceName;
 	public string ExecutablePath;
 	public string StartMode;
+	public string AccountName;
 	private readonly string description;
 
 	public ServiceEntry(string serviceName, string executablePath, string startMode, string description)

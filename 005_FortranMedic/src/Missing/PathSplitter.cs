@@ -25,6 +25,23 @@ public static class PathSplitter
 
 	public static string[] Split(string value) { return c(value); }
 
+	/// <summary>The entries that are not empty.</summary>
+	public static string[] c(string[] items)
+	{
+		List<string> result = new List<string>();
+		if (items != null)
+		{
+			foreach (string item in items)
+			{
+				if (!string.IsNullOrEmpty(item))
+				{
+					result.Add(item);
+				}
+			}
+		}
+		return result.ToArray();
+	}
+
 	/// <summary>True for no entries.</summary>
 	public static bool g(string[] items)
 	{

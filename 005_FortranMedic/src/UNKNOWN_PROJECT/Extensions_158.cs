@@ -143,10 +143,10 @@ public static partial class ExceptionFormatter
             #region Other System Exceptions
 
             case Type _ when type == typeof(WebException):
-                return FormatInvalidOperationDetail((WebException)exception, message, level);
+                return FormatInvalidOperationDetails((WebException)exception, message, level);
 
             case Type _ when type == typeof(InvalidOperationException):
-                return FormatInvalidOperationDetail((InvalidOperationException)exception, message, level);
+                return FormatInvalidOperationDetails((InvalidOperationException)exception, message, level);
 
             case Type _ when type == typeof(TimeoutException):
                 return DescribeWithDetail(exception, message, level);

@@ -395,14 +395,16 @@ public partial class CacheBootstrapper : ReportBase
 
 	public string Path { get => this.registryKey; private set => this.registryKey = value; }
 
+	/// <summary>True when the compiler's program is a build the catalog knows (or the version is not active).</summary>
+	public bool IsVerified { get => this.isVerbose; private set => this.isVerbose = value; }
+
 	public string StatusText { get => this.checksum; private set => this.checksum = value; }
 
-	public bool IsPending { get => this.isVerbose; private set => this.isVerbose = value; }
+	public bool IsPending { get; private set; }
 
-	/// <summary>Starts a fresh state: the platform follows the registry view, nothing is active yet.</summary>
+	/// <summary>Starts a fresh state: the version is not active until its install is read.</summary>
 	private void ResetState()
 	{
-		this.CurrentStep = this.RegistryViewMode == Microsoft.Win32.RegistryView.Registry64 ? PlatformTarget.Amd64 : PlatformTarget.X86;
 		this.IsEnabled = false;
 	}
 

@@ -22,6 +22,13 @@ public class FolderSetupTask : IMessage
         _status = value;
     }
 
+    bool _canceled;
+
+    private void SetCanceled(bool value)
+    {
+        _canceled = value;
+    }
+
     public FolderSetupTask(string message, string directory)
     {
         _message = message;
