@@ -467,7 +467,7 @@ public static class AppSettings
 
     private static SettingsStore2 Store
     {
-        get { return new LocalFileStore(Location, ApplicationKey, ""); }
+        get { return new LocalFileStore(Location, ApplicationKey.Replace('\\', Path.DirectorySeparatorChar), ""); }
     }
 
     public static bool HasEntry(string path) { return Store.Exists(path); }

@@ -73,12 +73,15 @@ namespace LicenseServer
 
     public static class Program
     {
-        // LicenseServer [port]: serves http://127.0.0.1:<port>/normal and /free until Enter is pressed.
+        // LicenseServer [port]: serves http://127.0.0.1:<port>/normal and /free until Enter is pressed
+        // (or, with no console input, until the process is stopped).
         public static int Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8731;
             ServiceHost host = Start(port);
             Console.WriteLine("Licence server stand-in on http://127.0.0.1:{0}/normal and /free", port);
+            if (Console.IsInputRedirected)
+                System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             Console.ReadLine();
             host.Close();
             return 0;

@@ -81,7 +81,7 @@ public class LicenceServerTests : IDisposable
         }
         finally
         {
-            SettingsStore2.CreateStore(StorageLocation.UserFile, StorageFormat.XmlFile, AppSettings.ApplicationKey, null, "").Delete(PageLoader.ResolvePath(""));
+            SettingsStore2.CreateStore(StorageLocation.UserFile, StorageFormat.XmlFile, AppSettings.ApplicationKey.Replace('\\', System.IO.Path.DirectorySeparatorChar), null, "").Delete(PageLoader.ResolvePath(""));
         }
     }
 
