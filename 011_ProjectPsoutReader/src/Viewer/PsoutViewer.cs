@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -92,7 +93,12 @@ namespace OutputConverterGUI
 			add.Click += (s, e) => AddFilter();
 			clear.Click += (s, e) => { filter.Clear(); TraceFilterer.setConditions(filter); ShowSelected(); };
 			reset.Click += (s, e) => settingsGrid.ResetAllProperties();
-			FormClosing += (s, e) => settings.Save();
+			FormClosing += (s, e) =>
+			{
+				// Mono writes settings still at their default as empty values: set each, so each is written
+				foreach (SettingsProperty p in settings.Properties) settings[p.Name] = settings[p.Name];
+				settings.Save();
+			};
 			Load += (s, e) => { treeSplit.SplitterDistance = 250; tableSplit.DataBindings[0].ReadValue(); };
 		}
 
