@@ -3,22 +3,27 @@ using System.Data;
 using System.ServiceModel;
 using Xunit;
 
-// The licence jobs against the licence-server stand-in on this machine.
-public class LicenceServerTests : IDisposable
+// The licence-server stand-in on this machine, started once for the licence job tests.
+public class LicenceServerFixture : IDisposable
 {
-    private static readonly int Port = 18731;
-    private readonly ServiceHost host;
-
-    public LicenceServerTests()
-    {
-        host = LicenseServer.Program.Start(Port);
-        FolderLocator.AppDataPath = System.IO.Path.GetTempPath();
-        PageLoader.ApplySettings("http://127.0.0.1:" + Port + "/normal", "", "", "", "", "", false, "Licence client", "Test user");
-    }
+    public const int Port = 18731;
+    private readonly ServiceHost host = LicenseServer.Program.Start(Port);
 
     public void Dispose()
     {
-        host.Abort();
+        host.Close(TimeSpan.FromSeconds(5));
+    }
+}
+
+// The licence jobs against the licence-server stand-in.
+public class LicenceServerTests : IClassFixture<LicenceServerFixture>
+{
+    private const int Port = LicenceServerFixture.Port;
+
+    public LicenceServerTests()
+    {
+        FolderLocator.AppDataPath = System.IO.Path.GetTempPath();
+        PageLoader.ApplySettings("http://127.0.0.1:" + Port + "/normal", "", "", "", "", "", false, "Licence client", "Test user");
     }
 
     [Fact]
