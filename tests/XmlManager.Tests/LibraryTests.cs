@@ -6,6 +6,11 @@ using Xunit;
 
 public class LibraryTests
 {
+    public LibraryTests()
+    {
+        FolderLocator.AppDataPath = System.IO.Path.GetTempPath();
+    }
+
     private const string Licence =
         "<license status=\"0\" target=\"lic1\" version=\"3\"><header identity=\"host-1\" secret=\"s\" />" +
         "<product first=\"{0}\" second=\"10\" enabled=\"true\" expiry=\"2030-01-01T00:00:00Z\" />" +

@@ -77,7 +77,7 @@ public static class ProtectedStore
                     Directory.CreateDirectory(UserDirectory);
                     LogInfo(string.Format("Created machine configuration directory", (object)(prefix + EndSuffix)));
                 }
-                SharedDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), SharedFolderName, AppFolderName);
+                SharedDirectory = Path.Combine(FolderLocator.ResolveKind(FolderLocator.FolderKind.CommonDocuments), SharedFolderName, AppFolderName);
                 if (!Directory.Exists(SharedDirectory))
                 {
                     LogInfo(string.Format("Creating user configuration directory '{0}'.", (object)(prefix + BeginSuffix), (object)SharedDirectory));
