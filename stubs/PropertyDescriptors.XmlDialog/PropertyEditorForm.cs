@@ -67,8 +67,17 @@ namespace PropertyDescriptors.XmlDialog
         split.SplitterDistance = Math.Max(40, Attr(form, "category-width", 180) - 4);
       Load += (s, e) => { if (Attr(form, "commentlines", 4) == 0) oGrid.HelpVisible = false; };
 
+      // a category with level="n" is a child of the last category one level up
+      var levels = new List<TreeNode>();
       foreach (XmlElement category in categories)
-        oCategories.Nodes.Add(new TreeNode(category.GetAttribute("name")) { Tag = category });
+      {
+        TreeNode node = new TreeNode(category.GetAttribute("name")) { Tag = category };
+        int level = Math.Max(0, Math.Min(Attr(category, "level", 0), levels.Count));
+        (level == 0 ? oCategories.Nodes : levels[level - 1].Nodes).Add(node);
+        levels.RemoveRange(level, levels.Count - level);
+        levels.Add(node);
+      }
+      oCategories.ExpandAll();
       oCategories.AfterSelect += (s, e) => ShowCategory(e.Node?.Tag as XmlElement);
       oGrid.PropertyValueChanged += (s, e) => { Evaluate(); oGrid.Refresh(); };
       FormClosed += (s, e) => { if (DialogResult != DialogResult.OK) Restore(); };
@@ -138,8 +147,13 @@ namespace PropertyDescriptors.XmlDialog
     {
       using (UEvaluate eval = new UEvaluate(oForm, oParamlist))
       {
-        foreach (TreeNode node in oCategories.Nodes)
+        var nodes = new Stack<TreeNode>(oCategories.Nodes.Cast<TreeNode>());
+        while (nodes.Count > 0)
+        {
+          TreeNode node = nodes.Pop();
           node.ForeColor = Test(eval, (XmlElement)node.Tag, "cond") ? SystemColors.WindowText : SystemColors.GrayText;
+          foreach (TreeNode child in node.Nodes) nodes.Push(child);
+        }
         foreach (XmlBaseProperty prop in lProperties)
         {
           prop.Enabled = Test(eval, prop.XmlPeer, "cond");
