@@ -81,4 +81,19 @@ public class HelperTests
         Assert.True(new AccessChecker("", folder, true).Run());
         Assert.True(Directory.Exists(folder));
     }
+
+    [Fact]
+    public void ArticleRecord_KeepsDatesAttributesAndType()
+    {
+        XmlDocument document = new XmlDocument();
+        document.LoadXml("<article />");
+        ArticleRecord record = new ArticleRecord(document.DocumentElement);
+        record.SetStartTime(new DateTime(2026, 1, 2, 3, 4, 5));
+        record.SetEndTime(new DateTime(2026, 1, 1));
+        record.WriteAttribute("colour", "red");
+        record.WriteObjectValue("text");
+        Assert.Equal(new TimeSpan(1, 3, 4, 5), record.GetElapsed());
+        Assert.Equal("red", record.ReadAttribute("colour", false));
+        Assert.Equal(typeof(string).FullName, record.GetNodeText());
+    }
 }
