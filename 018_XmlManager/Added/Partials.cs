@@ -78,9 +78,10 @@ public static partial class ExpressionEvaluator
     // Which licence-store scopes are written: Item0 none (the registry is used), Item1 machine, Item2 user, Item3 both.
     public static ProductEdition State = ProductEdition.Item0;
 
-    // Allows a licence whose first value is not positive to replace or be replaced.
-    public static bool IsActive;
+    // Allows a licence whose first value is not positive to replace or be replaced (never set here).
+    private static bool IsActive;
 
+    // Version of the licensed application; PurgeAllScopeFiles runs only for a known framework version.
     public static string Target = "";
     private const string FirstLabel = "License";
     private const string PathLabel = "License store";
