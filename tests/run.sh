@@ -9,6 +9,6 @@ mapfile -t dlls < <(dotnet sln PscadTools.sln list | grep '^tests/' | sed -E 's#
 out=$(mktemp)
 status=0
 timeout -k 30 2400 xvfb-run -a mono "$runner" "${dlls[@]}" -parallel none -noshadow 2>&1 | tee "$out" || status=$?
-awk '/Total: [0-9]+, Errors/ { gsub(/,/, ""); for (i = 1; i <= NF; i++) { if ($i == "Total:") t += $(i+1); if ($i == "Errors:") e += $(i+1); if ($i == "Failed:") f += $(i+1); if ($i == "Skipped:") s += $(i+1) } }
+awk '/Total: +[0-9]+, Errors/ { gsub(/,/, ""); for (i = 1; i <= NF; i++) { if ($i == "Total:") t += $(i+1); if ($i == "Errors:") e += $(i+1); if ($i == "Failed:") f += $(i+1); if ($i == "Skipped:") s += $(i+1) } }
      END { printf "%d passed, %d failed, %d skipped\n", t - f - e - s, f + e, s }' "$out"
 exit $status
