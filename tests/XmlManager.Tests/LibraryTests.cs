@@ -93,6 +93,22 @@ public class LibraryTests
         Assert.False(ProtectedStore.StoreFileExists(ActivationState.Item1, name));
     }
 
+    [Fact]
+    public void LicenceStore_UpdateKeepsAHigherStoredLicenceButReplacesAnExpiredOne()
+    {
+        ExpressionEvaluator.State = ProductEdition.Item3;
+        Assert.Equal(ErrorCode2.Code0, ExpressionEvaluator.ResolveMode());
+        string stored = string.Format(Licence, 5);
+        ProtectedStore.WriteDocument(ActivationState.Item1, "lic1", CacheRecord.Parse(stored), "install");
+        ExpressionEvaluator.Evaluate2(string.Format(Licence, 1), "lic1");
+        Assert.Equal(5L, ProtectedStore.ReadDocument(ActivationState.Item1, "lic1").GetFirstValue());
+        ProtectedStore.WriteDocument(ActivationState.Item1, "lic1", CacheRecord.Parse(stored.Replace("2030", "2020")), "install");
+        ExpressionEvaluator.Evaluate2(string.Format(Licence, 1), "lic1");
+        Assert.Equal(1L, ProtectedStore.ReadDocument(ActivationState.Item1, "lic1").GetFirstValue());
+        ProtectedStore.DeleteStoredFile(ActivationState.Item1, "lic1", "remove");
+        ProtectedStore.DeleteStoredFile(ActivationState.Item0, "lic1", "remove");
+    }
+
     [Theory]
     [InlineData(StorageLocation.HKCU, StorageFormat.XmlFile)]
     [InlineData(StorageLocation.UserFile, StorageFormat.XmlContainer)]
