@@ -37,6 +37,17 @@ public class BrowserForm : Form
 
 	public static event StateChangedHandler StateChanged;
 
+	/// <summary>Shows the message in the help window.</summary>
+	public static void ShowMessage(string message)
+	{
+		using (BrowserForm form = new BrowserForm())
+		{
+			form.Message = message;
+			form.LoadContent();
+			form.ShowDialog();
+		}
+	}
+
 	public void LoadContent()
 	{
 		if (!string.IsNullOrEmpty(WindowTitle))

@@ -331,10 +331,10 @@ public enum BuildPhase
 /// <summary>How a settings value is protected.</summary>
 public enum CipherAlgorithm
 {
-	Certificate,
-	DpapiMachine,
+	Symmetric = 1,
 	DpapiUser,
-	Symmetric,
+	DpapiMachine,
+	Certificate,
 	b,
 	c
 }

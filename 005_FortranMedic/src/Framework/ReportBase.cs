@@ -157,6 +157,8 @@ public abstract class ReportBase
 
 	public static void Report(string text, bool emphasis) { a(text, emphasis); }
 
+	public static void Report(string text) { f(text); }
+
 	public static void NewSection() { d(); }
 
 	public static void WriteLinkedEntry(object actionId, string text) { a(actionId, text); }

@@ -239,7 +239,7 @@ public static partial class PlatformExtensions
             || IsSystemKind(binding)
             || IsUserKind(binding))
         {
-            result = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), GetLabel(binding));
+            result = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), GetLocalizedName(binding));
         }
         else
         {

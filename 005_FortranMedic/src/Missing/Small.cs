@@ -57,7 +57,7 @@ public static class VersionLookup
 }
 
 /// <summary>Finds the compiler program on the PATH and reads its version.</summary>
-public class ExecutableProbe
+public partial class ExecutableProbe
 {
 	public static string ProgramName = "gfortran.exe";
 
@@ -85,6 +85,9 @@ public class ExecutableProbe
 	public int Minor() { return version.Minor; }
 
 	public int Build() { return Math.Max(version.Build, 0); }
+
+	/// <summary>True when the last probe found the program.</summary>
+	public bool IsActive() { return version.Major > 0 || version.Minor > 0; }
 }
 
 /// <summary>An application error of the event log (event 1000): the faulting program and its message.</summary>

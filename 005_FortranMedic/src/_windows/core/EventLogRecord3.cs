@@ -157,7 +157,7 @@ public class EventLogRecord3 : EventRecordBase
 		}
 		try
 		{
-			stringBuilder.AppendFormat(TimestampForm.DecodeString("秘樁򠜮疆⼈妊⤌澎Ꜣᷔ瀎Ẃ똎唌쾮ꊂ", 4), indent, base.GetTimeGenerated.ToString(TimestampForm.DecodeString("Ⱂᩴ◆瀎Ẃ똎唌쾮ꊂ", 4)));
+			stringBuilder.AppendFormat(TimestampForm.DecodeString("秘樁򠜮疆⼈妊⤌澎Ꜣᷔ瀎Ẃ똎唌쾮ꊂ", 4), indent, base.GetTimeGenerated().ToString(TimestampForm.DecodeString("Ⱂᩴ◆瀎Ẃ똎唌쾮ꊂ", 4)));
 			stringBuilder.AppendLine();
 			stringBuilder.AppendFormat(TimestampForm.DecodeString("昚寔韪局搬囸", 4), indent, base.GetSource());
 			stringBuilder.AppendLine();

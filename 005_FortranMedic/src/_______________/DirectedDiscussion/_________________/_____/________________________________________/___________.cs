@@ -56,7 +56,7 @@ public static partial class EntryLookup
             }
             else
             {
-                string aa = DateHeaderParser.FindMatch(text, fewwords);
+                string aa = DateHeaderParser.Resolve(text, fewwords);
                 return di.IsBeforeOrEqualTo(aa);
             }
         }

@@ -29,7 +29,7 @@ public partial class MainForm : Form {
         browserForm.WindowTitle = TimestampForm.DecodeString("", 3);
         browserForm.Message = message;
         browserForm.LinkUrl = link;
-        browserForm.PrepareContent();
+        browserForm.LoadContent();
         browserForm.ShowDialog();
     }
 
@@ -42,7 +42,7 @@ public partial class MainForm : Form {
         browserForm.WindowTitle = TimestampForm.DecodeString("", 6);
         browserForm.Message = message;
         browserForm.LinkUrl = link;
-        browserForm.PrepareContent();
+        browserForm.LoadContent();
         browserForm.ShowDialog();
     }
 
@@ -55,7 +55,7 @@ public partial class MainForm : Form {
         browserForm.WindowTitle = TimestampForm.DecodeString("", 17);
         browserForm.Message = message;
         browserForm.LinkUrl = link;
-        browserForm.PrepareContent();
+        browserForm.LoadContent();
         browserForm.ShowDialog();
     }
 
