@@ -74,7 +74,7 @@ public class LibraryTests
         Assert.Equal(1L, stored.GetFirstValue());
         Assert.Contains(ExpressionEvaluator.Execute(string.Format(Licence, 2), "lic1"), new[] { ErrorCode2.Code0, ErrorCode2.Code24040 });
         Assert.Equal(2L, ProtectedStore.ReadDocument(ActivationState.Item0, "lic1").GetFirstValue());
-        Assert.Equal(ErrorCode2.Code0, ProtectedStore.DeleteStoredFile(ActivationState.Item0, "lic1", "remove"));
+        Assert.Equal(ErrorCode2.Code0, ExpressionEvaluator.Evaluate(string.Format(Licence, 2), "lic1"));
         Assert.False(ProtectedStore.StoreFileExists(ActivationState.Item0, "lic1"));
     }
 
