@@ -172,7 +172,7 @@ public abstract class ServiceClientBase
 	{
 		if (IsEnabled)
 		{
-			LogInfo(LogPrefix + "channel created for " + AddressValue);
+			LogInfo(LogPrefix + "channel created for " + AddressTemplate);
 		}
 	}
 

@@ -12,8 +12,8 @@ public class RegistryScanner6 : ReportBase, IPipeline
 	/// <summary>The key under which each GNU Fortran version has its subkey.</summary>
 	public const string CompilersKey = @"SOFTWARE\Manitoba HVDC Research Centre\GFortran";
 
-	/// <summary>The compiler program each install holds.</summary>
-	public const string CompilerFile = @"bin\gfortran.exe";
+	/// <summary>The compiler program each install holds (in its bin folder).</summary>
+	public const string CompilerFile = "gfortran.exe";
 
 	/// <summary>Set by the command line: the scan is cut short.</summary>
 	public static bool cancelRequested;
@@ -48,7 +48,10 @@ public class RegistryScanner6 : ReportBase, IPipeline
 						{
 							CacheBootstrapper entry = new CacheBootstrapper(new RegistrySettings(version, CompilerFile, platform, view, null, "GNU Fortran " + version));
 							entry.LoadInstallState();
-							entries.Add(entry);
+							if (!entries.Exists(e => e.ScriptPath == entry.ScriptPath && e.OutputPath == entry.OutputPath))
+							{
+								entries.Add(entry);
+							}
 							if (cancelRequested)
 							{
 								break;
@@ -90,7 +93,7 @@ public class RegistryScanner6 : ReportBase, IPipeline
 		}
 		foreach (CacheBootstrapper entry in Entries())
 		{
-			ReportBase.f(ReportBase.BasePrefix + entry.Description + " (" + PlatformExtensions.PlatformLabel(entry.CurrentStep) + ")");
+			ReportBase.f(ReportBase.BasePrefix + entry.Description + (entry.CurrentStep == PlatformTarget.Amd64 ? " (64-bit)" : " (32-bit)"));
 			ReportBase.f(ReportBase.ItemIndent + "folder: " + (entry.OutputPath ?? "(not set)"));
 			if (!entry.IsInstalled)
 			{
@@ -99,14 +102,14 @@ public class RegistryScanner6 : ReportBase, IPipeline
 				continue;
 			}
 			ReportBase.f(ReportBase.ItemIndent + "compiler: " + entry.Label + ", " + entry.Size + " bytes, " + entry.LastModified.ToString("yyyy-MM-dd"));
-			string script = string.IsNullOrEmpty(entry.OutputPath) ? null : System.IO.Path.Combine(entry.OutputPath, CacheBootstrapper.BatchScriptName);
-			if (script != null && System.IO.File.Exists(script))
+			string script = entry.Path;
+			if (!string.IsNullOrEmpty(script) && System.IO.File.Exists(script))
 			{
 				ReportBase.f(ReportBase.ItemIndent + "script: " + script);
 			}
 			else
 			{
-				int id = Reporter.a(new ErrorMessage("The script " + CacheBootstrapper.BatchScriptName + " that PSCAD runs to compile is missing from " + entry.OutputPath + "."));
+				int id = Reporter.a(new ErrorMessage("The script " + CacheBootstrapper.BatchScriptName + " that PSCAD runs to compile is missing from " + entry.Summary + "."));
 				ReportBase.b((object)id, ReportBase.ItemIndent + "script: missing " + CacheBootstrapper.BatchScriptName);
 			}
 		}
