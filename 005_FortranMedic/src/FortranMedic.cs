@@ -136,9 +136,9 @@ public partial class MainForm : Form
                 else if (isOutdated)
                 {
                     LogHeader();
-                    LogErrorFrom(null, TimestampForm.DecodeString("", 4));
-                    int messageId = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 4)));
-                    LogErrorFrom(messageId, logPrefix + TimestampForm.DecodeString("", 4));
+                    LogErrorFrom(null, "This Fortran Medic is outdated");
+                    int messageId = Reporter.a(new TextMessage("This Fortran Medic is more than 12 months old: its checks no longer match the current PSCAD releases. Download the current version."));
+                    LogErrorFrom(messageId, logPrefix + "download the current version");
                 }
             }
 
@@ -323,7 +323,7 @@ public partial class MainForm : Form
             LogInfo(logPrefix + TimestampForm.DecodeString("", 11));
             try
             {
-                DateTime buildDate = DateTime.ParseExact(TimestampForm.DecodeString("", 11).Substring(0, 10), TimestampForm.DecodeString("", 11), CultureInfo.InvariantCulture);
+                DateTime buildDate = DateTime.ParseExact(BuildInfo.Stamp.Substring(0, 10), "yyyy.MM.dd", CultureInfo.InvariantCulture);
                 DateTime expiryDate = buildDate.AddMonths(12);
                 DateTime today = DateTime.Now;
                 if (today.CompareTo(expiryDate) >= 0)

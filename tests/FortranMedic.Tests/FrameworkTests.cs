@@ -44,6 +44,8 @@ public class FrameworkTests
 			encoded[i] = (char)((lo << 8) | hi);
 		}
 		Assert.Equal(plain, TimestampForm.DecodeString(new string(encoded), 4));
+		// A literal of another seed does not decode to readable text and gives "".
+		Assert.Equal("", TimestampForm.DecodeString("\uE6C8\uE955\uE6B9", 5));
 	}
 
 	private class CountingAction : IMessage

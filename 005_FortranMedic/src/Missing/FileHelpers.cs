@@ -196,7 +196,14 @@ public static class FolderVisibility
 	/// <summary>The current user gets full control of the folder.</summary>
 	public static bool SetDirectoryAccess(string folder, bool recursive)
 	{
-		return Grant(folder, WindowsIdentity.GetCurrent().User, recursive);
+		try
+		{
+			return Grant(folder, WindowsIdentity.GetCurrent().User, recursive);
+		}
+		catch (Exception)
+		{
+			return false;
+		}
 	}
 }
 

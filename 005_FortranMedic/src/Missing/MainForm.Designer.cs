@@ -84,7 +84,7 @@ public partial class MainForm : Form
 		findBox.CueText = "Find in the log (Enter)";
 		findBox.KeyDown += FindBox_KeyDown;
 
-		textColumn.Text = "Report (double-click a line marked [n] to apply its fix or read its advice)";
+		textColumn.Text = "Report (double-click a line marked [n], or press Enter on it, to apply its fix or read its advice)";
 		textColumn.Width = 1000;
 		logView.Columns.Add(textColumn);
 		logView.View = View.Details;
@@ -93,6 +93,7 @@ public partial class MainForm : Form
 		logView.Dock = DockStyle.Fill;
 		logView.Font = new Font(FontFamily.GenericMonospace, 9f);
 		logView.DoubleClick += LogView_DoubleClick;
+		logView.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) { LogView_DoubleClick(s, e); } };
 
 		Controls.Add(logView);
 		Controls.Add(findBox);
@@ -250,7 +251,9 @@ public partial class MainForm : Form
 			{
 				logView.SelectedItems.Clear();
 				item.Selected = true;
+				item.Focused = true;
 				item.EnsureVisible();
+				logView.Focus();
 				return;
 			}
 		}
