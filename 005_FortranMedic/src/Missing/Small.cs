@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 
@@ -13,6 +14,27 @@ namespace AutomationLibrary
 
 public partial class ConstantFlagBlock
 {
+	/// <summary>Collects: the install flag value, the firewall rules and the component files.</summary>
+	public override void RunFirst()
+	{
+		ReadInstallRegistry();
+		InitializeCacheSafely();
+		DetectInstallations();
+	}
+
+	public override void RunThird()
+	{
+		ReportBase.d();
+		ReportBase.a("Components and firewall", true);
+		ReportBase.f(ReportBase.BasePrefix + "install flag: " + (ValueNumber.HasValue ? ValueNumber.Value.ToString() : "(not set)") + (string.IsNullOrEmpty(ErrorText) ? "" : " " + ErrorText));
+		ReportBase.f(ReportBase.BasePrefix + "firewall rules: " + CachedEntries.Count + " inbound, " + CachedAliases.Count + " outbound");
+		ReportBase.f(ReportBase.BasePrefix + "common files: " + (CommonFilesExists ? CommonFilesPath + ", " + CommonFilesCount + " file(s)" : "no folder"));
+		if (ProgramFilesPath != null)
+		{
+			ReportBase.f(ReportBase.BasePrefix + "program files: " + (ProgramFilesExists ? ProgramFilesPath + ", " + ProgramFilesCount + " file(s)" : "no folder"));
+		}
+	}
+
 	/// <summary>The host of an address, without a ":port" suffix.</summary>
 	private static string StripPortSuffix(string address)
 	{
