@@ -202,7 +202,15 @@ public partial class MainForm : Form
 			logView.Items.Clear();
 			return;
 		}
-		ListViewItem item = new ListViewItem(record.ToString());
+		foreach (string line in record.ToString().Replace("\r", "").Split('\n'))
+		{
+			ShowLine(record, line);
+		}
+	}
+
+	private void ShowLine(LogRecord record, string line)
+	{
+		ListViewItem item = new ListViewItem(line);
 		item.Tag = record;
 		if (record.Category == ErrorCategory.Value7)
 		{
