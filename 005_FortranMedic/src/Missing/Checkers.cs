@@ -180,7 +180,7 @@ public class ProcessRunner2 : ReportBase, IPipeline
 	}
 }
 
-/// <summary>The operating system version, as the OS and the runtime report it.</summary>
+/// <summary>The operating system version (OsVersionHelper: ntdll's where there is one) and the runtime.</summary>
 public class VersionQuery : ReportBase, IPipeline
 {
 	private string os;
@@ -188,7 +188,7 @@ public class VersionQuery : ReportBase, IPipeline
 
 	public override void RunFirst()
 	{
-		os = Environment.OSVersion.VersionString + (Environment.Is64BitOperatingSystem ? " (64-bit)" : " (32-bit)");
+		os = OsVersionHelper.GetVersionString() + (Environment.Is64BitOperatingSystem ? " (64-bit)" : " (32-bit)");
 		runtime = Environment.Version + (Type.GetType("Mono.Runtime") != null ? " (Mono)" : " (.NET Framework)") + (Environment.Is64BitProcess ? ", 64-bit process" : ", 32-bit process");
 	}
 
