@@ -154,14 +154,16 @@ public enum NotificationType
 	Value6,
 	Value7,
 	Value8,
-	Android,
-	FreeBsd,
-	Ios,
-	Linux,
-	MacOs,
-	Solaris,
-	Tizen,
-	Wasm
+	// The same eight runtime kinds under the names RuntimeLocator.CreateLocator and its setups use
+	// (paired in the order CreateLocator's switch lists them).
+	Wasm = Value1,
+	Android = Value2,
+	Linux = Value3,
+	Tizen = Value4,
+	Ios = Value5,
+	Solaris = Value6,
+	FreeBsd = Value7,
+	MacOs = Value8
 }
 
 public enum ExportTarget
