@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 /// <summary>The jobs as the started window runs them (its menu handlers call these methods).</summary>
@@ -47,5 +48,21 @@ public class JobsTests
 		int id = Reporter.a(new FolderCreationTask("create", missing, true));
 		Assert.True(Reporter.Run(id));
 		Assert.True(Directory.Exists(missing));
+	}
+
+	[Fact]
+	public void FixActionOfTheReportMovesThePathEntryToTheEnd()
+	{
+		const string name = "FM_TEST_MOVE";
+		Environment.SetEnvironmentVariable(name, "/x86/tools;/bin;/usr/bin");
+		Reporter.Enabled = true;
+		int id = Reporter.a(new RemoteAppendToEnvVar(EnvironmentVariableTarget.Process, name, "/x86/tools"));
+		using (Timer confirm = new Timer { Interval = 300 })
+		{
+			confirm.Tick += (s, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { box.DialogResult = DialogResult.OK; } };
+			confirm.Start();
+			Assert.True(Reporter.Run(id));
+		}
+		Assert.Equal("/bin;/usr/bin;/x86/tools;", Environment.GetEnvironmentVariable(name));
 	}
 }

@@ -85,38 +85,6 @@ public class EnvironmentVariableRetry : IMessage
 	}
 }
 
-/// <summary>Removes a 32-bit program folder from a list variable of a 64-bit machine, after asking.</summary>
-public class PathVariableUpdater : IMessage
-{
-	private readonly EnvironmentVariableTarget target;
-	private readonly string name;
-	private readonly string value;
-
-	public PathVariableUpdater(EnvironmentVariableTarget target, string name, string value)
-	{
-		this.target = target;
-		this.name = name;
-		this.value = value;
-	}
-
-	public override bool Execute()
-	{
-		if (MessageBox.Show("Remove '" + value + "' from " + name + " (" + target + ")?", "Environment variable", MessageBoxButtons.OKCancel) != DialogResult.OK)
-		{
-			return false;
-		}
-		try
-		{
-			return EnvVarEditor.RemovePathEntry(target, name, value);
-		}
-		catch (Exception ex)
-		{
-			MessageBox.Show(ex.Message, "Environment variable");
-			return false;
-		}
-	}
-}
-
 /// <summary>Writes a settings file of an install again from the lines of its template, after asking.</summary>
 public class TextLinesFileWriter : IMessage
 {

@@ -631,7 +631,7 @@ public class PathScanner : ReportBase, IPipeline {
             {
                 object current = enumerator.Current;
                 string text = (string)current;
-                int value = Reporter.a(new PathVariableUpdater(this.target, this.variableName, text));
+                int value = Reporter.a(new RemoteAppendToEnvVar(this.target, this.variableName, text));
                 b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }
