@@ -115,6 +115,21 @@ namespace ComponentBuilder.Tests
     }
 
     [Fact]
+    public void ElectricalPortsArePassedAsReal()
+    {
+      Proto.Name = "Node";
+      oMain.Designer.PortDefault.Type = PortType.Electrical;
+      oMain.Designer.PortDefault.DataType = DataType.Integer;
+      Proto.AddPort(Side.Left, oMain.Designer.PortDefault).Name = "N1";
+      Code("Fortran").AutoGenerate = AutoGenerateType.AutoF;
+      Directory.CreateDirectory(sFolder);
+      oMain.Finish(Path.Combine(sFolder, "Node.xml"));
+      string fortran = File.ReadAllText(Path.Combine(sFolder, "Resources", "FORTRAN", "Node.f"));
+      Assert.Contains("REAL N1", fortran);
+      Assert.DoesNotContain("INTEGER N1", fortran);
+    }
+
+    [Fact]
     public void FinishWritesDefinitionAndFortranCAndMatlabFiles()
     {
       Proto.Name = "Meter";

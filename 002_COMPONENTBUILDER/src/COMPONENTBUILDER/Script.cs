@@ -296,6 +296,10 @@ namespace ComponentWizard
             {
                 Port prt = Parent.GetPort(index);
                 DataType blType = prt.DataType;
+                if (prt.Type == PortType.Electrical)
+                {
+                    blType = DataType.Real;
+                }
                 var add_dir = ParameterDir.IN;
                 switch (prt.Type)
                 {
