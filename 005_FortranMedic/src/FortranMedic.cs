@@ -29,10 +29,10 @@ public partial class MainForm : Form
             ProcessRunner2 processRunner = new ProcessRunner2();
             ObjectCache.FlushEntries();
             EnvironmentPathEditor pathEditor = new EnvironmentPathEditor();
-            PathScanner machinePathScanner = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.Machine);
-            PathScanner userPathScanner = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.User);
-            PathScanner machinePathScanner2 = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.Machine);
-            PathScanner userPathScanner2 = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.User);
+            PathScanner machinePathScanner = new PathScanner("PATH", EnvironmentVariableTarget.Machine);
+            PathScanner userPathScanner = new PathScanner("PATH", EnvironmentVariableTarget.User);
+            PathScanner machinePathScanner2 = new PathScanner("PATH", EnvironmentVariableTarget.Machine);
+            PathScanner userPathScanner2 = new PathScanner("PATH", EnvironmentVariableTarget.User);
             Logger logger = new Logger();
             RuntimeDetector runtimeDetector = new RuntimeDetector();
             VersionQuery versionQuery = new VersionQuery();

@@ -102,4 +102,22 @@ public class ChecksTests
 		List<string> lines = Report(new RegistrationRecord());
 		Assert.Contains(lines, l => l.EndsWith(MainForm.RegistryValueName + " = 7"));
 	}
+
+	[Fact]
+	public void RuntimeStoreCreatesEveryLocatorWithoutErrors()
+	{
+		var records = new List<LogRecord>();
+		EntryStore.ChangeHandler handler = (sender, record) => records.Add(record);
+		EntryStore.AddChangedHandler(handler);
+		try
+		{
+			Report(new EntryStore());
+		}
+		finally
+		{
+			EntryStore.RemoveChangedHandler(handler);
+		}
+		Assert.NotEmpty(records);
+		Assert.DoesNotContain(records, r => r.Category == ErrorCategory.Value7);
+	}
 }

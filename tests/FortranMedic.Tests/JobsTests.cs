@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -64,5 +65,26 @@ public class JobsTests
 			Assert.True(Reporter.Run(id));
 		}
 		Assert.Equal("/bin;/usr/bin;/x86/tools;", Environment.GetEnvironmentVariable(name));
+	}
+
+	[Fact]
+	public void FullCheckScansThePathOfTheMachineAndTheUser()
+	{
+		List<string> lines = new List<string>();
+		HostAdapter handler = (sender, record) => lines.Add(record.ToString());
+		ReportBase.Logged += handler;
+		try
+		{
+			using (MainForm form = new MainForm())
+			{
+				Call(form, "RunOperations", false);
+			}
+		}
+		finally
+		{
+			ReportBase.Logged -= handler;
+		}
+		Assert.Contains(lines, l => l.StartsWith("PATH") && l.EndsWith(EnvironmentVariableTarget.Machine.ToString()));
+		Assert.Contains(lines, l => l.StartsWith("PATH") && l.EndsWith(EnvironmentVariableTarget.User.ToString()));
 	}
 }

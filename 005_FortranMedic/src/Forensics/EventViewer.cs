@@ -22,6 +22,8 @@ public class EventLogCollector : ReportBase, IPipeline {
 	public override void RunFirst()    {
 		Out(TimestampForm.DecodeString("", 13));
 		Out(TimestampForm.DecodeString("", 13));
+		ReadLog(ApplicationLogName);
+		ReadLog(SystemLogName);
 	}
 	
 	
