@@ -87,12 +87,18 @@ namespace LicenseServer
             return 0;
         }
 
+        // Mono serves only the first endpoint of a host, so /free has a host of its own on the same service,
+        // closed when the /normal host is closed.
         public static ServiceHost Start(int port)
         {
-            ServiceHost host = new ServiceHost(new LicenseService());
+            LicenseService service = new LicenseService();
             BasicHttpBinding binding = new BasicHttpBinding { HostNameComparisonMode = HostNameComparisonMode.Exact };
+            ServiceHost free = new ServiceHost(service);
+            free.AddServiceEndpoint(typeof(IFreeService), binding, new Uri("http://127.0.0.1:" + port + "/free"));
+            ServiceHost host = new ServiceHost(service);
             host.AddServiceEndpoint(typeof(INormalService), binding, new Uri("http://127.0.0.1:" + port + "/normal"));
-            host.AddServiceEndpoint(typeof(IFreeService), binding, new Uri("http://127.0.0.1:" + port + "/free"));
+            host.Closing += (sender, e) => free.Close();
+            free.Open();
             host.Open();
             return host;
         }

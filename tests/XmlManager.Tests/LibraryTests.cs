@@ -79,6 +79,25 @@ public class LibraryTests
     }
 
     [Fact]
+    public void LicenceStore_NamesThatDifferOnlyAtTheEndStayApart()
+    {
+        ExpressionEvaluator.State = ProductEdition.Item2;
+        Assert.Equal(ErrorCode2.Code0, ExpressionEvaluator.ResolveMode());
+        ErrorCode2[] written = { ErrorCode2.Code0, ErrorCode2.Code24040 };
+        string first = string.Format(Licence, 1).Replace("lic1", "licence-2024");
+        string second = string.Format(Licence, 2).Replace("lic1", "licence-2025");
+        Assert.Contains(ExpressionEvaluator.Execute(first, "licence-2024"), written);
+        Assert.Contains(ExpressionEvaluator.Execute(second, "licence-2025"), written);
+        Assert.Equal(1L, ProtectedStore.ReadDocument(ActivationState.Item0, "licence-2024").GetFirstValue());
+        Assert.Equal(2L, ProtectedStore.ReadDocument(ActivationState.Item0, "licence-2025").GetFirstValue());
+        Assert.Equal(ErrorCode2.Code0, ExpressionEvaluator.Evaluate(second, "licence-2025"));
+        Assert.False(ProtectedStore.StoreFileExists(ActivationState.Item0, "licence-2025"));
+        Assert.Equal(1L, ProtectedStore.ReadDocument(ActivationState.Item0, "licence-2024").GetFirstValue());
+        Assert.Equal(ErrorCode2.Code0, ExpressionEvaluator.Evaluate(first, "licence-2024"));
+        Assert.False(ProtectedStore.StoreFileExists(ActivationState.Item0, "licence-2024"));
+    }
+
+    [Fact]
     public void LicenceStore_PurgeRemovesOnlyExpiredLicences()
     {
         Assert.Equal(ErrorCode2.Code0, ExpressionEvaluator.ResolveMode());

@@ -31,6 +31,8 @@ public class LicenceServerTests : IClassFixture<LicenceServerFixture>
     {
         Assert.Equal(ErrorCode2.Code0, PageLoader.CheckLicense("Normal", "", ""));
         Assert.Equal("127.0.0.1", PageLoader.DefaultText);
+        PageLoader.ApplySettings("http://127.0.0.1:" + Port + "/free", "", "", "", "", "", false, "Licence client", "Test user");
+        Assert.Equal(ErrorCode2.Code0, PageLoader.CheckLicense("Free", "", ""));
     }
 
     [Fact]

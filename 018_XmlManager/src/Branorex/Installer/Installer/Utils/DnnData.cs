@@ -394,7 +394,7 @@ public static class FrameworkDetector
 
         name = name.Trim();
 
-        if (name.ToLower().EndsWith(""))
+        if (name.ToLower().EndsWith(".xml"))
         {
             name = name.Substring(0, name.Length - 4);
         }
