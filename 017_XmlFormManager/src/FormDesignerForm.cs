@@ -57,7 +57,7 @@ namespace XmlFormManager
             string[] args = Environment.GetCommandLineArgs();
             if (args.Length > 1)
                 LoadFile(args[1]);
-            else
+            if (oDocument == null)
                 NewForm();
         }
 
@@ -168,7 +168,7 @@ namespace XmlFormManager
                 oDesigner.LoadForm(form);
                 UpdateTitle();
             }
-            catch (Exception ex) when (ex is IOException || ex is XmlException || ex is UnauthorizedAccessException)
+            catch (Exception ex) when (ex is IOException || ex is XmlException || ex is UnauthorizedAccessException || ex is InvalidDataException)
             {
                 MessageBox.Show(this, ex.Message, "Open Form", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }

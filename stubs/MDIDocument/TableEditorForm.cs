@@ -38,7 +38,13 @@ namespace MDIDocument
           oGrid.Rows.Add(cells.Take(oGrid.Columns.Count).Select(c => (object)Format(c.Trim())).ToArray());
       }
       oGrid.CellValidating += Grid_CellValidating;
-      oGrid.ColumnHeaderMouseDoubleClick += Grid_ColumnHeaderMouseDoubleClick;
+      // a double-click on a header renames its column (Mono raises MouseDoubleClick there, not ColumnHeaderMouseDoubleClick)
+      oGrid.MouseDoubleClick += (s, e) =>
+      {
+        DataGridView.HitTestInfo hit = oGrid.HitTest(e.X, e.Y);
+        if (hit.Type == DataGridViewHitTestType.ColumnHeader)
+          Grid_ColumnHeaderMouseDoubleClick(oGrid, new DataGridViewCellMouseEventArgs(hit.ColumnIndex, -1, e.X, e.Y, e));
+      };
 
       FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
       Button ok = new Button { Text = "OK" };
