@@ -74,7 +74,7 @@ namespace CurveFileNet
         public static PsoutFile Open(string path)
         {
             try { return new PsoutFile(path); }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is FormatException || e is OverflowException)
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is FormatException || e is OverflowException || e is InvalidDataException)
             { return null; }
         }
 

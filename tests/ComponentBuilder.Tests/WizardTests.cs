@@ -216,6 +216,21 @@ namespace ComponentBuilder.Tests
     }
 
     [Fact]
+    public void PortPastedIntoItsOwnDesignKeepsAUniqueName()
+    {
+      Port copied = Proto.AddPort(Side.Left, oMain.Designer.PortDefault);
+      XmlDocument doc = new XmlDocument();
+      XmlElement clipboard = doc.CreateElement("Clipboard");
+      clipboard.SetAttribute("classid", "CompDesignerCopy");
+      clipboard.AppendChild(doc.CreateElement("designer")).AppendChild(copied.Write(doc));
+      ManagedTools.Clipboard.ClipboardV5.SetClipboardData(clipboard);
+
+      oMain.Designer.Paste();
+
+      Assert.Equal(new[] { "N", "N_2" }, new[] { Proto.GetPort(0).Name, Proto.GetPort(1).Name });
+    }
+
+    [Fact]
     public void PasteIgnoresOtherClipboardContent()
     {
       Clipboard.SetText("<Clipboard classid=\"FormDesignerParameter\"><objects/></Clipboard>");

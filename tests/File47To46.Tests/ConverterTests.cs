@@ -155,8 +155,8 @@ namespace File47To46.Tests
             var bold = (Font)cnv.ConvertFromString("Tahoma, 13world Bold Italic");
             Assert.Equal(GraphicsUnit.World, bold.Unit);
             Assert.Equal(FontStyle.Bold | FontStyle.Italic, bold.Style);
-            Assert.Equal(font.Name + " 13world Bold Italic", cnv.ConvertToString(bold));
-            Assert.Equal(font.Name + " 9pt", cnv.ConvertToString(font));
+            Assert.Equal("Tahoma 13world Bold Italic", cnv.ConvertToString(bold));
+            Assert.Equal("Tahoma 9pt", cnv.ConvertToString(font));
         }
     }
 }

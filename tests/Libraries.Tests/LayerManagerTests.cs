@@ -48,6 +48,7 @@ namespace Libraries.Tests
         public event EventHandler<EventArgs> CollectionChanged;
         public string GetName() { return "Project1"; }
         public void CreateLayer(string name) { var l = new MemoryLayer { Name = name }; Layers.Add(l); LayerAdded?.Invoke(this, new LayerEventArgs(l)); }
+        public void InsertLayer(int index, string name) { var l = new MemoryLayer { Name = name }; Layers.Insert(index, l); LayerAdded?.Invoke(this, new LayerEventArgs(l)); }
         public IEnumerable<ILayer> GetLayers() { return Layers; }
         public int IndexOf(ILayer layer) { return Layers.IndexOf((MemoryLayer)layer); }
         public int IndexOf(string layer_name) { return Layers.FindIndex(l => l.Name == layer_name); }
@@ -95,6 +96,16 @@ namespace Libraries.Tests
             host.Reload();
             Assert.Equal(128, data.LayerSource.Count);
             Assert.False(data.CanAddLayer);
+        }
+
+        [Fact]
+        public void LayerInsertedByTheHostTakesItsPlaceInTheList()
+        {
+            var host = new MemoryLayers();
+            foreach (string name in new[] { "A", "B", "C" }) host.CreateLayer(name);
+            var data = new DataSource(host);
+            host.InsertLayer(2, "X");
+            Assert.Equal(new[] { "A", "B", "X", "C" }, data.LayerSource.Select(l => l.Name).ToArray());
         }
 
         [Fact]

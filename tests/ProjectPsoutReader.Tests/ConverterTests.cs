@@ -61,6 +61,14 @@ namespace ProjectPsoutReader.Tests
         }
 
         [Fact]
+        public void Input_MalformedFileIsReportedAsOneThatCannotBeRead()
+        {
+            string bad = Path.Combine(NewFolder(), "bad.psout");
+            File.WriteAllText(bad, File.ReadAllText(Sample).Replace("VALUES|", "VALUE|"));
+            Assert.Contains("The command failed for \"" + bad + "\".", Run("-input", bad));
+        }
+
+        [Fact]
         public void Run_OutOfRangeAndBeforeInput()
         {
             string output = Run("-input", Sample, "-run", "2", "-details");

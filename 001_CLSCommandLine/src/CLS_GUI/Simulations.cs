@@ -117,7 +117,7 @@ namespace CLS_Simulations
                 {
                     string hostname = vCluster[i].getHostname();
                     string command = string.Format("{0}", sPsExecPath);
-                    string args = @"\\" + hostname + " " + sBatchFiles[i];
+                    string args = @"\\" + hostname + " \"" + sBatchFiles[i] + "\"";
                     launchRemoteProcesses(command, args, rtb);
                 }
             }   

@@ -41,7 +41,7 @@ namespace XmlProperty
             var font = value as Font;
             if (font == null || destinationType != typeof(string))
                 return base.ConvertTo(context, culture, value, destinationType);
-            var text = string.Format(CultureInfo.InvariantCulture, "{0} {1}{2}", font.Name, font.Size, Units[(int)font.Unit]);
+            var text = string.Format(CultureInfo.InvariantCulture, "{0} {1}{2}", string.IsNullOrEmpty(font.OriginalFontName) ? font.Name : font.OriginalFontName, font.Size, Units[(int)font.Unit]);
             if (font.Style != FontStyle.Regular)
                 text += " " + font.Style.ToString().Replace(",", "");
             return text;

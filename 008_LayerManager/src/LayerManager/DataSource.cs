@@ -61,7 +61,7 @@ namespace LayerManager
         private void Collection_LayerAdded(object sender, LayerEventArgs e)
         {
             int idx = Collection.IndexOf(e.Layer);
-            if (idx >= 0 && idx < oLayers.Count - 1)
+            if (idx >= 0 && idx < oLayers.Count)
             {
                 oLayers.Insert(idx, new Layer(e.Layer));
             }

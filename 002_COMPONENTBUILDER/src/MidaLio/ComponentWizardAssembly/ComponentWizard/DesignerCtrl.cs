@@ -644,7 +644,7 @@ namespace ComponentWizard
             {
               if (node.Name == Port.TAG)
               {
-                Port pt = Prototype.AddPort(Side.Left, null);
+                Port pt = Prototype.AddPort(Side.Left, PortDefault);
                 if (pt != null)
                 {
                   pt.Read(node as XmlElement);
