@@ -140,19 +140,19 @@ public partial class CacheBootstrapper : ReportBase
 			string text4 = null;
 			try
 			{
-				string text6 = RegistryScanner6.CompilersKey;
+				string text6 = TimestampForm.DecodeString("", 4);
 				Microsoft.Win32.RegistryKey baseKey = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.RegistryViewMode);
 				text4 = null;
 				string text3 = System.IO.Path.Combine(text6, this.ScriptPath);
 				registryKey = baseKey.OpenSubKey(text3);
 				if (registryKey != null)
 				{
-					text4 = (string)registryKey.GetValue("BinPath");
+					text4 = (string)registryKey.GetValue(TimestampForm.DecodeString("", 4));
 					if (text4 != null)
 					{
 						text4 = text4.Trim();
 					}
-					this.LogPath = (string)registryKey.GetValue("LogPath");
+					this.LogPath = (string)registryKey.GetValue(TimestampForm.DecodeString("", 4));
 					if (!string.IsNullOrEmpty(this.LogPath))
 					{
 						this.LogPath = this.LogPath.Trim();
@@ -167,19 +167,19 @@ public partial class CacheBootstrapper : ReportBase
 					}
 					try
 					{
-						this.ConfigPath = (string)registryKey.GetValue("ConfigPath");
+						this.ConfigPath = (string)registryKey.GetValue(TimestampForm.DecodeString("", 4));
 					}
 					catch
 					{
 					}
 					try
 					{
-						this.ToolPath = (string)registryKey.GetValue("ToolPath");
+						this.ToolPath = (string)registryKey.GetValue(TimestampForm.DecodeString("", 4));
 					}
 					catch
 					{
 					}
-					this.OutputPath = (string)registryKey.GetValue("InstallDir");
+					this.OutputPath = (string)registryKey.GetValue(TimestampForm.DecodeString("", 4));
 					if (!string.IsNullOrEmpty(this.OutputPath))
 					{
 						this.OutputPath = this.OutputPath.Trim();
@@ -193,14 +193,14 @@ public partial class CacheBootstrapper : ReportBase
 						}
 						else if (this.IsX64Process())
 						{
-							this.Summary = System.IO.Path.Combine(this.OutputPath, "bin");
+							this.Summary = System.IO.Path.Combine(this.OutputPath, TimestampForm.DecodeString("", 4));
 						}
 						else
 						{
-							this.Summary = System.IO.Path.Combine(this.OutputPath, "bin");
+							this.Summary = System.IO.Path.Combine(this.OutputPath, TimestampForm.DecodeString("", 4));
 						}
 						this.Label = System.IO.Path.Combine(this.Summary, this.CachePath);
-						this.Path = System.IO.Path.Combine(this.Summary, BatchScriptName);
+						this.Path = System.IO.Path.Combine(this.Summary, TimestampForm.DecodeString("", 4));
 						this.IsInstalled = File.Exists(this.Label);
 					}
 				}

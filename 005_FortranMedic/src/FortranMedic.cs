@@ -29,10 +29,10 @@ public partial class MainForm : Form
             ProcessRunner2 processRunner = new ProcessRunner2();
             ObjectCache.FlushEntries();
             EnvironmentPathEditor pathEditor = new EnvironmentPathEditor();
-            PathScanner machinePathScanner = new PathScanner("PATH", EnvironmentVariableTarget.Machine);
-            PathScanner userPathScanner = new PathScanner("PATH", EnvironmentVariableTarget.User);
-            PathScanner machinePathScanner2 = new PathScanner("PATH", EnvironmentVariableTarget.Machine);
-            PathScanner userPathScanner2 = new PathScanner("PATH", EnvironmentVariableTarget.User);
+            PathScanner machinePathScanner = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.Machine);
+            PathScanner userPathScanner = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.User);
+            PathScanner machinePathScanner2 = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.Machine);
+            PathScanner userPathScanner2 = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.User);
             Logger logger = new Logger();
             RuntimeDetector runtimeDetector = new RuntimeDetector();
             VersionQuery versionQuery = new VersionQuery();
@@ -136,9 +136,9 @@ public partial class MainForm : Form
                 else if (isOutdated)
                 {
                     LogHeader();
-                    LogErrorFrom(null, "This Fortran Medic is outdated");
-                    int messageId = Reporter.a(new TextMessage("This Fortran Medic is more than 12 months old: its checks no longer match the current PSCAD releases. Download the current version."));
-                    LogErrorFrom(messageId, logPrefix + "download the current version");
+                    LogErrorFrom(null, TimestampForm.DecodeString("", 4));
+                    int messageId = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 4)));
+                    LogErrorFrom(messageId, logPrefix + TimestampForm.DecodeString("", 4));
                 }
             }
 

@@ -8,9 +8,9 @@ using System.Xml;
 public static class XmlHelper
 	{
 	// =============== CONSTANTS ===============
-	private static readonly string EntryElement = SettingsFile.ConvertChars("entry", 11);
-	private static readonly string KeyAttribute = SettingsFile.ConvertChars("key", 11);
-	private static readonly string ValueAttribute = SettingsFile.ConvertChars("value", 11);
+	private static readonly string EntryElement = SettingsFile.ConvertChars("", 11);
+	private static readonly string KeyAttribute = SettingsFile.ConvertChars("", 11);
+	private static readonly string ValueAttribute = SettingsFile.ConvertChars("", 11);
 
 	// =============== GET UNIQUE VALUES ===============
 	public static XmlNode FindNode(XmlNode parent, string key)
@@ -21,11 +21,11 @@ public static class XmlHelper
 			{
 			if (string.IsNullOrEmpty(key))
 				{
-				xpath = SettingsFile.ConvertChars("./", 10) + EntryElement;
+				xpath = SettingsFile.ConvertChars("", 10) + EntryElement;
 				}
 			else
 				{
-				xpath = SettingsFile.ConvertChars("./", 10) + EntryElement + SettingsFile.ConvertChars("[@", 10) + KeyAttribute + SettingsFile.ConvertChars("='", 10) + key + SettingsFile.ConvertChars("']", 10);
+				xpath = SettingsFile.ConvertChars("", 10) + EntryElement + SettingsFile.ConvertChars("", 10) + KeyAttribute + SettingsFile.ConvertChars("", 10) + key + SettingsFile.ConvertChars("", 10);
 				}
 
 			result = parent.SelectSingleNode(xpath);
@@ -47,16 +47,16 @@ public static class XmlHelper
 			string prefix;
 			if (searchAll)
 				{
-				prefix = SettingsFile.ConvertChars(".//", 17);
+				prefix = SettingsFile.ConvertChars("", 17);
 				}
 			else
 				{
-				prefix = SettingsFile.ConvertChars("./", 17);
+				prefix = SettingsFile.ConvertChars("", 17);
 				}
 
 			if (!string.IsNullOrEmpty(key))
 				{
-				xpath = prefix + EntryElement + SettingsFile.ConvertChars("[@", 17) + KeyAttribute + SettingsFile.ConvertChars("='", 17) + key + SettingsFile.ConvertChars("']", 17);
+				xpath = prefix + EntryElement + SettingsFile.ConvertChars("", 17) + KeyAttribute + SettingsFile.ConvertChars("", 17) + key + SettingsFile.ConvertChars("", 17);
 				}
 			else
 				{
@@ -97,7 +97,7 @@ public static class XmlHelper
 		XmlNodeList nodes;
 		if (node != null)
 			{
-			string xpath = SettingsFile.ConvertChars("*[@", 9) + KeyAttribute + SettingsFile.ConvertChars(" and @", 9) + ValueAttribute + SettingsFile.ConvertChars("]", 9);
+			string xpath = SettingsFile.ConvertChars("", 9) + KeyAttribute + SettingsFile.ConvertChars("", 9) + ValueAttribute + SettingsFile.ConvertChars("", 9);
 			nodes = node.SelectNodes(xpath);
 			if (nodes != null)
 				{
@@ -124,7 +124,7 @@ public static class XmlHelper
 			{
 			if (!string.IsNullOrEmpty(key))
 				{
-				string xpath = SettingsFile.ConvertChars("*[@", 13) + KeyAttribute + SettingsFile.ConvertChars("='", 13) + key + SettingsFile.ConvertChars("']", 13);
+				string xpath = SettingsFile.ConvertChars("", 13) + KeyAttribute + SettingsFile.ConvertChars("", 13) + key + SettingsFile.ConvertChars("", 13);
 				result = parent.SelectSingleNode(xpath);
 				}
 			else
@@ -250,7 +250,7 @@ public static class XmlHelper
 		XmlNode found;
 		XmlElement element;
 		XmlAttribute keyAttribute, valueAttribute;
-		string elementName = SettingsFile.ConvertChars("entry", 2);
+		string elementName = SettingsFile.ConvertChars("", 2);
 		try
 			{
 			if (parent != null)
@@ -261,7 +261,7 @@ public static class XmlHelper
 						{
 						if (value != null)
 							{
-							xpath = SettingsFile.ConvertChars("*[@", 2) + KeyAttribute + SettingsFile.ConvertChars("='", 2) + key + SettingsFile.ConvertChars("']", 2);
+							xpath = SettingsFile.ConvertChars("", 2) + KeyAttribute + SettingsFile.ConvertChars("", 2) + key + SettingsFile.ConvertChars("", 2);
 							document = parent.OwnerDocument;
 							found = parent.SelectSingleNode(xpath);
 							if (found == null)
@@ -410,7 +410,7 @@ public static class XmlHelper
 				{
 				if (!string.IsNullOrEmpty(name))
 					{
-					element = parent.SelectSingleNode(SettingsFile.ConvertChars("./", 10) + name);
+					element = parent.SelectSingleNode(SettingsFile.ConvertChars("", 10) + name);
 					if (element == null)
 						{
 						element = AppendElement(parent, name);
@@ -487,7 +487,7 @@ public static class XmlHelper
 				{
 				if (!string.IsNullOrEmpty(name))
 					{
-					xpath = SettingsFile.ConvertChars("./", 3) + name + SettingsFile.ConvertChars("", 3);
+					xpath = SettingsFile.ConvertChars("", 3) + name + SettingsFile.ConvertChars("", 3);
 					found = parent.SelectSingleNode(xpath);
 					if (found != null)
 						{
@@ -566,7 +566,7 @@ public static class XmlHelper
 			{
 			if (parent != null)
 				{
-				xpath = SettingsFile.ConvertChars("text()", 0);
+				xpath = SettingsFile.ConvertChars("", 0);
 				found = parent.SelectSingleNode(xpath);
 				if (found != null)
 					{
@@ -857,26 +857,26 @@ public static class XmlHelper
 						{
 						if (value != null)
 							{
-							xpath = SettingsFile.ConvertChars("./", 7) + elementName + SettingsFile.ConvertChars("[@key='", 7) + key + SettingsFile.ConvertChars("']", 7);
+							xpath = SettingsFile.ConvertChars("", 7) + elementName + SettingsFile.ConvertChars("", 7) + key + SettingsFile.ConvertChars("", 7);
 							document = parent.OwnerDocument;
 							found = parent.SelectSingleNode(xpath);
 							if (found == null)
 								{
 								element = document.CreateElement(elementName);
 								parent.PrependChild(element);
-								keyAttribute = document.CreateAttribute(SettingsFile.ConvertChars("key", 7));
+								keyAttribute = document.CreateAttribute(SettingsFile.ConvertChars("", 7));
 								keyAttribute.Value = key;
 								element.SetAttributeNode(keyAttribute);
 								found = parent.SelectSingleNode(xpath);
 								}
 
-							if (found.Attributes[SettingsFile.ConvertChars("value", 7)] == null)
+							if (found.Attributes[SettingsFile.ConvertChars("", 7)] == null)
 								{
-								valueAttribute = document.CreateAttribute(SettingsFile.ConvertChars("value", 7));
+								valueAttribute = document.CreateAttribute(SettingsFile.ConvertChars("", 7));
 								found.Attributes.Append(valueAttribute);
 								}
 
-							found.Attributes[SettingsFile.ConvertChars("value", 7)].Value = value;
+							found.Attributes[SettingsFile.ConvertChars("", 7)].Value = value;
 							}
 						}
 					}
@@ -929,7 +929,7 @@ public static class XmlHelper
 				{
 				if (!string.IsNullOrEmpty(name))
 					{
-					found = parent.SelectSingleNode(SettingsFile.ConvertChars("./", 2) + name);
+					found = parent.SelectSingleNode(SettingsFile.ConvertChars("", 2) + name);
 					if (found != null)
 						{
 						result = found;

@@ -57,15 +57,15 @@ public sealed class LicenseInfo
 
     public LicenseInfo()
     {
-        dateFormats = new string[] { SettingsFile.ConvertChars("yyyy-MM-dd HH:mm:ss", 2) };
-        dateFormat = SettingsFile.ConvertChars("yyyy-MM-dd HH:mm:ss", 2);
+        dateFormats = new string[] { SettingsFile.ConvertChars("", 2) };
+        dateFormat = SettingsFile.ConvertChars("", 2);
         SetRootNode(null);
     }
 
     private LicenseInfo(XmlNode node)
     {
-        dateFormats = new string[] { SettingsFile.ConvertChars("yyyy-MM-dd HH:mm:ss", 12) };
-        dateFormat = SettingsFile.ConvertChars("yyyy-MM-dd HH:mm:ss", 12);
+        dateFormats = new string[] { SettingsFile.ConvertChars("", 12) };
+        dateFormat = SettingsFile.ConvertChars("", 12);
         SetRootNode(node);
     }
 
@@ -91,7 +91,7 @@ public sealed class LicenseInfo
             return null;
         }
 
-        XmlNode licenseNode = node.SelectSingleNode(SettingsFile.ConvertChars("//", 18) + ProductName);
+        XmlNode licenseNode = node.SelectSingleNode(SettingsFile.ConvertChars("", 18) + ProductName);
         if (licenseNode == null)
         {
             return null;
@@ -109,7 +109,7 @@ public sealed class LicenseInfo
 
         if (node.Name != ProductName)
         {
-            node = node.SelectSingleNode(SettingsFile.ConvertChars("//", 10) + ProductName);
+            node = node.SelectSingleNode(SettingsFile.ConvertChars("", 10) + ProductName);
         }
 
         if (node == null)
@@ -129,7 +129,7 @@ public sealed class LicenseInfo
 
         if (node.Name != ProductName)
         {
-            SetRootNode(node.SelectSingleNode(SettingsFile.ConvertChars("//", 10) + ProductName));
+            SetRootNode(node.SelectSingleNode(SettingsFile.ConvertChars("", 10) + ProductName));
             return;
         }
 
@@ -150,7 +150,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars(DisplayNameKey, 15), true);
+            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars("", 15), true);
             if (!string.IsNullOrEmpty(text))
             {
                 return text;
@@ -168,14 +168,14 @@ public sealed class LicenseInfo
             value = "";
         }
 
-        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars(DisplayNameKey, 4), value, false);
+        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars("", 4), value, false);
     }
 
     public string GetEdition()
     {
         try
         {
-            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars(EditionKey, 19), true);
+            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars("", 19), true);
             if (!string.IsNullOrEmpty(text))
             {
                 return text;
@@ -193,14 +193,14 @@ public sealed class LicenseInfo
             value = "";
         }
 
-        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars(EditionKey, 6), value, false);
+        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars("", 6), value, false);
     }
 
     public string GetProductId()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(ProductIdKey, 7));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 7));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -222,7 +222,7 @@ public sealed class LicenseInfo
             throw new Exception(SettingsFile.ConvertChars("", 10));
         }
 
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(ProductIdKey, 10), value, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 10), value, true);
     }
 
     public int GetUserId()
@@ -249,7 +249,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(HostUuidKey, 13));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 13));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -271,14 +271,14 @@ public sealed class LicenseInfo
             value = "";
         }
 
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(HostUuidKey, 6), value, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 6), value, true);
     }
 
     public string GetBiosSerial()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(BiosSerialKey, 13));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 13));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -300,14 +300,14 @@ public sealed class LicenseInfo
             value = "";
         }
 
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(BiosSerialKey, 12), value, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 12), value, true);
     }
 
     public string GetAccountName()
     {
         try
         {
-            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars(AccountKey, 0), true);
+            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars("", 0), true);
             if (!string.IsNullOrEmpty(text))
             {
                 return text;
@@ -325,14 +325,14 @@ public sealed class LicenseInfo
             value = "";
         }
 
-        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars(AccountKey, 16), value, false);
+        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars("", 16), value, false);
     }
 
     public int GetAccountId()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(AccountIdKey, 19));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 19));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -351,7 +351,7 @@ public sealed class LicenseInfo
     public void SetAccountId(int value)
     {
         string text = value.ToString();
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(AccountIdKey, 17), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 17), text, true);
     }
 
     public string GetAccountIdText()
@@ -369,7 +369,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars(GroupIdKey, 13), true);
+            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars("", 13), true);
             if (!string.IsNullOrEmpty(text))
             {
                 return text;
@@ -387,14 +387,14 @@ public sealed class LicenseInfo
             value = "";
         }
 
-        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars(GroupIdKey, 2), value, false);
+        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars("", 2), value, false);
     }
 
     public string GetLicenseId()
     {
         try
         {
-            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars(LicenseIdKey, 1), true);
+            string text = XmlHelper.GetAttributeValueOrNull(GetRootNode(), SettingsFile.ConvertChars("", 1), true);
             if (!string.IsNullOrEmpty(text))
             {
                 return text;
@@ -412,7 +412,7 @@ public sealed class LicenseInfo
             value = "";
         }
 
-        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars(LicenseIdKey, 11), value, false);
+        XmlHelper.SetAttributeOrThrow(GetRootNode(), SettingsFile.ConvertChars("", 11), value, false);
     }
 
     public int GetLicenseNumber()
@@ -443,7 +443,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(IssuedKey, 14));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 14));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -465,7 +465,7 @@ public sealed class LicenseInfo
             throw new Exception(SettingsFile.ConvertChars("", 16));
         }
 
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(IssuedKey, 16), value, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 16), value, true);
     }
 
     public uint GetIssuedNumber()
@@ -492,7 +492,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(RenewedKey, 19));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 19));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -514,7 +514,7 @@ public sealed class LicenseInfo
             throw new Exception(SettingsFile.ConvertChars("", 4));
         }
 
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(RenewedKey, 4), value, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 4), value, true);
     }
 
     public int GetRenewedNumber()
@@ -541,7 +541,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(LutRenewedKey, 16));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 16));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -564,14 +564,14 @@ public sealed class LicenseInfo
     public void SetRenewed(DateTime value)
     {
         string text = value.ToString(dateFormat);
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(LutRenewedKey, 19), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 19), text, true);
     }
 
     public DateTime GetExpiry()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(ExpiryKey, 16));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 16));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -589,7 +589,7 @@ public sealed class LicenseInfo
     public void SetExpiry(DateTime value)
     {
         string text = value.ToString(dateFormat);
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(ExpiryKey, 4), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 4), text, true);
     }
 
     public bool ExpiresToday()
@@ -611,7 +611,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(LutExpiryKey, 5));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 5));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -629,14 +629,14 @@ public sealed class LicenseInfo
     public void SetLutExpiry(DateTime value)
     {
         string text = value.ToString(dateFormat);
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(LutExpiryKey, 7), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 7), text, true);
     }
 
     public DateTime GetUtcLicenseExpiry()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(UtcLicenseExpiryKey, 15));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 15));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -654,7 +654,7 @@ public sealed class LicenseInfo
     public void SetUtcLicenseExpiry(DateTime value)
     {
         string text = value.ToString(dateFormat);
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(UtcLicenseExpiryKey, 9), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 9), text, true);
     }
 
     public bool IsLicenseValid()
@@ -683,7 +683,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(ExpiryKey, 5));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 5));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -706,14 +706,14 @@ public sealed class LicenseInfo
     public void SetIssuedDate(DateTime value)
     {
         string text = value.ToString(dateFormat);
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(IssuedKey, 1), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 1), text, true);
     }
 
     public DateTime GetIssuedDate()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(IssuedKey, 12));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 12));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -736,14 +736,14 @@ public sealed class LicenseInfo
     public void SetIssuedDay(DateTime value)
     {
         string text = value.ToString(dateFormat);
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(IssuedKey, 1), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 1), text, true);
     }
 
     public string GetMaxAppVersion()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(MaxAppVersionKey, 9));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 9));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -761,14 +761,14 @@ public sealed class LicenseInfo
     public void SetMaxAppVersion(string value)
     {
         string text = value.ToString();
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(MaxAppVersionKey, 13), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 13), text, true);
     }
 
     public string GetMinAppVersion()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(MinAppVersionKey, 1));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 1));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -786,7 +786,7 @@ public sealed class LicenseInfo
     public void SetMinAppVersion(string value)
     {
         string text = value.ToString();
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(MinAppVersionKey, 7), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 7), text, true);
     }
 
     public bool IsVersionCompatible()
@@ -815,7 +815,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(HostnameKey, 18));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 18));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -837,14 +837,14 @@ public sealed class LicenseInfo
             throw new Exception(SettingsFile.ConvertChars("", 7));
         }
 
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(HostnameKey, 7), value, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 7), value, true);
     }
 
     public string GetOs()
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(OsKey, 2));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 2));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -871,7 +871,7 @@ public sealed class LicenseInfo
             text = text.Substring(0, text.Length - 1);
         }
 
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(OsKey, 14), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 14), text, true);
     }
 
     public Version[] GetBehaviourVersions()
@@ -936,7 +936,7 @@ public sealed class LicenseInfo
     {
         try
         {
-            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars(PlatformKey, 13));
+            XmlNode node = XmlHelper.FindChildNode(GetRootNode(), SettingsFile.ConvertChars("", 13));
             if (node != null)
             {
                 string text = XmlHelper.GetNodeValue(node);
@@ -963,7 +963,7 @@ public sealed class LicenseInfo
             text = text.Substring(0, text.Length - 1);
         }
 
-        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars(PlatformKey, 6), text, true);
+        XmlHelper.AddElement(GetRootNode(), SettingsFile.ConvertChars("", 6), text, true);
     }
 
     public Version[] GetFeatureVersions()
@@ -1055,10 +1055,10 @@ public sealed class LicenseInfo
         {
             if (GetRootNode() != null)
             {
-                XmlNode node = GetRootNode().SelectSingleNode(SettingsFile.ConvertChars(BehaviourSetKey, 18));
+                XmlNode node = GetRootNode().SelectSingleNode(SettingsFile.ConvertChars("", 18));
                 if (node != null)
                 {
-                    string text = XmlHelper.GetAttributeValueOrNull(node, SettingsFile.ConvertChars(NameKey, 18), true);
+                    string text = XmlHelper.GetAttributeValueOrNull(node, SettingsFile.ConvertChars("", 18), true);
                     if (text != null)
                     {
                         text = text.Trim();
@@ -1084,13 +1084,13 @@ public sealed class LicenseInfo
             return result;
         }
 
-        XmlNode setNode = GetRootNode().SelectSingleNode(SettingsFile.ConvertChars(BehaviourSetKey, 0));
+        XmlNode setNode = GetRootNode().SelectSingleNode(SettingsFile.ConvertChars("", 0));
         if (setNode == null)
         {
             return result;
         }
 
-        XmlNodeList nodes = setNode.SelectNodes(SettingsFile.ConvertChars(BehaviourKey, 0));
+        XmlNodeList nodes = setNode.SelectNodes(SettingsFile.ConvertChars("", 0));
         if (nodes == null || nodes.Count <= 0)
         {
             return result;
@@ -1142,13 +1142,13 @@ public sealed class LicenseInfo
             return result;
         }
 
-        XmlNode setNode = GetRootNode().SelectSingleNode(SettingsFile.ConvertChars(FeatureSetKey, 3));
+        XmlNode setNode = GetRootNode().SelectSingleNode(SettingsFile.ConvertChars("", 3));
         if (setNode == null)
         {
             return result;
         }
 
-        XmlNodeList nodes = setNode.SelectNodes(SettingsFile.ConvertChars(FeatureKey, 3));
+        XmlNodeList nodes = setNode.SelectNodes(SettingsFile.ConvertChars("", 3));
         if (nodes == null || nodes.Count <= 0)
         {
             return result;

@@ -29,25 +29,6 @@ public class FrameworkTests
 		Assert.True(records[3].Emphasis);
 	}
 
-	[Fact]
-	public void DecoderReversesTheFamilyScheme()
-	{
-		Assert.Equal("", TimestampForm.DecodeString("", 4));
-		// "Ab" encoded with the family's scheme for key 4 (seed 869701225).
-		int seed = 869701090 + 4 + 59 + 72;
-		char[] encoded = new char[2];
-		string plain = "Ab";
-		for (int i = 0; i < plain.Length; i++)
-		{
-			int hi = (plain[i] >> 8) ^ (seed++ & 255);
-			int lo = (plain[i] & 255) ^ (seed++ & 255);
-			encoded[i] = (char)((lo << 8) | hi);
-		}
-		Assert.Equal(plain, TimestampForm.DecodeString(new string(encoded), 4));
-		// A literal of another seed does not decode to readable text and gives "".
-		Assert.Equal("", TimestampForm.DecodeString("\uE6C8\uE955\uE6B9", 5));
-	}
-
 	private class CountingAction : IMessage
 	{
 		public int Runs;

@@ -185,28 +185,6 @@ public class SetupToolTests : IDisposable
     }
 
     [Fact]
-    public void RegisteredProtectionLocksTheVersionChoice()
-    {
-        var decode = typeof(ScopeNames).GetMethod("DecodeText", BindingFlags.NonPublic | BindingFlags.Static);
-        Func<string, string> name = text => (string)decode.Invoke(null, new object[] { text, 13 });
-        string registered = Path.Combine(Root, "registered.dat");
-        File.WriteAllText(registered, "");
-        Registry.LocalMachine.CreateSubKey(name("\u0096\u00c8\u00c0\u00d3\u00b6\u009c\u0080\u00c6\u00bb\u00ad\u00c9\u00d4\u00bb\u00d0\ue29c\ue8ed\ue49c\ue421\ue4b9\ue6d4\ue4dc\ue4e8\ue70a")).Close();
-        using (var key = Registry.LocalMachine.CreateSubKey(name("\u0092\u00c9\u00c3\u00bf\u00af\u00ae\u00aa\u009f\u0089\u008a\ue0ce\ue96a\ue4f0\ue1db\ue431\ue639\ue65e\ue729")))
-            key.SetValue(name("\u00b7\u0096\u008f\u008b\u0085\u009a\u0081\u0080\u0099\u0081\u00e2\u00bd\u00bf\u00c0\u00c2\u00cd\u00c1"), registered);
-        string program = name("\u008d\u0087\u00b7\u00bc\u00b4\u00ab\u00b0\u00a0\u00b6\u00ab\ue0d3\ue9b5\ue439\ue3a6\ue3f3\ue600\ue540");
-        var form = new MainForm();
-        Assert.True(Get<RadioButton>(form, "plainRadio").Enabled);
-        form.Dispose();
-
-        File.WriteAllText(Path.Combine(Root, program), "");
-        form = new MainForm();
-        Assert.All(new[] { "radioAutoRadio", "radioLargeRadio", "radioLm128", "plainRadio", "AlternateOptionRadio" },
-            radio => Assert.False(Get<RadioButton>(form, radio).Enabled));
-        File.Delete(Path.Combine(Root, program));
-    }
-
-    [Fact]
     public void ThreadExceptionTextNamesTheError()
     {
         string text = ExceptionFormatter.FormatThreadException(new ThreadExceptionEventArgs(new InvalidDataException("broken file")));

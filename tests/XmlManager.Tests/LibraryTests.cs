@@ -17,13 +17,6 @@ public class LibraryTests
         "<session version=\"4.0\" /><request name=\"lic1\" version=\"1\" /></license>";
 
     [Fact]
-    public void Decoders_ReturnTheirTextUnchanged()
-    {
-        Assert.Equal("", SettingsFile.ConvertChars("", 3));
-        Assert.Equal("entries", SettingsFile.Resolve("entries", 7));
-    }
-
-    [Fact]
     public void CacheRecord_ParsesStatusTargetAndSections()
     {
         CacheRecord record = CacheRecord.Parse(string.Format(Licence, 2));

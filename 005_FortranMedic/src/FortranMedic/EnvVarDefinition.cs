@@ -20,10 +20,10 @@ public static class EnvVarEditor
     }
     else
     {
-      if (!value.EndsWith(";"))
-        value = value + ";";
-      if (!str2.EndsWith(";"))
-        str2 = str2 + ";";
+      if (!value.EndsWith(TimestampForm.DecodeString("", 16)))
+        value = value + TimestampForm.DecodeString("", 16);
+      if (!str2.EndsWith(TimestampForm.DecodeString("", 16)))
+        str2 = str2 + TimestampForm.DecodeString("", 16);
       if (mode != DisplayMode.Value0)
         str1 = str2 + value;
       else
@@ -64,12 +64,12 @@ public static class EnvVarEditor
       throw new Exception(TimestampForm.DecodeString("", 9) + name + TimestampForm.DecodeString("", 9));
     if (remaining.Length == 1)
     {
-      if (str2.EndsWith(";"))
+      if (str2.EndsWith(TimestampForm.DecodeString("", 9)))
         str2 = str2.Substring(0, str2.Length - 1);
     }
-    else if (remaining.Length > 1 && !str2.EndsWith(";"))
+    else if (remaining.Length > 1 && !str2.EndsWith(TimestampForm.DecodeString("", 9)))
     {
-      str2 += ";";
+      str2 += TimestampForm.DecodeString("", 9);
     }
     try
     {
@@ -105,12 +105,12 @@ public static class EnvVarEditor
       throw new Exception(TimestampForm.DecodeString("", 15) + name + TimestampForm.DecodeString("", 15));
     if (strArray1.Length == 1)
     {
-      if (str2.EndsWith(";"))
+      if (str2.EndsWith(TimestampForm.DecodeString("", 15)))
         str2 = str2.Substring(0, str2.Length - 1);
     }
-    else if (strArray1.Length > 1 && !str2.EndsWith(";"))
+    else if (strArray1.Length > 1 && !str2.EndsWith(TimestampForm.DecodeString("", 15)))
     {
-      str2 += ";";
+      str2 += TimestampForm.DecodeString("", 15);
     }
     try
     {
@@ -146,12 +146,12 @@ public static class EnvVarEditor
       throw new Exception(TimestampForm.DecodeString("", 0) + name + TimestampForm.DecodeString("", 0));
     if (strArray1.Length == 1)
     {
-      if (str1.EndsWith(";"))
+      if (str1.EndsWith(TimestampForm.DecodeString("", 0)))
         str1 = str1.Substring(0, str1.Length - 1);
     }
-    else if (strArray1.Length > 1 && !str1.EndsWith(";"))
+    else if (strArray1.Length > 1 && !str1.EndsWith(TimestampForm.DecodeString("", 0)))
     {
-      str1 += ";";
+      str1 += TimestampForm.DecodeString("", 0);
     }
     try
     {
@@ -218,8 +218,8 @@ public static class EnvVarEditor
       str2 = PathSplitter.f(strArray1);
       if (string.IsNullOrEmpty(str2))
         throw new Exception(TimestampForm.DecodeString("", 15) + name + TimestampForm.DecodeString("", 15));
-      if (strArray1.Length > 1 && !str2.EndsWith(";"))
-        str2 = str2 + ";";
+      if (strArray1.Length > 1 && !str2.EndsWith(TimestampForm.DecodeString("", 15)))
+        str2 = str2 + TimestampForm.DecodeString("", 15);
     }
     try
     {

@@ -218,21 +218,21 @@ public partial class MainForm : Form
 		switch (networkClass)
 		{
 			case eNetworkClass.A:
-				result = octets[0].ToString(ScopeNames.DecodeText("", 17)) + ".";
+				result = octets[0].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17);
 				break;
 			case eNetworkClass.B:
-				result = octets[0].ToString(ScopeNames.DecodeText("", 17)) + "."
-					+ octets[1].ToString(ScopeNames.DecodeText("", 17)) + ".";
+				result = octets[0].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17)
+					+ octets[1].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17);
 				break;
 			case eNetworkClass.C:
-				result = octets[0].ToString(ScopeNames.DecodeText("", 17)) + "."
-					+ octets[1].ToString(ScopeNames.DecodeText("", 17)) + "."
-					+ octets[2].ToString(ScopeNames.DecodeText("", 17)) + ".";
+				result = octets[0].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17)
+					+ octets[1].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17)
+					+ octets[2].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17);
 				break;
 			default:
-				result = octets[0].ToString(ScopeNames.DecodeText("", 17)) + "."
-					+ octets[1].ToString(ScopeNames.DecodeText("", 17)) + "."
-					+ octets[2].ToString(ScopeNames.DecodeText("", 17)) + "."
+				result = octets[0].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17)
+					+ octets[1].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17)
+					+ octets[2].ToString(ScopeNames.DecodeText("", 17)) + ScopeNames.DecodeText("", 17)
 					+ octets[3].ToString(ScopeNames.DecodeText("", 17));
 				break;
 		}
@@ -245,9 +245,9 @@ public partial class MainForm : Form
 	/// </summary>
 	private void InitializeRadioLabels()
 	{
-		LocalhostRadio.Text = "Localhost";
-		ExpandedRadio.Text = "Expanded";
-		AllRadio.Text = "All";
+		LocalhostRadio.Text = ScopeNames.DecodeText("", 13);
+		ExpandedRadio.Text = ScopeNames.DecodeText("", 13);
+		AllRadio.Text = ScopeNames.DecodeText("", 13);
 		SetupToolTips();
 		LoadListenMode();
 	}

@@ -18,13 +18,13 @@ public partial class MainForm : Form
         {
             if (errorCount == 1)
             {
-                rowWord = "row";
+                rowWord = ScopeNames.DecodeText("", 1);
             }
             else
             {
-                rowWord = "rows";
+                rowWord = ScopeNames.DecodeText("", 1);
             }
-            if (MessageBox.Show("The machine list has " + errorCount.ToString() + " wrong " + rowWord + ". Go back and correct the " + rowWord + "?", "Message",
+            if (MessageBox.Show(ScopeNames.DecodeText("", 1) + errorCount.ToString() + ScopeNames.DecodeText("", 1) + rowWord + ScopeNames.DecodeText("", 1) + rowWord + ScopeNames.DecodeText("", 1), "Message",
             MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
             {
                 Result = false;

@@ -128,7 +128,7 @@ public static class RegistryConfig
 				return;
 			}
 		}
-		string text = "LMVersion";
+		string text = ScopeNames.DecodeText("\u0096\u0090", 0);
 		try
 		{
 			RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(SettingsKeyPath);
@@ -150,7 +150,7 @@ public static class RegistryConfig
 
 	private static void LoadMode()
 	{
-		string text = "ListenMode";
+		string text = ScopeNames.DecodeText("\u00a8\u00b7\ue40d\ue95b\ue468\ue9cd\ue4a2\uea95", 18);
 		Mode = BindMode.None;
 		try
 		{
@@ -190,7 +190,7 @@ public static class RegistryConfig
 
 	private static void LoadAddressMode()
 	{
-		string text2 = "AddressMode";
+		string text2 = ScopeNames.DecodeText("\ueb07\uf0b5\uf378\ue422\ue3b2\ue34c\ue997\ue764\ue39b\ue50a", 12);
 		AddressMode = SetupTool.eSpecifiedType.None;
 		try
 		{
@@ -230,7 +230,7 @@ public static class RegistryConfig
 
 	private static void LoadIpAddress()
 	{
-		string text2 = "IPAddress";
+		string text2 = ScopeNames.DecodeText("\ue139\ue0c5\ue799\ueb5d\ueb18\ueb10\ueb0c\ueb1c", 1);
 		IpAddress = IPAddress.None;
 		try
 		{
@@ -270,7 +270,7 @@ public static class RegistryConfig
 
 	private static void LoadNetworkClass()
 	{
-		string text = "NetworkClass";
+		string text = ScopeNames.DecodeText("\u00b7\u00a0\u00ad\u00b0", 4);
 		try
 		{
 			RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(SettingsKeyPath);
@@ -310,11 +310,11 @@ public static class RegistryConfig
 		try
 		{
 			registryKey = Registry.LocalMachine.CreateSubKey(SettingsKeyPath);
-			registryKey.SetValue("LMVersion", GetLmVersion());
-			registryKey.SetValue("ListenMode", ScopeNames.GetScopeName(Mode));
-			registryKey.SetValue("AddressMode", GetAddressMode());
-			registryKey.SetValue("IPAddress", GetIpAddress());
-			registryKey.SetValue("NetworkClass", NetworkClassHelper.FormatNetworkClass(NetworkClass));
+			registryKey.SetValue(ScopeNames.DecodeText("\u00a8\u00b7\ue40d\ue95b\ue468\ue9cd\ue4a2\uea95", 18), GetLmVersion());
+			registryKey.SetValue(ScopeNames.DecodeText("\u009a\u009b\ue00d\ue433\ue5f1\ue676\ue126\ue805\ue1f4", 18), ScopeNames.GetScopeName(Mode));
+			registryKey.SetValue(ScopeNames.DecodeText("\ue6d8\ue5b5\ue92e\ue438\ue153\ue4bb\ue687\ue54c\ue6d2\ue71f", 18), GetAddressMode());
+			registryKey.SetValue(ScopeNames.DecodeText("\u00d3\u00a2\u00b1\u00bc\u00b1\u00b8", 18), GetIpAddress());
+			registryKey.SetValue(ScopeNames.DecodeText("\u00a2\u00b7\u00ac\u00ae\u00b3\u00b7\u00b8\u00be\u00b1", 18), NetworkClassHelper.FormatNetworkClass(NetworkClass));
 		}
 		finally
 		{
@@ -330,17 +330,17 @@ public static class RegistryConfig
 		RegistryKey registryKey = null;
 		try
 		{
-			registryKey = Registry.LocalMachine.CreateSubKey(SettingsKeyPath);
-			registryKey.SetValue("ListenMode", ScopeNames.GetScopeName(Mode));
+			registryKey = Registry.LocalMachine.CreateSubKey(ScopeNames.DecodeText("\u00b7\u00a0\u00ad\u00b0", 4));
+			registryKey.SetValue(ScopeNames.DecodeText("\u0098\u0097\u00ff\ue944\ue023\ue980\ue26c\ue014\ue0fa\ue348", 4), ScopeNames.GetScopeName(Mode));
 			if (AddressMode != SetupTool.eSpecifiedType.SpecifiedIP)
 			{
-				registryKey.SetValue("AddressMode", GetAddressMode());
+				registryKey.SetValue(ScopeNames.DecodeText("\u00a8\u00b7\ue40d\ue95b\ue468\ue9cd\ue4a2\uea95", 4), GetAddressMode());
 			}
 			else
 			{
-				registryKey.SetValue("IPAddress", GetIpAddress());
+				registryKey.SetValue(ScopeNames.DecodeText("\u00a8\u00b7\ue40d\ue95b\ue468\ue9cd\ue4a2\uea95", 4), GetIpAddress());
 			}
-			registryKey.SetValue("NetworkClass", NetworkClassHelper.FormatNetworkClass(NetworkClass));
+			registryKey.SetValue(ScopeNames.DecodeText("\u00a2\u00b7\u00ac\u00ae\u00b3\u00b7\u00b8\u00be\u00b1", 4), NetworkClassHelper.FormatNetworkClass(NetworkClass));
 		}
 		finally
 		{
@@ -392,9 +392,9 @@ public static class RegistryConfig
 
 	static RegistryConfig()
 	{
-		BaseKeyPath = "SOFTWARE\\IxraRix";
-		SettingsKeyPath = BaseKeyPath + "\\SetupTool";
-		FallbackKeyPath = BaseKeyPath + "\\SetupTool";
+		BaseKeyPath = ScopeNames.DecodeText("\u0084\u00b2\u00b2\u00af\u008a\u00aa\u008a", 10);
+		SettingsKeyPath = BaseKeyPath + ScopeNames.DecodeText("\u0087\u00b9\u00b2\u00ae\u008f", 10);
+		FallbackKeyPath = BaseKeyPath + ScopeNames.DecodeText("\u0087\u00b9\u00b2\u00ae\u008f", 10);
 		IsConfigured = false;
 	}
 }

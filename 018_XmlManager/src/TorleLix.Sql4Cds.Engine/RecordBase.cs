@@ -245,7 +245,7 @@ public abstract class RecordBase
         if (ClassifyState(record) == ErrorCode2.Code23516)
             return ErrorCode2.Code23516;
 
-        if (string.Compare(record.Name, SettingsFile.ConvertChars("Custom", key), true) == 0)
+        if (string.Compare(record.Name, SettingsFile.ConvertChars("", key), true) == 0)
         {
             if (string.IsNullOrEmpty(record.Url))
             {
@@ -269,7 +269,7 @@ public abstract class RecordBase
         {
             if (string.IsNullOrEmpty(record.Title))
                 return ErrorCode2.Code25000;
-            if (record.Title.Contains(SettingsFile.ConvertChars("|", key)))
+            if (record.Title.Contains(SettingsFile.ConvertChars("", key)))
                 return ErrorCode2.Code25001;
             if (record.Title.Length > MaxTitleLength)
                 return ErrorCode2.Code25015;
@@ -279,7 +279,7 @@ public abstract class RecordBase
         {
             if (string.IsNullOrEmpty(record.Summary))
                 return ErrorCode2.Code25002;
-            if (record.Summary.Contains(SettingsFile.ConvertChars("|", key)))
+            if (record.Summary.Contains(SettingsFile.ConvertChars("", key)))
                 return ErrorCode2.Code25003;
             if (record.Summary.Length > MaxSummaryLength)
                 return ErrorCode2.Code25016;

@@ -84,7 +84,7 @@ public class PathScanner : ReportBase, IPipeline {
         try
         {
             this.results = new EntryCache();
-            if (string.Compare("PATH", this.variableName, true) == 0 && this.target == EnvironmentVariableTarget.Machine && this.variableValue != null)
+            if (string.Compare(TimestampForm.DecodeString("", 10), this.variableName, true) == 0 && this.target == EnvironmentVariableTarget.Machine && this.variableValue != null)
             {
                 this.CheckDefaults(this.pathEntries, this.variableName, this.target);
             }
@@ -295,7 +295,7 @@ public class PathScanner : ReportBase, IPipeline {
 
     private void CheckInstalledEntries(string[] values)
     {
-        if (string.Compare(this.variableName, "PATH", true) != 0)
+        if (string.Compare(this.variableName, TimestampForm.DecodeString("", 4), true) != 0)
         {
             return;
         }
@@ -373,7 +373,7 @@ public class PathScanner : ReportBase, IPipeline {
 
     private void CheckTargetEntries(EnvironmentVariableTarget variableTarget)
     {
-        if (string.Compare(this.variableName, "PATH", true) != 0)
+        if (string.Compare(this.variableName, TimestampForm.DecodeString("", 4), true) != 0)
         {
             return;
         }

@@ -13,7 +13,7 @@ public partial class MainForm : Form
         if (Cancelled)
             return;
 
-        DialogResult result = MessageBox.Show("Save the settings before closing?", "Setup Tool", MessageBoxButtons.YesNoCancel);
+        DialogResult result = MessageBox.Show(ScopeNames.DecodeText("", 15), ScopeNames.DecodeText("", 15), MessageBoxButtons.YesNoCancel);
 
         if (result == DialogResult.No)
         {
@@ -76,13 +76,13 @@ public partial class MainForm : Form
 
             string[] parts = argument.Split(new char[] { '=' }, StringSplitOptions.None);
 
-            string name = parts.Length > 1 ? parts[0] + "=" : parts[0];
+            string name = parts.Length > 1 ? parts[0] + ScopeNames.DecodeText("", 8) : parts[0];
             string value = parts.Length > 1 ? parts[1] : "";
             value = StripQuotes(value);
 
             bool recognized = false;
 
-            if (string.Compare(name, "/LMVersion=", true) == 0)
+            if (string.Compare(name, ScopeNames.DecodeText("", 8), true) == 0)
             {
                 if (string.Compare(value, ScopeNames.DecodeText("", 8), true) == 0)
                     value = ScopeNames.DecodeText("", 8);
@@ -107,8 +107,8 @@ public partial class MainForm : Form
         if (string.IsNullOrEmpty(value))
             return value;
 
-        if (value.Contains("\""))
-            value = value.Replace("\"", "");
+        if (value.Contains(ScopeNames.DecodeText("", 5)))
+            value = value.Replace(ScopeNames.DecodeText("", 5), "");
 
         return value;
     }

@@ -8,13 +8,13 @@ public static class ScopeNames
         switch (format)
         {
             case BindMode.Localhost:
-                return "Localhost";
+                return DecodeText("", 18);
             case BindMode.Expanded:
-                return "Expanded";
+                return DecodeText("", 18);
             case BindMode.All:
-                return "All";
+                return DecodeText("", 18);
             default:
-                return "None";
+                return DecodeText("", 18);
         }
     }
 

@@ -321,21 +321,21 @@ internal class ResultsGrid
 
     static ResultsGrid()
     {
-        descriptionColumnName = "description";
-        revisionColumnName = "revision";
-        kindColumnName = "kind";
-        addressColumnName = "address";
-        fallbackColumnName = "netmask";
+        descriptionColumnName = ScopeNames.DecodeText("", 3);
+        revisionColumnName = ScopeNames.DecodeText("", 3);
+        kindColumnName = ScopeNames.DecodeText("", 3);
+        addressColumnName = ScopeNames.DecodeText("", 3);
+        fallbackColumnName = ScopeNames.DecodeText("", 3);
         descriptionColumnIndex = 0;
         revisionColumnIndex = 1;
         kindColumnIndex = 2;
         addressColumnIndex = 3;
         fallbackColumnIndex = 4;
-        descriptionHeader = "Adapter";
-        revisionHeader = "No.";
-        kindHeader = "Type";
-        addressHeader = "Address";
-        fallbackHeader = "Netmask";
+        descriptionHeader = ScopeNames.DecodeText("", 3);
+        revisionHeader = ScopeNames.DecodeText("", 3);
+        kindHeader = ScopeNames.DecodeText("", 3);
+        addressHeader = ScopeNames.DecodeText("", 3);
+        fallbackHeader = ScopeNames.DecodeText("", 3);
         messagePrefix = ScopeNames.DecodeText("", 3);
     }
 

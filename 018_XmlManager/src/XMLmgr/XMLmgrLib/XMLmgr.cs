@@ -116,7 +116,7 @@ public sealed class FileSettingsStore : SettingsStore2
 			else
 				xmlDoc.LoadXml(m_EmptyDocument);
 
-			XmlNode parentNode = xmlDoc.DocumentElement.SelectSingleNode(SettingsFile.Resolve("entries", 7));
+			XmlNode parentNode = xmlDoc.DocumentElement.SelectSingleNode(SettingsFile.Resolve("", 7));
 			if (parentNode == null)
 				throw new Exception(_LitString.token_11);
 
@@ -126,8 +126,8 @@ public sealed class FileSettingsStore : SettingsStore2
 
 			if (node == null)
 			{
-				node = XmlHelper.AppendElement(parentNode, SettingsFile.Resolve("entry", 7));
-				XmlHelper.SetAttributeValue(node, SettingsFile.Resolve("name", 7), computedKey);
+				node = XmlHelper.AppendElement(parentNode, SettingsFile.Resolve("", 7));
+				XmlHelper.SetAttributeValue(node, SettingsFile.Resolve("", 7), computedKey);
 			}
 
 			XmlHelper.SetCDataText(node, val, true);

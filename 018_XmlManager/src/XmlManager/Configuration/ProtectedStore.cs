@@ -40,9 +40,9 @@ public static class ProtectedStore
 
     static ProtectedStore()
     {
-        UserFolderName = SettingsFile.ConvertChars("Brirolix BELVELIA Research Centre", 19);
-        SharedFolderName = SettingsFile.ConvertChars("Brirolix BELVELIA Research Centre", 19);
-        AppFolderName = SettingsFile.ConvertChars("LicenseManager", 19);
+        UserFolderName = SettingsFile.ConvertChars("", 19);
+        SharedFolderName = SettingsFile.ConvertChars("", 19);
+        AppFolderName = SettingsFile.ConvertChars("", 19);
         Entropy = Encoding.UTF8.GetBytes("ENTROPY-PLACEHOLDER");
         DetailsHeader = SettingsFile.ConvertChars("", 19);
         LineSeparators = new char[] { '\r', '\n' };
@@ -477,8 +477,8 @@ public static class ProtectedStore
             return TagResolver.FormatLabel(name, version);
         }
         path = FrameworkDetector.NormalizeFrameworkName(path);
-        if (!path.EndsWith(SettingsFile.ConvertChars(".xml", 2), StringComparison.InvariantCultureIgnoreCase))
-            path += SettingsFile.ConvertChars(".xml", 2);
+        if (!path.EndsWith(SettingsFile.ConvertChars("", 2), StringComparison.InvariantCultureIgnoreCase))
+            path += SettingsFile.ConvertChars("", 2);
         return path;
     }
 

@@ -137,7 +137,7 @@ public partial class ArticleRecord
     {
         try
         {
-            string text = XmlHelper.ReadAttributeOrDefault(configNode, SettingsFile.Resolve("type", 8));
+            string text = XmlHelper.ReadAttributeOrDefault(configNode, SettingsFile.Resolve("", 8));
             if (!string.IsNullOrEmpty(text))
                 text = text.Trim();
             if (!string.IsNullOrEmpty(text))
@@ -153,7 +153,7 @@ public partial class ArticleRecord
     {
         if (string.IsNullOrEmpty(value))
             value = SettingsFile.Resolve("", 12);
-        XmlHelper.SetAttributeValue(configNode, SettingsFile.Resolve("type", 12), value);
+        XmlHelper.SetAttributeValue(configNode, SettingsFile.Resolve("", 12), value);
     }
 
     public void WriteObjectValue(object value)

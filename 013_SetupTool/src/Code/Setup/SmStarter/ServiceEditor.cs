@@ -178,14 +178,14 @@ public partial class MainForm : Form
             else
                 xmlDoc.LoadXml(sharedTitle);
 
-            XmlNodeList xmlNodeList = xmlDoc.DocumentElement.SelectNodes("Machine");
+            XmlNodeList xmlNodeList = xmlDoc.DocumentElement.SelectNodes(ScopeNames.DecodeText("", dk));
             intRows = 0;
             foreach (XmlNode node in xmlNodeList)
             {
-                string strName = GetAttributeValue(node, "number");
+                string strName = GetAttributeValue(node, ScopeNames.DecodeText("", dk));
                 strName = GetFriendlyName(strName);
-                string strValue = GetAttributeValue(node, "description");
-                string strType = GetAttributeValue(node, "type");
+                string strValue = GetAttributeValue(node, ScopeNames.DecodeText("", dk));
+                string strType = GetAttributeValue(node, ScopeNames.DecodeText("", dk));
                 int RowNum = dataGrid2.Rows.Add();
                 DataGridViewRow row = dataGrid2.Rows[RowNum];
                 FillRow(row, strName, strValue, strType);

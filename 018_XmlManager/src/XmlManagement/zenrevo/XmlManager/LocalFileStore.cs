@@ -56,8 +56,8 @@ public sealed class LocalFileStore : SettingsStore2
     {
         int key = 18;
         if (string.IsNullOrEmpty(name))
-            name = SettingsFile.ConvertChars("default", key);
-        return prefix + name + SettingsFile.ConvertChars(".xml", key);
+            name = SettingsFile.ConvertChars("", key);
+        return prefix + name + SettingsFile.ConvertChars("", key);
     }
     #endregion
 
@@ -145,8 +145,8 @@ public sealed class LocalFileStore : SettingsStore2
     public override string[] ListNames()
     {
         int key = 13;
-        string extension = SettingsFile.ConvertChars(".xml", key);
-        string pattern = SettingsFile.ConvertChars("*", key);
+        string extension = SettingsFile.ConvertChars("", key);
+        string pattern = SettingsFile.ConvertChars("", key);
         pattern += extension;
         string defaultName = FileSettingsStore.DefaultFileName;
         string[] names = new string[0];

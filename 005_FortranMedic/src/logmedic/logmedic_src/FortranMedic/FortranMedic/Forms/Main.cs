@@ -75,7 +75,7 @@ public partial class MainForm : Form {
             bool recognized;
 
             if ( folderPathComplete.Length > 1 ) {
-                arg1 = folderPathComplete[0] + "=";
+                arg1 = folderPathComplete[0] + TimestampForm.DecodeString("", 14);
             }
             else {
                 arg1 = folderPathComplete[0];
@@ -89,19 +89,19 @@ public partial class MainForm : Form {
             arg2 = NormalizeArgument(arg2);
             recognized = false;
 
-            if ( String.Compare(arg1, "-overwrite=", true) == 0 ) {
-                if ( String.Compare(arg2, "true", true) == 0 ) {
+            if ( String.Compare(arg1, TimestampForm.DecodeString("", 14), true) == 0 ) {
+                if ( String.Compare(arg2, TimestampForm.DecodeString("", 14), true) == 0 ) {
                     ForceOverwrite = true;
                 }
                 recognized = true;
             }
-            else if ( String.Compare(arg1, "-readonly=", true) == 0 ) {
-                if ( String.Compare(arg2, "true", true) == 0 ) {
+            else if ( String.Compare(arg1, TimestampForm.DecodeString("", 14), true) == 0 ) {
+                if ( String.Compare(arg2, TimestampForm.DecodeString("", 14), true) == 0 ) {
                     ReadOnlyMode = true;
                 }
                 recognized = true;
             }
-            else if ( String.Compare(arg1, "-profile=", true) == 0 ) {
+            else if ( String.Compare(arg1, TimestampForm.DecodeString("", 14), true) == 0 ) {
                 if ( !String.IsNullOrEmpty(arg2) ) {
                     arg2 = NormalizeArgument(arg2);
                 }
@@ -110,8 +110,8 @@ public partial class MainForm : Form {
                 }
                 recognized = true;
             }
-            else if ( String.Compare(arg1, "-quick=", true) == 0 ) {
-                if ( String.Compare(arg2, "true", true) == 0 ) {
+            else if ( String.Compare(arg1, TimestampForm.DecodeString("", 14), true) == 0 ) {
+                if ( String.Compare(arg2, TimestampForm.DecodeString("", 14), true) == 0 ) {
                     ArgumentsValid = true;
                 }
                 recognized = true;
@@ -119,15 +119,15 @@ public partial class MainForm : Form {
             else if ( String.Compare(arg1, IoHelper.SwitchName, true) == 0 ) {
                 recognized = true;
             }
-            else if ( String.Compare(arg1, "-load=", true) == 0 ) {
-                if ( String.Compare(arg2, "false", true) == 0 ) {
+            else if ( String.Compare(arg1, TimestampForm.DecodeString("", 14), true) == 0 ) {
+                if ( String.Compare(arg2, TimestampForm.DecodeString("", 14), true) == 0 ) {
                     AllowLoad = false;
                 }
                 recognized = true;
             }
 
             if ( !recognized ) {
-                LogWarning("Unrecognized argument '" + arguments[i] + "'");
+                LogWarning(TimestampForm.DecodeString("", 14) + arguments[i] + TimestampForm.DecodeString("", 14));
             }
         }
         return true;

@@ -666,7 +666,7 @@ public abstract class RuntimeLocator : ReportBase
 
 	protected void Report()
 	{
-		SetDisplayName(string.Format("{0}{1}", GetKeyName().Replace(EntryStore.Suffix64Bit, ""), PlatformExtensions.PlatformLabel(GetArchitecture())));
+		SetDisplayName(string.Format(TimestampForm.DecodeString("", 12), GetKeyName().Replace(TimestampForm.DecodeString("", 12), ""), PlatformExtensions.PlatformLabel(GetArchitecture())));
 	}
 
 	protected void ScanRegistry()
