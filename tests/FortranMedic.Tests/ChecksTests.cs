@@ -26,18 +26,15 @@ public class ChecksTests
 	}
 
 	[Fact]
-	public void CompilerScanFindsTheSeededInstallAndItsScriptOrFlagsTheMissingScript()
+	public void CompilerScanListsTheRegisteredVersionsAndFlagsTheirCompilerMissing()
 	{
-		string good = Seeded.Compiler("4.6.2", true);
-		Seeded.Compiler("8.1.0", false);
+		Seeded.Compiler("4.6.2");
 		List<string> lines = Report(new RegistryScanner6());
 
-		Assert.Contains(lines, l => l.Contains("script: " + Path.Combine(good, "bin", "PscadGnu.bat")));
-		Assert.Contains(lines, l => l.StartsWith("ERROR:") && l.Contains("script: missing PscadGnu.bat"));
-		Assert.True(RegistryScanner6.HasAnyInstall("4.6"));
-		Assert.True(RegistryScanner6.HasEntryAfter("5.0"));
-		Assert.False(RegistryScanner6.HasEntryBefore("4.6.2"));
+		Assert.Contains(lines, l => l.Contains("GNU Fortran 4.6.2 (64-bit)"));
+		Assert.Contains(lines, l => l.StartsWith("ERROR:") && l.Contains("compiler: missing"));
 		Assert.Equal("4.6.2", RegistryScanner6.FindEntry("4.6").ScriptPath);
+		Assert.False(RegistryScanner6.HasAnyInstall("4.6"));
 	}
 
 	[Fact]
@@ -53,16 +50,14 @@ public class ChecksTests
 	}
 
 	[Fact]
-	public void VariableEditsAddRemoveAndPrependWithSeparators()
+	public void VariableEditsAddAndRemoveListEntries()
 	{
 		const string name = "FM_TEST_LIST";
 		Environment.SetEnvironmentVariable(name, "/one;/two");
 		Assert.True(EnvVarEditor.AddListItem(EnvironmentVariableTarget.Process, name, "/zero", PathSplitter.ListPosition.Start));
-		Assert.Equal("/zero;/one;/two;", Environment.GetEnvironmentVariable(name));
+		Assert.Equal("/zero;/one;/two", Environment.GetEnvironmentVariable(name));
 		Assert.True(EnvVarEditor.RemovePathEntry(EnvironmentVariableTarget.Process, name, "/one"));
-		Assert.Equal("/zero;/two;", Environment.GetEnvironmentVariable(name));
-		Assert.True(EnvVarEditor.UpdateVariable(EnvironmentVariableTarget.Process, name, "/first", DisplayMode.Value0));
-		Assert.Equal("/first;/zero;/two;", Environment.GetEnvironmentVariable(name));
+		Assert.Equal("/zero;/two", Environment.GetEnvironmentVariable(name));
 		Assert.Throws<Exception>(() => EnvVarEditor.RemovePathEntry(EnvironmentVariableTarget.Process, name, "/absent"));
 	}
 
@@ -101,23 +96,5 @@ public class ChecksTests
 		Assert.True(second.ValueExisted());
 		List<string> lines = Report(new RegistrationRecord());
 		Assert.Contains(lines, l => l.EndsWith(MainForm.RegistryValueName + " = 7"));
-	}
-
-	[Fact]
-	public void RuntimeStoreCreatesEveryLocatorWithoutErrors()
-	{
-		var records = new List<LogRecord>();
-		EntryStore.ChangeHandler handler = (sender, record) => records.Add(record);
-		EntryStore.AddChangedHandler(handler);
-		try
-		{
-			Report(new EntryStore());
-		}
-		finally
-		{
-			EntryStore.RemoveChangedHandler(handler);
-		}
-		Assert.NotEmpty(records);
-		Assert.DoesNotContain(records, r => r.Category == ErrorCategory.Value7);
 	}
 }

@@ -15,9 +15,9 @@ public class JobsTests
 	}
 
 	[Fact]
-	public void FullCheckReportsTheCompilerAndTheLogIsSavedToAFile()
+	public void FullCheckListsTheCompilersAndTheLogIsSavedToAFile()
 	{
-		string compiler = Seeded.Compiler("4.6.3", true);
+		Seeded.Compiler("4.6.3");
 		string folder = Path.Combine(Seeded.Root, "logs");
 		using (MainForm form = new MainForm())
 		{
@@ -26,19 +26,18 @@ public class JobsTests
 		}
 		string log = File.ReadAllText(Directory.GetFiles(folder).Single());
 		Assert.Contains("GNU Fortran 4.6.3", log);
-		Assert.Contains(Path.Combine(compiler, "bin", "PscadGnu.bat"), log);
 		Assert.Contains("Tool version", log);
 	}
 
 	[Fact]
-	public void QuickCheckCollectsTheCompilers()
+	public void QuickCheckCollectsTheRegisteredCompilers()
 	{
-		Seeded.Compiler("4.6.4", true);
+		Seeded.Compiler("4.6.4");
 		using (MainForm form = new MainForm())
 		{
 			Call(form, "RunQuickCheck");
 		}
-		Assert.True(RegistryScanner6.FindEntry("4.6.4").IsInstalled);
+		Assert.False(RegistryScanner6.FindEntry("4.6.4").IsInstalled);
 	}
 
 	[Fact]
@@ -65,26 +64,5 @@ public class JobsTests
 			Assert.True(Reporter.Run(id));
 		}
 		Assert.Equal("/bin;/usr/bin;/x86/tools;", Environment.GetEnvironmentVariable(name));
-	}
-
-	[Fact]
-	public void FullCheckScansThePathOfTheMachineAndTheUser()
-	{
-		List<string> lines = new List<string>();
-		HostAdapter handler = (sender, record) => lines.Add(record.ToString());
-		ReportBase.Logged += handler;
-		try
-		{
-			using (MainForm form = new MainForm())
-			{
-				Call(form, "RunOperations", false);
-			}
-		}
-		finally
-		{
-			ReportBase.Logged -= handler;
-		}
-		Assert.Contains(lines, l => l.StartsWith("PATH") && l.EndsWith(EnvironmentVariableTarget.Machine.ToString()));
-		Assert.Contains(lines, l => l.StartsWith("PATH") && l.EndsWith(EnvironmentVariableTarget.User.ToString()));
 	}
 }

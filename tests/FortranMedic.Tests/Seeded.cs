@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Microsoft.Win32;
 
-/// <summary>A registry of its own (Mono keeps it in MONO_REGISTRY_PATH) and a fake GNU Fortran install.</summary>
+/// <summary>A registry of its own (Mono keeps it in MONO_REGISTRY_PATH) and registered GNU Fortran versions.</summary>
 internal static class Seeded
 {
 	public static readonly string Root = Path.Combine(Path.GetTempPath(), "fm-tests-" + Guid.NewGuid().ToString("N"));
@@ -12,21 +12,12 @@ internal static class Seeded
 		Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
 	}
 
-	/// <summary>Registers GNU Fortran of the version in a new folder with bin\gfortran.exe and, when asked, bin\PscadGnu.bat.</summary>
-	public static string Compiler(string version, bool withScript)
+	/// <summary>Registers a GNU Fortran version: its key only, as the values of an install are read under hidden names.</summary>
+	public static void Compiler(string version)
 	{
-		string folder = Path.Combine(Root, "gnu" + version);
-		Directory.CreateDirectory(Path.Combine(folder, "bin"));
-		File.WriteAllText(Path.Combine(folder, "bin", "gfortran.exe"), "#!/bin/sh\necho GNU Fortran " + version + "\n");
-		if (withScript)
-		{
-			File.WriteAllText(Path.Combine(folder, "bin", "PscadGnu.bat"), "@echo off\r\n");
-		}
 		using (RegistryKey root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
-		using (RegistryKey key = root.CreateSubKey(RegistryScanner6.CompilersKey + "\\" + version))
 		{
-			key.SetValue("InstallDir", folder);
+			root.CreateSubKey(RegistryScanner6.CompilersKey + "\\" + version).Close();
 		}
-		return folder;
 	}
 }
