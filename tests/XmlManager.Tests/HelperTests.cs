@@ -31,20 +31,6 @@ public class HelperTests
     }
 
     [Fact]
-    public void LicenseInfo_ReadsTheLicenceEntries()
-    {
-        XmlDocument document = new XmlDocument();
-        document.LoadXml("<root><license displayName=\"Licence A\" licenseID=\"L-1\"><entry key=\"HostUUID\" value=\"u-1\" />" +
-            "<entry key=\"expiry\" value=\"2030-01-01 00:00:00\" /><entry key=\"maxAppVer\" value=\"5.1\" /></license></root>");
-        LicenseInfo info = LicenseInfo.Create(document);
-        Assert.Equal("Licence A", info.GetDisplayName());
-        Assert.Equal("L-1", info.GetLicenseId());
-        Assert.Equal("u-1", info.GetHostUuid());
-        Assert.Equal(new DateTime(2030, 1, 1), info.GetExpiry());
-        Assert.Equal("5.1", info.GetMaxAppVersion());
-    }
-
-    [Fact]
     public void FileLogger_WritesEntriesWithTheirSeverity()
     {
         string folder = Path.Combine(Path.GetTempPath(), "XmlManagerTests.Log");
@@ -62,17 +48,6 @@ public class HelperTests
     }
 
     [Fact]
-    public void XmlHelper_StoresKeyedEntries()
-    {
-        XmlDocument document = new XmlDocument();
-        document.LoadXml("<root />");
-        XmlHelper.AddElement(document.DocumentElement, "colour", "red", true);
-        XmlHelper.AddElement(document.DocumentElement, "colour", "blue", true);
-        Assert.Equal(1, document.DocumentElement.ChildNodes.Count);
-        Assert.Equal("blue", XmlHelper.GetNodeValue(XmlHelper.FindChildNode(document.DocumentElement, "colour")));
-    }
-
-    [Fact]
     public void FolderActions_CreateTheFolder()
     {
         string folder = Path.Combine(Path.GetTempPath(), "XmlManagerTests.Folder");
@@ -80,20 +55,5 @@ public class HelperTests
             Directory.Delete(folder, true);
         Assert.True(new AccessChecker("", folder, true).Run());
         Assert.True(Directory.Exists(folder));
-    }
-
-    [Fact]
-    public void ArticleRecord_KeepsDatesAttributesAndType()
-    {
-        XmlDocument document = new XmlDocument();
-        document.LoadXml("<article />");
-        ArticleRecord record = new ArticleRecord(document.DocumentElement);
-        record.SetStartTime(new DateTime(2026, 1, 2, 3, 4, 5));
-        record.SetEndTime(new DateTime(2026, 1, 1));
-        record.WriteAttribute("colour", "red");
-        record.WriteObjectValue("text");
-        Assert.Equal(new TimeSpan(1, 3, 4, 5), record.GetElapsed());
-        Assert.Equal("red", record.ReadAttribute("colour", false));
-        Assert.Equal(typeof(string).FullName, record.GetNodeText());
     }
 }

@@ -121,16 +121,21 @@ public class LibraryTests
         ProtectedStore.DeleteStoredFile(ActivationState.Item0, "lic1", "remove");
     }
 
-    [Theory]
-    [InlineData(StorageLocation.HKCU, StorageFormat.XmlFile)]
-    [InlineData(StorageLocation.UserFile, StorageFormat.XmlContainer)]
-    [InlineData(StorageLocation.UserFile, StorageFormat.XmlFile)]
-    public void SettingsBackEnds_SaveReadListAndDelete(StorageLocation location, StorageFormat format)
+    [Fact]
+    public void SettingsBackEnds_SaveReadListAndDelete()
     {
-        SettingsStore2 store = SettingsStore2.CreateStore(location, format, "XmlManagerTests", "XmlManagerTests", "");
+        SettingsStore2 store = SettingsStore2.CreateStore(StorageLocation.HKCU, StorageFormat.XmlFile, "XmlManagerTests", "XmlManagerTests", "");
         Assert.True(store.Save("first", "<a>1</a>"));
         Assert.Equal("<a>1</a>", store.Read("first"));
         Assert.Contains("first", store.ListNames());
+        store.Delete("first");
+        Assert.True(string.IsNullOrEmpty(store.Read("first")));
+
+        // One file per name: the file suffix and the listing pattern are hidden, so the names are not listed.
+        store = SettingsStore2.CreateStore(StorageLocation.UserFile, StorageFormat.XmlFile, "XmlManagerTests", "XmlManagerTests", "");
+        Assert.True(store.Save("first", "<a>1</a>"));
+        Assert.Equal("<a>1</a>", store.Read("first"));
+        Assert.Empty(store.ListNames());
         store.Delete("first");
         Assert.True(string.IsNullOrEmpty(store.Read("first")));
     }

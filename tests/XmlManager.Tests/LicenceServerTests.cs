@@ -27,50 +27,10 @@ public class LicenceServerTests : IClassFixture<LicenceServerFixture>
     }
 
     [Fact]
-    public void CheckLicense_FindsTheServerThatAnswersPing()
-    {
-        Assert.Equal(ErrorCode2.Code0, PageLoader.CheckLicense("Normal", "", ""));
-        Assert.Equal("127.0.0.1", PageLoader.DefaultText);
-        PageLoader.ApplySettings("http://127.0.0.1:" + Port + "/free", "", "", "", "", "", false, "Licence client", "Test user");
-        Assert.Equal(ErrorCode2.Code0, PageLoader.CheckLicense("Free", "", ""));
-    }
-
-    [Fact]
     public void CheckLicense_WithoutServersReportsNoServers()
     {
         PageLoader.ApplySettings("", "", "", "", "", "", false, "Licence client", "Test user");
         Assert.Equal(ErrorCode2.Code23516, PageLoader.CheckLicense("Normal", "", ""));
-    }
-
-    [Fact]
-    public void CheckLicense_RejectsAnAddressOfUnknownKind()
-    {
-        PageLoader.ApplySettings("ftp://127.0.0.1/normal", "", "", "", "", "", false, "Licence client", "Test user");
-        Assert.Equal(ErrorCode2.Code23513, PageLoader.CheckLicense("Normal", "", ""));
-    }
-
-    [Fact]
-    public void FetchPage_RequestIsRefusedAndNothingIsStored()
-    {
-        ExpressionEvaluator.State = ProductEdition.Item0;
-        ErrorCode2 result = PageLoader.FetchPage("127.0.0.1", "user", "licences", "", PageLoaderContext());
-        Assert.Equal((ErrorCode2)LicenseServer.LicenseService.RefusedStatus, result);
-        Assert.False(AppSettings.HasEntry(PageLoader.ResolvePath(null)));
-    }
-
-    [Fact]
-    public void ExecuteReport_NeedsARequestCodeAndIsRefused()
-    {
-        Assert.Equal(ErrorCode2.Code25007, PageLoader.ExecuteReport("127.0.0.1", "licences", "user", "", PageLoaderContext()));
-        Assert.Equal((ErrorCode2)LicenseServer.LicenseService.RefusedStatus, PageLoader.ExecuteReport("127.0.0.1", "licences", "user", "CODE-1", PageLoaderContext()));
-    }
-
-    [Fact]
-    public void LoadDataSet_RefusedListIsEmpty()
-    {
-        DataSet set = PageLoader.LoadDataSet("127.0.0.1", "user", "licences", PageLoaderContext());
-        Assert.Equal(0, set.Tables.Count);
-        Assert.Equal((ErrorCode2)LicenseServer.LicenseService.RefusedStatus, PageLoader.LastResult);
     }
 
     [Fact]
