@@ -290,8 +290,7 @@ public partial class MainForm : Form
 
     private void ShowHelp()
     {
-        MessageBox.Show("SetupTool.exe [/LMVersion=<version>] [" + PlatformChecks.ju + "]" + Environment.NewLine + Environment.NewLine
-            + "<version>: " + string.Join(", ", Enum.GetNames(typeof(eLMVersion))), "Command line", MessageBoxButtons.OK);
+        MessageBox.Show("SetupTool.exe [" + PlatformChecks.ju + "]", "Command line", MessageBoxButtons.OK);
     }
 
     private void InitializeLocalDataFolder()
