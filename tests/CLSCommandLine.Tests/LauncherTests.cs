@@ -111,9 +111,20 @@ public class LauncherTests : IDisposable
         string log = Path.Combine(dir, "psexec.log");
         Environment.SetEnvironmentVariable("PSEXEC_LOG", log);
         Assert.Equal(0, Program.Main(new[] { "-x", Clsx(3), "-c", cfg }));
-        var lines = File.ReadAllLines(log);
+        var lines = File.ReadAllLines(log).OrderBy(l => l.Split(' ')[1]).ToArray();
         Assert.Equal(new[] { "node2", "node3" }, lines.Select(l => l.Split(' ')[1].Substring(5)));
         Assert.EndsWith("job.node3.bat", lines[1]);
         Assert.True(File.Exists(Path.Combine(dir, "job." + local + ".bat")));
+    }
+
+    [Fact]
+    public void Main_starts_the_remote_hosts_side_by_side()
+    {
+        string psexec = Write("psexec", "#!/bin/sh\necho start >> \"$PSEXEC_LOG\"\nsleep 1\necho end >> \"$PSEXEC_LOG\"\n");
+        System.Diagnostics.Process.Start("chmod", "+x " + psexec).WaitForExit();
+        string log = Path.Combine(dir, "psexec.log");
+        Environment.SetEnvironmentVariable("PSEXEC_LOG", log);
+        Assert.Equal(0, Program.Main(new[] { "-x", Clsx(2), "-c", Cfg(psexec, ("node2", 1), ("node3", 1)) }));
+        Assert.Equal(new[] { "start", "start", "end", "end" }, File.ReadAllLines(log));
     }
 }

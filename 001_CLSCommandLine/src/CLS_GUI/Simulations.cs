@@ -108,6 +108,7 @@ namespace CLS_Simulations
             }
             string localhost_batch_file = Path.Combine(sProjectWorkingDir, string.Format("{0}.{1}.bat", sFname, localhost_ip_address));
             Task local_task = null;
+            List<Task> remote_tasks = new List<Task>();
             for (int i = 0; i < sBatchFiles.Count; ++i)
             {
                 if (sBatchFiles[i] == localhost_batch_file)
@@ -118,10 +119,11 @@ namespace CLS_Simulations
                     string hostname = vCluster[i].getHostname();
                     string command = string.Format("{0}", sPsExecPath);
                     string args = @"\\" + hostname + " \"" + sBatchFiles[i] + "\"";
-                    launchRemoteProcesses(command, args, rtb);
+                    remote_tasks.Add(Task.Run(() => launchRemoteProcesses(command, args, rtb)));
                 }
             }   
             local_task?.Wait();
+            Task.WhenAll(remote_tasks).GetAwaiter().GetResult();
         }
         async private Task launchAsTask(string command)
         {
