@@ -59,6 +59,7 @@ namespace ComponentWizard
 
 
         SlidingPaneTab oTab;
+        Timer oExpandTimer;
         protected TlinePrototype oTline;
         protected CablePrototype oCable;
 
@@ -161,7 +162,14 @@ namespace ComponentWizard
 
             Expanding = true;
             
+            if (oExpandTimer != null)
+            {
+                oExpandTimer.Stop();
+                oExpandTimer.Dispose();
+            }
+
             var expand_timer = new Timer();
+            oExpandTimer = expand_timer;
             expand_timer.Interval = iExpandTimeInterval;
 
             if (Expanded)
