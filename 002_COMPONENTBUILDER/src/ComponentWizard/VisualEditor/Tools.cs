@@ -37,8 +37,8 @@ namespace ComponentWizard {
 
         public static XmlElement CreateSegment(XmlDocument doc, string name, string text) {
             XmlElement param = doc.CreateElement("segment");
-            param.SetAttribute("name", "Fortran");
-            param.AppendChild(doc.CreateCDataSection(""));
+            param.SetAttribute("name", name);
+            param.AppendChild(doc.CreateCDataSection(text));
 
             return param;
         }
