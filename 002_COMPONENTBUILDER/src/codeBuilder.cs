@@ -727,6 +727,8 @@ namespace ComponentWizard
                 foreach (XmlElement node in nodes)
                 {
                     Port port = new Port(this, null);
+                    port.Changed += new EventHandler<EventArgs>(Object_OnChanged);
+                    port.Error += new EventHandler<ErrorEventArgs>(Object_OnError);
                     port.Read(node);
                     oPorts.Add(port);
                 }
@@ -735,6 +737,8 @@ namespace ComponentWizard
                 foreach (XmlElement node in nodes)
                 {
                     DefinitionText dt = new DefinitionText(this);
+                    dt.Changed += new EventHandler<EventArgs>(Object_OnChanged);
+                    dt.Error += new EventHandler<ErrorEventArgs>(Object_OnError);
                     dt.Read(node);
                     oText.Add(dt);
                 }
