@@ -34,6 +34,7 @@ namespace File47To46.Tests
         <Gfx classid='Graphics.Line' x='-36' y='0'><vertex x='0' y='0' /><vertex x='18' y='0' /><paramlist><param name='color' value='#FE2050' /><param name='dasharray' value='3' /><param name='thickness' value='7' /><param name='cond' value='true' /></paramlist></Gfx>
         <Gfx classid='Graphics.Rectangle' x='-18' y='-9' w='36' h='18'><paramlist><param name='color' value='Cyan' /><param name='fill_style' value='4' /><param name='fill_bg' value='White' /><param name='cond' value='true' /></paramlist></Gfx>
         <Gfx classid='Graphics.Text' x='0' y='-18'><paramlist><param name='text' value='R' /><param name='anchor' value='2' /><param name='full_font' value='Tahoma, 18world' /><param name='cond' value='Show == 1' /></paramlist></Gfx>
+        <Gfx classid='Graphics.Path' x='-12' y='-7' w='25' h='15'><paramlist><param name='start' value='0' /><param name='sweep' value='90' /><param name='cond' value='Show == 1' /></paramlist></Gfx>
       </graphics>
       <script><segment name='Fortran' classid='CoreSegment'>X &lt; 1</segment></script>
     </Definition>
@@ -134,6 +135,19 @@ namespace File47To46.Tests
             Assert.Equal("line", conds[0].NextSibling.Name);
             Assert.Equal("Show == 1", conds[1].InnerText);
             Assert.Equal("text", conds[1].NextSibling.Name);
+        }
+
+        [Fact]
+        public void ArcsStayInsideTheirBoundsInAnyCulture()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var path = (XmlElement)Convert().SelectSingleNode("descendant::svg/path");
+                Assert.StartsWith("M12.5 0 A12.5 7.5 0 0 0 ", path.GetAttribute("d"));
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using XmlProperty;
@@ -165,8 +166,8 @@ namespace File47To46
             var sweep = Tools.GetParamInt(xpl, "sweep");
             var rect = new Rectangle(x0, y0, w, h);
             var p_center = new Point(rect.Left + rect.Width / 2, rect.Top + rect.Height / 2);
-            var path_h = rect.Width;
-            var path_v = rect.Height;
+            var path_h = rect.Width / 2.0;
+            var path_v = rect.Height / 2.0;
             var rad_start = start * 3.14159265359 / 180.0;
             var rad_end = rad_start + sweep * 3.14159265359 / 180.0;
             var p_start_x = p_center.X + path_h * Math.Cos(rad_start);
@@ -174,7 +175,7 @@ namespace File47To46
             var p_end_x = p_center.X + path_h * Math.Cos(rad_end);
             var p_end_y = p_center.Y - path_v * Math.Sin(rad_end);
             var xpath = doc.CreateElement("path");
-            xpath.SetAttribute("d", string.Format("M{0} {1} A{2} {3} 0 {4} {5} {6} {7}",
+            xpath.SetAttribute("d", string.Format(CultureInfo.InvariantCulture, "M{0} {1} A{2} {3} 0 {4} {5} {6} {7}",
                 p_start_x, p_start_y, path_h, path_v, (Math.Abs(sweep) >= 180 ? 1 : 0),
                 (sweep < 0 ? 1 : 0), p_end_x, p_end_y));
             xpath.SetAttribute("arc", string.Format("{0},{1},{2},{3},{4},{5}",
@@ -236,8 +237,8 @@ namespace File47To46
             {
                 var hs = xml_gfx.GetAttribute("hs");
                 var ws = xml_gfx.GetAttribute("ws");
-                if (!double.TryParse(hs, out hscale)) hscale = 1.0;
-                if (!double.TryParse(ws, out wscale)) wscale = 1.0;
+                if (!double.TryParse(hs, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out hscale)) hscale = 1.0;
+                if (!double.TryParse(ws, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out wscale)) wscale = 1.0;
             }
             int left = 0, right = 0, top = 0, bottom = 0;
             var xml_sections = xml_gfx.SelectSingleNode("sections") as XmlElement;
