@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Xml;
 
 namespace File47To46
@@ -29,7 +30,7 @@ namespace File47To46
 
         private static void removeConfig(XmlElement xml_obj)
         {
-            foreach (XmlElement xml_config in xml_obj.SelectNodes("config"))
+            foreach (XmlElement xml_config in xml_obj.SelectNodes("config").Cast<XmlElement>().ToList())
                 xml_obj.RemoveChild(xml_config);
         }
 
