@@ -38,13 +38,13 @@ public static class CharArrays {
       return 0;
     }
 
-    for (int index = 0; index < chars.Length; index++) {
+    for (int index = start; index < chars.Length; index++) {
       if (chars[index] == 0) {
-        return index;
+        return index - start;
       }
     }
 
-    return chars.Length;
+    return chars.Length - start;
   }
 
   public static int IndexOf(char[] chars, char value) {
