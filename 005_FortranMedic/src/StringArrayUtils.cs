@@ -457,7 +457,7 @@ public static class StringArrayUtils
             Version version = null;
             if (Version.TryParse(text, out version))
             {
-                byVersion.Add(version, text);
+                byVersion[version] = text;
             }
         }
 
