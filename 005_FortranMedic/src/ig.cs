@@ -230,7 +230,7 @@ public class UnixTimeConverter {
   public static byte[] StructToBytes(object structure, Type type) {
     int size = Marshal.SizeOf(structure);
     IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(structure));
-    Marshal.StructureToPtr(structure, buffer, true);
+    Marshal.StructureToPtr(structure, buffer, false);
     byte[] result = new byte[size];
     Marshal.Copy(buffer, result, 0, size);
     Marshal.FreeHGlobal(buffer);
@@ -242,7 +242,7 @@ public class UnixTimeConverter {
   }
 
   public static object BytesToStruct(byte[] data, Type type) {
-    IntPtr buffer = Marshal.AllocHGlobal(Marshal.SizeOf(type));
+    IntPtr buffer = Marshal.AllocHGlobal(Math.Max(Marshal.SizeOf(type), data.Length));
     Marshal.Copy(data, 0, buffer, data.Length);
     object result = Marshal.PtrToStructure(buffer, type);
     Marshal.FreeHGlobal(buffer);
