@@ -314,14 +314,14 @@ namespace UtilityCommon
 
         public static void Add(MsgEventArgs o)
 		{
-			if (Viewer.InvokeRequired) 
+			if (!IsInitialized || Viewer == null) 
 			{
-				Viewer.BeginInvoke(new AddWorker_Delegate(Add), new object[]{o});
 				return;
 			}
 
-			if (!IsInitialized) 
+			if (Viewer.InvokeRequired) 
 			{
+				Viewer.BeginInvoke(new AddWorker_Delegate(Add), new object[]{o});
 				return;
 			}
 
