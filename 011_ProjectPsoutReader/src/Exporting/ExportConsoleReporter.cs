@@ -20,7 +20,7 @@ namespace OutputConverterGUI.Exporting
 			Timer = new Timer();
 			Exporter = exporter;
 			Timer.Enabled = report_interval < TimeSpan.FromDays( 365 ) && report_interval > TimeSpan.Zero;
-			Timer.Interval = report_interval.TotalMilliseconds;
+			if (Timer.Enabled) Timer.Interval = report_interval.TotalMilliseconds;
 			Timer.Elapsed += timer_Elapsed;
 		}
 
