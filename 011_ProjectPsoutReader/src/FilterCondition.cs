@@ -108,6 +108,10 @@ namespace TraceFilter
 				ValidProcesses.Contains(process, StringComparer.OrdinalIgnoreCase)) 
 				? true : false;
 		}
+		private static string toCanonical(List<string> names, string value)
+		{
+			return names.FirstOrDefault(n => string.Equals(n, value, StringComparison.OrdinalIgnoreCase)) ?? value;
+		}
 		static bool IsPropertyValid(string property)
 		{
 			return ValidProperties.Contains(property, StringComparer.OrdinalIgnoreCase) ? 
@@ -175,16 +179,18 @@ namespace TraceFilter
 		{
 			if (IsValid())
 			{
+				string property = toCanonical(ValidProperties, Property);
+				string process = toCanonical(ValidProcesses, Process);
 				double numeric_operand;
 				double numeric_property;
-				if (IsPropertyNumeric(Property) && double.TryParse(Operand, out numeric_operand))
+				if (IsPropertyNumeric(property) && double.TryParse(Operand, out numeric_operand))
 				{
-					getPropertyNumeric(Property, out numeric_property, trace);
-					return performNumericOperation(numeric_property, Process, numeric_operand);
+					getPropertyNumeric(property, out numeric_property, trace);
+					return performNumericOperation(numeric_property, process, numeric_operand);
 				}
 				string string_property;
-				getPropertyString(Property, out string_property, trace);
-				return performStringOperation(string_property, Process, Operand);
+				getPropertyString(property, out string_property, trace);
+				return performStringOperation(string_property, process, Operand);
 			}
 			throw new InvalidOperationException("CheckTrace failed - condition was invalid");
 		}
