@@ -150,7 +150,10 @@ namespace OutputConverterGUI.Command_Line_Interface
             {
                 int id = traverser.CheckIfID(id_path[id_path.Length - 1]);
                 if (-1 != id)
+                {
                     addTraceByID(id);
+                    return;
+                }
             }
 
             Trace trace = traverser.TraversePath(id_path, PsoutFile, Run);
