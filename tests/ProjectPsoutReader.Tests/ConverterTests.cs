@@ -101,6 +101,14 @@ namespace ProjectPsoutReader.Tests
             Assert.Contains("must be of type System.Int32", Run("-input", Sample, "-run", "0", "-id", "four"));
         }
 
+        [Fact]
+        public void Selection_InARunWithoutTracesSaysSo()
+        {
+            string empty = Path.Combine(NewFolder(), "empty.psout");
+            File.WriteAllText(empty, File.ReadAllText(Sample) + "RUN\n");
+            Assert.Contains("Error at \"-id\": The run holds no traces.", Run("-input", empty, "-run", "0", "-run", "2", "-id", "4"));
+        }
+
         [Theory]
         [InlineData("n Main : d Voltage source : d Vsrc:Vb", "ID 5")]
         [InlineData("i 0 : i 1 : i 1", "ID 7")]

@@ -126,6 +126,7 @@ namespace OutputConverterGUI
 			run?.Dispose();
 			run = psout.GetRun(index);
 			List<Trace> traces = Enumerable.Range(0, run.GetCount()).Select(run.GetTrace).Where(t => t.IsRelevant()).ToList();
+			if (traces.Count == 0) { run.Dispose(); run = null; tree.Nodes.Clear(); grid.ShowTraces(traces); MessageBox.Show(this, ConsoleExceptions.sEmptyRun); return; }
 			domain = traces[0];
 			interleaver = new TraceInterleaver(domain);
 			interleaver.TryInterleave(traces);

@@ -124,9 +124,9 @@ namespace OutputConverterGUI.Command_Line_Interface
             CheckRunLoaded();
 
             {
-                CheckBounds(id, 3, TraceStorage.MaxID);
                 if (TraceStorage == null || TraceStorage.NothingToAdd)
                     throw new EmptyRunException();
+                CheckBounds(id, 3, TraceStorage.MaxID);
                 if (!TraceStorage.TryMarkForExportByID(id))
                     throw new CommandFailedException(id.ToString());
             }

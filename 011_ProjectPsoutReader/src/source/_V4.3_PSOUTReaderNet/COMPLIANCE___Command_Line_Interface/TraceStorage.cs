@@ -42,7 +42,7 @@ namespace OutputConverterGUI.Command_Line_Interface
         {
             all_traces = all_traces.Distinct().ToList();
 
-            Interleaver    = new TraceInterleaver(all_traces[0]);
+            Interleaver    = all_traces.Count > 0 ? new TraceInterleaver(all_traces[0]) : null;
             AllTraces      = new ReadOnlyCollection<Trace>(all_traces);
             TraceCount     = all_traces.Count;
 
@@ -116,7 +116,7 @@ namespace OutputConverterGUI.Command_Line_Interface
             Dictionary<int, int> tid = new Dictionary<int, int>();
             Dictionary<string, int> tdesc = new Dictionary<string, int>();
 
-            Interleaver.TryInterleave(AllTraces.ToList());
+            Interleaver?.TryInterleave(AllTraces.ToList());
 
             for (int i = 0, n = TraceCount; i < n; i++)
             {
