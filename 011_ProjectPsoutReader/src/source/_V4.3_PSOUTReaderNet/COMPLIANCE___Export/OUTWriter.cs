@@ -53,7 +53,11 @@ namespace OutputConverterGUI.Exporting
                 sw.Write(builder.ToString());
                 builder.Clear();
             }
-            catch (Exception e) when (!ExceptionHandler.IsCritical(e)) { }
+            catch (Exception e) when (!ExceptionHandler.IsCritical(e))
+            {
+                oBuilder.Clear();
+                throw;
+            }
         }
 
 
