@@ -55,7 +55,7 @@ namespace OutputConverterGUI.Exporting
             while (n < total_traces && traces.Count < x)
             {
                 Trace trace = export.Traces[n];
-                if (trace.GetID() != export.Domain.GetID()) traces.Add(trace);
+                if (export.Domain == null || trace.GetID() != export.Domain.GetID()) traces.Add(trace);
                 n = n + 1;
             }
 
