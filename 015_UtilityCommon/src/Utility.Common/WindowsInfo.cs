@@ -176,6 +176,7 @@ namespace UtilityCommon
 
 		#pragma warning disable 0649, 0169
 
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 		internal struct OSVERSIONINFOEX
 		{
 			internal int OSVersionInfoSize;
