@@ -78,6 +78,15 @@ namespace XmlComparator.Tests
         }
 
         [Fact]
+        public void AnAttributeOfOneSideOnlyIsReportedEitherWay()
+        {
+            const string a = "<schematic><User id='1' name='r' x='0' y='0' /></schematic>";
+            const string b = "<schematic><User id='1' name='r' x='0' y='0' disable='true' /></schematic>";
+            Assert.Equal(new[] { "Missing Attribute (Component: \"r\", Attribute: \"disable\")" }, Differences(Compare(a, b)));
+            Assert.Equal(Differences(Compare(a, b)), Differences(Compare(b, a)));
+        }
+
+        [Fact]
         public void OptionsFilterWhatIsReported()
         {
             var options = new ComparatorOptions { IncludePrimaryOnly = false, IncludeSecondaryOnly = false };

@@ -164,9 +164,12 @@ namespace Xml_Comparator
 
         public IEnumerable<AttributeMatch> getDifferences ( ComparatorHelper helper )
         {
-            return from a in Primary.Attributes()
+            return ( from a in Primary.Attributes()
                    where helper.isIncluded( a ) && !compareAttributes( a, Secondary.Attribute( a.Name ), helper)
-                   select new AttributeMatch( a, Secondary.Attribute( a.Name ) );
+                   select new AttributeMatch( a, Secondary.Attribute( a.Name ) ) )
+                   .Concat( from a in Secondary.Attributes()
+                   where helper.isIncluded( a ) && Primary.Attribute( a.Name ) == null
+                   select new AttributeMatch( null, a ) );
         }
         
         /*
@@ -235,7 +238,7 @@ namespace Xml_Comparator
                 if ( Primary != null )
                     return Primary.Name.ToString();
                 if ( Secondary != null )
-                    return Primary.Name.ToString();
+                    return Secondary.Name.ToString();
                 return "";
             }
         }
