@@ -25,7 +25,7 @@ namespace Xml_Comparator
             }
             if (String.IsNullOrEmpty(id))
             {
-                id = element.Name.ToString();
+                id = coOptions.FilterNamespace ? element.Name.LocalName : element.Name.ToString();
             }
             if (coOptions.FilterNamespace && !String.IsNullOrEmpty(id))
             {
