@@ -197,9 +197,12 @@ namespace Xml_Comparator
         }
         private void btnResetFilters_Clicked(object sender, EventArgs e)
         {
-            foreach (DataRow row in cDataTable.Rows)
+            if (cDataTable != null)
             {
-                row[ComparatorConstants.COL_FILTER] = "True";
+                foreach (DataRow row in cDataTable.Rows)
+                {
+                    row[ComparatorConstants.COL_FILTER] = "True";
+                }
             }
             refresh();
             if (Action != null)
@@ -320,7 +323,7 @@ namespace Xml_Comparator
 
         protected void peformFilter(string[] tags, string column)
         {
-            if (tags != null && tags.Count() > 0)
+            if (cDataTable != null && tags != null && tags.Count() > 0)
             {
                 foreach (DataRow row in cDataTable.Rows)
                 {
@@ -334,6 +337,10 @@ namespace Xml_Comparator
 
         private void performFilter(bool primary, bool secondary)
         {
+            if (cDataTable == null)
+            {
+                return;
+            }
             foreach (System.Data.DataRow row in cDataTable.Rows)
             {
                 if (!String.IsNullOrEmpty(row[ComparatorConstants.COL_PRIMARY] as string) == primary &&
