@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using XmlFormManager.Editor;
 
@@ -282,7 +283,7 @@ namespace XmlFormManager
             if (XmlPeer != null)
             {
                 // Remove any current options.
-                foreach (XmlNode node in XmlPeer.SelectNodes("choice"))
+                foreach (XmlNode node in XmlPeer.SelectNodes("choice").Cast<XmlNode>().ToList())
                 {
                     XmlPeer.RemoveChild(node);
                 }
