@@ -55,6 +55,14 @@ namespace XmlFormManager
                 sRegexExpr = regex.InnerText;
             else
                 sRegexExpr = "";
+            rxValidateRegex = null;
+            try
+            {
+                rxValidateRegex = new System.Text.RegularExpressions.Regex(sRegexExpr);
+            }
+            catch (ArgumentException)
+            {
+            }
 
             XmlElement error_msg = (xml.SelectSingleNode("error_msg") as XmlElement);
             if (error_msg != null)
@@ -129,7 +137,6 @@ namespace XmlFormManager
             get { return sRegexExpr; }
             set
             {
-                rxValidateRegex = null;
                 try
                 {
                     rxValidateRegex = new System.Text.RegularExpressions.Regex(value);
