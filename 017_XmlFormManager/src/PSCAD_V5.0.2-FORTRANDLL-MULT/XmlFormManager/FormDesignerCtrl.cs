@@ -573,11 +573,11 @@ namespace XmlFormManager
 
         if (paste_parent != null)
         {
-          paste_parent.ReplaceChild(xml_peer, new_form);
+          paste_parent.ReplaceChild(new_form, xml_peer);
         }
 
         XmlFormWriter pasted_form = new XmlFormWriter(new_form);
-        pasted_form.XmlPeer = XmlForm.XmlPeer;
+        pasted_form.XmlPeer = new_form;
 
         XmlForm = pasted_form;
       }
