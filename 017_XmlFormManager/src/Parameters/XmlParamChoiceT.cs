@@ -151,7 +151,7 @@ namespace XmlFormManager.Parameters
         [Category("Data")]
         [Browsable(true)]
         [ReadOnly(false)]
-        [Editor(typeof(ChoiceListEditor<IntChoice>), typeof(UITypeEditor))]
+        [Editor(typeof(ChoiceListEditor<TextChoice>), typeof(UITypeEditor))]
         [Description("Use this property to add a reasonable default value that will be placed in the control value when the component is first created.")]
         public List<TextChoice> Items
         {
@@ -243,11 +243,12 @@ namespace XmlFormManager.Parameters
 
         public void SetChoice(string value, string desc)
         {
-            Choice c = FindChoice(value);
+            TextChoice c = FindChoice(value);
             if (c == null)
             {
-                c = new Choice();
+                c = new TextChoice();
                 c.Value = value;
+                lChoices.Add(c);
             }
             c.Description = desc;
         }
@@ -329,7 +330,7 @@ namespace XmlFormManager.Parameters
                 XmlElement peer = node as XmlElement;
                 return peer.GetAttribute("value");
             }
-            return Value.Value;
+            return Value == null ? null : Value.Value;
         }
 
         internal override void setValue(XmlNode node, object value)
@@ -343,7 +344,7 @@ namespace XmlFormManager.Parameters
 
         internal override void resetValue(XmlNode node)
         {
-            setValue(node, Value.Value);
+            setValue(node, Value == null ? null : Value.Value);
         }
 
         #endregion // Grid Functions
