@@ -59,7 +59,7 @@ namespace XmlFormManager.Editor
             g.FillRectangle(b, e.Bounds);
 
             b = new SolidBrush(Color.FromArgb(233, Color.Black));
-            g.DrawString("1/0", f, b, 1.0f, 1.0f);
+            g.DrawString("1/0", f, b, r.Left + 1.0f, r.Top + 1.0f);
         }
     }
 
@@ -84,7 +84,7 @@ namespace XmlFormManager.Editor
             g.FillRectangle(b, e.Bounds);
 
             b = new SolidBrush(Color.FromArgb(233, Color.Black));
-            g.DrawString("...", f, b, 1.0f, 1.0f);
+            g.DrawString("...", f, b, r.Left + 1.0f, r.Top + 1.0f);
         }
     }
 
@@ -109,7 +109,7 @@ namespace XmlFormManager.Editor
             g.FillRectangle(b, e.Bounds);
 
             b = new SolidBrush(Color.FromArgb(233, Color.Blue));
-            g.DrawString("Cr", f, b, 1.0f, 1.0f);
+            g.DrawString("Cr", f, b, r.Left + 1.0f, r.Top + 1.0f);
         }
     }
 }
