@@ -4,6 +4,7 @@ namespace XmlFormManager
     using System.Collections.Generic;
     using System.Linq;
     using System.Xml;
+    using System.Globalization;
     using System.Data;
     using System.ComponentModel;
     using System.Drawing.Design;
@@ -61,8 +62,8 @@ namespace XmlFormManager
 
         static XmlParamTable()
         {
-            lValidTypes.Add(new TypeChoice("Integer", typeof(int), o => Convert.ToInt32(Convert.ToDouble(o))));
-            lValidTypes.Add(new TypeChoice("Real", typeof(double), o => Convert.ToDouble(o)));
+            lValidTypes.Add(new TypeChoice("Integer", typeof(int), o => Convert.ToInt32(Convert.ToDouble(o, CultureInfo.InvariantCulture))));
+            lValidTypes.Add(new TypeChoice("Real", typeof(double), o => Convert.ToDouble(o, CultureInfo.InvariantCulture)));
             DefaultTableType = lValidTypes.Find(c => c.Value == typeof(double));
         }
 
@@ -280,8 +281,8 @@ namespace XmlFormManager
                     xml.RemoveChild(child);
                 foreach(DataRow row in table.Rows)
                 {
-                        var table_text = row.ItemArray.Aggregate((i1, i2) => string.Format("{0},{1}", i1, i2));
-                        CreateCDataElement(xml, "row", Convert.ToString(table_text));
+                        var table_text = row.ItemArray.Aggregate((i1, i2) => string.Format(CultureInfo.InvariantCulture, "{0},{1}", i1, i2));
+                        CreateCDataElement(xml, "row", Convert.ToString(table_text, CultureInfo.InvariantCulture));
                 }
             }
         }
@@ -629,9 +630,9 @@ namespace XmlFormManager
                 string modified_content = s_nodes[i].Split(':').Select(s =>
                 {
                     double d = 0.0;
-                    if (!double.TryParse(s.Trim(), out d))
+                    if (!double.TryParse(s.Trim(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d))
                         d = 0.0;
-                    return Convert.ToString(d);
+                    return Convert.ToString(d, CultureInfo.InvariantCulture);
                 }).Aggregate((s1,s2) => s1+","+s2);
                 
                 // Update entry in XML element.
