@@ -122,7 +122,9 @@ namespace XmlFormManager.Tests
             Assert.ThrowsAny<Exception>(() => tdel.Value = "fast");
             Assert.Throws<OverflowException>(() => tdel.Value = "11");
             var text = (XmlParamText)Param("Label");
+            Assert.False(text.ValidateRegex.IsMatch("brk"));
             Assert.ThrowsAny<Exception>(() => text.ValidateString = "([");
+            Assert.True(text.ValidateRegex.IsMatch("BRK"));
             Assert.Throws<ArgumentException>(() => new IntChoice().Value = "one");
         }
 

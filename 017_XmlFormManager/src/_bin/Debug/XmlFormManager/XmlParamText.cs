@@ -76,6 +76,14 @@ namespace XmlFormManager
             if (regex_elem != null)
                 sRegexExpr = regex_elem.InnerText;
             else sRegexExpr = string.Empty;
+            try
+            {
+                rxValidateRegex = string.IsNullOrEmpty(sRegexExpr) ? null : new Regex(sRegexExpr);
+            }
+            catch (ArgumentException)
+            {
+                rxValidateRegex = null;
+            }
             
             // Retrieve error text.
             XmlElement err_elem = xml.SelectSingleNode("error_msg") as XmlElement;
@@ -185,8 +193,6 @@ namespace XmlFormManager
             }
             set
             {
-                // Clear out validation regex.
-                rxValidateRegex = null;
                 // Attempt to set a new regex.
                 try
                 {
