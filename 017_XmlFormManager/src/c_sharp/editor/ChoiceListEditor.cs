@@ -58,7 +58,7 @@ namespace XmlFormManager.Editor
                 // not yet used as a value in the collection
 
                 int i = 0;
-                while (oCollection.Where(c => c.Value == Convert.ToString(i)).SingleOrDefault() != null)
+                while (oCollection.Where(c => c.Value == Convert.ToString(i)).FirstOrDefault() != null)
                 {
                     i++;
                 }
