@@ -23,7 +23,7 @@ namespace XmlFormManager.Editor
             g.FillRectangle(b, e.Bounds);
 
             b = new SolidBrush(Color.FromArgb(233, Color.Green));
-            g.DrawString("|R", f, b, 1.0f, 1.0f);
+            g.DrawString("|R", f, b, e.Bounds.X + 1.0f, e.Bounds.Y + 1.0f);
         }
     }
 }
