@@ -23,7 +23,7 @@ namespace XmlFormManager.Editor
             g.FillRectangle(b, e.Bounds);
 
             b = new SolidBrush(Color.FromArgb(233, Color.Black));
-            g.DrawString("Aa", f, b, 1.0f, 1.0f);
+            g.DrawString("Aa", f, b, e.Bounds.X + 1.0f, e.Bounds.Y + 1.0f);
         }
     }
 }
