@@ -96,6 +96,8 @@ namespace XmlFormManager.Tests
             oCtrl.Copy(Category("Data"));
             oCtrl.Paste(oCtrl.XmlForm);
             Assert.Equal(3, oCtrl.XmlForm.CategoryCount);
+            oCtrl.XmlForm.AddCategory((XmlElement)oForm.SelectSingleNode("category[@name='Data']"), null);
+            Assert.Equal(oForm.SelectNodes("category").Cast<XmlElement>().Select(c => c.GetAttribute("name")), oCtrl.XmlForm.getCategoryNames());
         }
 
         [Fact]

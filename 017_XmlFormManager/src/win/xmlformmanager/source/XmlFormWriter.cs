@@ -231,8 +231,8 @@ namespace XmlFormManager
                     var writer = new XmlCategoryWriter.Factory(this, category).Execute();
 
                     //move category into proper order
-                    int insert_index            = IndexOf(after);
                     Categories.Remove(writer);
+                    int insert_index            = IndexOf(after) >= 0 ? IndexOf(after) : CategoryCount - 1;
                     Categories.Insert(insert_index + 1, writer);
 
                     validateLevels();
