@@ -181,7 +181,7 @@ public class BinaryConverter {
 	public static byte[] StructureToBytes(object anything, Type anyClass) {
          var size = (int)Marshal.SizeOf(anything);
         System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(anything));
-        Marshal.StructureToPtr(anything, ptr, true);
+        Marshal.StructureToPtr(anything, ptr, false);
         var buffer = new byte[size];
         Marshal.Copy(ptr, buffer, 0, size);
         Marshal.FreeHGlobal(ptr);
@@ -194,7 +194,7 @@ public class BinaryConverter {
 	
 	public static object BytesToStructure(byte[] anything, Type anyClass) {
         var ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(anyClass));
-        Marshal.Copy(anything, 0, ptr, anything.Length);
+        Marshal.Copy(anything, 0, ptr, Math.Min(anything.Length, Marshal.SizeOf(anyClass)));
         var structure = Marshal.PtrToStructure(ptr, anyClass);
         Marshal.FreeHGlobal(ptr);
 		return structure;
