@@ -720,7 +720,11 @@ public static class StringArrays
                 continue;
             }
 
-            list.Add(versionHolder, strHolder);
+            if (!list.ContainsKey(versionHolder))
+            {
+                list.Add(versionHolder, strHolder);
+            }
+
             i++;
         }
 
