@@ -34,7 +34,7 @@ public static class CharArrays
         {
             return 0;
         }
-        for (int i = 0; i < chars.Length; i++)
+        for (int i = startIndex; i < chars.Length; i++)
         {
             if (chars[i] == '\0')
             {
