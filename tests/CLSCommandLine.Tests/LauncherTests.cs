@@ -106,7 +106,7 @@ public class LauncherTests : IDisposable
     public void Main_runs_the_remote_hosts_batches_through_the_configured_psexec()
     {
         string psexec = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/PsExec/psexec"));
-        string local = Program.getLocalHostIPAddress1().First();
+        string local = Program.getLocalHostIPAddresses().First();
         string cfg = Cfg(psexec, (local, 1), ("node2", 1), ("node3", 1));
         string log = Path.Combine(dir, "psexec.log");
         Environment.SetEnvironmentVariable("PSEXEC_LOG", log);

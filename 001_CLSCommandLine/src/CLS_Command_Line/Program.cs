@@ -79,7 +79,7 @@ namespace CLS_Utility
         }
 
         // The IPv4 addresses of this machine's network adapters.
-        public static IEnumerable<string> getLocalHostIPAddress1()
+        public static IEnumerable<string> getLocalHostIPAddresses()
         {
             return NetworkInterface.GetAllNetworkInterfaces()
                 .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)

@@ -92,7 +92,7 @@ namespace CLS_Simulations
         public void launch(RichTextBox rtb)
         {
             string localhost_ip_address = string.Empty;
-            var localhost_ip_addresses = Program.getLocalHostIPAddress1();
+            var localhost_ip_addresses = Program.getLocalHostIPAddresses();
             if (localhost_ip_addresses.Count() == 1)
             {
                 // no subnet and no other network adapters
