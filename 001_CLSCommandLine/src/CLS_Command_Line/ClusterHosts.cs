@@ -51,10 +51,8 @@ namespace CLS_Utility
         {
             string workspace = Path.GetFileNameWithoutExtension(file);
             string working_directory = Path.GetDirectoryName(file);
-            string bat = Path.Combine(working_directory, string.Format("{0}.{1}.bat", workspace, hostname));
-            batchFile = bat;
-            bat = Path.Combine(working_directory, string.Format("{0}.{1}.kill.bat", workspace, hostname));
-            killFile = bat;
+            batchFile = Path.Combine(working_directory, string.Format("{0}.{1}.bat", workspace, hostname));
+            killFile = Path.Combine(working_directory, string.Format("{0}.{1}.kill.bat", workspace, hostname));
         }
 
         public void writeToFile()

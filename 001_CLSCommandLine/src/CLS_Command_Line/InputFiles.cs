@@ -19,21 +19,18 @@ namespace CLS_Utility
         {
             if (file == string.Empty)
             {
-                string msg = string.Format("file, missing file path.\n");
-                rs = new ReturnStatus(false, msg, 1, true);
+                rs = new ReturnStatus(false, "file, missing file path.\n", 1, true);
                 return false;
             }
             if (!File.Exists(file))
             {
-                string msg = string.Format("file does not exist.\n");
-                rs = new ReturnStatus(false, msg, 1, true);
+                rs = new ReturnStatus(false, "file does not exist.\n", 1, true);
                 return false;
             }
             FileInfo fi = new FileInfo(file);
             if (fi.Length == 0)
             {
-                string msg = string.Format("file is empty and has no contents.\n");
-                rs = new ReturnStatus(false, msg, 1, true);
+                rs = new ReturnStatus(false, "file is empty and has no contents.\n", 1, true);
                 return false;
             }
             rs = new ReturnStatus();

@@ -35,10 +35,8 @@ namespace CLS_Simulations
         }
         internal static string selectNodeValue(XmlElement e, string s)
         {
-            string x;
             XmlElement f = (XmlElement)e.SelectSingleNode(s); 
-            x = (f != null) ? f.GetAttribute("value") : string.Empty;
-            return x;
+            return (f != null) ? f.GetAttribute("value") : string.Empty;
         }
         public void launchSimulations(RichTextBox rtb)
         {
@@ -129,7 +127,6 @@ namespace CLS_Simulations
         {
             try 
             {
-                Action<string> launchLocalProcesses = new Action<string>(this.launchLocalProcesses);
                 Task task = new Task(() => { launchLocalProcesses(command); });
                 task.Start();
                 await task.ConfigureAwait(false);
@@ -141,9 +138,8 @@ namespace CLS_Simulations
         } // launchAsTask
         private void launchLocalProcesses(string command)
         {
-            bool no_window = true;
             var start_info = new ProcessStartInfo(command);
-            start_info.CreateNoWindow = !no_window;
+            start_info.CreateNoWindow = false;
             start_info.UseShellExecute = false;
             start_info.RedirectStandardError = true;
             start_info.RedirectStandardOutput = true;

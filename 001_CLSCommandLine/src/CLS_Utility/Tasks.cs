@@ -27,20 +27,16 @@ namespace CLS_Utility
         public void commandsPerTask()
         {
             // pushd "<processpath>"
-            string piPushDCommand = string.Format("pushd \"{0}\"", PushD);
-            pushDCommand = piPushDCommand;
+            pushDCommand = string.Format("pushd \"{0}\"", PushD);
 
             //start /MIN mengine.exe v820 -config TestFolder\isolatedConfig.xml
-            string plRunCommand = string.Format("start /MIN {0} {1} -config {2}",Exe, Version, Config);
-            runCommand = plRunCommand;
+            runCommand = string.Format("start /MIN {0} {1} -config {2}",Exe, Version, Config);
 
             //popd
-            string piPopDCommand = string.Format("popd");
-            popDCommand = piPopDCommand;
+            popDCommand = "popd";
 
             //TASKKILL /F /IM mEngine.exe /T
-            string plKillCommand = string.Format("TASKKILL /F /IM {0} /T", Exe);
-            killCommand = plKillCommand;
+            killCommand = string.Format("TASKKILL /F /IM {0} /T", Exe);
         }
 
         public string getPushDCommand()
