@@ -331,13 +331,13 @@ namespace ComponentWizard
         int l;
         l = pt.Y; Point pt1 = new Point(r.Left, l); Point pt2 = new Point(r.Right, l);
         g.DrawLine(p, pt1, pt2);
-        for (l -= 18; l > r.Top; l -= 18) { pt1.Y = l; pt2.Y = l; g.DrawLine(p, pt1, pt2); }
-        for (l = pt.Y + 18; l < r.Bottom; l += 18) { pt1.Y = l; pt2.Y = l; g.DrawLine(p, pt1, pt2); }
+        for (l -= Constants.iGrid; l > r.Top; l -= Constants.iGrid) { pt1.Y = l; pt2.Y = l; g.DrawLine(p, pt1, pt2); }
+        for (l = pt.Y + Constants.iGrid; l < r.Bottom; l += Constants.iGrid) { pt1.Y = l; pt2.Y = l; g.DrawLine(p, pt1, pt2); }
 
         l = pt.X; pt1.X = l; pt2.X = l; pt1.Y = r.Top; pt2.Y = r.Bottom;
         g.DrawLine(p, pt1, pt2);
-        for (l -= 18; l > r.Left; l -= 18) { pt1.X = l; pt2.X = l; g.DrawLine(p, pt1, pt2); }
-        for (l = pt.X + 18; l < r.Right; l += 18) { pt1.X = l; pt2.X = l; g.DrawLine(p, pt1, pt2); }
+        for (l -= Constants.iGrid; l > r.Left; l -= Constants.iGrid) { pt1.X = l; pt2.X = l; g.DrawLine(p, pt1, pt2); }
+        for (l = pt.X + Constants.iGrid; l < r.Right; l += Constants.iGrid) { pt1.X = l; pt2.X = l; g.DrawLine(p, pt1, pt2); }
       }
     }
 

@@ -220,7 +220,7 @@ namespace ComponentWizard
 
             Port maxLocation = oPorts.Where(x => x.Side == side).OrderByDescending(x => x.Location).FirstOrDefault();
             if (maxLocation != null)
-                location = maxLocation.Location + 18;
+                location = maxLocation.Location + Constants.iGrid;
 
             p.Location = location;
             
@@ -345,11 +345,11 @@ namespace ComponentWizard
         {
             using (Operation op = new Operation(this))
             {
-                int hor = Math.Max(oPorts.Where(p => p.Side == Side.Top).Count() * 18,
-                    oPorts.Where(p => p.Side == Side.Bottom).Count() * 18);
+                int hor = Math.Max(oPorts.Where(p => p.Side == Side.Top).Count() * Constants.iGrid,
+                    oPorts.Where(p => p.Side == Side.Bottom).Count() * Constants.iGrid);
                 
-                int ver = Math.Max(oPorts.Where(p => p.Side == Side.Left).Count() * 18,
-                    oPorts.Where(p => p.Side == Side.Right).Count() * 18);
+                int ver = Math.Max(oPorts.Where(p => p.Side == Side.Left).Count() * Constants.iGrid,
+                    oPorts.Where(p => p.Side == Side.Right).Count() * Constants.iGrid);
                 
                 if (Size.Width < hor || Size.Height < ver)
                 {
@@ -358,7 +358,7 @@ namespace ComponentWizard
 
                 int i, n = oPorts.Count;
                 for (i = 0; i < n; i++)
-                    oPorts[i].Snap(Size, 18);
+                    oPorts[i].Snap(Size, Constants.iGrid);
 
                 NormalizeSide(oPorts.Where(p => p.Side == Side.Top), Size.Width);
                 NormalizeSide(oPorts.Where(p => p.Side == Side.Bottom), Size.Width);
@@ -374,7 +374,7 @@ namespace ComponentWizard
             foreach (Port p in asc_order)
             {
                 while (p.Location <= current)
-                    p.Location += 18;
+                    p.Location += Constants.iGrid;
                 current = p.Location;
             }
             IEnumerable<Port> des_order = asc_order.Reverse();
@@ -382,7 +382,7 @@ namespace ComponentWizard
             foreach (Port p in des_order)
             {
                 while (p.Location >= current)
-                    p.Location -= 18;
+                    p.Location -= Constants.iGrid;
                 current = p.Location;
             }
         }
@@ -497,7 +497,7 @@ namespace ComponentWizard
             Rectangle workbench = getRectangle(new Point(0, 0));
             int i, n = oPorts.Count;
             for (i = 0; i < n; i++)
-                oPorts[i].AddPortXml(xml_gfx, doc, workbench, 18);
+                oPorts[i].AddPortXml(xml_gfx, doc, workbench, Constants.iGrid);
 
             string thickness = null;
             if (Dim < 3)
@@ -528,7 +528,7 @@ namespace ComponentWizard
 
             n = oPorts.Count;
             for (i = 0; i < n; i++)
-                oPorts[i].AddGfxXml(xml_gfx, doc, workbench, 18);
+                oPorts[i].AddGfxXml(xml_gfx, doc, workbench, Constants.iGrid);
 
             n = oText.Count;
             for (i = 0; i < n; i++)

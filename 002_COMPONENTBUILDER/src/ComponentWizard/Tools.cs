@@ -23,7 +23,7 @@ namespace ComponentWizard {
         }
         public static Int32 GenerateHashCode() {
             Int32 value = -1;
-            while(value < 10000)
+            while(value < Constants.iMinId)
                 value = Math.Abs(Guid.NewGuid().GetHashCode());
             return value;
         }
