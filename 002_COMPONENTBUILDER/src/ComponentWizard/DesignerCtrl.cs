@@ -306,7 +306,7 @@ namespace ComponentWizard
       try
       {
         int     nDelta = e.Delta / 120;
-        UpdateZoom((float)nDelta * 0.1F);
+        UpdateZoom(nDelta * 0.1F);
       }
       catch (Exception except)
       {
@@ -696,13 +696,13 @@ namespace ComponentWizard
 
     public Point ToLocal(Point pt)
     {
-      return new Point((int)((float)pt.X / fScale), (int)((float) pt.Y/fScale));
+      return new Point((int)(pt.X / fScale), (int)(pt.Y/fScale));
     }
 
     Rectangle ToLocal(Rectangle r)
     {
-      return new Rectangle((int)((float)r.Left/fScale),(int)((float)r.Top/fScale),
-                           (int)((float)r.Width/fScale), (int)((float) r.Height/fScale));
+      return new Rectangle((int)(r.Left/fScale),(int)(r.Top/fScale),
+                           (int)(r.Width/fScale), (int)(r.Height/fScale));
     }
 
     public XmlElement GenerateXml(XmlDocument doc, Documents documents)

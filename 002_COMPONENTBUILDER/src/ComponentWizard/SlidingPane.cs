@@ -277,8 +277,8 @@ namespace ComponentWizard
                 g.DrawRectangle(border, r);
 
                 SizeF measure = g.MeasureString(sName, f, new PointF(0, 0), oTabFormat);
-                float x = (float)r.Left + ((float)(r.Width - measure.Width)) / 2;
-                float y = (float)r.Top + ((float)(r.Height - measure.Height)) / 2;
+                float x = r.Left + (r.Width - measure.Width) / 2;
+                float y = r.Top + (r.Height - measure.Height) / 2;
 
                 g.DrawString(sName, f, txt, x, y, oTabFormat);
             }
