@@ -27,7 +27,7 @@ namespace ComponentWizard
     List<object>   oSelectedObjects = new List<object>();
     bool           bOperation = false;
     DragSelect     oDragSelection = new DragSelect();
-    SlidingPane    oScriptEditor;
+    SlidingPane    oSlidingPane;
 
     [Browsable(true)]
     public event EventHandler<ObjectEventArgs>   SelectionChanged;
@@ -52,9 +52,9 @@ namespace ComponentWizard
       oDragSelection.PeformSelection += DragSelect_PerformSelection;
 
       PortDefault = new PortDefault();
-      oScriptEditor = new SlidingPane(this, "Transmission Segments");
-      oScriptEditor.Opened += Slider_Opened;
-      oScriptEditor.Closed += Slider_Closed;
+      oSlidingPane = new SlidingPane(this, "Transmission Segments");
+      oSlidingPane.Opened += Slider_Opened;
+      oSlidingPane.Closed += Slider_Closed;
 
       SelectionChanging += OnSelectionChanging;
       SelectionChanged += OnSelectionChanged;
@@ -148,7 +148,7 @@ namespace ComponentWizard
             oDragSelection.Draw(g);
           }
         }
-        oScriptEditor.Draw(g, clip_rect);
+        oSlidingPane.Draw(g, clip_rect);
       }
       catch (Exception except)
       {
@@ -168,7 +168,7 @@ namespace ComponentWizard
         {
           object obj = null;
           if (obj == null)
-            obj = oScriptEditor.Select(Bounds, ToLocal(e.Location));
+            obj = oSlidingPane.Select(Bounds, ToLocal(e.Location));
           if (obj == null)
             obj = Prototype.Select(Tools.Center(ToLocal(Bounds)), ToLocal(e.Location));
 
@@ -203,7 +203,7 @@ namespace ComponentWizard
         {
           using (Operation op = new Operation(this))
           {
-            oDragObject = oScriptEditor.Select(Tools.Center(Bounds), e.Location) as IDraggable;
+            oDragObject = oSlidingPane.Select(Tools.Center(Bounds), e.Location) as IDraggable;
             if (oDragObject == null && Prototype != null)
               oDragObject = Prototype.Select(Tools.Center(ToLocal(Bounds)), ToLocal(e.Location)) as IDraggable;
             if (oDragObject == null)
@@ -223,7 +223,7 @@ namespace ComponentWizard
           {
             object obj = null;
             if (obj == null)
-              obj = oScriptEditor.Select(Bounds, ToLocal(e.Location));
+              obj = oSlidingPane.Select(Bounds, ToLocal(e.Location));
             if (obj == null)
               obj = Prototype.Select(Tools.Center(ToLocal(Bounds)), ToLocal(e.Location));
 
@@ -505,7 +505,7 @@ namespace ComponentWizard
     [Browsable(false)]
     public bool IsSlidingPaneOpen
     {
-      get { return (oScriptEditor.Expanded); }
+      get { return (oSlidingPane.Expanded); }
     }
     [Browsable(false)]
     public bool CanComplete
@@ -606,7 +606,7 @@ namespace ComponentWizard
 
     public void Cut()
     {
-      if (!oScriptEditor.Expanded)
+      if (!oSlidingPane.Expanded)
       {
         using (Operation op = new Operation(this))
         {
@@ -622,7 +622,7 @@ namespace ComponentWizard
 
     public void Paste()
     {
-      if (oScriptEditor.Expanded) return;
+      if (oSlidingPane.Expanded) return;
       using (Operation op = new Operation(this))
       {
         XmlDocument doc = new XmlDocument();
