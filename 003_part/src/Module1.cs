@@ -3,13 +3,13 @@
 // nothing to free: the pointers handed in are always null.
 internal static unsafe class Module1
 {
-	public static void mb(ATL.NativeHandle* handle) { }
+	public static void DestroyHandle(ATL.NativeHandle* handle) { }
 
-	public static void hs(MObject* obj) { }
+	public static void DestroyObject(MObject* obj) { }
 
-	public static void hb(MDataTable* table) { }
+	public static void DestroyDataTable(MDataTable* table) { }
 
-	public static void mk(WEvaluate* evaluator) { }
+	public static void DestroyEvaluator(WEvaluate* evaluator) { }
 
 	public static void delete(void* pointer, ulong size) { }
 }

@@ -24,9 +24,9 @@ namespace ATL
 		private long data;
 
 		[SpecialName]
-		public unsafe static void ReleaseNative(NativeHandle* A_0)
+		public unsafe static void ReleaseNative(NativeHandle* handle)
 		{
-			Module1.mb(A_0);
+			Module1.DestroyHandle(handle);
 		}
 	}
 }
@@ -37,9 +37,9 @@ internal struct MXmlNode
 	private long data;
 
 	[SpecialName]
-	public unsafe static void ReleaseNode(MXmlNode* A_0)
+	public unsafe static void ReleaseNode(MXmlNode* node)
 	{
-		Module1.hs((MObject*)A_0);
+		Module1.DestroyObject((MObject*)node);
 	}
 }
 
@@ -49,9 +49,9 @@ internal struct MXmlAttribute
 	private long data;
 
 	[SpecialName]
-	public unsafe static void ReleaseAttribute(MXmlAttribute* A_0)
+	public unsafe static void ReleaseAttribute(MXmlAttribute* attribute)
 	{
-		Module1.hs((MObject*)A_0);
+		Module1.DestroyObject((MObject*)attribute);
 	}
 }
 
@@ -61,9 +61,9 @@ internal struct MXmlElement
 	private long data;
 
 	[SpecialName]
-	public unsafe static void ReleaseElement(MXmlElement* A_0)
+	public unsafe static void ReleaseElement(MXmlElement* element)
 	{
-		Module1.hs((MObject*)A_0);
+		Module1.DestroyObject((MObject*)element);
 	}
 }
 
@@ -73,9 +73,9 @@ internal struct MDataRow
 	private long data;
 
 	[SpecialName]
-	public unsafe static void ReleaseRow(MDataRow* A_0)
+	public unsafe static void ReleaseRow(MDataRow* row)
 	{
-		Module1.hs((MObject*)A_0);
+		Module1.DestroyObject((MObject*)row);
 	}
 }
 
@@ -85,9 +85,9 @@ internal struct MDataTable
 	private long data;
 
 	[SpecialName]
-	public unsafe static void ReleaseTable(MDataTable* A_0)
+	public unsafe static void ReleaseTable(MDataTable* table)
 	{
-		Module1.hb(A_0);
+		Module1.DestroyDataTable(table);
 	}
 }
 
@@ -280,16 +280,16 @@ public partial class UEvaluate : IDisposable
 		if (ptr1 != null)
 		{
 			ptr = ptr1;
-			Module1.mk(ptr);
+			Module1.DestroyEvaluator(ptr);
 			Module1.delete((void*)ptr, 16UL);
 		}
 		this.pEv = null;
 	}
 
 	[HandleProcessCorruptedStateExceptions]
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			this.ReleaseEvaluator();
 			return;
