@@ -168,9 +168,8 @@ internal partial class DataTableEventHandler
 
 	public void PopQuiet()
 	{
-		int num = this.iQuietCount - 1;
-		this.iQuietCount = num;
-		if (num == 0)
+		this.iQuietCount--;
+		if (this.iQuietCount == 0)
 		{
 			this.Enable(true);
 		}
@@ -243,9 +242,8 @@ internal partial class XmlDocumentEventHandler
 
 	public void PopQuiet()
 	{
-		int num = this.iQuietCount - 1;
-		this.iQuietCount = num;
-		if (num == 0)
+		this.iQuietCount--;
+		if (this.iQuietCount == 0)
 		{
 			this.Enable(true);
 		}
@@ -275,13 +273,11 @@ public partial class UEvaluate : IDisposable
 
 	private unsafe void ReleaseEvaluator()
 	{
-		WEvaluate* ptr;
-		WEvaluate* ptr1 = this.pEv;
-		if (ptr1 != null)
+		WEvaluate* ptr = this.pEv;
+		if (ptr != null)
 		{
-			ptr = ptr1;
 			Module1.DestroyEvaluator(ptr);
-			Module1.delete((void*)ptr, 16UL);
+			Module1.delete(ptr, 16UL);
 		}
 		this.pEv = null;
 	}
@@ -347,8 +343,7 @@ namespace c
 
 		protected ModuleLoadExceptionHandlerException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
-			Type type = typeof(Exception);
-			this.oException = (Exception)info.GetValue("NestedException", type);
+			this.oException = (Exception)info.GetValue("NestedException", typeof(Exception));
 			GC.KeepAlive(this);
 		}
 
@@ -359,55 +354,52 @@ namespace c
 
 		public override string ToString()
 		{
-			string str;
-			string empty;
+			string nestedText;
+			string innerText;
 			if (base.InnerException != null)
 			{
-				empty = base.InnerException.ToString();
+				innerText = base.InnerException.ToString();
 			}
 			else
 			{
-				empty = string.Empty;
+				innerText = string.Empty;
 			}
 			if (this.NestedException != null)
 			{
-				str = this.NestedException.ToString();
+				nestedText = this.NestedException.ToString();
 			}
 			else
 			{
-				str = string.Empty;
+				nestedText = string.Empty;
 			}
 			object[] objArray = new object[] { base.GetType(), null, null, null };
-			Type type = base.GetType();
-			objArray[0] = type;
+			objArray[0] = base.GetType();
 			string message = base.Message;
 			if (message == null)
 			{
 				message = string.Empty;
 			}
 			objArray[1] = message;
-			if (empty == null)
+			if (innerText == null)
 			{
-				empty = string.Empty;
+				innerText = string.Empty;
 			}
-			objArray[2] = empty;
-			if (str == null)
+			objArray[2] = innerText;
+			if (nestedText == null)
 			{
-				str = string.Empty;
+				nestedText = string.Empty;
 			}
-			objArray[3] = str;
-			string str1 = string.Format("\n{0}: {1}\n--- Start of primary exception ---\n{2}\n--- End of primary exception ---\n\n--- Start of nested exception ---\n{3}\n--- End of nested exception ---\n", objArray);
+			objArray[3] = nestedText;
+			string text = string.Format(formatString, objArray);
 			GC.KeepAlive(this);
-			return str1;
+			return text;
 		}
 
 		[SecurityCritical]
 		public override void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
 			base.GetObjectData(info, context);
-			Exception exception = this.NestedException;
-			Type type = typeof(Exception);
-			info.AddValue("NestedException", exception, type);
+			info.AddValue("NestedException", this.NestedException, typeof(Exception));
 			GC.KeepAlive(this);
 		}
 	}
@@ -421,18 +413,18 @@ namespace c
 		[SecuritySafeCritical]
 		internal void AddHandler(EventHandler handler)
 		{
-			bool flag = false;
+			bool lockTaken = false;
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
 				RuntimeHelpers.PrepareConstrainedRegions();
-				Monitor.Enter(ModuleUninitializer._lock, ref flag);
+				Monitor.Enter(ModuleUninitializer._lock, ref lockTaken);
 				RuntimeHelpers.PrepareDelegate(handler);
 				this.Push(handler);
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
 					Monitor.Exit(ModuleUninitializer._lock);
 				}
@@ -458,12 +450,12 @@ namespace c
 		[PrePrepareMethod]
 		private void OnProcessExit(object source, EventArgs arguments)
 		{
-			bool flag = false;
+			bool lockTaken = false;
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
 				RuntimeHelpers.PrepareConstrainedRegions();
-				Monitor.Enter(ModuleUninitializer._lock, ref flag);
+				Monitor.Enter(ModuleUninitializer._lock, ref lockTaken);
 				IEnumerator enumerator = this.GetEnumerator();
 				try
 				{
@@ -483,7 +475,7 @@ namespace c
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
 					Monitor.Exit(ModuleUninitializer._lock);
 				}
