@@ -205,9 +205,8 @@ namespace File47To46
 
         private static XmlElement findGlobalSubs(XmlElement xml_root)
         {
-            var xgs = xml_root
+            return xml_root
                 ?.SelectSingleNode("GlobalSubstitutions") as XmlElement;
-            return xgs;
         }
 
         private static XmlElement findSelectedSet(XmlElement xml_gs)

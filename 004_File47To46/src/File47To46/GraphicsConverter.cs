@@ -355,8 +355,7 @@ namespace File47To46
         {
             if (value.EndsWith("world"))
                 value = value.Remove(value.Length - 5);
-            AdvFontConverter cnv = new AdvFontConverter();
-            var font = (cnv.ConvertFrom(value) as Font);
+            var font = new AdvFontConverter().ConvertFrom(value) as Font;
             if (font == null) return "Small";
             if (font.Size <= 12.1) return "Small";
             if (font.Size <= 15.9) return "Medium";
