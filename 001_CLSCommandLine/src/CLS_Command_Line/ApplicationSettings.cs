@@ -55,9 +55,9 @@ namespace CLS_Utility
         public static bool appGUI { get; private set; } = false;
         public static bool appSetupMode { get; private set; } = false;
         public static bool pmrMode { get; private set; } = false;
-        public static void Parse(string[] a)
+        public static void Parse(string[] args)
         {
-            Queue<string> q = new Queue<string>(a);
+            Queue<string> q = new Queue<string>(args);
              while (q.Count > 0)
             {
                 string s = q.Dequeue();
