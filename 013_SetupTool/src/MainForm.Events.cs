@@ -176,7 +176,7 @@ public partial class MainForm : Form
 
     private void OnItemActivated(object sender, EventArgs e)
     {
-        this.q();
+        this.ReloadAdapters();
     }
 
     private void OnValueChanged(object sender, EventArgs e)
@@ -196,7 +196,7 @@ public partial class MainForm : Form
 
     private void OnImportRequested(object sender, EventArgs e)
     {
-        this.u();
+        this.ReloadMachineList();
     }
 
     private void OnResetRequested(object sender, EventArgs e)

@@ -214,7 +214,7 @@ public partial class MainForm : Form
     }
 
     /// <summary>Reads the machine list again from its file.</summary>
-    private void u()
+    private void ReloadMachineList()
     {
         dataGrid2.Rows.Clear();
         ReloadGrid();
@@ -254,7 +254,7 @@ public partial class MainForm : Form
     }
 
     /// <summary>Reads the adapters again.</summary>
-    private void q()
+    private void ReloadAdapters()
     {
         LoadItems();
         RenderItems();
