@@ -56,7 +56,7 @@ internal class EndpointList
     private ArrayList items = new ArrayList();
 
     /// <summary>Reads the adapters again.</summary>
-    public void d()
+    public void ReadAdapters()
     {
         items = new ArrayList();
         foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
@@ -78,8 +78,8 @@ internal class EndpointList
         }
     }
 
-    /// <summary>The endpoints read by the last <see cref="d"/>.</summary>
-    public ArrayList c()
+    /// <summary>The endpoints read by the last <see cref="ReadAdapters"/>.</summary>
+    public ArrayList GetEndpoints()
     {
         return items;
     }

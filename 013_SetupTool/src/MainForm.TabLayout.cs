@@ -298,8 +298,8 @@ public partial class MainForm : Form
 
     private void LoadItems()
     {
-        itemStore.d();
-        loadedItems = itemStore.c();
+        itemStore.ReadAdapters();
+        loadedItems = itemStore.GetEndpoints();
     }
 
     private void RenderItems()
