@@ -90,7 +90,7 @@ public partial class MainForm : Form
                 lastArgument = value;
                 recognized = true;
             }
-            else if (string.Compare(name, PlatformChecks.ju, true) == 0)
+            else if (string.Compare(name, PlatformChecks.NoPlatformCheckSwitch, true) == 0)
             {
                 recognized = true;
             }
@@ -124,7 +124,7 @@ public partial class MainForm : Form
 
     private void OnPrimaryAction(object sender, EventArgs e)
     {
-        ShellIntegration.f();
+        ShellIntegration.OpenProgramFolder();
     }
 
     private void OnSecondaryAction(object sender, EventArgs e)

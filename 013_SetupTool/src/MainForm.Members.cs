@@ -290,7 +290,7 @@ public partial class MainForm : Form
 
     private void ShowHelp()
     {
-        MessageBox.Show("SetupTool.exe [" + PlatformChecks.ju + "]", "Command line", MessageBoxButtons.OK);
+        MessageBox.Show("SetupTool.exe [" + PlatformChecks.NoPlatformCheckSwitch + "]", "Command line", MessageBoxButtons.OK);
     }
 
     private void InitializeLocalDataFolder()
