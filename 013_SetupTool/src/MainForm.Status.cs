@@ -13,24 +13,24 @@ public partial class MainForm : Form
         NotifyChanged(new CacheEntry2(SlotIndex.Slot0, ScopeNames.DecodeText("", 12)));
     }
 
-    private static void ShowNotice(string A_0, bool A_1)
+    private static void ShowNotice(string text, bool deletable)
     {
-        NotifyChanged(new CacheEntry2(SlotIndex.Slot0, A_0, A_1));
+        NotifyChanged(new CacheEntry2(SlotIndex.Slot0, text, deletable));
     }
 
-    private static void ShowText(string A_0)
+    private static void ShowText(string text)
     {
-        NotifyChanged(new CacheEntry2(SlotIndex.Slot0, A_0));
+        NotifyChanged(new CacheEntry2(SlotIndex.Slot0, text));
     }
 
-    private static void ShowValue(object A_0, string A_1)
+    private static void ShowValue(object content, string text)
     {
-        NotifyChanged(new CacheEntry2(A_0, SlotIndex.Slot7, A_1));
+        NotifyChanged(new CacheEntry2(content, SlotIndex.Slot7, text));
     }
 
-    private static void ShowWarning(string A_0)
+    private static void ShowWarning(string text)
     {
-        NotifyChanged(new CacheEntry2(SlotIndex.Slot6, A_0));
+        NotifyChanged(new CacheEntry2(SlotIndex.Slot6, text));
     }
 
     protected override void Dispose(bool disposing)
