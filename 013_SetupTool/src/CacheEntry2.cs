@@ -19,8 +19,8 @@ public class CacheEntry2
     Toggle state;
     public Toggle State { get { return state; } private set { state = value; } }
 
-    SlotIndex source;
-    public SlotIndex Source { get { return source; } private set { source = value; } }
+    MessageKind source;
+    public MessageKind Source { get { return source; } private set { source = value; } }
 
     string label;
     public string Label { get { return label; } private set { label = value; } }
@@ -49,7 +49,7 @@ public class CacheEntry2
 
     #region Constructeur
 
-    public CacheEntry2(object content, SlotIndex source, string sender)
+    public CacheEntry2(object content, MessageKind source, string sender)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;
@@ -61,7 +61,7 @@ public class CacheEntry2
         this.Id = idCount++;
     }
 
-    public CacheEntry2(SlotIndex source, string sender, bool deleteable)
+    public CacheEntry2(MessageKind source, string sender, bool deleteable)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;
@@ -73,7 +73,7 @@ public class CacheEntry2
         this.Id = idCount++;
     }
 
-    public CacheEntry2(SlotIndex source, string sender)
+    public CacheEntry2(MessageKind source, string sender)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;

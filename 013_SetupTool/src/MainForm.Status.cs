@@ -10,27 +10,27 @@ public partial class MainForm : Form
 {
     private static void ShowDefaultNotice()
     {
-        NotifyChanged(new CacheEntry2(SlotIndex.Slot0, ScopeNames.DecodeText("", 12)));
+        NotifyChanged(new CacheEntry2(MessageKind.Information, ScopeNames.DecodeText("", 12)));
     }
 
     private static void ShowNotice(string text, bool deletable)
     {
-        NotifyChanged(new CacheEntry2(SlotIndex.Slot0, text, deletable));
+        NotifyChanged(new CacheEntry2(MessageKind.Information, text, deletable));
     }
 
     private static void ShowText(string text)
     {
-        NotifyChanged(new CacheEntry2(SlotIndex.Slot0, text));
+        NotifyChanged(new CacheEntry2(MessageKind.Information, text));
     }
 
     private static void ShowValue(object content, string text)
     {
-        NotifyChanged(new CacheEntry2(content, SlotIndex.Slot7, text));
+        NotifyChanged(new CacheEntry2(content, MessageKind.Error, text));
     }
 
     private static void ShowWarning(string text)
     {
-        NotifyChanged(new CacheEntry2(SlotIndex.Slot6, text));
+        NotifyChanged(new CacheEntry2(MessageKind.Warning, text));
     }
 
     protected override void Dispose(bool disposing)

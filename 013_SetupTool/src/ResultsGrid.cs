@@ -311,12 +311,12 @@ internal class ResultsGrid
 
     protected void ReportMessage(string message)
     {
-        this.Dispatch(new CacheEntry2(SlotIndex.Slot0, message));
+        this.Dispatch(new CacheEntry2(MessageKind.Information, message));
     }
 
     protected void ReportError(object source, string message)
     {
-        this.Dispatch(new CacheEntry2(source, SlotIndex.Slot7, message));
+        this.Dispatch(new CacheEntry2(source, MessageKind.Error, message));
     }
 
     static ResultsGrid()

@@ -202,12 +202,12 @@ public static class ServiceHelper
 
     private static void LogInfo(string message)
     {
-        Notify(new CacheEntry2(SlotIndex.Slot0, message));
+        Notify(new CacheEntry2(MessageKind.Information, message));
     }
 
     private static void LogException(object source, string message)
     {
-        Notify(new CacheEntry2(source, SlotIndex.Slot7, message));
+        Notify(new CacheEntry2(source, MessageKind.Error, message));
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ namespace SetupTool
 }
 
 /// <summary>Kind of a status message: information, warning or error.</summary>
-public enum SlotIndex { Slot0 = 0, Slot6 = 6, Slot7 = 7 }
+public enum MessageKind { Information = 0, Warning = 6, Error = 7 }
 
 /// <summary>Listen scope of the License Manager.</summary>
 public enum BindMode { None = 0, Localhost, Expanded, All }
