@@ -19,8 +19,8 @@ public class CacheEntry2
     Toggle state;
     public Toggle State { get { return state; } private set { state = value; } }
 
-    MessageKind source;
-    public MessageKind Source { get { return source; } private set { source = value; } }
+    MessageKind kind;
+    public MessageKind Kind { get { return kind; } private set { kind = value; } }
 
     string label;
     public string Label { get { return label; } private set { label = value; } }
@@ -49,36 +49,36 @@ public class CacheEntry2
 
     #region Constructeur
 
-    public CacheEntry2(object content, MessageKind source, string sender)
+    public CacheEntry2(object content, MessageKind kind, string label)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;
-        this.Source = source;
-        this.Label = sender;
+        this.Kind = kind;
+        this.Label = label;
         this.IsActive = false;
         this.Payload = content;
         this.CreatedAt = DateTime.Now;
         this.Id = idCount++;
     }
 
-    public CacheEntry2(MessageKind source, string sender, bool deleteable)
+    public CacheEntry2(MessageKind kind, string label, bool deleteable)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;
-        this.Source = source;
-        this.Label = sender;
+        this.Kind = kind;
+        this.Label = label;
         this.IsActive = deleteable;
         this.Payload = null;
         this.CreatedAt = DateTime.Now;
         this.Id = idCount++;
     }
 
-    public CacheEntry2(MessageKind source, string sender)
+    public CacheEntry2(MessageKind kind, string label)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;
-        this.Source = source;
-        this.Label = sender;
+        this.Kind = kind;
+        this.Label = label;
         this.IsActive = false;
         this.Payload = null;
         this.CreatedAt = DateTime.Now;

@@ -55,7 +55,7 @@ public partial class MainForm : Form
 
     private static void NotifyChanged(CacheEntry2 entry)
     {
-        string line = entry.CreatedAt.ToString("HH:mm:ss") + " " + (entry.Source == MessageKind.Error ? "Error: " : entry.Source == MessageKind.Warning ? "Warning: " : "") + entry.Label;
+        string line = entry.CreatedAt.ToString("HH:mm:ss") + " " + (entry.Kind == MessageKind.Error ? "Error: " : entry.Kind == MessageKind.Warning ? "Warning: " : "") + entry.Label;
         Trace.WriteLine(line);
         if (!string.IsNullOrEmpty(entry.Label) && Instance != null && !Instance.IsDisposed)
             Instance.statusList.TopIndex = Instance.statusList.Items.Add(line);
