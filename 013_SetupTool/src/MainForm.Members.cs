@@ -53,7 +53,7 @@ public partial class MainForm : Form
         InitializeState();
     }
 
-    private static void NotifyChanged(CacheEntry2 entry)
+    private static void NotifyChanged(StatusMessage entry)
     {
         string line = entry.CreatedAt.ToString("HH:mm:ss") + " " + (entry.Kind == MessageKind.Error ? "Error: " : entry.Kind == MessageKind.Warning ? "Warning: " : "") + entry.Label;
         Trace.WriteLine(line);

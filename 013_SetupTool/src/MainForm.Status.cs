@@ -10,27 +10,27 @@ public partial class MainForm : Form
 {
     private static void ShowDefaultNotice()
     {
-        NotifyChanged(new CacheEntry2(MessageKind.Information, ScopeNames.DecodeText("", 12)));
+        NotifyChanged(new StatusMessage(MessageKind.Information, ScopeNames.DecodeText("", 12)));
     }
 
     private static void ShowNotice(string text, bool deletable)
     {
-        NotifyChanged(new CacheEntry2(MessageKind.Information, text, deletable));
+        NotifyChanged(new StatusMessage(MessageKind.Information, text, deletable));
     }
 
     private static void ShowText(string text)
     {
-        NotifyChanged(new CacheEntry2(MessageKind.Information, text));
+        NotifyChanged(new StatusMessage(MessageKind.Information, text));
     }
 
     private static void ShowValue(object content, string text)
     {
-        NotifyChanged(new CacheEntry2(content, MessageKind.Error, text));
+        NotifyChanged(new StatusMessage(content, MessageKind.Error, text));
     }
 
     private static void ShowWarning(string text)
     {
-        NotifyChanged(new CacheEntry2(MessageKind.Warning, text));
+        NotifyChanged(new StatusMessage(MessageKind.Warning, text));
     }
 
     protected override void Dispose(bool disposing)

@@ -289,7 +289,7 @@ internal class ResultsGrid
         }
     }
 
-    protected void RaiseMessage(CacheEntry2 entry)
+    protected void RaiseMessage(StatusMessage entry)
     {
         try
         {
@@ -304,19 +304,19 @@ internal class ResultsGrid
         }
     }
 
-    protected void Dispatch(CacheEntry2 entry)
+    protected void Dispatch(StatusMessage entry)
     {
         this.RaiseMessage(entry);
     }
 
     protected void ReportMessage(string message)
     {
-        this.Dispatch(new CacheEntry2(MessageKind.Information, message));
+        this.Dispatch(new StatusMessage(MessageKind.Information, message));
     }
 
     protected void ReportError(object source, string message)
     {
-        this.Dispatch(new CacheEntry2(source, MessageKind.Error, message));
+        this.Dispatch(new StatusMessage(source, MessageKind.Error, message));
     }
 
     static ResultsGrid()
@@ -339,5 +339,5 @@ internal class ResultsGrid
         messagePrefix = ScopeNames.DecodeText("", 3);
     }
 
-    public delegate void GridEventHandler(object sender, CacheEntry2 entry);
+    public delegate void GridEventHandler(object sender, StatusMessage entry);
 }

@@ -180,7 +180,7 @@ public static class ServiceHelper
         }
     }
 
-    private static void OnStatusChanged(CacheEntry2 entry)
+    private static void OnStatusChanged(StatusMessage entry)
     {
         try
         {
@@ -195,19 +195,19 @@ public static class ServiceHelper
         }
     }
 
-    private static void Notify(CacheEntry2 entry)
+    private static void Notify(StatusMessage entry)
     {
         OnStatusChanged(entry);
     }
 
     private static void LogInfo(string message)
     {
-        Notify(new CacheEntry2(MessageKind.Information, message));
+        Notify(new StatusMessage(MessageKind.Information, message));
     }
 
     private static void LogException(object source, string message)
     {
-        Notify(new CacheEntry2(source, MessageKind.Error, message));
+        Notify(new StatusMessage(source, MessageKind.Error, message));
     }
 
     /// <summary>
@@ -224,5 +224,5 @@ public static class ServiceHelper
     /// <summary>
     /// Receives progress and error messages.
     /// </summary>
-    public delegate void StatusChangedHandler(object sender, CacheEntry2 entry);
+    public delegate void StatusChangedHandler(object sender, StatusMessage entry);
 }

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Message de logiciel
 /// </summary>
-public class CacheEntry2
+public class StatusMessage
 {
     #region Champs privées
 
@@ -49,7 +49,7 @@ public class CacheEntry2
 
     #region Constructeur
 
-    public CacheEntry2(object content, MessageKind kind, string label)
+    public StatusMessage(object content, MessageKind kind, string label)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;
@@ -61,7 +61,7 @@ public class CacheEntry2
         this.Id = idCount++;
     }
 
-    public CacheEntry2(MessageKind kind, string label, bool deleteable)
+    public StatusMessage(MessageKind kind, string label, bool deleteable)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;
@@ -73,7 +73,7 @@ public class CacheEntry2
         this.Id = idCount++;
     }
 
-    public CacheEntry2(MessageKind kind, string label)
+    public StatusMessage(MessageKind kind, string label)
     {
         this.Group = OrdinalStage.First;
         this.State = Toggle.Off;
