@@ -21,9 +21,9 @@ public static class AppSettings2
 
     private static readonly string branche;
 
-    public static readonly string DefaultKey;
+    public static readonly string Version;
 
-    public static readonly string FallbackKey;
+    public static readonly string Revision;
 
     static AppSettings2()
     {
@@ -32,8 +32,8 @@ public static class AppSettings2
         version = ScopeNames.DecodeText("", 2);
         revision = ScopeNames.DecodeText("", 2);
         branche = ScopeNames.DecodeText("", 2);
-        DefaultKey = version;
-        FallbackKey = revision;
+        Version = version;
+        Revision = revision;
     }
 }
 
