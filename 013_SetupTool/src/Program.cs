@@ -36,11 +36,11 @@ internal static class AppStartup
         }
         catch (System.FieldAccessException)//Distinguish Special Error
         {
-            MessageBox.Show(string.Format(Constants.FileAccessErrorMessage, AppSettings2.Revision), Constants.FileAccessErrorMessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show(string.Format(Constants.FileAccessErrorMessage, SoftwareInfo.Revision), Constants.FileAccessErrorMessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         catch (System.InvalidOperationException)//Distinguish Special Error
         {
-            MessageBox.Show(string.Format(Constants.FileAccessErrorMessage, AppSettings2.Revision), Constants.FileAccessErrorMessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show(string.Format(Constants.FileAccessErrorMessage, SoftwareInfo.Revision), Constants.FileAccessErrorMessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
         catch (System.NotImplementedException e)//Distinguish Special Error
         {
@@ -48,7 +48,7 @@ internal static class AppStartup
         }
         catch (Exception e)
         {
-            MessageBox.Show(e.Message + Constants.ManagedProgramErrorMessage + AppSettings2.Revision + Constants.ParchmentFileErrorMessage, sErrMsgCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show(e.Message + Constants.ManagedProgramErrorMessage + SoftwareInfo.Revision + Constants.ParchmentFileErrorMessage, sErrMsgCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
         }
     }//End-of main
 

@@ -9,7 +9,7 @@ using System.Security.Cryptography;
 /// <summary>
 /// Informations sur le logiciel
 /// </summary>
-public static class AppSettings2
+public static class SoftwareInfo
 {
     public static bool DebugEnabled;
 
@@ -25,7 +25,7 @@ public static class AppSettings2
 
     public static readonly string Revision;
 
-    static AppSettings2()
+    static SoftwareInfo()
     {
         DebugEnabled = false;
         TraceEnabled = false;
