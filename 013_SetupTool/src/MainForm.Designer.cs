@@ -8,7 +8,7 @@ public partial class MainForm : Form
     private MenuStrip menuStrip;
     private TabControl tabControl;
     private TabPage radioTab, generalTab, generalTab2, OptionsTab, gridTab, filterTab;
-    private RadioButton radioAutoRadio, radioLargeRadio, radioLm128, plainRadio, AlternateOptionRadio;
+    private RadioButton lm125Radio, lm127Radio, lm128Radio, lm130Radio, lm142Radio;
     private RadioButton fifthOptionRadio, filterWarningsRadio, filterErrorsRadio;
     private RadioButton LocalhostRadio, ExpandedRadio, AllRadio;
     private CheckBox autoRefreshCheck;
@@ -44,11 +44,11 @@ public partial class MainForm : Form
         generalTab2 = Page("Network");
         tabControl.TabPages.Add(radioTab);
 
-        radioAutoRadio = Radio(radioTab, "License Manager 12.5", 16);
-        radioLargeRadio = Radio(radioTab, "License Manager 12.7", 46);
-        radioLm128 = Radio(radioTab, "License Manager 12.8", 76);
-        plainRadio = Radio(radioTab, "License Manager 13.0", 106);
-        AlternateOptionRadio = Radio(radioTab, "License Manager 14.2", 136);
+        lm125Radio = Radio(radioTab, "License Manager 12.5", 16);
+        lm127Radio = Radio(radioTab, "License Manager 12.7", 46);
+        lm128Radio = Radio(radioTab, "License Manager 12.8", 76);
+        lm130Radio = Radio(radioTab, "License Manager 13.0", 106);
+        lm142Radio = Radio(radioTab, "License Manager 14.2", 136);
 
         LocalhostRadio = Radio(generalTab, "", 16);
         ExpandedRadio = Radio(generalTab, "", 46);

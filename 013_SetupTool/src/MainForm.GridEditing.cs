@@ -80,12 +80,12 @@ public partial class MainForm : Form
                 report.AppendLine("");
                 report.AppendLine(ScopeNames.DecodeText("", 11));
                 report.AppendLine(ScopeNames.DecodeText("", 11));
-                if (!IsThirdOptionChecked() || plainRadio.Checked)
+                if (!IsThirdOptionChecked() || lm130Radio.Checked)
                 {
                     report.AppendLine("");
                     report.AppendLine(ScopeNames.DecodeText("", 11));
                 }
-                if (!IsThirdOptionChecked() || AlternateOptionRadio.Checked)
+                if (!IsThirdOptionChecked() || lm142Radio.Checked)
                 {
                     report.AppendLine("");
                     report.AppendLine(ScopeNames.DecodeText("", 11));
@@ -101,11 +101,11 @@ public partial class MainForm : Form
 
     private void DispatchSelectedFormat()
     {
-        if (plainRadio.Checked)
+        if (lm130Radio.Checked)
         {
             BuildXmlFile();
         }
-        else if (AlternateOptionRadio.Checked && ExpandedRadio.Checked)
+        else if (lm142Radio.Checked && ExpandedRadio.Checked)
         {
             BuildXmlFile();
         }

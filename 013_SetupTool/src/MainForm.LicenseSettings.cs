@@ -41,47 +41,47 @@ public partial class MainForm : Form
     {
         var LMVersion = RegistryConfig.LmVersion;
 
-        radioAutoRadio.Checked = (LMVersion == eLMVersion.LM125);
-        radioLargeRadio.Checked = (LMVersion == eLMVersion.LM127);
-        radioLm128.Checked = (LMVersion == eLMVersion.LM128);
-        plainRadio.Checked = (LMVersion == eLMVersion.LM130);
-        AlternateOptionRadio.Checked = (LMVersion == eLMVersion.LM142);
+        lm125Radio.Checked = (LMVersion == eLMVersion.LM125);
+        lm127Radio.Checked = (LMVersion == eLMVersion.LM127);
+        lm128Radio.Checked = (LMVersion == eLMVersion.LM128);
+        lm130Radio.Checked = (LMVersion == eLMVersion.LM130);
+        lm142Radio.Checked = (LMVersion == eLMVersion.LM142);
 	}
 
 
     private void EventSubscription()
     {
-        radioAutoRadio.CheckedChanged += RenderItems;
-        radioLargeRadio.CheckedChanged += RenderItems;
-        radioLm128.CheckedChanged += RenderItems;
-        plainRadio.CheckedChanged += RenderItems;
-        AlternateOptionRadio.CheckedChanged += RenderItems;
+        lm125Radio.CheckedChanged += RenderItems;
+        lm127Radio.CheckedChanged += RenderItems;
+        lm128Radio.CheckedChanged += RenderItems;
+        lm130Radio.CheckedChanged += RenderItems;
+        lm142Radio.CheckedChanged += RenderItems;
     }
 
 
     private bool CheckControlsState()
     {
-        if (radioLargeRadio.Checked)
+        if (lm127Radio.Checked)
         {
             return true;
         }
 
-        if (radioLm128.Checked)
+        if (lm128Radio.Checked)
         {
             return true;
         }
 
-        if (AlternateOptionRadio.Checked)
+        if (lm142Radio.Checked)
         {
             return true;
         }
 
-        if (radioAutoRadio.Checked)
+        if (lm125Radio.Checked)
         {
             return true;
         }
 
-        if (plainRadio.Checked)
+        if (lm130Radio.Checked)
                 return true;
         return false;
     }
@@ -160,10 +160,10 @@ public partial class MainForm : Form
 
     private void LicenseSettingsControl_Load_()
     {
-        radioAutoRadio.Enabled = false;
-        radioLargeRadio.Enabled = false;
-        radioLm128.Enabled = false;
-        plainRadio.Enabled = false;
-        AlternateOptionRadio.Enabled = false;
+        lm125Radio.Enabled = false;
+        lm127Radio.Enabled = false;
+        lm128Radio.Enabled = false;
+        lm130Radio.Enabled = false;
+        lm142Radio.Enabled = false;
     }
 }

@@ -12,23 +12,23 @@ public partial class MainForm : Form
 {
     private void ApplyLmVersion()
     {
-        if (radioAutoRadio.Checked == true)
+        if (lm125Radio.Checked == true)
         {
             global::RegistryConfig.LmVersion = eLMVersion.LM125;
         }
-        else if (radioLargeRadio.Checked == true)
+        else if (lm127Radio.Checked == true)
         {
             global::RegistryConfig.LmVersion = eLMVersion.LM127;
         }
-        else if (radioLm128.Checked == true)
+        else if (lm128Radio.Checked == true)
         {
             global::RegistryConfig.LmVersion = eLMVersion.LM128;
         }
-        else if (plainRadio.Checked == true)
+        else if (lm130Radio.Checked == true)
         {
             global::RegistryConfig.LmVersion = eLMVersion.LM130;
         }
-        else if (AlternateOptionRadio.Checked == true)
+        else if (lm142Radio.Checked == true)
         {
             global::RegistryConfig.LmVersion = eLMVersion.LM142;
         }
@@ -42,7 +42,7 @@ public partial class MainForm : Form
     {
         int tabsCount;
 
-        if (radioAutoRadio.Checked)
+        if (lm125Radio.Checked)
         {
             fifthOptionRadio.Checked = false;
             fifthOptionRadio.Enabled = false;
@@ -59,7 +59,7 @@ public partial class MainForm : Form
         }
 
         #region LM Version
-        if (radioAutoRadio.Checked)
+        if (lm125Radio.Checked)
         {
             ShowText(BasePath + "\\"
                + "Installer"
@@ -75,7 +75,7 @@ public partial class MainForm : Form
 
             RemoveTab(OptionsTab);
         }
-        else if (radioLargeRadio.Checked == true)
+        else if (lm127Radio.Checked == true)
         {
             ShowText(BasePath + "\\"
                 + "Installer"
@@ -91,7 +91,7 @@ public partial class MainForm : Form
 
             RemoveTab(OptionsTab);
         }
-        else if (radioLm128.Checked)
+        else if (lm128Radio.Checked)
         {
             ShowText(BasePath + "\\"
                + "Installer"
@@ -108,7 +108,7 @@ public partial class MainForm : Form
 
             RemoveTab(OptionsTab);
         }
-        else if (plainRadio.Checked)
+        else if (lm130Radio.Checked)
         {
             ShowText(BasePath + "\\"
                 + "Installer"
@@ -122,7 +122,7 @@ public partial class MainForm : Form
 
             autoRefreshCheck.Checked = true;
         }
-        else if (AlternateOptionRadio.Checked == true)
+        else if (lm142Radio.Checked == true)
         {
             ShowText(BasePath + "\\"
                + "Installer"
@@ -157,19 +157,19 @@ public partial class MainForm : Form
 
     bool HasSecondOptionChecked()
     {
-        if (radioLm128.Checked)
+        if (lm128Radio.Checked)
         {
             return true;
         }
-        else if (radioAutoRadio.Checked)
+        else if (lm125Radio.Checked)
         {
             return true;
         }
-        else if (plainRadio.Checked)
+        else if (lm130Radio.Checked)
         {
             return true;
         }
-        else if (radioLargeRadio.Checked == true)
+        else if (lm127Radio.Checked == true)
         {
             return true;
         }
@@ -177,7 +177,7 @@ public partial class MainForm : Form
         {
             return false;
         }
-        else if (AlternateOptionRadio.Checked == true)
+        else if (lm142Radio.Checked == true)
         {
             return false;
         }
@@ -189,11 +189,11 @@ public partial class MainForm : Form
 
     bool IsLegacyModeSelected()
     {
-        if (plainRadio.Checked)
+        if (lm130Radio.Checked)
         {
             return true;
         }
-        else if (AlternateOptionRadio.Checked == true)
+        else if (lm142Radio.Checked == true)
         {
             return true;
         }
@@ -205,7 +205,7 @@ public partial class MainForm : Form
 
     bool IsSixthOptionChecked()
     {
-        if (AlternateOptionRadio.Checked)
+        if (lm142Radio.Checked)
         {
             return true;
         }
@@ -217,23 +217,23 @@ public partial class MainForm : Form
 
     bool IsThirdOptionChecked()
     {
-        if (radioLm128.Checked)
+        if (lm128Radio.Checked)
         {
             return true;
         }
-        else if (radioAutoRadio.Checked)
+        else if (lm125Radio.Checked)
         {
             return true;
         }
-        else if (plainRadio.Checked)
+        else if (lm130Radio.Checked)
         {
             return true;
         }
-        else if (radioLargeRadio.Checked == true)
+        else if (lm127Radio.Checked == true)
         {
             return true;
         }
-        else if (AlternateOptionRadio.Checked == true)
+        else if (lm142Radio.Checked == true)
         {
             return true;
         }

@@ -62,13 +62,13 @@ public class SetupToolTests : IDisposable
     {
         var form = new MainForm();
         Assert.Equal(new[] { "License Manager" }, Pages(form));
-        Get<RadioButton>(form, "radioLm128").Checked = true;
+        Get<RadioButton>(form, "lm128Radio").Checked = true;
         Assert.Equal(new[] { "License Manager", "Network Adapters", "Messages", "Network" }, Pages(form));
-        Get<RadioButton>(form, "AlternateOptionRadio").Checked = true;
+        Get<RadioButton>(form, "lm142Radio").Checked = true;
         Assert.Equal(new[] { "License Manager", "Listen Scope" }, Pages(form));
         Get<RadioButton>(form, "ExpandedRadio").Checked = true;
         Assert.Equal(new[] { "License Manager", "Listen Scope", "Machines" }, Pages(form));
-        Get<RadioButton>(form, "plainRadio").Checked = true;
+        Get<RadioButton>(form, "lm130Radio").Checked = true;
         Assert.Equal(new[] { "License Manager", "Machines", "Network Adapters", "Messages", "Network" }, Pages(form));
     }
 
