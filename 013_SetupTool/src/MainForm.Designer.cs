@@ -9,7 +9,7 @@ public partial class MainForm : Form
     private TabControl tabControl;
     private TabPage radioTab, generalTab, generalTab2, OptionsTab, gridTab, filterTab;
     private RadioButton lm125Radio, lm127Radio, lm128Radio, lm130Radio, lm142Radio;
-    private RadioButton fifthOptionRadio, filterWarningsRadio, filterErrorsRadio;
+    private RadioButton allMessagesRadio, filterWarningsRadio, filterErrorsRadio;
     private RadioButton LocalhostRadio, ExpandedRadio, AllRadio;
     private CheckBox autoRefreshCheck;
     private Label classLabel, detailLabel, addressLabel;
@@ -54,7 +54,7 @@ public partial class MainForm : Form
         ExpandedRadio = Radio(generalTab, "", 46);
         AllRadio = Radio(generalTab, "", 76);
 
-        fifthOptionRadio = Radio(filterTab, "All messages", 16);
+        allMessagesRadio = Radio(filterTab, "All messages", 16);
         filterWarningsRadio = Radio(filterTab, "Warnings", 46);
         filterErrorsRadio = Radio(filterTab, "Errors", 76);
 

@@ -44,8 +44,8 @@ public partial class MainForm : Form
 
         if (lm125Radio.Checked)
         {
-            fifthOptionRadio.Checked = false;
-            fifthOptionRadio.Enabled = false;
+            allMessagesRadio.Checked = false;
+            allMessagesRadio.Enabled = false;
             filterWarningsRadio.Checked = false;
             filterWarningsRadio.Enabled = false;
             filterErrorsRadio.Checked = false;
@@ -53,7 +53,7 @@ public partial class MainForm : Form
         }
         else
         {
-            fifthOptionRadio.Enabled = true;
+            allMessagesRadio.Enabled = true;
             filterWarningsRadio.Enabled = true;
             filterErrorsRadio.Enabled = true;
         }
