@@ -7,7 +7,7 @@ public partial class MainForm : Form
     private System.ComponentModel.IContainer components;
     private MenuStrip menuStrip;
     private TabControl tabControl;
-    private TabPage radioTab, generalTab, generalTab2, OptionsTab, gridTab, filterTab;
+    private TabPage radioTab, listenScopeTab, networkTab, machinesTab, adaptersTab, filterTab;
     private RadioButton lm125Radio, lm127Radio, lm128Radio, lm130Radio, lm142Radio;
     private RadioButton allMessagesRadio, filterWarningsRadio, filterErrorsRadio;
     private RadioButton LocalhostRadio, ExpandedRadio, AllRadio;
@@ -37,11 +37,11 @@ public partial class MainForm : Form
 
         tabControl = new TabControl { Location = new Point(8, 30), Size = new Size(624, 330) };
         radioTab = Page("License Manager");
-        generalTab = Page("Listen Scope");
-        OptionsTab = Page("Machines");
-        gridTab = Page("Network Adapters");
+        listenScopeTab = Page("Listen Scope");
+        machinesTab = Page("Machines");
+        adaptersTab = Page("Network Adapters");
         filterTab = Page("Messages");
-        generalTab2 = Page("Network");
+        networkTab = Page("Network");
         tabControl.TabPages.Add(radioTab);
 
         lm125Radio = Radio(radioTab, "License Manager 12.5", 16);
@@ -50,9 +50,9 @@ public partial class MainForm : Form
         lm130Radio = Radio(radioTab, "License Manager 13.0", 106);
         lm142Radio = Radio(radioTab, "License Manager 14.2", 136);
 
-        LocalhostRadio = Radio(generalTab, "", 16);
-        ExpandedRadio = Radio(generalTab, "", 46);
-        AllRadio = Radio(generalTab, "", 76);
+        LocalhostRadio = Radio(listenScopeTab, "", 16);
+        ExpandedRadio = Radio(listenScopeTab, "", 46);
+        AllRadio = Radio(listenScopeTab, "", 76);
 
         allMessagesRadio = Radio(filterTab, "All messages", 16);
         filterWarningsRadio = Radio(filterTab, "Warnings", 46);
@@ -64,14 +64,14 @@ public partial class MainForm : Form
         var choice = new DataGridViewComboBoxColumn { HeaderText = "Role", Width = 110 };
         choice.Items.AddRange("None", "Client", "Server");
         dataGrid2.Columns.Add(choice);
-        OptionsTab.Controls.Add(dataGrid2);
+        machinesTab.Controls.Add(dataGrid2);
 
         adaptersGrid = new DataGridView { Location = new Point(8, 8), Size = new Size(600, 250), RowHeadersVisible = false };
         refreshButton = new Button { Text = "Refresh", Location = new Point(8, 266), Width = 90 };
         refreshButton.Click += OnItemActivated;
-        gridTab.Controls.AddRange(new Control[] { adaptersGrid, refreshButton });
+        adaptersTab.Controls.AddRange(new Control[] { adaptersGrid, refreshButton });
 
-        generalTab2.Controls.AddRange(new Control[] {
+        networkTab.Controls.AddRange(new Control[] {
             new Label { Text = "Address class:", Location = new Point(16, 20), AutoSize = true },
             classLabel = new Label { Location = new Point(180, 20), AutoSize = true },
             new Label { Text = "Address:", Location = new Point(16, 50), AutoSize = true },

@@ -42,7 +42,7 @@ public partial class MainForm : Form
         // вернуть пользователя на страницу с ошибкой
         if (IsSixthOptionChecked())
         {
-            int index = FindPreviousPageIndex(OptionsTab, -1);
+            int index = FindPreviousPageIndex(machinesTab, -1);
             if (index != -1)
                 tabControl.SelectedIndex = index;
             return;
@@ -51,10 +51,10 @@ public partial class MainForm : Form
         if (!HasSecondOptionChecked())
             return;
 
-        if (FindPageIndex(generalTab2, -1) == -1)
+        if (FindPageIndex(networkTab, -1) == -1)
             return;
 
-        tabControl.SelectedTab = generalTab2;
+        tabControl.SelectedTab = networkTab;
     }
     #endregion
 

@@ -270,7 +270,7 @@ public partial class MainForm : Form
             tabControl.SelectedTab = radioTab;
             return false;
         }
-        if (tabControl.TabPages.Contains(OptionsTab))
+        if (tabControl.TabPages.Contains(machinesTab))
         {
             if (!ConfirmExport())
                 return false;

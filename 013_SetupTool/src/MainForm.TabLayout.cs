@@ -64,32 +64,32 @@ public partial class MainForm : Form
             ShowText(BasePath + "\\"
                + "Installer"
                + "\\" + "LicenseManager125-64bit.xml");
-            RemoveTab(generalTab);
-            RemoveTab(OptionsTab);
+            RemoveTab(listenScopeTab);
+            RemoveTab(machinesTab);
             tabsCount = GetTabIndex(radioTab, 1);
-            InsertTab(gridTab, tabsCount + 1);
+            InsertTab(adaptersTab, tabsCount + 1);
             InsertTab(filterTab, tabsCount + 2);
-            InsertTab(generalTab2, tabsCount + 3);
+            InsertTab(networkTab, tabsCount + 3);
 
             autoRefreshCheck.Checked = true;
 
-            RemoveTab(OptionsTab);
+            RemoveTab(machinesTab);
         }
         else if (lm127Radio.Checked == true)
         {
             ShowText(BasePath + "\\"
                 + "Installer"
                 + "\\" + "LicenseManager125-32bit.xml");
-            RemoveTab(generalTab);
-            RemoveTab(OptionsTab);
+            RemoveTab(listenScopeTab);
+            RemoveTab(machinesTab);
             tabsCount = GetTabIndex(radioTab, 1);
-            InsertTab(gridTab, tabsCount + 1);
+            InsertTab(adaptersTab, tabsCount + 1);
             InsertTab(filterTab, tabsCount + 2);
-            InsertTab(generalTab2, tabsCount + 3);
+            InsertTab(networkTab, tabsCount + 3);
 
             autoRefreshCheck.Checked = false;
 
-            RemoveTab(OptionsTab);
+            RemoveTab(machinesTab);
         }
         else if (lm128Radio.Checked)
         {
@@ -97,28 +97,28 @@ public partial class MainForm : Form
                + "Installer"
                + "\\" + "LicenseManager128-32bit.xml");
 
-            RemoveTab(generalTab);
-            RemoveTab(OptionsTab);
+            RemoveTab(listenScopeTab);
+            RemoveTab(machinesTab);
             tabsCount = GetTabIndex(radioTab, 1);
-            InsertTab(gridTab, tabsCount + 1);
+            InsertTab(adaptersTab, tabsCount + 1);
             InsertTab(filterTab, tabsCount + 2);
-            InsertTab(generalTab2, tabsCount + 3);
+            InsertTab(networkTab, tabsCount + 3);
 
             autoRefreshCheck.Checked = true;
 
-            RemoveTab(OptionsTab);
+            RemoveTab(machinesTab);
         }
         else if (lm130Radio.Checked)
         {
             ShowText(BasePath + "\\"
                 + "Installer"
                 + "\\" + "LicenseManager130-32bit.xml");
-            RemoveTab(generalTab);
+            RemoveTab(listenScopeTab);
             tabsCount = GetTabIndex(radioTab, 1);
-            InsertTab(OptionsTab, tabsCount + 1);
-            InsertTab(gridTab, tabsCount + 2);
+            InsertTab(machinesTab, tabsCount + 1);
+            InsertTab(adaptersTab, tabsCount + 2);
             InsertTab(filterTab, tabsCount + 3);
-            InsertTab(generalTab2, tabsCount + 4);
+            InsertTab(networkTab, tabsCount + 4);
 
             autoRefreshCheck.Checked = true;
         }
@@ -128,29 +128,29 @@ public partial class MainForm : Form
                + "Installer"
                + "\\" + "LicenseManager142-32bit.xml");
 
-            RemoveTab(gridTab);
+            RemoveTab(adaptersTab);
             RemoveTab(filterTab);
-            RemoveTab(generalTab2);
+            RemoveTab(networkTab);
 
             tabsCount = GetTabIndex(radioTab, 1);
-            InsertTab(generalTab, tabsCount + 1);
+            InsertTab(listenScopeTab, tabsCount + 1);
 
             if (ExpandedRadio.Checked == true)
             {
-                InsertTab(OptionsTab, tabsCount + 2);
+                InsertTab(machinesTab, tabsCount + 2);
             }
             else
             {
-                RemoveTab(OptionsTab);
+                RemoveTab(machinesTab);
             }
         }
         else
         {
-            RemoveTab(generalTab);
-            RemoveTab(OptionsTab);
-            RemoveTab(gridTab);
+            RemoveTab(listenScopeTab);
+            RemoveTab(machinesTab);
+            RemoveTab(adaptersTab);
             RemoveTab(filterTab);
-            RemoveTab(generalTab2);
+            RemoveTab(networkTab);
         }
         #endregion
     }
