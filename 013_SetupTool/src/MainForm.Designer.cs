@@ -14,7 +14,7 @@ public partial class MainForm : Form
     private CheckBox autoRefreshCheck;
     private Label classLabel, detailLabel, addressLabel;
     private NumericUpDown countInput;
-    private DataGridView dataGrid2, adaptersGrid;
+    private DataGridView machinesGrid, adaptersGrid;
     private Button refreshButton, okButton, cancelButton;
     private ListBox statusList;
     private ToolTip toolTip;
@@ -58,13 +58,13 @@ public partial class MainForm : Form
         filterWarningsRadio = Radio(filterTab, "Warnings", 46);
         filterErrorsRadio = Radio(filterTab, "Errors", 76);
 
-        dataGrid2 = new DataGridView { Dock = DockStyle.Fill, RowHeadersWidth = 24 };
-        dataGrid2.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Machine Number", Width = 120 });
-        dataGrid2.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Description", AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
+        machinesGrid = new DataGridView { Dock = DockStyle.Fill, RowHeadersWidth = 24 };
+        machinesGrid.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Machine Number", Width = 120 });
+        machinesGrid.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = "Description", AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill });
         var choice = new DataGridViewComboBoxColumn { HeaderText = "Role", Width = 110 };
         choice.Items.AddRange("None", "Client", "Server");
-        dataGrid2.Columns.Add(choice);
-        machinesTab.Controls.Add(dataGrid2);
+        machinesGrid.Columns.Add(choice);
+        machinesTab.Controls.Add(machinesGrid);
 
         adaptersGrid = new DataGridView { Location = new Point(8, 8), Size = new Size(600, 250), RowHeadersVisible = false };
         refreshButton = new Button { Text = "Refresh", Location = new Point(8, 266), Width = 90 };

@@ -13,7 +13,7 @@ public partial class MainForm : Form
         string rowWord;
         int errorCount;
         //check wrong entries in the grid
-        errorCount = CheckGridValues(dataGrid2);
+        errorCount = CheckGridValues(machinesGrid);
         if (errorCount > 0)
         {
             if (errorCount == 1)
@@ -134,13 +134,13 @@ public partial class MainForm : Form
         ShowText(ScopeNames.DecodeText("", 7) + ReadCurrentCell());
         try
         {
-            if (dataGrid2.CurrentCell != null)
+            if (machinesGrid.CurrentCell != null)
             {
-                int rowIndex = dataGrid2.CurrentCell.RowIndex;
-                int columnIndex = dataGrid2.CurrentCell.ColumnIndex;
+                int rowIndex = machinesGrid.CurrentCell.RowIndex;
+                int columnIndex = machinesGrid.CurrentCell.ColumnIndex;
                 if (rowIndex >= 0 && columnIndex == 1)
                 {
-                    ProcessRow(dataGrid2.Rows[rowIndex], false);
+                    ProcessRow(machinesGrid.Rows[rowIndex], false);
                 }
                 RequiresValidation = true;
             }

@@ -12,26 +12,26 @@ public partial class MainForm : Form
 
         try
         {
-            if (dataGrid2.CurrentCell is DataGridViewComboBoxCell && dataGrid2.IsCurrentCellDirty)
+            if (machinesGrid.CurrentCell is DataGridViewComboBoxCell && machinesGrid.IsCurrentCellDirty)
             {
-                dataGrid2.CommitEdit(DataGridViewDataErrorContexts.Commit);
-                dataGrid2.EndEdit();
+                machinesGrid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                machinesGrid.EndEdit();
                 blnIsValid = true;
                 RequiresValidation = true;
             }
             if (!blnIsValid)
                 return;
-            if (dataGrid2.CurrentCell == null)
+            if (machinesGrid.CurrentCell == null)
                 return;
 
-            RowIndex = dataGrid2.CurrentCell.RowIndex;
-            CellIndex = dataGrid2.CurrentCell.ColumnIndex;
+            RowIndex = machinesGrid.CurrentCell.RowIndex;
+            CellIndex = machinesGrid.CurrentCell.ColumnIndex;
             if (RowIndex < 0)
                 return;
             if (CellIndex != 2)
                 return;
 
-            ProcessRow(dataGrid2.Rows[RowIndex], false);
+            ProcessRow(machinesGrid.Rows[RowIndex], false);
         }
         catch (Exception ex)
         {
@@ -43,10 +43,10 @@ public partial class MainForm : Form
     {
         int RowIndex, CellIndex;
 
-        if (dataGrid2.CurrentCell == null)
+        if (machinesGrid.CurrentCell == null)
             return;
-        RowIndex = dataGrid2.CurrentCell.RowIndex;
-        CellIndex = dataGrid2.CurrentCell.ColumnIndex;
+        RowIndex = machinesGrid.CurrentCell.RowIndex;
+        CellIndex = machinesGrid.CurrentCell.ColumnIndex;
         if (CellIndex == 1 || CellIndex == 2)
             ShowText(ScopeNames.DecodeText("", 7) + ReadGridCell(RowIndex, CellIndex));
     }
@@ -105,7 +105,7 @@ public partial class MainForm : Form
 
     private void OnCellEditCancel(object sender, DataGridViewCellCancelEventArgs e)
     {
-        ValidateRow(dataGrid2.Rows[e.RowIndex]);
+        ValidateRow(machinesGrid.Rows[e.RowIndex]);
     }
 
     private static string GetAttributeValue(XmlNode node, string strName)
@@ -186,8 +186,8 @@ public partial class MainForm : Form
                 strName = GetFriendlyName(strName);
                 string strValue = GetAttributeValue(node, ScopeNames.DecodeText("", dk));
                 string strType = GetAttributeValue(node, ScopeNames.DecodeText("", dk));
-                int RowNum = dataGrid2.Rows.Add();
-                DataGridViewRow row = dataGrid2.Rows[RowNum];
+                int RowNum = machinesGrid.Rows.Add();
+                DataGridViewRow row = machinesGrid.Rows[RowNum];
                 FillRow(row, strName, strValue, strType);
                 intRows++;
                 if (intRows >= 32)
@@ -199,8 +199,8 @@ public partial class MainForm : Form
                 string strEmptyName = "";
                 string strEmptyValue = "";
                 string strEmptyType = ScopeNames.DecodeText("", dk);
-                int RowNum = dataGrid2.Rows.Add();
-                DataGridViewRow row = dataGrid2.Rows[RowNum];
+                int RowNum = machinesGrid.Rows.Add();
+                DataGridViewRow row = machinesGrid.Rows[RowNum];
                 FillRow(row, strEmptyName, strEmptyValue, strEmptyType);
                 intRows++;
             }

@@ -120,15 +120,15 @@ public partial class MainForm : Form
     #region Machine grid
     private string ReadGridCell(int rowIndex, int columnIndex)
     {
-        object value = dataGrid2[columnIndex, rowIndex].Value;
+        object value = machinesGrid[columnIndex, rowIndex].Value;
         return value == null ? "" : value.ToString().Trim();
     }
 
     private string ReadCurrentCell()
     {
-        if (dataGrid2.EditingControl != null)
-            return dataGrid2.EditingControl.Text;
-        return dataGrid2.CurrentCell == null ? "" : ReadGridCell(dataGrid2.CurrentCell.RowIndex, dataGrid2.CurrentCell.ColumnIndex);
+        if (machinesGrid.EditingControl != null)
+            return machinesGrid.EditingControl.Text;
+        return machinesGrid.CurrentCell == null ? "" : ReadGridCell(machinesGrid.CurrentCell.RowIndex, machinesGrid.CurrentCell.ColumnIndex);
     }
 
     private static string GetFriendlyName(string name)
@@ -139,7 +139,7 @@ public partial class MainForm : Form
 
     private void FillRow(DataGridViewRow row, string name, string value, string type)
     {
-        var choices = ((DataGridViewComboBoxColumn)dataGrid2.Columns[2]).Items;
+        var choices = ((DataGridViewComboBoxColumn)machinesGrid.Columns[2]).Items;
         row.Cells[0].Value = name;
         row.Cells[1].Value = value;
         row.Cells[2].Value = choices.Contains(type) ? type : choices[0];
@@ -156,7 +156,7 @@ public partial class MainForm : Form
             if (number < 1 || number > 32 || number.ToString() != value)
                 error = "Machine number must be 1 to 32.";
             else
-                for (int i = 0; i < dataGrid2.Rows.Count; i++)
+                for (int i = 0; i < machinesGrid.Rows.Count; i++)
                     if (i != rowIndex && ParseInt(ReadGridCell(i, 0)) == number)
                         error = "Machine number " + number + " is used twice.";
         }
@@ -164,7 +164,7 @@ public partial class MainForm : Form
             error = "Description is required.";
         else if (columnIndex == 0 && ReadGridCell(rowIndex, 1) != "")
             error = "Machine number is required.";
-        dataGrid2[columnIndex, rowIndex].ErrorText = error;
+        machinesGrid[columnIndex, rowIndex].ErrorText = error;
     }
 
     private void ValidateRow(DataGridViewRow row)
@@ -198,7 +198,7 @@ public partial class MainForm : Form
         var doc = new XmlDocument();
         XmlElement root = doc.CreateElement("Machines");
         doc.AppendChild(root);
-        foreach (DataGridViewRow row in dataGrid2.Rows)
+        foreach (DataGridViewRow row in machinesGrid.Rows)
         {
             if (ReadGridCell(row.Index, 0) == "")
                 continue;
@@ -216,7 +216,7 @@ public partial class MainForm : Form
     /// <summary>Reads the machine list again from its file.</summary>
     private void ReloadMachineList()
     {
-        dataGrid2.Rows.Clear();
+        machinesGrid.Rows.Clear();
         ReloadGrid();
         RequiresValidation = false;
     }

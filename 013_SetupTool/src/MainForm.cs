@@ -93,28 +93,28 @@ public partial class MainForm : Form
 		string text = "Machine Number";
 		string text2 = "Description";
 		string text3 = "";
-		this.dataGrid2.Columns[0].ToolTipText = text;
-		this.dataGrid2.Columns[1].ToolTipText = text2;
-		this.dataGrid2.Columns[2].ToolTipText = text3;
+		this.machinesGrid.Columns[0].ToolTipText = text;
+		this.machinesGrid.Columns[1].ToolTipText = text2;
+		this.machinesGrid.Columns[2].ToolTipText = text3;
 	}
 	
 	private void InitializeGrid()
 	{
 		this.SetColumnToolTips();
-		this.dataGrid2.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(this.OnEditingControlShowing);
-		this.dataGrid2.CurrentCellChanged += new EventHandler(this.LogCurrentCell);
-		this.dataGrid2.CurrentCellDirtyStateChanged += new EventHandler(this.CommitCellEdit);
-		this.dataGrid2.CellValueChanged += new DataGridViewCellEventHandler(this.HandleCellEnter);
-		this.dataGrid2.CellValidating += new DataGridViewCellValidatingEventHandler(this.ValidateCell);
-		this.dataGrid2.RowLeave += new DataGridViewCellEventHandler(this.OnCellClick);
-		this.dataGrid2.RowValidating += new DataGridViewCellCancelEventHandler(this.OnCellEditCancel);
-		this.dataGrid2.RowsAdded += new DataGridViewRowsAddedEventHandler(this.OnRowsAdded);
-		this.dataGrid2.UserAddedRow += new DataGridViewRowEventHandler(this.OnRowValidated);
-		this.dataGrid2.UserDeletedRow += new DataGridViewRowEventHandler(this.OnRowChanged);
-		this.dataGrid2.Columns[0].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
-		this.dataGrid2.Columns[2].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
-		this.dataGrid2.AllowUserToAddRows = false;
-		this.dataGrid2.AllowUserToDeleteRows = false;
+		this.machinesGrid.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(this.OnEditingControlShowing);
+		this.machinesGrid.CurrentCellChanged += new EventHandler(this.LogCurrentCell);
+		this.machinesGrid.CurrentCellDirtyStateChanged += new EventHandler(this.CommitCellEdit);
+		this.machinesGrid.CellValueChanged += new DataGridViewCellEventHandler(this.HandleCellEnter);
+		this.machinesGrid.CellValidating += new DataGridViewCellValidatingEventHandler(this.ValidateCell);
+		this.machinesGrid.RowLeave += new DataGridViewCellEventHandler(this.OnCellClick);
+		this.machinesGrid.RowValidating += new DataGridViewCellCancelEventHandler(this.OnCellEditCancel);
+		this.machinesGrid.RowsAdded += new DataGridViewRowsAddedEventHandler(this.OnRowsAdded);
+		this.machinesGrid.UserAddedRow += new DataGridViewRowEventHandler(this.OnRowValidated);
+		this.machinesGrid.UserDeletedRow += new DataGridViewRowEventHandler(this.OnRowChanged);
+		this.machinesGrid.Columns[0].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
+		this.machinesGrid.Columns[2].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
+		this.machinesGrid.AllowUserToAddRows = false;
+		this.machinesGrid.AllowUserToDeleteRows = false;
 		this.ReloadGrid();
 		this.RequiresValidation = false;
 	}
