@@ -11,9 +11,9 @@ public partial class MainForm : Form
     private RadioButton lm125Radio, lm127Radio, lm128Radio, lm130Radio, lm142Radio;
     private RadioButton allMessagesRadio, filterWarningsRadio, filterErrorsRadio;
     private RadioButton LocalhostRadio, ExpandedRadio, AllRadio;
-    private CheckBox autoRefreshCheck;
+    private CheckBox largerNetworkCheck;
     private Label classLabel, detailLabel, addressLabel;
-    private NumericUpDown countInput;
+    private NumericUpDown networkClassInput;
     private DataGridView machinesGrid, adaptersGrid;
     private Button refreshButton, okButton, cancelButton;
     private ListBox statusList;
@@ -77,11 +77,11 @@ public partial class MainForm : Form
             new Label { Text = "Address:", Location = new Point(16, 50), AutoSize = true },
             detailLabel = new Label { Location = new Point(180, 50), AutoSize = true },
             new Label { Text = "Network (10=A 11=B 12=C 13=D):", Location = new Point(16, 84), AutoSize = true },
-            countInput = new NumericUpDown { Location = new Point(240, 80), Width = 60, Minimum = 10, Maximum = 13 },
+            networkClassInput = new NumericUpDown { Location = new Point(240, 80), Width = 60, Minimum = 10, Maximum = 13 },
             new Label { Text = "Network address:", Location = new Point(16, 118), AutoSize = true },
             addressLabel = new Label { Location = new Point(180, 118), AutoSize = true },
-            autoRefreshCheck = new CheckBox { Text = "Allow the next larger network", Location = new Point(16, 150), AutoSize = true } });
-        countInput.ValueChanged += OnSaveClick;
+            largerNetworkCheck = new CheckBox { Text = "Allow the next larger network", Location = new Point(16, 150), AutoSize = true } });
+        networkClassInput.ValueChanged += OnSaveClick;
 
         statusList = new ListBox { Location = new Point(8, 366), Size = new Size(624, 108), HorizontalScrollbar = true };
         okButton = new Button { Text = "OK", Location = new Point(456, 484), Width = 84 };

@@ -72,7 +72,7 @@ public partial class MainForm : Form
 
     private void ReadNetworkPage()
     {
-        RegistryConfig.NetworkClass = NetworkClassHelper.GetClassFromPrefixLength((int)countInput.Value);
+        RegistryConfig.NetworkClass = NetworkClassHelper.GetClassFromPrefixLength((int)networkClassInput.Value);
         RegistryConfig.Mode = LocalhostRadio.Checked ? BindMode.Localhost : ExpandedRadio.Checked ? BindMode.Expanded : AllRadio.Checked ? BindMode.All : BindMode.None;
     }
 

@@ -57,7 +57,7 @@ public partial class MainForm : Form
 			#region 変更があった時の共通処理
 			//クラスから選択できる最小のクラスを決める
 			eNetworkClass minimumClass;
-			if (autoRefreshCheck.Checked && (currentClass == eNetworkClass.B || currentClass == eNetworkClass.C))
+			if (largerNetworkCheck.Checked && (currentClass == eNetworkClass.B || currentClass == eNetworkClass.C))
 			{
 				minimumClass = currentClass - 1;
 			}
@@ -66,8 +66,8 @@ public partial class MainForm : Form
 				minimumClass = currentClass;
 			}
 
-			countInput.Minimum = NetworkClassHelper.GetPrefixLength(minimumClass);
-			countInput.Maximum = NetworkClassHelper.GetPrefixLength(eNetworkClass.D);
+			networkClassInput.Minimum = NetworkClassHelper.GetPrefixLength(minimumClass);
+			networkClassInput.Maximum = NetworkClassHelper.GetPrefixLength(eNetworkClass.D);
 
 			//保存されているクラスを範囲内に調整
 			eNetworkClass storedClass = RegistryConfig.NetworkClass;
@@ -178,7 +178,7 @@ public partial class MainForm : Form
 	/// <returns>クラス</returns>
 	private eNetworkClass ParseNetworkClass()
 	{
-		return NetworkClassHelper.ParseNetworkClass(countInput.Text);
+		return NetworkClassHelper.ParseNetworkClass(networkClassInput.Text);
 	}
 
 	/// <summary>
@@ -187,7 +187,7 @@ public partial class MainForm : Form
 	/// <param name="selectClass">設定するクラス</param>
 	private void SetClassValue(eNetworkClass selectClass)
 	{
-		countInput.Value = (decimal)NetworkClassHelper.GetPrefixLength(selectClass);
+		networkClassInput.Value = (decimal)NetworkClassHelper.GetPrefixLength(selectClass);
 	}
 
 	/// <summary>

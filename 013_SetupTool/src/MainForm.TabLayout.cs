@@ -71,7 +71,7 @@ public partial class MainForm : Form
             InsertTab(filterTab, tabsCount + 2);
             InsertTab(networkTab, tabsCount + 3);
 
-            autoRefreshCheck.Checked = true;
+            largerNetworkCheck.Checked = true;
 
             RemoveTab(machinesTab);
         }
@@ -87,7 +87,7 @@ public partial class MainForm : Form
             InsertTab(filterTab, tabsCount + 2);
             InsertTab(networkTab, tabsCount + 3);
 
-            autoRefreshCheck.Checked = false;
+            largerNetworkCheck.Checked = false;
 
             RemoveTab(machinesTab);
         }
@@ -104,7 +104,7 @@ public partial class MainForm : Form
             InsertTab(filterTab, tabsCount + 2);
             InsertTab(networkTab, tabsCount + 3);
 
-            autoRefreshCheck.Checked = true;
+            largerNetworkCheck.Checked = true;
 
             RemoveTab(machinesTab);
         }
@@ -120,7 +120,7 @@ public partial class MainForm : Form
             InsertTab(filterTab, tabsCount + 3);
             InsertTab(networkTab, tabsCount + 4);
 
-            autoRefreshCheck.Checked = true;
+            largerNetworkCheck.Checked = true;
         }
         else if (lm142Radio.Checked == true)
         {

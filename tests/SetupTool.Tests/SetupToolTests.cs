@@ -78,7 +78,7 @@ public class SetupToolTests : IDisposable
         RegistryConfig.NetworkClass = eNetworkClass.None;
         var form = new MainForm();
         Assert.Equal("B:", Get<Label>(form, "classLabel").Text);
-        Assert.Equal(11m, Get<NumericUpDown>(form, "countInput").Value);
+        Assert.Equal(11m, Get<NumericUpDown>(form, "networkClassInput").Value);
         Assert.Equal("255255", Get<Label>(form, "addressLabel").Text);
     }
 
