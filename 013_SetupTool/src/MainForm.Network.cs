@@ -187,7 +187,7 @@ public partial class MainForm : Form
 	/// <param name="selectClass">設定するクラス</param>
 	private void SetClassValue(eNetworkClass selectClass)
 	{
-		networkClassInput.Value = (decimal)NetworkClassHelper.GetPrefixLength(selectClass);
+		networkClassInput.Value = NetworkClassHelper.GetPrefixLength(selectClass);
 	}
 
 	/// <summary>
