@@ -40,7 +40,7 @@ public partial class MainForm : Form
         e.Cancel = true;
 
         // вернуть пользователя на страницу с ошибкой
-        if (IsSixthOptionChecked())
+        if (IsLm142Selected())
         {
             int index = FindPreviousPageIndex(machinesTab, -1);
             if (index != -1)
@@ -48,7 +48,7 @@ public partial class MainForm : Form
             return;
         }
 
-        if (!HasSecondOptionChecked())
+        if (!IsLm130OrOlderSelected())
             return;
 
         if (FindPageIndex(networkTab, -1) == -1)

@@ -38,7 +38,7 @@ public partial class MainForm : Form
         try
         {
             StringBuilder report = new StringBuilder();
-            if (IsThirdOptionChecked() && !IsLegacyModeSelected())
+            if (IsAnyLmVersionSelected() && !IsLm130OrNewerSelected())
             {
                 report.AppendLine(ScopeNames.DecodeText("", 11));
                 report.AppendLine("");
@@ -47,7 +47,7 @@ public partial class MainForm : Form
             }
             else
             {
-                if (!IsThirdOptionChecked())
+                if (!IsAnyLmVersionSelected())
                 {
                     report.AppendLine(ScopeNames.DecodeText("", 11));
                     report.AppendLine("");
@@ -57,11 +57,11 @@ public partial class MainForm : Form
                 report.AppendLine(ScopeNames.DecodeText("", 11));
                 report.AppendLine("");
                 string modeName = "";
-                if (IsLegacyModeSelected() && IsSixthOptionChecked())
+                if (IsLm130OrNewerSelected() && IsLm142Selected())
                 {
                     modeName = ScopeNames.DecodeText("", 11);
                 }
-                else if (IsLegacyModeSelected())
+                else if (IsLm130OrNewerSelected())
                 {
                     modeName = ScopeNames.DecodeText("", 11);
                 }
@@ -80,12 +80,12 @@ public partial class MainForm : Form
                 report.AppendLine("");
                 report.AppendLine(ScopeNames.DecodeText("", 11));
                 report.AppendLine(ScopeNames.DecodeText("", 11));
-                if (!IsThirdOptionChecked() || lm130Radio.Checked)
+                if (!IsAnyLmVersionSelected() || lm130Radio.Checked)
                 {
                     report.AppendLine("");
                     report.AppendLine(ScopeNames.DecodeText("", 11));
                 }
-                if (!IsThirdOptionChecked() || lm142Radio.Checked)
+                if (!IsAnyLmVersionSelected() || lm142Radio.Checked)
                 {
                     report.AppendLine("");
                     report.AppendLine(ScopeNames.DecodeText("", 11));

@@ -121,7 +121,7 @@ public partial class MainForm : Form
         {
             var outputMessageText = new StringBuilder();
 
-            if (!IsThirdOptionChecked() || HasSecondOptionChecked())
+            if (!IsAnyLmVersionSelected() || IsLm130OrOlderSelected())
             {
                 for (int line = 0; line < 9; line++)
                 {
@@ -130,7 +130,7 @@ public partial class MainForm : Form
                 }
             }
 
-            if (!IsThirdOptionChecked() || IsLegacyModeSelected())
+            if (!IsAnyLmVersionSelected() || IsLm130OrNewerSelected())
             {
                 for (int line = 0; line < 2; line++)
                 {
@@ -139,7 +139,7 @@ public partial class MainForm : Form
                 }
             }
 
-            if (!IsThirdOptionChecked() || IsSixthOptionChecked())
+            if (!IsAnyLmVersionSelected() || IsLm142Selected())
             {
                 for (int line = 0; line < 2; line++)
                 {

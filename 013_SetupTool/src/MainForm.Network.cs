@@ -134,7 +134,7 @@ public partial class MainForm : Form
 		{
 			StringBuilder report = new StringBuilder();
 
-			if (!IsThirdOptionChecked() || HasSecondOptionChecked())
+			if (!IsAnyLmVersionSelected() || IsLm130OrOlderSelected())
 			{
 				report.AppendLine(ScopeNames.DecodeText("", 19));
 				report.AppendLine("");
@@ -144,7 +144,7 @@ public partial class MainForm : Form
 				report.AppendLine("");
 			}
 
-			if (!IsThirdOptionChecked() || IsLegacyModeSelected())
+			if (!IsAnyLmVersionSelected() || IsLm130OrNewerSelected())
 			{
 				report.AppendLine(ScopeNames.DecodeText("", 19));
 				report.AppendLine("");
@@ -152,7 +152,7 @@ public partial class MainForm : Form
 				report.AppendLine("");
 			}
 
-			if (!IsThirdOptionChecked() || IsSixthOptionChecked())
+			if (!IsAnyLmVersionSelected() || IsLm142Selected())
 			{
 				report.AppendLine(ScopeNames.DecodeText("", 19));
 				report.AppendLine("");

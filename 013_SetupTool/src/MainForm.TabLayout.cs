@@ -155,7 +155,7 @@ public partial class MainForm : Form
         #endregion
     }
 
-    bool HasSecondOptionChecked()
+    bool IsLm130OrOlderSelected()
     {
         if (lm128Radio.Checked)
         {
@@ -187,7 +187,7 @@ public partial class MainForm : Form
         }
     }
 
-    bool IsLegacyModeSelected()
+    bool IsLm130OrNewerSelected()
     {
         if (lm130Radio.Checked)
         {
@@ -203,7 +203,7 @@ public partial class MainForm : Form
         }
     }
 
-    bool IsSixthOptionChecked()
+    bool IsLm142Selected()
     {
         if (lm142Radio.Checked)
         {
@@ -215,7 +215,7 @@ public partial class MainForm : Form
         }
     }
 
-    bool IsThirdOptionChecked()
+    bool IsAnyLmVersionSelected()
     {
         if (lm128Radio.Checked)
         {
@@ -247,7 +247,7 @@ public partial class MainForm : Form
         {
             StringBuilder stg = new StringBuilder();
 
-            if (!IsThirdOptionChecked() || HasSecondOptionChecked())
+            if (!IsAnyLmVersionSelected() || IsLm130OrOlderSelected())
             {
                 //Installer
                 stg.AppendLine("\"" + "Installer".Insert(1, "#") + "\"");
@@ -268,7 +268,7 @@ public partial class MainForm : Form
                 stg.AppendLine("");
             }
 
-            if (!IsThirdOptionChecked() || IsLegacyModeSelected())
+            if (!IsAnyLmVersionSelected() || IsLm130OrNewerSelected())
             {
                 //Spectrum Core Dynamic Reconfiguration
                 stg.AppendLine("\"" + "Spectrum Core Dynamic Reconfiguration".Insert(1, "#") + "\"");
@@ -278,7 +278,7 @@ public partial class MainForm : Form
                 stg.AppendLine("");
             }
 
-            if (!IsThirdOptionChecked() || IsSixthOptionChecked())
+            if (!IsAnyLmVersionSelected() || IsLm142Selected())
             {
                 //Spectrum Core
                 stg.AppendLine("\"" + "Spectrum Core".Insert(1, "#") + "\"");

@@ -11,7 +11,7 @@ public partial class MainForm : Form
 		try
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			if (this.HasSecondOptionChecked() || !this.IsThirdOptionChecked())
+			if (this.IsLm130OrOlderSelected() || !this.IsAnyLmVersionSelected())
 			{
 				stringBuilder.AppendLine("Country Number Version : ");
 				stringBuilder.AppendLine("");
@@ -29,7 +29,7 @@ public partial class MainForm : Form
 				stringBuilder.AppendLine("Machines Available : ");
 				stringBuilder.AppendLine("");
 			}
-			if (this.IsLegacyModeSelected() || !this.IsThirdOptionChecked())
+			if (this.IsLm130OrNewerSelected() || !this.IsAnyLmVersionSelected())
 			{
 				stringBuilder.AppendLine("License : ");
 				stringBuilder.AppendLine("");
@@ -39,7 +39,7 @@ public partial class MainForm : Form
 				stringBuilder.AppendLine("Machines Allocated : ");
 				stringBuilder.AppendLine("");
 			}
-			if (this.IsSixthOptionChecked() || !this.IsThirdOptionChecked())
+			if (this.IsLm142Selected() || !this.IsAnyLmVersionSelected())
 			{
 				stringBuilder.AppendLine("Configuration : ");
 				stringBuilder.AppendLine("");
