@@ -27,13 +27,13 @@ public partial class MainForm : Form
 
         menuStrip = new MenuStrip();
         menuStrip.Items.Add(Menu("&File",
-            Item("Open program folder", OnPrimaryAction), Item("Create data folder", OnSecondaryAction),
-            Item("Installer folder...", OnTertiaryAction), Item("Reload machine list", OnImportRequested),
+            Item("Open program folder", OnOpenProgramFolder), Item("Create data folder", OnCreateDataFolder),
+            Item("Installer folder...", OnBrowseForFolder), Item("Reload machine list", OnReloadMachineList),
             Item("E&xit", (s, e) => Close())));
         menuStrip.Items.Add(Menu("&Info",
-            Item("Selection", OnDataChanged), Item("Components", OnExportRequested), Item("Report", OnRefreshRequested),
-            Item("Summary", OnResetRequested), Item("Upgrade Configuration File", OnSaveRequested), Item("Time stamp", ShowTimestamp)));
-        menuStrip.Items.Add(Menu("&Help", Item("Command line", OnValueChanged), Item("About", OnSelectionChanged)));
+            Item("Selection", OnShowSelectionMessage), Item("Components", OnBuildReportAndShow), Item("Report", OnBuildReport),
+            Item("Summary", OnShowReport3), Item("Upgrade Configuration File", OnShowSummary), Item("Time stamp", ShowTimestamp)));
+        menuStrip.Items.Add(Menu("&Help", Item("Command line", OnShowHelp), Item("About", OnShowReport)));
 
         tabControl = new TabControl { Location = new Point(8, 30), Size = new Size(624, 330) };
         radioTab = Page("License Manager");
@@ -68,7 +68,7 @@ public partial class MainForm : Form
 
         adaptersGrid = new DataGridView { Location = new Point(8, 8), Size = new Size(600, 250), RowHeadersVisible = false };
         refreshButton = new Button { Text = "Refresh", Location = new Point(8, 266), Width = 90 };
-        refreshButton.Click += OnItemActivated;
+        refreshButton.Click += OnReloadAdapters;
         adaptersTab.Controls.AddRange(new Control[] { adaptersGrid, refreshButton });
 
         networkTab.Controls.AddRange(new Control[] {
@@ -81,7 +81,7 @@ public partial class MainForm : Form
             new Label { Text = "Network address:", Location = new Point(16, 118), AutoSize = true },
             addressLabel = new Label { Location = new Point(180, 118), AutoSize = true },
             largerNetworkCheck = new CheckBox { Text = "Allow the next larger network", Location = new Point(16, 150), AutoSize = true } });
-        networkClassInput.ValueChanged += OnSaveClick;
+        networkClassInput.ValueChanged += OnNetworkClassChanged;
 
         statusList = new ListBox { Location = new Point(8, 366), Size = new Size(624, 108), HorizontalScrollbar = true };
         okButton = new Button { Text = "OK", Location = new Point(456, 484), Width = 84 };

@@ -122,17 +122,17 @@ public partial class MainForm : Form
         this.DumpPages();
     }
 
-    private void OnPrimaryAction(object sender, EventArgs e)
+    private void OnOpenProgramFolder(object sender, EventArgs e)
     {
         ShellIntegration.OpenProgramFolder();
     }
 
-    private void OnSecondaryAction(object sender, EventArgs e)
+    private void OnCreateDataFolder(object sender, EventArgs e)
     {
         InitializeLocalDataFolder();
     }
 
-    private void OnTertiaryAction(object sender, EventArgs e)
+    private void OnBrowseForFolder(object sender, EventArgs e)
     {
         BrowseForFolder();
     }
@@ -164,47 +164,47 @@ public partial class MainForm : Form
         }
     }
 
-    private void OnDataChanged(object sender, EventArgs e)
+    private void OnShowSelectionMessage(object sender, EventArgs e)
     {
         ShowSelectionMessage();
     }
 
-    private void OnSelectionChanged(object sender, EventArgs e)
+    private void OnShowReport(object sender, EventArgs e)
     {
         ShowReport();
     }
 
-    private void OnItemActivated(object sender, EventArgs e)
+    private void OnReloadAdapters(object sender, EventArgs e)
     {
         this.ReloadAdapters();
     }
 
-    private void OnValueChanged(object sender, EventArgs e)
+    private void OnShowHelp(object sender, EventArgs e)
     {
         this.ShowHelp();
     }
 
-    private void OnRefreshRequested(object sender, EventArgs e)
+    private void OnBuildReport(object sender, EventArgs e)
     {
         BuildReport();
     }
 
-    private void OnExportRequested(object sender, EventArgs e)
+    private void OnBuildReportAndShow(object sender, EventArgs e)
     {
         this.BuildReportAndShow();
     }
 
-    private void OnImportRequested(object sender, EventArgs e)
+    private void OnReloadMachineList(object sender, EventArgs e)
     {
         this.ReloadMachineList();
     }
 
-    private void OnResetRequested(object sender, EventArgs e)
+    private void OnShowReport3(object sender, EventArgs e)
     {
         ShowReport3();
     }
 
-    private void OnSaveRequested(object sender, EventArgs e)
+    private void OnShowSummary(object sender, EventArgs e)
     {
         ShowSummary();
     }

@@ -98,7 +98,7 @@ public partial class MainForm : Form
 	/// <summary>
 	/// ネットワークを設定
 	/// </summary>
-	private void OnSaveClick(object sender, EventArgs e)
+	private void OnNetworkClassChanged(object sender, EventArgs e)
 	{
 		if (sender == null)
 		{
