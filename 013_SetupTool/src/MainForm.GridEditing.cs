@@ -118,8 +118,8 @@ public partial class MainForm : Form
             if (e.Control is DataGridViewTextBoxEditingControl)
             {
                 DataGridViewTextBoxEditingControl textBox = (DataGridViewTextBoxEditingControl)e.Control;
-                textBox.TextChanged -= new EventHandler(this.OnGridSelectionChanged);
-                textBox.TextChanged += new EventHandler(this.OnGridSelectionChanged);
+                textBox.TextChanged -= new EventHandler(this.OnEditingTextChanged);
+                textBox.TextChanged += new EventHandler(this.OnEditingTextChanged);
                 e.CellStyle.BackColor = Color.White;
             }
         }
@@ -129,7 +129,7 @@ public partial class MainForm : Form
         }
     }
 
-    private void OnGridSelectionChanged(object sender, EventArgs e)
+    private void OnEditingTextChanged(object sender, EventArgs e)
     {
         ShowText(ScopeNames.DecodeText("", 7) + ReadCurrentCell());
         try

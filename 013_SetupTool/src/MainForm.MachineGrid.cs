@@ -51,7 +51,7 @@ public partial class MainForm : Form
             ShowText(ScopeNames.DecodeText("", 7) + ReadGridCell(RowIndex, CellIndex));
     }
 
-    private void HandleCellEnter(object sender, DataGridViewCellEventArgs e)
+    private void OnCellValueChanged(object sender, DataGridViewCellEventArgs e)
     {
         int RowIndex, CellIndex;
 
@@ -84,12 +84,12 @@ public partial class MainForm : Form
         }
     }
 
-    private void OnRowChanged(object sender, DataGridViewRowEventArgs e)
+    private void OnUserDeletedRow(object sender, DataGridViewRowEventArgs e)
     {
         RequiresValidation = true;
     }
 
-    private void OnRowValidated(object sender, DataGridViewRowEventArgs e)
+    private void OnUserAddedRow(object sender, DataGridViewRowEventArgs e)
     {
         RequiresValidation = true;
     }
@@ -99,11 +99,11 @@ public partial class MainForm : Form
         RequiresValidation = true;
     }
 
-    private void OnCellClick(object sender, DataGridViewCellEventArgs e)
+    private void OnRowLeave(object sender, DataGridViewCellEventArgs e)
     {
     }
 
-    private void OnCellEditCancel(object sender, DataGridViewCellCancelEventArgs e)
+    private void OnRowValidating(object sender, DataGridViewCellCancelEventArgs e)
     {
         ValidateRow(machinesGrid.Rows[e.RowIndex]);
     }
