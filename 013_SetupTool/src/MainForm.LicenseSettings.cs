@@ -6,7 +6,7 @@ using SetupTool;
 public partial class MainForm : Form
 {
 	#region Event Hadlers
-	private void RenderItems(object sender, EventArgs e)
+	private void OnRadioCheckedChanged(object sender, EventArgs e)
 	{
 		var rb = (RadioButton) sender;
 		if (rb == null)
@@ -51,11 +51,11 @@ public partial class MainForm : Form
 
     private void EventSubscription()
     {
-        lm125Radio.CheckedChanged += RenderItems;
-        lm127Radio.CheckedChanged += RenderItems;
-        lm128Radio.CheckedChanged += RenderItems;
-        lm130Radio.CheckedChanged += RenderItems;
-        lm142Radio.CheckedChanged += RenderItems;
+        lm125Radio.CheckedChanged += OnRadioCheckedChanged;
+        lm127Radio.CheckedChanged += OnRadioCheckedChanged;
+        lm128Radio.CheckedChanged += OnRadioCheckedChanged;
+        lm130Radio.CheckedChanged += OnRadioCheckedChanged;
+        lm142Radio.CheckedChanged += OnRadioCheckedChanged;
     }
 
 

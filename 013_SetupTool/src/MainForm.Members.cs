@@ -44,9 +44,9 @@ public partial class MainForm : Form
         if (protectionEnabled)
             LicenseSettingsControl_Load_();
         EventSubscription();
-        LocalhostRadio.CheckedChanged += RenderItems;
-        ExpandedRadio.CheckedChanged += RenderItems;
-        AllRadio.CheckedChanged += RenderItems;
+        LocalhostRadio.CheckedChanged += OnRadioCheckedChanged;
+        ExpandedRadio.CheckedChanged += OnRadioCheckedChanged;
+        AllRadio.CheckedChanged += OnRadioCheckedChanged;
         InitializeRadioLabels();
         RefreshTabLayout();
         InitializeGrid();
