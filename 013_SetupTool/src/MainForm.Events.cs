@@ -117,8 +117,8 @@ public partial class MainForm : Form
     #region Пункты меню
     private void OnFinishLoad(object sender, EventArgs e)
     {
-        this.LoadItems();
-        this.RenderItems();
+        this.LoadAdapters();
+        this.ShowAdapters();
         this.DumpPages();
     }
 

@@ -20,8 +20,8 @@ public partial class MainForm : Form
     private string BasePath = Application.StartupPath;
     private string sharedTitle = "<Machines />";
     private string dateFormat = "yyyy-MM-dd HH:mm:ss";
-    private EndpointList itemStore = new EndpointList();
-    private ArrayList loadedItems = new ArrayList();
+    private EndpointList adapterList = new EndpointList();
+    private ArrayList adapters = new ArrayList();
     private ResultsGrid gridPresenter;
 
     public MainForm()
@@ -256,8 +256,8 @@ public partial class MainForm : Form
     /// <summary>Reads the adapters again.</summary>
     private void ReloadAdapters()
     {
-        LoadItems();
-        RenderItems();
+        LoadAdapters();
+        ShowAdapters();
         ApplySelection();
     }
     #endregion

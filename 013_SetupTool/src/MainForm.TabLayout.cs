@@ -296,14 +296,14 @@ public partial class MainForm : Form
         }
     }
 
-    private void LoadItems()
+    private void LoadAdapters()
     {
-        itemStore.ReadAdapters();
-        loadedItems = itemStore.GetEndpoints();
+        adapterList.ReadAdapters();
+        adapters = adapterList.GetEndpoints();
     }
 
-    private void RenderItems()
+    private void ShowAdapters()
     {
-        gridPresenter.FillRows(loadedItems);
+        gridPresenter.FillRows(adapters);
     }
 }
