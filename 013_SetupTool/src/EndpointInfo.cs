@@ -7,7 +7,7 @@ using System.Net.Sockets;
 internal class EndpointInfo
 {
     /// <summary>Wired, wireless and VPN adapters.</summary>
-    public enum EndpointKind { Fallback, Extended, Alternate }
+    public enum EndpointKind { Wired, Wireless, VPN }
 
     private static readonly string[] KindLabels = { "Wired", "Wireless", "VPN" };
 
@@ -46,7 +46,7 @@ internal class EndpointInfo
     public static EndpointKind ParseKind(string label)
     {
         int index = System.Array.IndexOf(KindLabels, label);
-        return index < 0 ? EndpointKind.Fallback : (EndpointKind)index;
+        return index < 0 ? EndpointKind.Wired : (EndpointKind)index;
     }
 }
 
@@ -61,11 +61,11 @@ internal class EndpointList
         items = new ArrayList();
         foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
         {
-            EndpointInfo.EndpointKind kind = EndpointInfo.EndpointKind.Fallback;
+            EndpointInfo.EndpointKind kind = EndpointInfo.EndpointKind.Wired;
             if (adapter.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
-                kind = EndpointInfo.EndpointKind.Extended;
+                kind = EndpointInfo.EndpointKind.Wireless;
             else if (adapter.NetworkInterfaceType == NetworkInterfaceType.Ppp || adapter.NetworkInterfaceType == NetworkInterfaceType.Tunnel)
-                kind = EndpointInfo.EndpointKind.Alternate;
+                kind = EndpointInfo.EndpointKind.VPN;
             IPInterfaceProperties properties = adapter.GetIPProperties();
             foreach (UnicastIPAddressInformation unicast in properties.UnicastAddresses)
             {

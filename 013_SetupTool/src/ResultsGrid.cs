@@ -209,19 +209,19 @@ internal class ResultsGrid
             else
             {
                 EndpointInfo.EndpointKind kind = EndpointInfo.ParseKind(name);
-                if (kind == EndpointInfo.EndpointKind.Fallback)
+                if (kind == EndpointInfo.EndpointKind.Wired)
                 {
                     RegistryConfig.AddressMode = SetupTool.eSpecifiedType.Wired;
                     RegistryConfig.IpAddress = IPAddress.None;
                     reload = true;
                 }
-                else if (kind == EndpointInfo.EndpointKind.Extended)
+                else if (kind == EndpointInfo.EndpointKind.Wireless)
                 {
                     RegistryConfig.AddressMode = SetupTool.eSpecifiedType.Wireless;
                     RegistryConfig.IpAddress = IPAddress.None;
                     reload = true;
                 }
-                else if (kind == EndpointInfo.EndpointKind.Alternate)
+                else if (kind == EndpointInfo.EndpointKind.VPN)
                 {
                     RegistryConfig.AddressMode = SetupTool.eSpecifiedType.VPN;
                     RegistryConfig.IpAddress = IPAddress.None;
