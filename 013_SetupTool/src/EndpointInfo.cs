@@ -16,7 +16,7 @@ internal class EndpointInfo
     public EndpointKind Kind;
     public int Revision;
     public IPAddress Address;
-    public IPAddress FallbackAddress;
+    public IPAddress Netmask;
 
     public EndpointInfo(string description, EndpointKind kind, int index, IPAddress address, IPAddress netmask)
     {
@@ -24,7 +24,7 @@ internal class EndpointInfo
         Kind = kind;
         Revision = index;
         Address = address;
-        FallbackAddress = netmask ?? IPAddress.Any;
+        Netmask = netmask ?? IPAddress.Any;
     }
 
     public string GetShortDescription()

@@ -157,7 +157,7 @@ internal class ResultsGrid
                         Rowb.Value = itm.Revision.ToString();
                         Rowc.Value = itm.GetKindLabel();
                         Rowd.Value = itm.Address.ToString();
-                        string netmask = itm.FallbackAddress.ToString();
+                        string netmask = itm.Netmask.ToString();
                         rowe.Value = netmask;
                     }
                     catch (Exception Exc)
