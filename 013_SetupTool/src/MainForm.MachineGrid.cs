@@ -176,7 +176,7 @@ public partial class MainForm : Form
             if (File.Exists(strFile))
                 xmlDoc.Load(strFile);
             else
-                xmlDoc.LoadXml(sharedTitle);
+                xmlDoc.LoadXml(emptyMachineListXml);
 
             XmlNodeList xmlNodeList = xmlDoc.DocumentElement.SelectNodes(ScopeNames.DecodeText("", dk));
             intRows = 0;

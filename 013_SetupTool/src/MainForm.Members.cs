@@ -18,7 +18,7 @@ public partial class MainForm : Form
     private bool ipSpecified;
     private string lastArgument = "";
     private string BasePath = Application.StartupPath;
-    private string sharedTitle = "<Machines />";
+    private string emptyMachineListXml = "<Machines />";
     private string dateFormat = "yyyy-MM-dd HH:mm:ss";
     private EndpointList adapterList = new EndpointList();
     private ArrayList adapters = new ArrayList();
