@@ -6,7 +6,7 @@ public static class SystemInfo
 {
     private static readonly string RegPathVersion = "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion";
     private static readonly string RegPathEntryBuildBranch = "BuildBranch";
-    private static string processorArchitecture = null;
+    private static string buildBranch = null;
     private static string strRoot = "Operating System Unknown";
 
     //--------------------------------------------------------------------------------
@@ -33,15 +33,15 @@ public static class SystemInfo
     //--------------------------------------------------------------------------------
     // Registry value detection
     //--------------------------------------------------------------------------------
-    private static string GetRegistryProcessorArchitecture(RegistryView aRegistryView)
+    private static string GetRegistryBuildBranch(RegistryView aRegistryView)
     {
         RegistryKey localMachineX64View = null;
         RegistryKey ntCurrentVersion = null;
-        string tmpProcessorArchitecture = null;
+        string tmpBuildBranch = null;
 
         if (!Environment.Is64BitOperatingSystem && aRegistryView == RegistryView.Registry64)
         {
-            return tmpProcessorArchitecture;
+            return tmpBuildBranch;
         }
 
         try
@@ -56,17 +56,17 @@ public static class SystemInfo
                 ntCurrentVersion = localMachineX64View.OpenSubKey(RegPathVersion);
                 if (ntCurrentVersion != null)
                 {
-                    tmpProcessorArchitecture = ((string)ntCurrentVersion.GetValue(RegPathEntryBuildBranch));
-                    if (tmpProcessorArchitecture != null)
+                    tmpBuildBranch = ((string)ntCurrentVersion.GetValue(RegPathEntryBuildBranch));
+                    if (tmpBuildBranch != null)
                     {
-                        tmpProcessorArchitecture = tmpProcessorArchitecture.Trim();
+                        tmpBuildBranch = tmpBuildBranch.Trim();
                     }
                 }
             }
         }
         catch
         {
-            tmpProcessorArchitecture = null;
+            tmpBuildBranch = null;
         }
         finally
         {
@@ -76,32 +76,32 @@ public static class SystemInfo
             }
         }
 
-        return tmpProcessorArchitecture;
+        return tmpBuildBranch;
     }
 
     public static string GetRegistryValue()
     {
-        if (string.IsNullOrEmpty(processorArchitecture))
+        if (string.IsNullOrEmpty(buildBranch))
         {
             string retVal = "";
 
             if (IsRegistryAvailable())
             {
-                retVal = GetRegistryProcessorArchitecture(RegistryView.Registry64);
+                retVal = GetRegistryBuildBranch(RegistryView.Registry64);
 
                 if (string.IsNullOrEmpty(retVal))
                 {
-                    retVal = GetRegistryProcessorArchitecture(RegistryView.Registry32);
+                    retVal = GetRegistryBuildBranch(RegistryView.Registry32);
                 }
 
                 if (!string.IsNullOrEmpty(retVal))
                 {
-                    processorArchitecture = retVal;
+                    buildBranch = retVal;
                 }
             }
         }
 
-        return processorArchitecture;
+        return buildBranch;
     }
 
     public static string GetWindowsName()
