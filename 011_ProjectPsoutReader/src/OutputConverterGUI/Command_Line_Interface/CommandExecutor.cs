@@ -179,7 +179,7 @@ namespace OutputConverterGUI.Command_Line_Interface
 
             if (Destination == null)
             {
-                Program.AttachConsole(-1); //Firing a destination exception after the export level has already been tripped requires we reattach the console to continue work.
+                Program.AttachConsole(Program.ATTACH_PARENT_PROCESS); //Firing a destination exception after the export level has already been tripped requires we reattach the console to continue work.
                 throw new DestinationNotSelectedException();
             }
 

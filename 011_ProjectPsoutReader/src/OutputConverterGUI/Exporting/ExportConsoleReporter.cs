@@ -24,7 +24,7 @@ namespace OutputConverterGUI.Exporting
 			Timer.Elapsed += timer_Elapsed;
 		}
 
-		public void AttachConsole() => Program.AttachConsole(-1);
+		public void AttachConsole() => Program.AttachConsole(Program.ATTACH_PARENT_PROCESS);
 
 		private void timer_Elapsed(object sender, ElapsedEventArgs e)
 		{

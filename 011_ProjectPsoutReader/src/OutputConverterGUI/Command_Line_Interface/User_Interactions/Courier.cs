@@ -13,7 +13,7 @@ namespace OutputConverterGUI.Command_Line_Interface.User_Interactions
 
         internal Courier()
         {
-            Program.AttachConsole(-1);
+            Program.AttachConsole(Program.ATTACH_PARENT_PROCESS);
             HelpPrinter = new InformationPrinter();
         }
 
