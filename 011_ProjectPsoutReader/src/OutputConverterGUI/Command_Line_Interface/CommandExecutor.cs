@@ -58,7 +58,7 @@ namespace OutputConverterGUI.Command_Line_Interface
 
         private IIndexSelector oSelector = new IndexSelector();
 
-        private PathTraverser traverser = new PathTraverser("d ", "n ", "i ", "id ");
+        private PathTraverser traverser = new PathTraverser(Commands.PATH_DESCRIPTION_SIGNAL, Commands.PATH_NAME_SIGNAL, Commands.PATH_INDEX_SIGNAL, Commands.PATH_ID_SIGNAL);
 
         private TimeSpan oReportInterval { get; set; } = DEFAULT_INTERVAL;
                #endregion misc
