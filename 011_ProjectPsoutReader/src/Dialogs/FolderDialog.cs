@@ -124,33 +124,33 @@ namespace Dialogs
 			}
 			return 0;
 		}
-		private static void OnBeforeVistaDialog(System.Windows.Forms.OpenFileDialog dlg, object dlg2)
+		private static void OnBeforeVistaDialog(System.Windows.Forms.OpenFileDialog dlg, object vistaDialog)
 		{
 			if (FolderDialog.oOnBeforeVistaDialog != null)
 			{
-				FolderDialog.oOnBeforeVistaDialog.Invoke(dlg, new object[] { dlg2 });
+				FolderDialog.oOnBeforeVistaDialog.Invoke(dlg, new object[] { vistaDialog });
 			}
 		}
 		private static uint Advise(object dlg, object events)
 		{
 			if (FolderDialog.oAdvise != null)
 			{
-				uint num = 0;
+				uint cookie = 0;
 				object[] array = new object[]
 				{
 					events,
-					num
+					cookie
 				};
 				FolderDialog.oAdvise.Invoke(dlg, array);
 				return (uint)array[1];
 			}
 			return 0;
 		}
-		private static void Unadvise(object dlg, uint num)
+		private static void Unadvise(object dlg, uint cookie)
 		{
 			if (FolderDialog.oUnadvise != null)
 			{
-				FolderDialog.oUnadvise.Invoke(dlg, new object[] { num });
+				FolderDialog.oUnadvise.Invoke(dlg, new object[] { cookie });
 			}
 		} 
 		private static System.Windows.Forms.DialogResult Show(object dlg)
@@ -252,7 +252,7 @@ namespace Dialogs
 				options |= FolderDialog.FOS_PICKFOLDERS;
 				FolderDialog.SetOptions(dialog, options);
 				object objEvents = FolderDialog.Create(FolderDialog.oDialogEventTypes, oOpenFileDialog);
-				uint num2 = FolderDialog.Advise(dialog, objEvents);
+				uint cookie = FolderDialog.Advise(dialog, objEvents);
 				System.Windows.Forms.DialogResult result = DialogResult.None;
 				try
 				{
@@ -260,7 +260,7 @@ namespace Dialogs
 				}
 				finally
 				{
-					FolderDialog.Unadvise(dialog, num2);
+					FolderDialog.Unadvise(dialog, cookie);
 					GC.KeepAlive(objEvents);
 				}
 				return result;
