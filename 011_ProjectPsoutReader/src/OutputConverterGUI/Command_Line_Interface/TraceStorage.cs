@@ -7,8 +7,8 @@ using CurveFileNet;
 
 using OutputConverterGUI.Interleaving;
 
-using I = OutputConverterGUI.Properties.FileNameFormatting;
-using Console = OutputConverterGUI.Properties.ConsoleResources;
+using FileNameFormatting = OutputConverterGUI.Properties.FileNameFormatting;
+using ConsoleResources = OutputConverterGUI.Properties.ConsoleResources;
 
 namespace OutputConverterGUI.Command_Line_Interface
 {
@@ -132,7 +132,7 @@ namespace OutputConverterGUI.Command_Line_Interface
                     string description = desc;
 
                     for (int k = 2; k < MAX_RENAMES && tdesc.ContainsKey(description); k++)
-                        description = desc + string.Format(Console.sDuplicateRenaming, k);
+                        description = desc + string.Format(ConsoleResources.sDuplicateRenaming, k);
 
                     tdesc.Add(description, i);
                     tid.Add(id, i);

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Linq;
 
-using I = OutputConverterGUI.Properties.FileNameFormatting;
+using FileNameFormatting = OutputConverterGUI.Properties.FileNameFormatting;
 using Progress = OutputConverterGUI.Properties.ExportProgress;
 using Resources = OutputConverterGUI.Properties.Resources;
 using SysIO = System.IO;

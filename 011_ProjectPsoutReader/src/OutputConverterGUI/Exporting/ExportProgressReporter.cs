@@ -1,7 +1,7 @@
 using System;
 using System.Timers;
 
-using P = OutputConverterGUI.Properties.ExportProgress;
+using ExportProgress = OutputConverterGUI.Properties.ExportProgress;
 
 namespace OutputConverterGUI.Exporting
 {
@@ -13,7 +13,7 @@ namespace OutputConverterGUI.Exporting
     internal class ExportProgressReporter : ExportConsoleReporter
     {
         #region Private Fields
-        private string ReportRead = P.sReading, ReportWrite = P.sWriting;
+        private string ReportRead = ExportProgress.sReading, ReportWrite = ExportProgress.sWriting;
 
         private int BarIncrement = -1;
         #endregion Private Fields

@@ -10,7 +10,7 @@ using OutputConverterGUI.Interleaving;
 
 using CurveFileNet;
 
-using I = OutputConverterGUI.Properties.FileNameFormatting;
+using FileNameFormatting = OutputConverterGUI.Properties.FileNameFormatting;
 using Resources = OutputConverterGUI.Properties.Resources;
 
 namespace OutputConverterGUI.Exporting
@@ -149,7 +149,7 @@ namespace OutputConverterGUI.Exporting
         #region File Stream Helpers
         private static Stream OutStream(OUTExportData export, int number)
         {
-            string file_name = string.Format(I.Out, export.NamingScheme, Convert.ToString(number + 1).PadLeft(2, '0'));
+            string file_name = string.Format(FileNameFormatting.Out, export.NamingScheme, Convert.ToString(number + 1).PadLeft(2, '0'));
             return new FileStream(Path.Combine(export.Destination, file_name), FileMode.Create, FileAccess.Write, FileShare.None, BUFFER_SIZE);
         }
         #endregion
