@@ -58,12 +58,12 @@ namespace OutputConverterGUI.Exporting
             try
             {
                 IsExporting = true;
-                ExporterOUT psout = new ExporterOUT(export.Traces.Count());
+                ExporterOUT exporter_out = new ExporterOUT(export.Traces.Count());
 
-                ExportProgressReporter reporter = new ExportProgressReporter(psout, progress, progress_bar, bar_maximum);
+                ExportProgressReporter reporter = new ExportProgressReporter(exporter_out, progress, progress_bar, bar_maximum);
 
                 await Task.Run(() => ExporterINF.Export(export));
-                await Task.Run(async () => await psout.Export(export, mutex, token));
+                await Task.Run(async () => await exporter_out.Export(export, mutex, token));
 
                 if (token.IsCancellationRequested)
                 {
@@ -73,7 +73,7 @@ namespace OutputConverterGUI.Exporting
                 else
                 {
                     progress_bar.Report(bar_maximum);
-                    progress.Report(string.Format(Progress.sComplete, psout.TotalTraces));
+                    progress.Report(string.Format(Progress.sComplete, exporter_out.TotalTraces));
                 }
             }
             catch (Exception e) when (!ExceptionHandler.IsCritical(e))
