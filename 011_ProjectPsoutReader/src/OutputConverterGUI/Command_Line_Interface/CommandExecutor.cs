@@ -186,7 +186,6 @@ namespace OutputConverterGUI.Command_Line_Interface
             if (!TraceStorage.NothingToExport)
             {
                 TraceStorage.TryMarkForExportByIndex(0); //add domain trace
-                TraceInterleaver interleaver = TraceStorage.InterleaverData as TraceInterleaver;
                 
                 var export_these = TraceStorage.GetMarkedTraces();
                 

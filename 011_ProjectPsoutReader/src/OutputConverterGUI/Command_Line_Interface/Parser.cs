@@ -170,9 +170,8 @@ namespace OutputConverterGUI.Command_Line_Interface
         [CommandLine(Commands.EXPORT_SWITCH, CommandLineType.None)]
         private static void ExportSwitch()
         {
-            CommandExecutor executor = oCommandExecutor;
-            executor.startExport();
-            interactor.StatusExportComplete(executor.MarkedCount, executor.FilePath, executor.Destination);
+            oCommandExecutor.startExport();
+            interactor.StatusExportComplete(oCommandExecutor.MarkedCount, oCommandExecutor.FilePath, oCommandExecutor.Destination);
         }
 
         [CommandLine(Commands.EXPORT_ALL_SWITCH, CommandLineType.None)]
@@ -258,8 +257,7 @@ namespace OutputConverterGUI.Command_Line_Interface
             try
             {
                 double seconds = TryIntParse(arg);
-                TimeSpan parsed = TimeSpan.FromSeconds(seconds);
-                return parsed;
+                return TimeSpan.FromSeconds(seconds);
             }
             catch(OverflowException)
             {
