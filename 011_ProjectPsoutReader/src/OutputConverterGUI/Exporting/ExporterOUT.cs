@@ -46,13 +46,13 @@ namespace OutputConverterGUI.Exporting
 
         private static List<Trace> MakeTraceBatch(OUTExportData export, ref int n)
         {
-            int x = n < (export.BatchSize * MAX_FILE_COUNT) - 1 ? export.BatchSize + 1 : MAX_TRACE_BATCH;
+            int batch_limit = n < (export.BatchSize * MAX_FILE_COUNT) - 1 ? export.BatchSize + 1 : MAX_TRACE_BATCH;
 
             List<Trace> traces = new List<Trace>();
             if (export.Domain != null) traces.Add(export.Domain);
 
             int total_traces = export.Traces.Count();
-            while (n < total_traces && traces.Count < x)
+            while (n < total_traces && traces.Count < batch_limit)
             {
                 Trace trace = export.Traces[n];
                 if (export.Domain == null || trace.GetID() != export.Domain.GetID()) traces.Add(trace);
