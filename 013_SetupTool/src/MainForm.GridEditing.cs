@@ -95,7 +95,7 @@ public partial class MainForm : Form
         }
         catch (Exception ex)
         {
-            ShowValue(null, ex.Message);
+            ShowError(null, ex.Message);
         }
     }
 
@@ -125,7 +125,7 @@ public partial class MainForm : Form
         }
         catch (Exception ex)
         {
-            ShowValue(null, ScopeNames.DecodeText("", 17) + ex.Message);
+            ShowError(null, ScopeNames.DecodeText("", 17) + ex.Message);
         }
     }
 
@@ -147,7 +147,7 @@ public partial class MainForm : Form
         }
         catch (Exception ex)
         {
-            ShowValue(null, ScopeNames.DecodeText("", 7) + ex.Message);
+            ShowError(null, ScopeNames.DecodeText("", 7) + ex.Message);
         }
     }
 }

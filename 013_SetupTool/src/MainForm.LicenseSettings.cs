@@ -110,7 +110,7 @@ public partial class MainForm : Form
         }
         catch (Exception ee)
         {
-            ShowValue(null, ee.Message);
+            ShowError(null, ee.Message);
         }
 	}
 
@@ -152,7 +152,7 @@ public partial class MainForm : Form
         }
         catch (Exception ee)
         {
-            ShowValue(null, ee.Message);
+            ShowError(null, ee.Message);
         }
     }
     #endregion

@@ -35,7 +35,7 @@ public partial class MainForm : Form
         }
         catch (Exception ex)
         {
-            ShowValue(null, ScopeNames.DecodeText("", 0) + ex.Message);
+            ShowError(null, ScopeNames.DecodeText("", 0) + ex.Message);
         }
     }
 
@@ -80,7 +80,7 @@ public partial class MainForm : Form
         }
         catch (Exception ex)
         {
-            ShowValue(null, ScopeNames.DecodeText("", 11) + ex.Message);
+            ShowError(null, ScopeNames.DecodeText("", 11) + ex.Message);
         }
     }
 
@@ -207,9 +207,9 @@ public partial class MainForm : Form
         }
         catch (Exception ex)
         {
-            ShowValue(null, ScopeNames.DecodeText("", dk));
-            ShowValue(null, ScopeNames.DecodeText("", dk) + CacheFilePath());
-            ShowValue(null, ex.Message);
+            ShowError(null, ScopeNames.DecodeText("", dk));
+            ShowError(null, ScopeNames.DecodeText("", dk) + CacheFilePath());
+            ShowError(null, ex.Message);
         }
     }
 }

@@ -166,7 +166,7 @@ public partial class MainForm : Form
 		}
 		catch (Exception ex)
 		{
-			ShowValue(null, ex.Message);
+			ShowError(null, ex.Message);
 		}
 	}
 	#endregion

@@ -23,7 +23,7 @@ public partial class MainForm : Form
         NotifyChanged(new StatusMessage(MessageKind.Information, text));
     }
 
-    private static void ShowValue(object content, string text)
+    private static void ShowError(object content, string text)
     {
         NotifyChanged(new StatusMessage(content, MessageKind.Error, text));
     }

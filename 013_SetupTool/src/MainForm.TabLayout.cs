@@ -292,7 +292,7 @@ public partial class MainForm : Form
         }
         catch (Exception ex) 
         {
-            ShowValue(null, ex.Message);
+            ShowError(null, ex.Message);
         }
     }
 

@@ -55,7 +55,7 @@ public partial class MainForm : Form
 		}
 		catch (Exception ex)
 		{
-			ShowValue(null, ex.Message);
+			ShowError(null, ex.Message);
 		}
 	}
 	
@@ -74,7 +74,7 @@ public partial class MainForm : Form
 		}
 		catch (Exception ex)
 		{
-			ShowValue(null, ex.Message);
+			ShowError(null, ex.Message);
 		}
 	}
 	
