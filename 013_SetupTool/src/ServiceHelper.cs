@@ -28,13 +28,13 @@ public static class ServiceHelper
     /// </summary>
     /// <param name="serviceName">The name of the service.</param>
     /// <param name="displayName">The name used in messages.</param>
-    /// <param name="ignoreFailures">Whether to show the outcome in a message box.</param>
-    public static ControlResult RestartService(string serviceName, string displayName, bool ignoreFailures)
+    /// <param name="showMessages">Whether to show the outcome in a message box.</param>
+    public static ControlResult RestartService(string serviceName, string displayName, bool showMessages)
     {
-        return RestartService(serviceName, displayName, true, ignoreFailures);
+        return RestartService(serviceName, displayName, true, showMessages);
     }
 
-    private static ControlResult RestartService(string serviceName, string displayName, bool isRestart, bool ignoreFailures)
+    private static ControlResult RestartService(string serviceName, string displayName, bool isRestart, bool showMessages)
     {
         ServiceController controller;
         ControlResult result;
@@ -69,7 +69,7 @@ public static class ServiceHelper
             message = "Service: " + displayName + " started.";
             LogInfo(message);
 
-            if (ignoreFailures)
+            if (showMessages)
             {
                 MessageBox.Show(message, "", MessageBoxButtons.OK);
             }
@@ -86,7 +86,7 @@ public static class ServiceHelper
                 if (ex.InnerException.Message != null) LogException(null, DetailPrefix + ex.InnerException.Message);
             }
 
-            if (ignoreFailures)
+            if (showMessages)
             {
                 message = "Error during WaitForServiceRunningState: " + displayName;
                 message = message + "\n\r" + "Details: " + ex.Message;
