@@ -162,8 +162,7 @@ namespace XmlFormManager
                 {
                     if (read_only.IsReadOnly.ToString() == "False")
                     {
-                        object setterAccess = itm.GetValue(this, null);
-                        DefaultValues[itm] = (object)setterAccess;
+                        DefaultValues[itm] = itm.GetValue(this, null);
                     }
                 }
             }
@@ -173,7 +172,7 @@ namespace XmlFormManager
         protected void ResetPropertyValue(string name)
         {
             PropertyInfo itm = GetType().GetProperty(name);
-            if (itm != (PropertyInfo)null)
+            if (itm != null)
             {
                 if (DefaultValues.ContainsKey(itm))
                 {
@@ -209,7 +208,7 @@ namespace XmlFormManager
         protected bool HasPropertyChanged(string name)
         {
             PropertyInfo itm = GetType().GetProperty(name);
-            if (itm != (PropertyInfo)null)
+            if (itm != null)
             {
                 object setterAccess = itm.GetValue(this, null);
                 if (DefaultValues.ContainsKey(itm))
@@ -230,7 +229,7 @@ namespace XmlFormManager
         protected bool GetDefaultValue(string name, ref object value)
         {
             PropertyInfo itm = GetType().GetProperty(name);
-            if (itm != (PropertyInfo)null)
+            if (itm != null)
             {
                 if (DefaultValues.ContainsKey(itm))
                 {
