@@ -1752,7 +1752,7 @@ namespace XmlFormManager
 
         if (oUserForm.Parameter != null)
         {
-          SelectObject((XmlPeerWriter)oUserForm.Parameter);
+          SelectObject(oUserForm.Parameter);
         }
       } catch (Exception exp) {
         if (exp.IsCritical()) { throw; }
