@@ -39,7 +39,7 @@ namespace XmlFormManager
             if (node != null  && !(string.IsNullOrEmpty(sRawValue) || sRawValue.Contains("[")) && !string.IsNullOrEmpty(sUnit))
             {
                 string sFormatted = string.Format("{0} [{1}]", sRawValue, sUnit);
-                (node as XmlElement).SetAttribute("value", sFormatted);
+                node.SetAttribute("value", sFormatted);
             }
 
             return node;
