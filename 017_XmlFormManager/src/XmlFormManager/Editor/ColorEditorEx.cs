@@ -75,7 +75,7 @@ namespace XmlFormManager.Editor
                         }
                         else
                         {
-                            value = Color.FromArgb((int)255, (Color)colorUI.Value);
+                            value = Color.FromArgb(255, (Color)colorUI.Value);
                         }
                     }
                     colorUI.End();
