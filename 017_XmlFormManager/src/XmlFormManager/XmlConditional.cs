@@ -26,8 +26,7 @@ namespace XmlFormManager
         /// <returns></returns>
         new public static XmlElement CreateXml(XmlDocument doc, string name, Type type)
         {
-            XmlElement xEntry = XmlParameterWriter.CreateXml(doc, "CData", type, "0");
-            return xEntry;
+            return XmlParameterWriter.CreateXml(doc, "CData", type, "0");
         }
         #endregion
         #region Functions
