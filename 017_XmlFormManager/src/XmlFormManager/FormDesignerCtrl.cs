@@ -898,7 +898,7 @@ namespace XmlFormManager
         } else {
           int idx    = oUserForm.Category.Index;
           int cnt    = XmlForm.CategoryCount;
-          int maxCat = 1024;
+          int maxCat = XmlFormWriter.iMaxCategory;
           int level  = oUserForm.Category.Level;
           int prlvl  = (idx == 0)  ? -1 : XmlForm.Categories[idx-1].Level;
         
