@@ -10,39 +10,39 @@ public partial class AppConfiguration : ReportBase
 
 	private void ReportDirectory(string label, string value, IMessage message, bool allowMultiple)
 	{
-		ReportBase.f(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 0) + value);
+		ReportBase.WriteLine(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 0) + value);
 		string[] parts = PathSplitter.c(value);
 		if (value == null)
 		{
-			ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			ReportBase.WriteEntry(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
 			return;
 		}
 		if (string.IsNullOrEmpty(value))
 		{
-			ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			ReportBase.WriteEntry(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
 			return;
 		}
 		if (parts.Length == 0)
 		{
-			ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			ReportBase.WriteEntry(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
 			return;
 		}
 		if (parts.Length > 1 && !allowMultiple)
 		{
-			ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			ReportBase.WriteEntry(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
 			return;
 		}
 		for (int i = 0; i < parts.Length; i++)
 		{
 			string text = parts[i];
-			ReportBase.f(ReportBase.ty + text);
+			ReportBase.WriteLine(ReportBase.ty + text);
 			if (Directory.Exists(text))
 			{
-				ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 0));
+				ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 0));
 			}
 			else
 			{
-				ReportBase.a(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+				ReportBase.WriteEntry(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
 			}
 		}
 	}
@@ -52,12 +52,12 @@ public partial class AppConfiguration : ReportBase
 		int num = 13;
 		if (RegistryScanner6.ScanX86Entries() && this.IsCompatible())
 		{
-			ReportBase.a(Reporter.a(new VariableSetter(target, name, value, mode)), ReportBase.tz + TimestampForm.DecodeString("", num));
+			ReportBase.WriteEntry(Reporter.a(new VariableSetter(target, name, value, mode)), ReportBase.tz + TimestampForm.DecodeString("", num));
 			return;
 		}
 		if (RegistryScanner6.ScanWowEntries())
 		{
-			ReportBase.b(Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", num))), ReportBase.tz + TimestampForm.DecodeString("", num));
+			ReportBase.WriteError(Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", num))), ReportBase.tz + TimestampForm.DecodeString("", num));
 		}
 	}
 

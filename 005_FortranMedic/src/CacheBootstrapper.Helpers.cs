@@ -171,16 +171,16 @@ public partial class CacheBootstrapper : ReportBase
     protected static void Report(bool success, string message)
     {
       if (success)
-        ReportBase.f(message);
+        ReportBase.WriteLine(message);
       else
-        ReportBase.c(message);
+        ReportBase.WriteWarning(message);
     }
 
     protected static void Notify(bool success, string message)
     {
       if (success)
-        ReportBase.b(message);
+        ReportBase.WriteDetail(message);
       else
-        ReportBase.c(message);
+        ReportBase.WriteWarning(message);
     }
 }

@@ -57,13 +57,13 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 				IPAddress ipAddress = array[index];
 				if (ipAddress.AddressFamily == AddressFamily.InterNetwork)
 				{
-					ReportBase.f(string.Format(TimestampForm.DecodeString("", 12), ReportBase.tz, host, ipAddress.ToString()));
+					ReportBase.WriteLine(string.Format(TimestampForm.DecodeString("", 12), ReportBase.tz, host, ipAddress.ToString()));
 				}
 			}
 		}
 		catch (Exception ex)
 		{
-			ReportBase.c(string.Format(TimestampForm.DecodeString("", 12), ReportBase.tz, host, ex.Message));
+			ReportBase.WriteWarning(string.Format(TimestampForm.DecodeString("", 12), ReportBase.tz, host, ex.Message));
 		}
 	}
 
@@ -218,14 +218,14 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		try
 		{
 			int count = FirewallRuleRegistry.TryCountRules();
-			ReportBase.f(string.Format(TimestampForm.DecodeString("", 15), ReportBase.BasePrefix, count));
+			ReportBase.WriteLine(string.Format(TimestampForm.DecodeString("", 15), ReportBase.BasePrefix, count));
 			FirewallRuleRegistry.LoadRules();
 			CachedEntries = FirewallRuleRegistry.GetInboundRules();
 			CachedAliases = FirewallRuleRegistry.GetOutboundRules();
 		}
 		catch (Exception ex)
 		{
-			ReportBase.c(ReportBase.BasePrefix + ex.Message);
+			ReportBase.WriteWarning(ReportBase.BasePrefix + ex.Message);
 		}
 	}
 

@@ -10,24 +10,24 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 {
 	void WriteEntry(string section, string label, DirectoryState state, string detail)
 	{
-		ReportBase.f(section + label);
+		ReportBase.WriteLine(section + label);
 		if (state == default(DirectoryState))
 		{
-			ReportBase.f(section + ReportBase.BasePrefix + TimestampForm.DecodeString("", 8));
+			ReportBase.WriteLine(section + ReportBase.BasePrefix + TimestampForm.DecodeString("", 8));
 			return;
 		}
-		ReportBase.a(null, section + ReportBase.BasePrefix + TimestampForm.DecodeString("", 8));
+		ReportBase.WriteEntry(null, section + ReportBase.BasePrefix + TimestampForm.DecodeString("", 8));
 		if (state == DirectoryState.cl)
 		{
-			ReportBase.a(Reporter.a(new TextMessage(TimestampForm.DecodeString("", 8))), section + ReportBase.ty + CodeResolver.BuildMessage(state));
+			ReportBase.WriteEntry(Reporter.a(new TextMessage(TimestampForm.DecodeString("", 8))), section + ReportBase.ty + CodeResolver.BuildMessage(state));
 		}
 		else
 		{
-			ReportBase.a(null, section + ReportBase.ty + CodeResolver.BuildMessage(state));
+			ReportBase.WriteEntry(null, section + ReportBase.ty + CodeResolver.BuildMessage(state));
 		}
 		if (!String.IsNullOrEmpty(detail))
 		{
-			ReportBase.a(null, section + ReportBase.ty + detail);
+			ReportBase.WriteEntry(null, section + ReportBase.ty + detail);
 		}
 	}
 
@@ -59,28 +59,28 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 	{
 		if (userName == null)
 		{
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
 			return;
 		}
-		ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 10) + userName);
+		ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10) + userName);
 		if (credentials == null)
 		{
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
 			return;
 		}
 		else if (credentials == CredentialCache.DefaultCredentials)
 		{
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
 			return;
 		}
 		else if (credentials == CredentialCache.DefaultNetworkCredentials)
 		{
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
 			return;
 		}
 		else
 		{
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
 			return;
 		}
 	}

@@ -40,32 +40,32 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline {
 		if (!(bothEmpty | primaryMissingSuffix | primaryHasMarker | secondaryMissingSuffix | secondaryHasMarker)) {
 			return;
 		}
-		ReportBase.d();
-		ReportBase.f(ReportBase.BasePrefix + baseName);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteLine(ReportBase.BasePrefix + baseName);
 		if (bothEmpty) {
-			ReportBase.a(combinedId, ReportBase.ty + TimestampForm.DecodeString("", stringKey));
+			ReportBase.WriteEntry(combinedId, ReportBase.ty + TimestampForm.DecodeString("", stringKey));
 			return;
 		}
 		if (primaryMissingSuffix | primaryHasMarker) {
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", stringKey) + primaryValue);
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", stringKey) + primaryValue);
 			if (primaryMissingSuffix & primaryHasMarker) {
-				ReportBase.a(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+				ReportBase.WriteEntry(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
 			} else if (primaryMissingSuffix) {
-				ReportBase.a(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+				ReportBase.WriteEntry(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
 			} else {
-				ReportBase.a(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+				ReportBase.WriteEntry(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
 			}
 		}
 		if (!(secondaryMissingSuffix | secondaryHasMarker)) {
 			return;
 		}
-		ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", stringKey) + secondaryValue);
+		ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", stringKey) + secondaryValue);
 		if (secondaryMissingSuffix & secondaryHasMarker) {
-			ReportBase.a(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			ReportBase.WriteEntry(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
 		} else if (secondaryMissingSuffix) {
-			ReportBase.a(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			ReportBase.WriteEntry(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
 		} else {
-			ReportBase.a(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			ReportBase.WriteEntry(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
 		}
 	}
 }

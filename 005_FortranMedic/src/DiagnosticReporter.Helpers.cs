@@ -12,20 +12,20 @@ public partial class DiagnosticReporter : ReportBase, IPipeline
     {
         if (condition)
         {
-            ReportBase.f(message);
+            ReportBase.WriteLine(message);
             return;
         }
-        ReportBase.c(message);
+        ReportBase.WriteWarning(message);
     }
 
     protected static void LogDetail(bool condition, string message)
     {
         if (condition)
         {
-            ReportBase.b(message);
+            ReportBase.WriteDetail(message);
             return;
         }
-        ReportBase.c(message);
+        ReportBase.WriteWarning(message);
     }
 
     private static string LookupToken(int code)

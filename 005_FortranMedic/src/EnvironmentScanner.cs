@@ -108,7 +108,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
     public override void RunFirst()
     {
-        ReportBase.f(TimestampForm.DecodeString("", 13));
+        ReportBase.WriteLine(TimestampForm.DecodeString("", 13));
         try
         {
             this.environmentEntryCount = 0;
@@ -410,108 +410,108 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 return;
             }
 
-            ReportBase.d();
+            ReportBase.WriteBlankLine();
             if (string.IsNullOrEmpty(this.DetectedVersion))
             {
-                ReportBase.a(TimestampForm.DecodeString("", 2), true);
+                ReportBase.WriteHeading(TimestampForm.DecodeString("", 2), true);
             }
             else if (string.Compare(this.DetectedVersion, TimestampForm.DecodeString("", 2), true) >= 0)
             {
-                ReportBase.a(TimestampForm.DecodeString("", 2) + this.DetectedVersion + TimestampForm.DecodeString("", 2), true);
+                ReportBase.WriteHeading(TimestampForm.DecodeString("", 2) + this.DetectedVersion + TimestampForm.DecodeString("", 2), true);
             }
             else
             {
-                ReportBase.a(TimestampForm.DecodeString("", 2) + this.DetectedVersion + TimestampForm.DecodeString("", 2), true);
+                ReportBase.WriteHeading(TimestampForm.DecodeString("", 2) + this.DetectedVersion + TimestampForm.DecodeString("", 2), true);
             }
 
-            ReportBase.d();
-            ReportBase.f(TimestampForm.DecodeString("", 2));
+            ReportBase.WriteBlankLine();
+            ReportBase.WriteLine(TimestampForm.DecodeString("", 2));
 
             if (this.primaryEnvironmentPaths != null && this.primaryEnvironmentPaths.Length != 0)
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.primaryEnvironmentPaths.Length; index++)
                 {
-                    ReportBase.f(ReportBase.ty + this.primaryEnvironmentPaths[index]);
+                    ReportBase.WriteLine(ReportBase.ty + this.primaryEnvironmentPaths[index]);
                     if (Directory.Exists(this.primaryEnvironmentPaths[index]))
                     {
-                        ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                     else
                     {
-                        ReportBase.a((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
             else
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             }
 
-            ReportBase.d();
+            ReportBase.WriteBlankLine();
 
             if (this.secondaryEnvironmentPaths != null && this.secondaryEnvironmentPaths.Length != 0)
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.secondaryEnvironmentPaths.Length; index++)
                 {
-                    ReportBase.f(ReportBase.ty + this.secondaryEnvironmentPaths[index]);
+                    ReportBase.WriteLine(ReportBase.ty + this.secondaryEnvironmentPaths[index]);
                     if (Directory.Exists(this.secondaryEnvironmentPaths[index]))
                     {
-                        ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                     else
                     {
-                        ReportBase.a((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
             else
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             }
 
-            ReportBase.d();
+            ReportBase.WriteBlankLine();
 
             if (this.tertiaryEnvironmentPaths != null && this.tertiaryEnvironmentPaths.Length != 0)
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.tertiaryEnvironmentPaths.Length; index++)
                 {
-                    ReportBase.f(ReportBase.ty + this.tertiaryEnvironmentPaths[index]);
+                    ReportBase.WriteLine(ReportBase.ty + this.tertiaryEnvironmentPaths[index]);
                     if (Directory.Exists(this.tertiaryEnvironmentPaths[index]))
                     {
-                        ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                     else
                     {
-                        ReportBase.a((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
             else
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             }
 
-            ReportBase.d();
+            ReportBase.WriteBlankLine();
 
             if (!RegistryScanner6.ScanWowEntries() || RegistryScanner6.ScanX86Entries())
             {
-                ReportBase.f(ReportBase.k + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.k + TimestampForm.DecodeString("", 2));
             }
             else
             {
-                ReportBase.f(ReportBase.l + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.l + TimestampForm.DecodeString("", 2));
             }
 
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             foreach (string path in this.primaryExpectedPaths)
             {
-                ReportBase.f(ReportBase.ty + path);
+                ReportBase.WriteLine(ReportBase.ty + path);
                 if (this.d(this.primaryEnvironmentPaths, path))
                 {
-                    ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
@@ -520,21 +520,21 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
                 if (Directory.Exists(path))
                 {
-                    ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
-                    ReportBase.a((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
             }
 
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             foreach (string path in this.secondaryExpectedPaths)
             {
-                ReportBase.f(ReportBase.ty + path);
+                ReportBase.WriteLine(ReportBase.ty + path);
                 if (this.d(this.secondaryEnvironmentPaths, path))
                 {
-                    ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
@@ -543,21 +543,21 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
                 if (Directory.Exists(path))
                 {
-                    ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
-                    ReportBase.a((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
             }
 
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             foreach (string path in this.tertiaryExpectedPaths)
             {
-                ReportBase.f(ReportBase.ty + path);
+                ReportBase.WriteLine(ReportBase.ty + path);
                 if (this.d(this.tertiaryEnvironmentPaths, path))
                 {
-                    ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
@@ -566,25 +566,25 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
                 if (Directory.Exists(path))
                 {
-                    ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
-                    ReportBase.a((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
             }
 
-            ReportBase.d();
+            ReportBase.WriteBlankLine();
 
             ErrorCategory category;
             if (this.registryHits == 0 || this.registryHits == expectedRegistryHits)
             {
-                ReportBase.f(TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(TimestampForm.DecodeString("", 2));
                 category = ErrorCategory.Value0;
             }
             else
             {
-                ReportBase.b(TimestampForm.DecodeString("", 2) + this.registryHits.ToString() + TimestampForm.DecodeString("", 2) + expectedRegistryHits.ToString() + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteDetail(TimestampForm.DecodeString("", 2) + this.registryHits.ToString() + TimestampForm.DecodeString("", 2) + expectedRegistryHits.ToString() + TimestampForm.DecodeString("", 2));
                 category = ErrorCategory.Value7;
             }
 
@@ -592,14 +592,14 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (this.versionEntry != null)
             {
-                ReportBase.f(ReportBase.BasePrefix + this.versionEntry.Header + TimestampForm.DecodeString("", 2) + this.versionEntry.Body);
+                ReportBase.WriteLine(ReportBase.BasePrefix + this.versionEntry.Header + TimestampForm.DecodeString("", 2) + this.versionEntry.Body);
                 if (!string.IsNullOrEmpty(this.versionEntry.Footer))
                 {
-                    ReportBase.f(ReportBase.ty + this.versionEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.ty + this.versionEntry.Footer);
                 }
                 else
                 {
-                    ReportBase.a(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -607,14 +607,14 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (this.majorVersionEntry != null)
             {
-                ReportBase.f(ReportBase.BasePrefix + this.majorVersionEntry.Header + TimestampForm.DecodeString("", 2) + this.majorVersionEntry.Body);
+                ReportBase.WriteLine(ReportBase.BasePrefix + this.majorVersionEntry.Header + TimestampForm.DecodeString("", 2) + this.majorVersionEntry.Body);
                 if (!string.IsNullOrEmpty(this.majorVersionEntry.Footer))
                 {
-                    ReportBase.f(ReportBase.ty + this.majorVersionEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.ty + this.majorVersionEntry.Footer);
                 }
                 else
                 {
-                    ReportBase.a(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -622,14 +622,14 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (this.minorVersionEntry != null)
             {
-                ReportBase.f(ReportBase.BasePrefix + this.minorVersionEntry.Header + TimestampForm.DecodeString("", 2) + this.minorVersionEntry.Body);
+                ReportBase.WriteLine(ReportBase.BasePrefix + this.minorVersionEntry.Header + TimestampForm.DecodeString("", 2) + this.minorVersionEntry.Body);
                 if (!string.IsNullOrEmpty(this.minorVersionEntry.Footer))
                 {
-                    ReportBase.f(ReportBase.ty + this.minorVersionEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.ty + this.minorVersionEntry.Footer);
                 }
                 else
                 {
-                    ReportBase.a(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -637,14 +637,14 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (this.secondaryEntry != null)
             {
-                ReportBase.f(ReportBase.BasePrefix + this.secondaryEntry.Header + TimestampForm.DecodeString("", 2) + this.secondaryEntry.Body);
+                ReportBase.WriteLine(ReportBase.BasePrefix + this.secondaryEntry.Header + TimestampForm.DecodeString("", 2) + this.secondaryEntry.Body);
                 if (!string.IsNullOrEmpty(this.secondaryEntry.Footer))
                 {
-                    ReportBase.f(ReportBase.ty + this.secondaryEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.ty + this.secondaryEntry.Footer);
                 }
                 else
                 {
-                    ReportBase.a(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -652,22 +652,22 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (this.installFolderEntry != null)
             {
-                ReportBase.f(ReportBase.BasePrefix + this.installFolderEntry.Header + TimestampForm.DecodeString("", 2) + this.installFolderEntry.Body);
+                ReportBase.WriteLine(ReportBase.BasePrefix + this.installFolderEntry.Header + TimestampForm.DecodeString("", 2) + this.installFolderEntry.Body);
                 if (!string.IsNullOrEmpty(this.installFolderEntry.Footer))
                 {
-                    ReportBase.f(ReportBase.ty + this.installFolderEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.ty + this.installFolderEntry.Footer);
                     if (Directory.Exists(this.installFolderEntry.Footer))
                     {
-                        ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                     else
                     {
-                        ReportBase.a((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                 }
                 else
                 {
-                    ReportBase.a(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -675,48 +675,48 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (reportedCount == 0)
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             }
 
-            ReportBase.d();
-            ReportBase.f(TimestampForm.DecodeString("", 2));
+            ReportBase.WriteBlankLine();
+            ReportBase.WriteLine(TimestampForm.DecodeString("", 2));
 
             if (this.installFolderFiles != null && this.installFolderFiles.Length != 0)
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.installFolderFiles.Length; index++)
                 {
-                    ReportBase.f(ReportBase.ty + this.installFolderFiles[index]);
+                    ReportBase.WriteLine(ReportBase.ty + this.installFolderFiles[index]);
                 }
             }
             else
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             }
 
-            ReportBase.d();
+            ReportBase.WriteBlankLine();
 
             if (this.expectedFolderFiles != null && this.expectedFolderFiles.Length != 0)
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.expectedFolderFiles.Length; index++)
                 {
-                    ReportBase.f(ReportBase.ty + this.expectedFolderFiles[index]);
+                    ReportBase.WriteLine(ReportBase.ty + this.expectedFolderFiles[index]);
                 }
             }
             else
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             }
 
             if (this.reportEntries != null && this.reportEntries.Count() > 0)
             {
-                ReportBase.d();
-                ReportBase.a((object)null, ReportBase.tx + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteBlankLine();
+                ReportBase.WriteEntry((object)null, ReportBase.tx + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.reportEntries.Count(); index++)
                 {
                     CacheEntry entry = (CacheEntry)this.reportEntries.Items()[index];
-                    ReportBase.a(entry.Value(), entry.Key());
+                    ReportBase.WriteEntry(entry.Value(), entry.Key());
                 }
             }
         }
@@ -729,11 +729,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
     {
         if (RegistryScanner6.ScanX86Entries())
         {
-            ReportBase.a((object)Reporter.a(new VariableSetter(target, variableName, variableValue, mode)), ReportBase.tz + TimestampForm.DecodeString("", 18));
+            ReportBase.WriteEntry((object)Reporter.a(new VariableSetter(target, variableName, variableValue, mode)), ReportBase.tz + TimestampForm.DecodeString("", 18));
         }
         else if (RegistryScanner6.ScanWowEntries())
         {
-            ReportBase.b((object)Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", 18))), ReportBase.tz + TimestampForm.DecodeString("", 18));
+            ReportBase.WriteError((object)Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", 18))), ReportBase.tz + TimestampForm.DecodeString("", 18));
         }
     }
 }

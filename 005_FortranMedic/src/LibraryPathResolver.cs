@@ -301,7 +301,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
         string[] array;
         string text;
 
-        ReportBase.f(TimestampForm.DecodeString("", 10));
+        ReportBase.WriteLine(TimestampForm.DecodeString("", 10));
 
         try
         {
@@ -475,23 +475,23 @@ public class LibraryPathResolver : ReportBase, IPipeline
             return;
         }
 
-        ReportBase.d();
-        ReportBase.a(TimestampForm.DecodeString("", 9), true);
-        ReportBase.d();
-        ReportBase.f(ReportBase.tx + TimestampForm.DecodeString("", 9));
-        ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+        ReportBase.WriteBlankLine();
+        ReportBase.WriteHeading(TimestampForm.DecodeString("", 9), true);
+        ReportBase.WriteBlankLine();
+        ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
+        ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 
         if (!string.IsNullOrEmpty(this.variableValue))
         {
-            ReportBase.f(ReportBase.ty + this.variableValue);
+            ReportBase.WriteLine(ReportBase.ty + this.variableValue);
             if (this.variableDirectoryExists)
             {
-                ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
             }
             else
             {
                 id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                ReportBase.a((object)id, ReportBase.tz + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.tz + TimestampForm.DecodeString("", 9));
             }
         }
         else
@@ -526,28 +526,28 @@ public class LibraryPathResolver : ReportBase, IPipeline
 
             if (RegistryScanner6.ScanWowEntries())
             {
-                ReportBase.a((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
             else
             {
-                ReportBase.a((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
         }
 
-        ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+        ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
         if (this.installPaths != null && this.installPaths.Length != 0)
         {
             for (i = 0; i < this.installPaths.Length; i++)
             {
-                ReportBase.f(ReportBase.ty + this.installPaths[i]);
+                ReportBase.WriteLine(ReportBase.ty + this.installPaths[i]);
                 if (Directory.Exists(this.installPaths[i]))
                 {
-                    ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 9));
+                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
                 }
                 else
                 {
                     id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                    ReportBase.a((object)id, ReportBase.tz + TimestampForm.DecodeString("", 9));
+                    ReportBase.WriteEntry((object)id, ReportBase.tz + TimestampForm.DecodeString("", 9));
                 }
             }
         }
@@ -556,18 +556,18 @@ public class LibraryPathResolver : ReportBase, IPipeline
             id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
             if (RegistryScanner6.ScanWowEntries())
             {
-                ReportBase.a((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
             else
             {
-                ReportBase.a((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
         }
 
-        ReportBase.d();
+        ReportBase.WriteBlankLine();
         if (this.registryCount == 0 || this.registryCount == RequiredComponentCount)
         {
-            ReportBase.f(ReportBase.tx + TimestampForm.DecodeString("", 9));
+            ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
             category = ErrorCategory.Value0;
         }
         else
@@ -579,125 +579,125 @@ public class LibraryPathResolver : ReportBase, IPipeline
             message[3] = TimestampForm.DecodeString("", 9);
             message[4] = RequiredComponentCount.ToString();
             message[5] = TimestampForm.DecodeString("", 9);
-            ReportBase.b(string.Concat(message));
+            ReportBase.WriteDetail(string.Concat(message));
             category = ErrorCategory.Value7;
         }
 
         if (!string.IsNullOrEmpty(this.versionEntry.Footer))
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.versionEntry.Footer);
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.versionEntry.Footer);
         }
         else
         {
-            ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + TimestampForm.DecodeString("", 9)));
+            ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + TimestampForm.DecodeString("", 9)));
         }
 
         if (!string.IsNullOrEmpty(this.directoryEntry.Footer))
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.directoryEntry.Footer);
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.directoryEntry.Footer);
             if (this.directoryEntryExists)
             {
-                ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
             else
             {
                 id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                ReportBase.a((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
         }
         else
         {
-            ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + TimestampForm.DecodeString("", 9)));
+            ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + TimestampForm.DecodeString("", 9)));
         }
 
         if (!string.IsNullOrEmpty(this.primaryFileEntry.Footer))
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.primaryFileEntry.Footer);
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.primaryFileEntry.Footer);
             if (this.primaryFileExists)
             {
-                ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
             else
             {
                 id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                ReportBase.a((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
         }
         else
         {
-            ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + TimestampForm.DecodeString("", 9)));
+            ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + TimestampForm.DecodeString("", 9)));
         }
 
         if (!string.IsNullOrEmpty(this.secondaryFileEntry.Footer))
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.secondaryFileEntry.Footer);
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.secondaryFileEntry.Footer);
             if (this.secondaryFileExists)
             {
-                ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
             else
             {
                 id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                ReportBase.a((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
         }
         else
         {
-            ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + TimestampForm.DecodeString("", 9)));
+            ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + TimestampForm.DecodeString("", 9)));
         }
 
-        ReportBase.d();
-        ReportBase.f(ReportBase.tx + TimestampForm.DecodeString("", 9));
+        ReportBase.WriteBlankLine();
+        ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
 
         if (this.primaryMatches != null && this.primaryMatches.Length != 0)
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
             for (i = 0; i < this.primaryMatches.Length; i++)
             {
-                ReportBase.f(ReportBase.ty + this.primaryMatches[i]);
+                ReportBase.WriteLine(ReportBase.ty + this.primaryMatches[i]);
             }
         }
         else
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
         }
 
         if (this.alternateMatches != null && this.alternateMatches.Length != 0)
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
             for (i = 0; i < this.alternateMatches.Length; i++)
             {
-                ReportBase.f(ReportBase.ty + this.alternateMatches[i]);
+                ReportBase.WriteLine(ReportBase.ty + this.alternateMatches[i]);
             }
         }
         else
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
         }
 
-        ReportBase.d();
+        ReportBase.WriteBlankLine();
 
         if (this.registryMatches != null && this.registryMatches.Length != 0)
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
             for (i = 0; i < this.registryMatches.Length; i++)
             {
-                ReportBase.f(ReportBase.ty + this.registryMatches[i]);
+                ReportBase.WriteLine(ReportBase.ty + this.registryMatches[i]);
             }
         }
         else
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
         }
 
         if (this.pendingEntries != null && this.pendingEntries.Count() > 0)
         {
-            ReportBase.d();
-            ReportBase.a((object)null, TimestampForm.DecodeString("", 9));
+            ReportBase.WriteBlankLine();
+            ReportBase.WriteEntry((object)null, TimestampForm.DecodeString("", 9));
             for (i = 0; i < this.pendingEntries.Count(); i++)
             {
                 entry = (CacheEntry)this.pendingEntries.Items()[i];
-                ReportBase.a(entry.Value(), entry.Key());
+                ReportBase.WriteEntry(entry.Value(), entry.Key());
             }
         }
     }

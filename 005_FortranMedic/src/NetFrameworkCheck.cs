@@ -83,7 +83,7 @@ internal class NetFrameworkCheck : ReportBase
         switch (target)
         {
             case ColorPalette.Brightness:
-                if (!ReportBase.h())
+                if (!ReportBase.Is64BitSystem())
                 {
                     name = TimestampForm.DecodeString("", 3);
                 }
@@ -637,7 +637,7 @@ internal class NetFrameworkCheck : ReportBase
         {
             if (this.IsInstalled)
             {
-                ReportBase.f(ReportBase.BasePrefix + this.ToDisplayString());
+                ReportBase.WriteLine(ReportBase.BasePrefix + this.ToDisplayString());
             }
         }
         catch

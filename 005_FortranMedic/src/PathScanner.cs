@@ -67,7 +67,7 @@ public class PathScanner : ReportBase, IPipeline {
     public override void RunFirst()
     {
         string name = this.variableName + TimestampForm.DecodeString("", 3) + this.target.ToString() + TimestampForm.DecodeString("", 3);
-        ReportBase.f(TimestampForm.DecodeString("", 3) + name);
+        ReportBase.WriteLine(TimestampForm.DecodeString("", 3) + name);
         this.variableValue = Environment.GetEnvironmentVariable(this.variableName, this.target);
         string text = this.variableValue;
         this.pathEntries = PathSplitter.c(text);
@@ -108,14 +108,14 @@ public class PathScanner : ReportBase, IPipeline {
 
     public override void RunThird()
     {
-        ReportBase.d();
-        ReportBase.a(this.variableName + TimestampForm.DecodeString("", 1) + this.target.ToString() + TimestampForm.DecodeString("", 1), true);
+        ReportBase.WriteBlankLine();
+        ReportBase.WriteHeading(this.variableName + TimestampForm.DecodeString("", 1) + this.target.ToString() + TimestampForm.DecodeString("", 1), true);
         if (PathSplitter.g(this.pathEntries))
         {
-            ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 1));
+            ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 1));
             return;
         }
-        ReportBase.d();
+        ReportBase.WriteBlankLine();
         int length = 0;
         if (this.variableValue != null)
         {
@@ -123,11 +123,11 @@ public class PathScanner : ReportBase, IPipeline {
         }
         if (length != 0)
         {
-            ReportBase.f(TimestampForm.DecodeString("", 1) + length.ToString() + TimestampForm.DecodeString("", 1));
+            ReportBase.WriteLine(TimestampForm.DecodeString("", 1) + length.ToString() + TimestampForm.DecodeString("", 1));
         }
         else
         {
-            ReportBase.f(TimestampForm.DecodeString("", 1));
+            ReportBase.WriteLine(TimestampForm.DecodeString("", 1));
         }
         if (this.target == EnvironmentVariableTarget.Machine)
         {
@@ -145,12 +145,12 @@ public class PathScanner : ReportBase, IPipeline {
         {
             return;
         }
-        ReportBase.d();
-        ReportBase.a(null, ReportBase.tx + TimestampForm.DecodeString("", 1));
+        ReportBase.WriteBlankLine();
+        ReportBase.WriteEntry(null, ReportBase.tx + TimestampForm.DecodeString("", 1));
         for (int index = 0; index < this.results.Count(); index++)
         {
             CacheEntry entry = (CacheEntry)this.results.Items()[index];
-            ReportBase.a(entry.Value(), ReportBase.BasePrefix + entry.Key());
+            ReportBase.WriteEntry(entry.Value(), ReportBase.BasePrefix + entry.Key());
         }
     }
 
@@ -158,7 +158,7 @@ public class PathScanner : ReportBase, IPipeline {
     {
         for (int i = 0; i < this.normalizedEntries.Length; i++)
         {
-            ReportBase.b(Reporter.a(new EnvironmentVariableSetting2(this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
+            ReportBase.WriteError(Reporter.a(new EnvironmentVariableSetting2(this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
         }
         return true;
     }
@@ -167,7 +167,7 @@ public class PathScanner : ReportBase, IPipeline {
     {
         for (int i = 0; i < this.normalizedEntries.Length; i++)
         {
-            ReportBase.b(Reporter.a(new EnvironmentVariableUpdater(this.target, this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
+            ReportBase.WriteError(Reporter.a(new EnvironmentVariableUpdater(this.target, this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
         }
         return true;
     }

@@ -319,28 +319,28 @@ public class RegistryConfig2 : ReportBase, IPipeline
                 status = TimestampForm.DecodeString("", 0);
             }
             string header = string.Format(TimestampForm.DecodeString("", 0), new object[] { "", this.GetValueName(), ReportBase.ua, status });
-            ReportBase.d();
-            ReportBase.f(header);
+            ReportBase.WriteBlankLine();
+            ReportBase.WriteLine(header);
             if (!string.IsNullOrEmpty(this.GetDataPath()))
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 0) + this.GetDataPath());
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 0) + this.GetDataPath());
             }
             if (!string.IsNullOrEmpty(this.GetKeyPath()))
             {
-                ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 0) + this.GetKeyPath());
+                ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 0) + this.GetKeyPath());
             }
             if (!string.IsNullOrEmpty(this.GetValueKey()))
             {
-                ReportBase.f(ReportBase.ty + this.GetValueKey());
+                ReportBase.WriteLine(ReportBase.ty + this.GetValueKey());
             }
             if (this.entries != null && this.entries.Count() > 0)
             {
-                ReportBase.d();
-                ReportBase.a((object)null, ReportBase.BasePrefix + TimestampForm.DecodeString("", 0));
+                ReportBase.WriteBlankLine();
+                ReportBase.WriteEntry((object)null, ReportBase.BasePrefix + TimestampForm.DecodeString("", 0));
                 for (int i = 0; i < this.entries.Count(); i++)
                 {
                     CacheEntry entry = (CacheEntry)this.entries.Items()[i];
-                    ReportBase.a(entry.Value(), ReportBase.ty + entry.Key());
+                    ReportBase.WriteEntry(entry.Value(), ReportBase.ty + entry.Key());
                 }
             }
         }

@@ -105,16 +105,16 @@ public class RegistryKeyScanner : ReportBase, IPipeline
         int num = 15;
         try
         {
-            ReportBase.d();
-            ReportBase.a(global::TimestampForm.DecodeString("", num), true);
+            ReportBase.WriteBlankLine();
+            ReportBase.WriteHeading(global::TimestampForm.DecodeString("", num), true);
             if (!string.IsNullOrEmpty(this.error))
             {
-                ReportBase.d();
-                ReportBase.f(ReportBase.BasePrefix + global::TimestampForm.DecodeString("", num) + this.error);
+                ReportBase.WriteBlankLine();
+                ReportBase.WriteLine(ReportBase.BasePrefix + global::TimestampForm.DecodeString("", num) + this.error);
             }
             if (this.groups != null && this.groups.Count > 0)
             {
-                ReportBase.d();
+                ReportBase.WriteBlankLine();
                 IDictionaryEnumerator dictionaryEnumerator = this.groups.GetEnumerator();
                 try
                 {
@@ -123,14 +123,14 @@ public class RegistryKeyScanner : ReportBase, IPipeline
                         DictionaryEntry dictionaryEntry = (DictionaryEntry)dictionaryEnumerator.Current;
                         string text = (string)dictionaryEntry.Key;
                         ArrayList arrayList = (ArrayList)dictionaryEntry.Value;
-                        ReportBase.f(ReportBase.BasePrefix + text);
+                        ReportBase.WriteLine(ReportBase.BasePrefix + text);
                         IEnumerator enumerator = arrayList.GetEnumerator();
                         try
                         {
                             while (enumerator.MoveNext())
                             {
                                 string value = (string)enumerator.Current;
-                                ReportBase.f(ReportBase.ty + DescribeName(value));
+                                ReportBase.WriteLine(ReportBase.ty + DescribeName(value));
                             }
                         }
                         finally
@@ -154,12 +154,12 @@ public class RegistryKeyScanner : ReportBase, IPipeline
             }
             if (this.entries != null && this.entries.Count() > 0)
             {
-                ReportBase.d();
-                ReportBase.a(null, ReportBase.BasePrefix + global::TimestampForm.DecodeString("", num));
+                ReportBase.WriteBlankLine();
+                ReportBase.WriteEntry(null, ReportBase.BasePrefix + global::TimestampForm.DecodeString("", num));
                 for (int i = 0; i < this.entries.Count(); i++)
                 {
                     CacheEntry entry = (CacheEntry)this.entries.Items()[i];
-                    ReportBase.a(entry.Value(), ReportBase.ty + entry.Key());
+                    ReportBase.WriteEntry(entry.Value(), ReportBase.ty + entry.Key());
                 }
             }
         }

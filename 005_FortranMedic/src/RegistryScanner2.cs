@@ -57,7 +57,7 @@ public class RegistryScanner2 : IPipeline
         programs = new SortedList(20);
         this.ReportMessage(TimestampForm.DecodeString("", 3));
         this.LoadPrograms(PlatformTarget.X86, programs);
-        if (ReportBase.h())
+        if (ReportBase.Is64BitSystem())
         {
             this.LoadPrograms(PlatformTarget.Amd64, programs);
         }

@@ -38,7 +38,7 @@ public class RuntimeDetector : ReportBase, IPipeline
 	{
 		if (IsEnabled)
 		{
-			ReportBase.f(TimestampForm.DecodeString("_{.>ȭ͓] Ёٌ҄۔ܘ", 11));
+			ReportBase.WriteLine(TimestampForm.DecodeString("_{.>ȭ͓] Ёٌ҄۔ܘ", 11));
 		}
 		this.versions = new ArrayList();
 		try
@@ -121,16 +121,16 @@ public class RuntimeDetector : ReportBase, IPipeline
 	{
 		try
 		{
-			ReportBase.d();
-			ReportBase.a(TimestampForm.DecodeString("", 17), true);
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteHeading(TimestampForm.DecodeString("", 17), true);
 			if (this.versions == null || this.versions.Count == 0)
 			{
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("_{.>ȭ͓] Ёٌ҄۔ܘ", 17));
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("_{.>ȭ͓] Ёٌ҄۔ܘ", 17));
 				return;
 			}
 			foreach (string text in this.entries)
 			{
-				ReportBase.f(ReportBase.BasePrefix + text);
+				ReportBase.WriteLine(ReportBase.BasePrefix + text);
 			}
 		}
 		catch

@@ -561,7 +561,7 @@ public abstract class RuntimeLocator : ReportBase
 
 	protected bool TryRegistryView(RegistryView aRegistryView)
 	{
-		if (!ReportBase.h() && GetViewMode() == RegistryView.Registry64)
+		if (!ReportBase.Is64BitSystem() && GetViewMode() == RegistryView.Registry64)
 		{
 			return false;
 		}
@@ -859,78 +859,78 @@ public abstract class RuntimeLocator : ReportBase
 				return;
 			}
 
-			ReportBase.d();
-			ReportBase.a(PlatformExtensions.ProductVersionCode(FailureItem()), true);
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteHeading(PlatformExtensions.ProductVersionCode(FailureItem()), true);
 			if (!string.IsNullOrEmpty(entryValue))
 			{
-				ReportBase.d();
-				ReportBase.f(TimestampForm.DecodeString("", 9) + entryValue);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(TimestampForm.DecodeString("", 9) + entryValue);
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.tx + TimestampForm.DecodeString("", 9));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
 			if (!string.IsNullOrEmpty(environmentValue))
 			{
-				ReportBase.f(ReportBase.BasePrefix + environmentKey + TimestampForm.DecodeString("", 9) + environmentValue);
+				ReportBase.WriteLine(ReportBase.BasePrefix + environmentKey + TimestampForm.DecodeString("", 9) + environmentValue);
 				if (Directory.Exists(environmentValue))
 				{
-					ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.a(Reporter.a(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.a(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else if (isEnvironmentHinted)
 			{
-				ReportBase.c(ReportBase.BasePrefix + environmentKey + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteWarning(ReportBase.BasePrefix + environmentKey + TimestampForm.DecodeString("", 9));
 			}
 			else
 			{
-				ReportBase.f(ReportBase.BasePrefix + environmentKey + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.BasePrefix + environmentKey + TimestampForm.DecodeString("", 9));
 			}
 
 			if (IsDetected())
 			{
 				if (!string.IsNullOrEmpty(libraryPathEnv))
 				{
-					ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + libraryPathEnv);
+					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + libraryPathEnv);
 					for (int i = 0; i < candidatePaths.Length; i++)
 					{
-						ReportBase.f(ReportBase.ty + candidatePaths[i]);
+						ReportBase.WriteLine(ReportBase.ty + candidatePaths[i]);
 						if (Directory.Exists(candidatePaths[i]))
 						{
-							ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 9));
+							ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
 						}
 						else
 						{
-							ReportBase.a(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+							ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 						}
 					}
 				}
 				else
 				{
-					ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 				}
 			}
 
 			if (resolvedPaths == null || resolvedPaths.Length == 0)
 			{
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 			}
 			else
 			{
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < resolvedPaths.Length; i++)
 				{
-					ReportBase.f(ReportBase.ty + resolvedPaths[i]);
+					ReportBase.WriteLine(ReportBase.ty + resolvedPaths[i]);
 					if (Directory.Exists(resolvedPaths[i]))
 					{
-						ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
 					}
 					else
 					{
-						ReportBase.a(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 					}
 				}
 			}
@@ -945,7 +945,7 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				if (!string.IsNullOrEmpty(variableValue))
 				{
-					ReportBase.f(ReportBase.BasePrefix + variableName + TimestampForm.DecodeString("", 9) + variableValue);
+					ReportBase.WriteLine(ReportBase.BasePrefix + variableName + TimestampForm.DecodeString("", 9) + variableValue);
 				}
 			}
 			catch
@@ -962,7 +962,7 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				if (!string.IsNullOrEmpty(variableValue))
 				{
-					ReportBase.f(ReportBase.BasePrefix + variableName + TimestampForm.DecodeString("", 9) + variableValue);
+					ReportBase.WriteLine(ReportBase.BasePrefix + variableName + TimestampForm.DecodeString("", 9) + variableValue);
 				}
 			}
 			catch
@@ -979,7 +979,7 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				if (!string.IsNullOrEmpty(variableValue))
 				{
-					ReportBase.f(ReportBase.BasePrefix + variableName + TimestampForm.DecodeString("", 9) + variableValue);
+					ReportBase.WriteLine(ReportBase.BasePrefix + variableName + TimestampForm.DecodeString("", 9) + variableValue);
 				}
 			}
 			catch
@@ -996,15 +996,15 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				if (!string.IsNullOrEmpty(variableValue))
 				{
-					ReportBase.f(ReportBase.BasePrefix + variableName + TimestampForm.DecodeString("", 9) + variableValue);
+					ReportBase.WriteLine(ReportBase.BasePrefix + variableName + TimestampForm.DecodeString("", 9) + variableValue);
 				}
 			}
 			catch
 			{
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.tx + ReportBase.l + TimestampForm.DecodeString("", 9));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.tx + ReportBase.l + TimestampForm.DecodeString("", 9));
 			operationName = TimestampForm.DecodeString("", 9);
 			setterName = TimestampForm.DecodeString("", 9) + RuntimeOptions.SecondaryKey;
 			label = null;
@@ -1012,7 +1012,7 @@ public abstract class RuntimeLocator : ReportBase
 			if (IsDetected())
 			{
 				label = TimestampForm.DecodeString("", 9);
-				ReportBase.f(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 9) + GetLibraryName());
+				ReportBase.WriteLine(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 9) + GetLibraryName());
 				parts = PathSplitter.c(GetLibraryName());
 				for (int i = 0; i < parts.Length; i++)
 				{
@@ -1025,22 +1025,22 @@ public abstract class RuntimeLocator : ReportBase
 					{
 						id = Reporter.a(new VariableSetter(setterName, EnvironmentVariableTarget.Machine, label, part, DisplayMode.Value0));
 					}
-					ReportBase.b(id, ReportBase.ty + part);
-					ReportBase.b(id, ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteError(id, ReportBase.ty + part);
+					ReportBase.WriteError(id, ReportBase.tz + TimestampForm.DecodeString("", 9));
 
 					if (Directory.Exists(part))
 					{
-						ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
 					}
 					else
 					{
-						ReportBase.a(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 					}
 				}
 			}
 
 			label = TimestampForm.DecodeString("", 9);
-			ReportBase.f(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 9) + GetHomeDirectory());
+			ReportBase.WriteLine(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 9) + GetHomeDirectory());
 			parts = PathSplitter.c(GetHomeDirectory());
 			for (int i = 0; i < parts.Length; i++)
 			{
@@ -1053,145 +1053,145 @@ public abstract class RuntimeLocator : ReportBase
 				{
 					id = Reporter.a(new VariableSetter(setterName, EnvironmentVariableTarget.Machine, label, part, DisplayMode.Value0));
 				}
-				ReportBase.b(id, ReportBase.ty + part);
-				ReportBase.b(id, ReportBase.tz + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteError(id, ReportBase.ty + part);
+				ReportBase.WriteError(id, ReportBase.tz + TimestampForm.DecodeString("", 9));
 
 				if (Directory.Exists(part))
 				{
-					ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.a(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 				}
 			}
 
-			ReportBase.d();
+			ReportBase.WriteBlankLine();
 			if (foundCount != 0 && foundCount != MaxProbeCount)
 			{
-				ReportBase.b(ReportBase.tx + TimestampForm.DecodeString("", 9) + foundCount.ToString() + TimestampForm.DecodeString("", 9) + MaxProbeCount.ToString() + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteDetail(ReportBase.tx + TimestampForm.DecodeString("", 9) + foundCount.ToString() + TimestampForm.DecodeString("", 9) + MaxProbeCount.ToString() + TimestampForm.DecodeString("", 9));
 				category = ErrorCategory.Value7;
 			}
 			else
 			{
-				ReportBase.f(ReportBase.tx + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
 				category = ErrorCategory.Value0;
 			}
 
 			if (!string.IsNullOrEmpty(primaryRegistry.Footer))
 			{
-				ReportBase.f(ReportBase.BasePrefix + primaryRegistry.Header + TimestampForm.DecodeString("", 9) + primaryRegistry.Body + TimestampForm.DecodeString("", 9) + primaryRegistry.Footer);
+				ReportBase.WriteLine(ReportBase.BasePrefix + primaryRegistry.Header + TimestampForm.DecodeString("", 9) + primaryRegistry.Body + TimestampForm.DecodeString("", 9) + primaryRegistry.Footer);
 			}
 			else
 			{
-				ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + primaryRegistry.Header + TimestampForm.DecodeString("", 9) + primaryRegistry.Body + TimestampForm.DecodeString("", 9)));
+				ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + primaryRegistry.Header + TimestampForm.DecodeString("", 9) + primaryRegistry.Body + TimestampForm.DecodeString("", 9)));
 			}
 
 			if (!string.IsNullOrEmpty(secondaryRegistry.Footer))
 			{
-				ReportBase.f(ReportBase.BasePrefix + secondaryRegistry.Header + TimestampForm.DecodeString("", 9) + secondaryRegistry.Body + TimestampForm.DecodeString("", 9) + secondaryRegistry.Footer);
+				ReportBase.WriteLine(ReportBase.BasePrefix + secondaryRegistry.Header + TimestampForm.DecodeString("", 9) + secondaryRegistry.Body + TimestampForm.DecodeString("", 9) + secondaryRegistry.Footer);
 			}
 			else
 			{
-				ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + secondaryRegistry.Header + TimestampForm.DecodeString("", 9) + secondaryRegistry.Body + TimestampForm.DecodeString("", 9)));
+				ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + secondaryRegistry.Header + TimestampForm.DecodeString("", 9) + secondaryRegistry.Body + TimestampForm.DecodeString("", 9)));
 			}
 
 			if (!string.IsNullOrEmpty(machineEntry.Footer))
 			{
-				ReportBase.f(ReportBase.BasePrefix + machineEntry.Header + TimestampForm.DecodeString("", 9) + machineEntry.Body + TimestampForm.DecodeString("", 9) + machineEntry.Footer);
+				ReportBase.WriteLine(ReportBase.BasePrefix + machineEntry.Header + TimestampForm.DecodeString("", 9) + machineEntry.Body + TimestampForm.DecodeString("", 9) + machineEntry.Footer);
 				if (Directory.Exists(machineEntry.Footer))
 				{
-					ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.a(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
 			{
-				ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + machineEntry.Header + TimestampForm.DecodeString("", 9) + machineEntry.Body + TimestampForm.DecodeString("", 9)));
+				ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + machineEntry.Header + TimestampForm.DecodeString("", 9) + machineEntry.Body + TimestampForm.DecodeString("", 9)));
 			}
 
 			if (!string.IsNullOrEmpty(fallbackEntry.Footer))
 			{
-				ReportBase.f(ReportBase.BasePrefix + fallbackEntry.Header + TimestampForm.DecodeString("", 9) + fallbackEntry.Body + TimestampForm.DecodeString("", 9) + fallbackEntry.Footer);
+				ReportBase.WriteLine(ReportBase.BasePrefix + fallbackEntry.Header + TimestampForm.DecodeString("", 9) + fallbackEntry.Body + TimestampForm.DecodeString("", 9) + fallbackEntry.Footer);
 				if (Directory.Exists(fallbackEntry.Footer))
 				{
-					ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.a(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
 			{
-				ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + fallbackEntry.Header + TimestampForm.DecodeString("", 9) + fallbackEntry.Body + TimestampForm.DecodeString("", 9)));
+				ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + fallbackEntry.Header + TimestampForm.DecodeString("", 9) + fallbackEntry.Body + TimestampForm.DecodeString("", 9)));
 			}
 
 			if (!string.IsNullOrEmpty(userEntry.Footer))
 			{
-				ReportBase.f(ReportBase.BasePrefix + userEntry.Header + TimestampForm.DecodeString("", 9) + userEntry.Body + TimestampForm.DecodeString("", 9) + userEntry.Footer);
+				ReportBase.WriteLine(ReportBase.BasePrefix + userEntry.Header + TimestampForm.DecodeString("", 9) + userEntry.Body + TimestampForm.DecodeString("", 9) + userEntry.Footer);
 				if (Directory.Exists(userEntry.Footer))
 				{
-					ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.a(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
 			{
-				ReportBase.a(new LogRecord(category, ReportBase.BasePrefix + userEntry.Header + TimestampForm.DecodeString("", 9) + userEntry.Body + TimestampForm.DecodeString("", 9)));
+				ReportBase.WriteRecord(new LogRecord(category, ReportBase.BasePrefix + userEntry.Header + TimestampForm.DecodeString("", 9) + userEntry.Body + TimestampForm.DecodeString("", 9)));
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.tx + TimestampForm.DecodeString("", 9));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
 			if (searchPaths != null && searchPaths.Length != 0)
 			{
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < searchPaths.Length; i++)
 				{
-					ReportBase.f(ReportBase.ty + searchPaths[i]);
+					ReportBase.WriteLine(ReportBase.ty + searchPaths[i]);
 				}
 			}
 			else
 			{
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
-			ReportBase.f(ReportBase.ty + configFilePath);
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
+			ReportBase.WriteLine(ReportBase.ty + configFilePath);
 			if (!File.Exists(configFilePath))
 			{
-				ReportBase.a(Reporter.a(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteEntry(Reporter.a(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
 			}
 
-			ReportBase.d();
+			ReportBase.WriteBlankLine();
 			if (extraPaths != null && extraPaths.Length != 0)
 			{
-				ReportBase.f(ReportBase.BasePrefix + GetInstallPath() + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.BasePrefix + GetInstallPath() + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < extraPaths.Length; i++)
 				{
-					ReportBase.f(ReportBase.ty + extraPaths[i]);
+					ReportBase.WriteLine(ReportBase.ty + extraPaths[i]);
 				}
 			}
 			else
 			{
-				ReportBase.f(ReportBase.BasePrefix + GetInstallPath() + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.BasePrefix + GetInstallPath() + TimestampForm.DecodeString("", 9));
 			}
 
 			if (messageLog != null && messageLog.Count() > 0)
 			{
-				ReportBase.d();
-				ReportBase.a((object)null, ReportBase.tx + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteEntry((object)null, ReportBase.tx + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < messageLog.Count(); i++)
 				{
 					CacheEntry entry = (CacheEntry)messageLog.Items()[i];
-					ReportBase.a(entry.Value(), ReportBase.BasePrefix + entry.Key());
+					ReportBase.WriteEntry(entry.Value(), ReportBase.BasePrefix + entry.Key());
 				}
 			}
 		}

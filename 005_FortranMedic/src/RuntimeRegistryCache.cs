@@ -80,7 +80,7 @@ public class RuntimeRegistryCache : IPipeline
 		AddRecord(log, TimestampForm.DecodeString("\x9190\x922b\x4609\x4c2a\x4e03\x51d8\x5508\x55c9\x581a\x5d83\x61be\x624b\x666b\x6330\x6a5f\x7152\x6def\x69dc\x70c3", 0), true);
 		Log(TimestampForm.DecodeString("\x9990\x942f\x4209\x4c0a\x4e8f\x52c8\x552a\x5660\x5a2f\x5dee\x61e9\x625b\x6642\x6f13\x6f14\x713f\x7152\x6def\x69dc\x70c3", 0));
 		LoadEntries(PlatformTarget.X86, x86Entries);
-		if (ReportBase.h())
+		if (ReportBase.Is64BitSystem())
 		{
 			Log(TimestampForm.DecodeString("\x9990\x942f\x4209\x4c0a\x4e8f\x52c8\x552a\x5660\x5a2f\x5dee\x61e9\x625b\x6642\x6f13\x6f14\x713f\x7152\x6def\x69dc\x70c3", 0));
 			LoadEntries(PlatformTarget.Amd64, x64Entries);

@@ -215,7 +215,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 
 	public override void RunFirst()
 	{
-		ReportBase.f(TimestampForm.DecodeString("", 17));
+		ReportBase.WriteLine(TimestampForm.DecodeString("", 17));
 		try
 		{
 			try
@@ -594,7 +594,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			this.mcReportEntries.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", 12));
 		}
 
-		if (ReportBase.h() && !string.IsNullOrEmpty(this.msRegistry64FolderA) && !Directory.Exists(this.msRegistry64FolderA))
+		if (ReportBase.Is64BitSystem() && !string.IsNullOrEmpty(this.msRegistry64FolderA) && !Directory.Exists(this.msRegistry64FolderA))
 		{
 			handled = true;
 			messageId = Reporter.a(new DirectoryCreationTask(this.msRegistry64FolderA));
@@ -605,289 +605,289 @@ public class ShellFolderLocator : ReportBase, IPipeline
 	public override void RunThird()
 	{
 		int messageId;
-		ReportBase.d();
-		ReportBase.a(TimestampForm.DecodeString("", 11), true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading(TimestampForm.DecodeString("", 11), true);
 		try
 		{
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msPersonalPath);
-			if (ReportBase.h())
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msPersonalPath);
+			if (ReportBase.Is64BitSystem())
 			{
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msProgramFilesRoot);
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msLocalRoot);
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msProgramFilesRoot);
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msLocalRoot);
 			}
 			else
 			{
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msDocumentsPath);
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msDocumentsPath);
 			}
 
 			if (this.msDriveFolders != null && this.msDriveFolders.Length != 0)
 			{
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				for (int index = 0; index < this.msDriveFolders.Length; index++)
 				{
-					ReportBase.f(ReportBase.ty + this.msDriveFolders[index]);
+					ReportBase.WriteLine(ReportBase.ty + this.msDriveFolders[index]);
 				}
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 			if (this.maRootFolders != null && this.maRootFolders.Count != 0)
 			{
 				foreach (string rootFolder in this.maRootFolders)
 				{
-					ReportBase.f(ReportBase.ty + rootFolder);
+					ReportBase.WriteLine(ReportBase.ty + rootFolder);
 				}
 			}
 			else
 			{
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 			if (this.maNestedFolders != null && this.maNestedFolders.Count != 0)
 			{
 				foreach (string nestedFolder in this.maNestedFolders)
 				{
-					ReportBase.f(ReportBase.ty + nestedFolder);
+					ReportBase.WriteLine(ReportBase.ty + nestedFolder);
 				}
 			}
 			else
 			{
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11) + DescribeErrorCode(this.EmptyReportItem()));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11) + DescribeErrorCode(this.EmptyReportItem()));
 			if (this.EmptyReportItem() > -1)
 			{
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msLongPath);
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msShortPath);
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msLongPath);
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msShortPath);
 			}
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11) + this.msRegistryStatusText);
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11) + this.msRegistryStatusText);
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.mstrCommonDocuments))
 			{
-				ReportBase.f(ReportBase.tz + this.mstrCommonDocuments);
+				ReportBase.WriteLine(ReportBase.tz + this.mstrCommonDocuments);
 			}
 			else
 			{
-				ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
 			}
 			if (!string.IsNullOrEmpty(this.mstrCommonDocumentsError))
 			{
-				ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mstrCommonDocumentsError);
+				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mstrCommonDocumentsError);
 			}
 
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msShellCommonDocuments))
 			{
 				if (this.msShellCommonDocuments.Length > 5)
 				{
-					ReportBase.f(ReportBase.tz + this.msShellCommonDocuments);
+					ReportBase.WriteLine(ReportBase.tz + this.msShellCommonDocuments);
 				}
 				else
 				{
-					ReportBase.f(string.Format(ReportBase.tz + TimestampForm.DecodeString("", 11), this.msShellCommonDocuments));
+					ReportBase.WriteLine(string.Format(ReportBase.tz + TimestampForm.DecodeString("", 11), this.msShellCommonDocuments));
 				}
 			}
 			else
 			{
-				ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
 			}
 			if (!string.IsNullOrEmpty(this.msShellCommonDocumentsError))
 			{
-				ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.msShellCommonDocumentsError);
+				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.msShellCommonDocumentsError);
 			}
 			if (this.mdShellCommonDocumentsErrorCode == 2)
 			{
-				ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mdShellCommonDocumentsErrorCode.ToString() + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mdShellCommonDocumentsErrorCode.ToString() + TimestampForm.DecodeString("", 11));
 			}
 			else if (this.mdShellCommonDocumentsErrorCode != 0)
 			{
-				ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mdShellCommonDocumentsErrorCode.ToString());
+				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mdShellCommonDocumentsErrorCode.ToString());
 			}
 
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msRegistry32FolderA))
 			{
-				ReportBase.f(ReportBase.tz + this.msRegistry32FolderA);
+				ReportBase.WriteLine(ReportBase.tz + this.msRegistry32FolderA);
 				if (!Directory.Exists(this.msRegistry32FolderA))
 				{
-					ReportBase.a(Reporter.a(new DirectoryCreationTask(this.msRegistry32FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteEntry(Reporter.a(new DirectoryCreationTask(this.msRegistry32FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
 				}
 				else
 				{
-					ReportBase.f(ReportBase.ua + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
 				}
 			}
 			else
 			{
-				ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
 			}
 
-			ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msRegistry32FolderB))
 			{
-				ReportBase.f(ReportBase.tz + this.msRegistry32FolderB);
+				ReportBase.WriteLine(ReportBase.tz + this.msRegistry32FolderB);
 				if (!this.msRegistry32FolderB.Contains(TimestampForm.DecodeString("", 11)))
 				{
 					if (!Directory.Exists(this.msRegistry32FolderB))
 					{
-						ReportBase.a(Reporter.a(new DirectoryCreationTask(this.msRegistry32FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(Reporter.a(new DirectoryCreationTask(this.msRegistry32FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
 					}
 					else
 					{
-						ReportBase.f(ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
 					}
 				}
 			}
 			else
 			{
-				ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
 			}
 
-			if (ReportBase.h())
+			if (ReportBase.Is64BitSystem())
 			{
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
 				if (!string.IsNullOrEmpty(this.msRegistry64FolderA))
 				{
-					ReportBase.f(ReportBase.tz + this.msRegistry64FolderA);
+					ReportBase.WriteLine(ReportBase.tz + this.msRegistry64FolderA);
 					if (!Directory.Exists(this.msRegistry64FolderA))
 					{
-						ReportBase.a(Reporter.a(new DirectoryCreationTask(this.msRegistry64FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(Reporter.a(new DirectoryCreationTask(this.msRegistry64FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
 					}
 					else
 					{
-						ReportBase.f(ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
 					}
 				}
 				else
 				{
-					ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
 				}
 
-				ReportBase.f(ReportBase.ty + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
 				if (!string.IsNullOrEmpty(this.msRegistry64FolderB))
 				{
-					ReportBase.f(ReportBase.tz + this.msRegistry64FolderB);
+					ReportBase.WriteLine(ReportBase.tz + this.msRegistry64FolderB);
 					if (!this.msRegistry64FolderB.Contains(TimestampForm.DecodeString("", 11)))
 					{
 						if (!Directory.Exists(this.msRegistry64FolderB))
 						{
-							ReportBase.a(Reporter.a(new DirectoryCreationTask(this.msRegistry64FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+							ReportBase.WriteEntry(Reporter.a(new DirectoryCreationTask(this.msRegistry64FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
 						}
 						else
 						{
-							ReportBase.f(ReportBase.ua + TimestampForm.DecodeString("", 11));
+							ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
 						}
 					}
 				}
 				else
 				{
-					ReportBase.a(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
 				}
 			}
 
 			if (!string.IsNullOrEmpty(this.msMachineVariable))
 			{
-				ReportBase.d();
+				ReportBase.WriteBlankLine();
 				if (string.Compare(this.msMachineVariable, this.msMachineVariable2, true) != 0)
 				{
-					ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				}
 				else
 				{
-					ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				}
-				ReportBase.f(ReportBase.ty + this.msMachineVariable);
-				ReportBase.f(this.msMachineVariableReport);
+				ReportBase.WriteLine(ReportBase.ty + this.msMachineVariable);
+				ReportBase.WriteLine(this.msMachineVariableReport);
 			}
 
 			if (!string.IsNullOrEmpty(this.msMachineVariable2) && string.Compare(this.msMachineVariable, this.msMachineVariable2, true) != 0)
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-				ReportBase.f(ReportBase.ty + this.msMachineVariable2);
-				ReportBase.f(this.msMachineVariable2Report);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.ty + this.msMachineVariable2);
+				ReportBase.WriteLine(this.msMachineVariable2Report);
 			}
 
 			if (!string.IsNullOrEmpty(this.msUserVariable))
 			{
-				ReportBase.d();
+				ReportBase.WriteBlankLine();
 				if (string.Compare(this.msUserVariable, this.msUserVariable2, true) != 0)
 				{
-					ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				}
 				else
 				{
-					ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				}
-				ReportBase.f(ReportBase.ty + this.msUserVariable);
-				ReportBase.f(this.msUserVariableReport);
+				ReportBase.WriteLine(ReportBase.ty + this.msUserVariable);
+				ReportBase.WriteLine(this.msUserVariableReport);
 			}
 
 			if (!string.IsNullOrEmpty(this.msUserVariable2) && string.Compare(this.msUserVariable, this.msUserVariable2, true) != 0)
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-				ReportBase.f(ReportBase.ty + this.msUserVariable2);
-				ReportBase.f(this.msUserVariable2Report);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.ty + this.msUserVariable2);
+				ReportBase.WriteLine(this.msUserVariable2Report);
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msSystemX86Path))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msSystemX86Path);
-				ReportBase.f(this.msSystemX86Report);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msSystemX86Path);
+				ReportBase.WriteLine(this.msSystemX86Report);
 			}
 			if (!string.IsNullOrEmpty(this.msSystemPath))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msSystemPath);
-				ReportBase.f(this.msSystemReport);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msSystemPath);
+				ReportBase.WriteLine(this.msSystemReport);
 			}
 			if (!string.IsNullOrEmpty(this.msWindowsSubFolder))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msWindowsSubFolder);
-				ReportBase.f(this.msWindowsSubFolderReport);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msWindowsSubFolder);
+				ReportBase.WriteLine(this.msWindowsSubFolderReport);
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msProgramFilesX86))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msProgramFilesX86);
-				ReportBase.f(this.msProgramFilesX86Report);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msProgramFilesX86);
+				ReportBase.WriteLine(this.msProgramFilesX86Report);
 			}
 			if (!string.IsNullOrEmpty(this.msTempPath))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msTempPath);
-				ReportBase.f(this.msTempReport);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msTempPath);
+				ReportBase.WriteLine(this.msTempReport);
 			}
 			if (!string.IsNullOrEmpty(this.msCommonDocumentsPath))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msCommonDocumentsPath);
-				ReportBase.f(this.msCommonDocumentsReport);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msCommonDocumentsPath);
+				ReportBase.WriteLine(this.msCommonDocumentsReport);
 			}
 
 			if (!string.IsNullOrEmpty(this.msVendorDataPath))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msVendorDataPath);
-				ReportBase.f(this.msVendorDataReport);
-				ReportBase.d();
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msVendorDataPath);
+				ReportBase.WriteLine(this.msVendorDataReport);
+				ReportBase.WriteBlankLine();
 
 				StringBuilder message = new StringBuilder();
 				message.AppendLine(TimestampForm.DecodeString("", 11));
@@ -904,55 +904,55 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				{
 					if (!string.IsNullOrEmpty(this.msWriteTestError))
 					{
-						ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 11));
-						ReportBase.a(messageId, ReportBase.ua + this.msWriteTestError);
+						ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(messageId, ReportBase.ua + this.msWriteTestError);
 					}
 					else
 					{
-						ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 11));
-						ReportBase.a(messageId, ReportBase.ua + CodeResolver.BuildMessage(this.meWriteTestState));
+						ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(messageId, ReportBase.ua + CodeResolver.BuildMessage(this.meWriteTestState));
 					}
 				}
 				else
 				{
-					ReportBase.f(ReportBase.tz + TimestampForm.DecodeString("", 11));
-					ReportBase.f(ReportBase.ua + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
 				}
 			}
 
-			ReportBase.d();
-			ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteBlankLine();
+			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msVendorSubFolder))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msVendorSubFolder);
-				ReportBase.f(this.msVendorSubFolderReport);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msVendorSubFolder);
+				ReportBase.WriteLine(this.msVendorSubFolderReport);
 			}
 			if (!string.IsNullOrEmpty(this.msVendorNestedFolder))
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.ty + this.msVendorNestedFolder);
-				ReportBase.f(this.msVendorNestedFolderReport);
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.ty + this.msVendorNestedFolder);
+				ReportBase.WriteLine(this.msVendorNestedFolderReport);
 			}
 
 			if (this.maInstallEntries != null && this.maInstallEntries.Count > 0)
 			{
-				ReportBase.d();
-				ReportBase.f(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				foreach (string installEntry in this.maInstallEntries)
 				{
-					ReportBase.f(ReportBase.ty + installEntry);
+					ReportBase.WriteLine(ReportBase.ty + installEntry);
 				}
 			}
 
 			if (this.mcReportEntries != null && this.mcReportEntries.Count() > 0)
 			{
-				ReportBase.d();
-				ReportBase.a(null, ReportBase.tx + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteBlankLine();
+				ReportBase.WriteEntry(null, ReportBase.tx + TimestampForm.DecodeString("", 11));
 				for (int index = 0; index < this.mcReportEntries.Count(); index++)
 				{
 					CacheEntry entry = (CacheEntry)this.mcReportEntries.Items()[index];
-					ReportBase.a(entry.Value(), entry.Key());
+					ReportBase.WriteEntry(entry.Value(), entry.Key());
 				}
 			}
 		}
@@ -1485,7 +1485,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 		}
 
 		// The 64-bit view only matters on 64-bit systems
-		if (!ReportBase.h())
+		if (!ReportBase.Is64BitSystem())
 		{
 			return;
 		}

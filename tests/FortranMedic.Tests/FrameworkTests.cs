@@ -11,10 +11,10 @@ public class FrameworkTests
 		ReportBase.Logged += handler;
 		try
 		{
-			ReportBase.f("plain");
-			ReportBase.b((object)7, "broken");
-			ReportBase.c("careful");
-			ReportBase.a("Heading", true);
+			ReportBase.WriteLine("plain");
+			ReportBase.WriteError((object)7, "broken");
+			ReportBase.WriteWarning("careful");
+			ReportBase.WriteHeading("Heading", true);
 		}
 		finally
 		{

@@ -100,13 +100,13 @@ public partial class AppConfiguration : ReportBase
 	/// <summary>Reports the install and its findings.</summary>
 	public void ApplyPathSettings()
 	{
-		ReportBase.d();
-		ReportBase.a((string.IsNullOrEmpty(DisplayName) ? "Intel Fortran " + ArgumentText : DisplayName) + " (" + PlatformExtensions.PlatformLabel(GetArchitecture()) + ")", true);
-		ReportBase.f(ReportBase.BasePrefix + "folder: " + (Author ?? "(not found)"));
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading((string.IsNullOrEmpty(DisplayName) ? "Intel Fortran " + ArgumentText : DisplayName) + " (" + PlatformExtensions.PlatformLabel(GetArchitecture()) + ")", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "folder: " + (Author ?? "(not found)"));
 		for (int i = 0; i < Options.Count(); i++)
 		{
 			CacheEntry entry = (CacheEntry)Options.Items()[i];
-			ReportBase.a(entry.Value(), entry.Key());
+			ReportBase.WriteEntry(entry.Value(), entry.Key());
 		}
 	}
 

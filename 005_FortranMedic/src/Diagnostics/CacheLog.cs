@@ -29,7 +29,7 @@ public static partial class CacheLog
 	{
 		if (TraceEnabled || VerboseLogging)
 		{
-			ReportBase.b(text);
+			ReportBase.WriteDetail(text);
 		}
 	}
 

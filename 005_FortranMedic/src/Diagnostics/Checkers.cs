@@ -36,12 +36,12 @@ public class ExpiryCheck : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Tool version", true);
-		ReportBase.f(ReportBase.BasePrefix + "built " + buildDate.ToString("yyyy-MM-dd") + ", valid until " + buildDate.AddMonths(ValidMonths).ToString("yyyy-MM-dd"));
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Tool version", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "built " + buildDate.ToString("yyyy-MM-dd") + ", valid until " + buildDate.AddMonths(ValidMonths).ToString("yyyy-MM-dd"));
 		if (expired)
 		{
-			ReportBase.b((object)messageId, ReportBase.BasePrefix + "this tool is outdated");
+			ReportBase.WriteError((object)messageId, ReportBase.BasePrefix + "this tool is outdated");
 		}
 	}
 }
@@ -76,12 +76,12 @@ public class EnvironmentProbe : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Environment variables", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Environment variables", true);
 		foreach (string[] row in values)
 		{
 			string value = row[1] ?? row[2] ?? row[3];
-			ReportBase.f(ReportBase.BasePrefix + row[0] + " = " + (value == null ? "(not set)" : value.Length > 200 ? value.Substring(0, 200) + "... (" + value.Length + " characters)" : value));
+			ReportBase.WriteLine(ReportBase.BasePrefix + row[0] + " = " + (value == null ? "(not set)" : value.Length > 200 ? value.Substring(0, 200) + "... (" + value.Length + " characters)" : value));
 		}
 	}
 }
@@ -110,15 +110,15 @@ public class UserInfoCollector : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("User", true);
-		ReportBase.f(ReportBase.BasePrefix + "name: " + name + (administrator ? " (administrator)" : ""));
-		ReportBase.f(ReportBase.BasePrefix + "profile: " + profile);
-		ReportBase.f(ReportBase.BasePrefix + "local application data: " + appData);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("User", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "name: " + name + (administrator ? " (administrator)" : ""));
+		ReportBase.WriteLine(ReportBase.BasePrefix + "profile: " + profile);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "local application data: " + appData);
 		if (profileHasBlank)
 		{
 			int id = Reporter.a(new TextMessage("The user profile folder " + profile + " contains blanks; the GNU Fortran compiler may fail on such paths. Use a project folder without blanks."));
-			ReportBase.a((object)id, ReportBase.tz + "the profile folder contains blanks");
+			ReportBase.WriteEntry((object)id, ReportBase.tz + "the profile folder contains blanks");
 		}
 	}
 }
@@ -167,15 +167,15 @@ public class ProcessRunner2 : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Compiler runs", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Compiler runs", true);
 		if (lines.Count == 0)
 		{
-			ReportBase.f(ReportBase.BasePrefix + "no compiler to run");
+			ReportBase.WriteLine(ReportBase.BasePrefix + "no compiler to run");
 		}
 		foreach (string line in lines)
 		{
-			ReportBase.f(ReportBase.BasePrefix + line);
+			ReportBase.WriteLine(ReportBase.BasePrefix + line);
 		}
 	}
 }
@@ -194,10 +194,10 @@ public class VersionQuery : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Operating system", true);
-		ReportBase.f(ReportBase.BasePrefix + os);
-		ReportBase.f(ReportBase.BasePrefix + "runtime: " + runtime);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Operating system", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + os);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "runtime: " + runtime);
 	}
 }
 
@@ -251,17 +251,17 @@ public class LoggerHub : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Visual Studio", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Visual Studio", true);
 		lock (installed)
 		{
 			if (installed.Count == 0)
 			{
-				ReportBase.f(ReportBase.BasePrefix + "none found");
+				ReportBase.WriteLine(ReportBase.BasePrefix + "none found");
 			}
 			foreach (KeyBinding binding in installed)
 			{
-				ReportBase.f(ReportBase.BasePrefix + binding.GetInstallPath());
+				ReportBase.WriteLine(ReportBase.BasePrefix + binding.GetInstallPath());
 			}
 		}
 	}
@@ -306,17 +306,17 @@ public class EnvironmentConfig : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Folder variables", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Folder variables", true);
 		if (broken.Count == 0)
 		{
-			ReportBase.f(ReportBase.BasePrefix + "all name existing folders");
+			ReportBase.WriteLine(ReportBase.BasePrefix + "all name existing folders");
 		}
 		foreach (string[] row in broken)
 		{
 			EnvironmentVariableTarget target = (EnvironmentVariableTarget)Enum.Parse(typeof(EnvironmentVariableTarget), row[1]);
 			int id = Reporter.a(new EnvironmentOperation(target, row[0], row[2]));
-			ReportBase.b((object)id, ReportBase.BasePrefix + row[0] + " (" + row[1] + "): missing folder " + row[2]);
+			ReportBase.WriteError((object)id, ReportBase.BasePrefix + row[0] + " (" + row[1] + "): missing folder " + row[2]);
 		}
 	}
 }
@@ -332,7 +332,7 @@ public class RegistryCatalog : ReportBase, IPipeline
 	public override void RunFirst()
 	{
 		found.Clear();
-		foreach (RegistryView view in ReportBase.h() ? new[] { RegistryView.Registry64, RegistryView.Registry32 } : new[] { RegistryView.Registry32 })
+		foreach (RegistryView view in ReportBase.Is64BitSystem() ? new[] { RegistryView.Registry64, RegistryView.Registry32 } : new[] { RegistryView.Registry32 })
 		{
 			try
 			{
@@ -358,22 +358,22 @@ public class RegistryCatalog : ReportBase, IPipeline
 			}
 			catch (Exception ex)
 			{
-				ReportBase.c(ReportBase.BasePrefix + ex.Message);
+				ReportBase.WriteWarning(ReportBase.BasePrefix + ex.Message);
 			}
 		}
 	}
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Installed programs", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Installed programs", true);
 		if (found.Count == 0)
 		{
-			ReportBase.f(ReportBase.BasePrefix + "none of interest found");
+			ReportBase.WriteLine(ReportBase.BasePrefix + "none of interest found");
 		}
 		foreach (DictionaryEntry entry in found)
 		{
-			ReportBase.f(ReportBase.BasePrefix + entry.Key + " " + entry.Value);
+			ReportBase.WriteLine(ReportBase.BasePrefix + entry.Key + " " + entry.Value);
 		}
 	}
 }
@@ -401,9 +401,9 @@ public class RegistrationRecord : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Registration", true);
-		ReportBase.f(ReportBase.BasePrefix + "HKLM\\" + MainForm.RegistrySubKey + " " + MainForm.RegistryValueName + " = " + (value == null ? "(not set)" : value.ToString()));
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Registration", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "HKLM\\" + MainForm.RegistrySubKey + " " + MainForm.RegistryValueName + " = " + (value == null ? "(not set)" : value.ToString()));
 	}
 }
 
@@ -430,11 +430,11 @@ public class HostEnvironment : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Machine", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Machine", true);
 		foreach (string line in lines)
 		{
-			ReportBase.f(ReportBase.BasePrefix + line);
+			ReportBase.WriteLine(ReportBase.BasePrefix + line);
 		}
 	}
 }
@@ -474,11 +474,11 @@ public class RegistryReport : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Registry access", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Registry access", true);
 		foreach (string line in lines)
 		{
-			ReportBase.f(ReportBase.BasePrefix + line);
+			ReportBase.WriteLine(ReportBase.BasePrefix + line);
 		}
 	}
 }
@@ -528,15 +528,15 @@ public class BuildToolRunner : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Build tools on the PATH", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Build tools on the PATH", true);
 		if (paths.Count == 0)
 		{
-			ReportBase.f(ReportBase.BasePrefix + "none found");
+			ReportBase.WriteLine(ReportBase.BasePrefix + "none found");
 		}
 		foreach (string path in paths)
 		{
-			ReportBase.f(ReportBase.BasePrefix + path);
+			ReportBase.WriteLine(ReportBase.BasePrefix + path);
 		}
 	}
 }
@@ -557,21 +557,21 @@ public class EnvironmentReport : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Temporary folder", true);
-		ReportBase.f(ReportBase.BasePrefix + temp);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Temporary folder", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + temp);
 		if (!exists)
 		{
 			int id = Reporter.a(new FolderCreationTask("Create the temporary folder", temp));
-			ReportBase.b((object)id, ReportBase.BasePrefix + "the folder does not exist");
+			ReportBase.WriteError((object)id, ReportBase.BasePrefix + "the folder does not exist");
 		}
 		else if (!writable)
 		{
-			ReportBase.b(Reporter.a(new ErrorMessage("The temporary folder " + temp + " can't be written: PSCAD can't compile.")), ReportBase.BasePrefix + "the folder can't be written");
+			ReportBase.WriteError(Reporter.a(new ErrorMessage("The temporary folder " + temp + " can't be written: PSCAD can't compile.")), ReportBase.BasePrefix + "the folder can't be written");
 		}
 		if (!IMessage.a(temp))
 		{
-			ReportBase.a((object)Reporter.a(new TextMessage("The temporary folder path contains blanks; set TEMP and TMP to a folder without blanks.")), ReportBase.tz + "the path contains blanks");
+			ReportBase.WriteEntry((object)Reporter.a(new TextMessage("The temporary folder path contains blanks; set TEMP and TMP to a folder without blanks.")), ReportBase.tz + "the path contains blanks");
 		}
 	}
 }
@@ -615,12 +615,12 @@ public class ComponentScanner : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a(".NET Framework", true);
-		ReportBase.f(ReportBase.BasePrefix + "running on " + Environment.Version);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading(".NET Framework", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "running on " + Environment.Version);
 		foreach (string line in lines)
 		{
-			ReportBase.f(ReportBase.BasePrefix + line);
+			ReportBase.WriteLine(ReportBase.BasePrefix + line);
 		}
 	}
 }
@@ -654,11 +654,11 @@ public class SystemInfoCollector : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("System information", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("System information", true);
 		foreach (string line in lines)
 		{
-			ReportBase.f(ReportBase.BasePrefix + line);
+			ReportBase.WriteLine(ReportBase.BasePrefix + line);
 		}
 	}
 }

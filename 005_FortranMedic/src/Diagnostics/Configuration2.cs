@@ -56,32 +56,32 @@ public partial class Configuration2 : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Network", true);
-		ReportBase.f(ReportBase.BasePrefix + "computer: " + computerName + (networkAvailable == false ? " (no network)" : "") + (string.IsNullOrEmpty(networkError) ? "" : " (" + networkError + ")"));
-		ReportBase.f(ReportBase.BasePrefix + "DNS servers: " + (ResolvedAddresses == null || ResolvedAddresses.Count == 0 ? "none" : string.Join(", ", (string[])ResolvedAddresses.ToArray(typeof(string)))));
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Network", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "computer: " + computerName + (networkAvailable == false ? " (no network)" : "") + (string.IsNullOrEmpty(networkError) ? "" : " (" + networkError + ")"));
+		ReportBase.WriteLine(ReportBase.BasePrefix + "DNS servers: " + (ResolvedAddresses == null || ResolvedAddresses.Count == 0 ? "none" : string.Join(", ", (string[])ResolvedAddresses.ToArray(typeof(string)))));
 		if (!string.IsNullOrEmpty(LastError))
 		{
-			ReportBase.c(ReportBase.BasePrefix + Strings.Host1 + ": " + LastError);
+			ReportBase.WriteWarning(ReportBase.BasePrefix + Strings.Host1 + ": " + LastError);
 		}
 		else
 		{
-			ReportBase.f(ReportBase.BasePrefix + Strings.Host1 + ": " + (HostAddresses == null ? 0 : HostAddresses.Count) + " address(es)");
+			ReportBase.WriteLine(ReportBase.BasePrefix + Strings.Host1 + ": " + (HostAddresses == null ? 0 : HostAddresses.Count) + " address(es)");
 		}
 		ReportCredentialState(proxyUrl, proxyCredentials);
-		ReportBase.f(ReportBase.BasePrefix + "TLS protocols of this process: " + securityProtocol);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "TLS protocols of this process: " + securityProtocol);
 		foreach (ProcessRequest request in Entries ?? new ArrayList())
 		{
-			ReportBase.f(ReportBase.BasePrefix + "SCHANNEL " + request.FileName() + " " + request.Arguments() + ": enabled=" + (request.Result ?? "-") + ", disabled by default=" + (request.ErrorMessage ?? "-"));
+			ReportBase.WriteLine(ReportBase.BasePrefix + "SCHANNEL " + request.FileName() + " " + request.Arguments() + ": enabled=" + (request.Result ?? "-") + ", disabled by default=" + (request.ErrorMessage ?? "-"));
 		}
 		if (!string.IsNullOrEmpty(ConnectError))
 		{
-			ReportBase.c(ReportBase.BasePrefix + ConnectError);
+			ReportBase.WriteWarning(ReportBase.BasePrefix + ConnectError);
 		}
 		if (portProbes == 0 && !string.IsNullOrEmpty(ProbeError))
 		{
-			ReportBase.c(ReportBase.BasePrefix + ProbeError);
+			ReportBase.WriteWarning(ReportBase.BasePrefix + ProbeError);
 		}
-		ReportBase.f(ReportBase.BasePrefix + "TLS functions: " + (cryptoFunctions.Count > 0 ? string.Join(", ", (string[])cryptoFunctions.ToArray(typeof(string))) : (ContextError ?? "none")));
+		ReportBase.WriteLine(ReportBase.BasePrefix + "TLS functions: " + (cryptoFunctions.Count > 0 ? string.Join(", ", (string[])cryptoFunctions.ToArray(typeof(string))) : (ContextError ?? "none")));
 	}
 }

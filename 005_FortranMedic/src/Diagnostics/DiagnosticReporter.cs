@@ -52,11 +52,11 @@ public partial class DiagnosticReporter : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.f(ReportBase.BasePrefix + ProductName + " " + this.DisplayName() + ": " + (this.Directory() ?? "(no folder)"));
+		ReportBase.WriteLine(ReportBase.BasePrefix + ProductName + " " + this.DisplayName() + ": " + (this.Directory() ?? "(no folder)"));
 		for (int i = 0; i < Writer.Count(); i++)
 		{
 			CacheEntry entry = (CacheEntry)Writer.Items()[i];
-			ReportBase.a(entry.Value(), ReportBase.ItemIndent + entry.Key());
+			ReportBase.WriteEntry(entry.Value(), ReportBase.ItemIndent + entry.Key());
 		}
 	}
 }

@@ -21,7 +21,7 @@ public abstract class ProductScanner : ReportBase, IPipeline
 	public override void RunFirst()
 	{
 		products.Clear();
-		foreach (PlatformTarget platform in ReportBase.h() ? new[] { PlatformTarget.X86, PlatformTarget.Amd64 } : new[] { PlatformTarget.X86 })
+		foreach (PlatformTarget platform in ReportBase.Is64BitSystem() ? new[] { PlatformTarget.X86, PlatformTarget.Amd64 } : new[] { PlatformTarget.X86 })
 		{
 			RegistryView view = RegistryScanner2.GetRegistryView(platform);
 			try
@@ -43,7 +43,7 @@ public abstract class ProductScanner : ReportBase, IPipeline
 			}
 			catch (Exception ex)
 			{
-				ReportBase.c(ReportBase.BasePrefix + KeyPath + ": " + ex.Message);
+				ReportBase.WriteWarning(ReportBase.BasePrefix + KeyPath + ": " + ex.Message);
 			}
 		}
 	}
@@ -58,11 +58,11 @@ public abstract class ProductScanner : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a(Title, true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading(Title, true);
 		if (products.Count == 0)
 		{
-			ReportBase.f(ReportBase.BasePrefix + "none registered under HKLM\\" + KeyPath);
+			ReportBase.WriteLine(ReportBase.BasePrefix + "none registered under HKLM\\" + KeyPath);
 		}
 		foreach (ReportBase product in products)
 		{

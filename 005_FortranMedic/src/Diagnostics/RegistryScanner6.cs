@@ -61,7 +61,7 @@ public class RegistryScanner6 : ReportBase, IPipeline
 				}
 				catch (Exception ex)
 				{
-					ReportBase.c(ReportBase.BasePrefix + ex.Message);
+					ReportBase.WriteWarning(ReportBase.BasePrefix + ex.Message);
 				}
 			}
 		}
@@ -84,33 +84,33 @@ public class RegistryScanner6 : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("GNU Fortran compilers", true);
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("GNU Fortran compilers", true);
 		if (errorId >= 0 && Entries().Length == 0)
 		{
-			ReportBase.b((object)errorId, ReportBase.BasePrefix + "none registered under HKLM\\" + CompilersKey);
+			ReportBase.WriteError((object)errorId, ReportBase.BasePrefix + "none registered under HKLM\\" + CompilersKey);
 			return;
 		}
 		foreach (CacheBootstrapper entry in Entries())
 		{
-			ReportBase.f(ReportBase.BasePrefix + entry.Description + (entry.CurrentStep == PlatformTarget.Amd64 ? " (64-bit)" : " (32-bit)"));
-			ReportBase.f(ReportBase.ItemIndent + "folder: " + (entry.OutputPath ?? "(not set)"));
+			ReportBase.WriteLine(ReportBase.BasePrefix + entry.Description + (entry.CurrentStep == PlatformTarget.Amd64 ? " (64-bit)" : " (32-bit)"));
+			ReportBase.WriteLine(ReportBase.ItemIndent + "folder: " + (entry.OutputPath ?? "(not set)"));
 			if (!entry.IsInstalled)
 			{
 				int id = Reporter.a(new ErrorMessage("The compiler program " + entry.Label + " is missing. Install GNU Fortran " + entry.ScriptPath + " again."));
-				ReportBase.b((object)id, ReportBase.ItemIndent + "compiler: missing " + (entry.Label ?? CompilerFile));
+				ReportBase.WriteError((object)id, ReportBase.ItemIndent + "compiler: missing " + (entry.Label ?? CompilerFile));
 				continue;
 			}
-			ReportBase.f(ReportBase.ItemIndent + "compiler: " + entry.Label + ", " + entry.Size + " bytes, " + entry.LastModified.ToString("yyyy-MM-dd"));
+			ReportBase.WriteLine(ReportBase.ItemIndent + "compiler: " + entry.Label + ", " + entry.Size + " bytes, " + entry.LastModified.ToString("yyyy-MM-dd"));
 			string script = entry.Path;
 			if (!string.IsNullOrEmpty(script) && System.IO.File.Exists(script))
 			{
-				ReportBase.f(ReportBase.ItemIndent + "script: " + script);
+				ReportBase.WriteLine(ReportBase.ItemIndent + "script: " + script);
 			}
 			else
 			{
 				int id = Reporter.a(new ErrorMessage("The script " + CacheBootstrapper.BatchScriptName + " that PSCAD runs to compile is missing from " + entry.Summary + "."));
-				ReportBase.b((object)id, ReportBase.ItemIndent + "script: missing " + CacheBootstrapper.BatchScriptName);
+				ReportBase.WriteError((object)id, ReportBase.ItemIndent + "script: missing " + CacheBootstrapper.BatchScriptName);
 			}
 		}
 	}

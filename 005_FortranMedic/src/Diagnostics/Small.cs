@@ -24,14 +24,14 @@ public partial class ConstantFlagBlock
 
 	public override void RunThird()
 	{
-		ReportBase.d();
-		ReportBase.a("Components and firewall", true);
-		ReportBase.f(ReportBase.BasePrefix + "install flag: " + (ValueNumber.HasValue ? ValueNumber.Value.ToString() : "(not set)") + (string.IsNullOrEmpty(ErrorText) ? "" : " " + ErrorText));
-		ReportBase.f(ReportBase.BasePrefix + "firewall rules: " + CachedEntries.Count + " inbound, " + CachedAliases.Count + " outbound");
-		ReportBase.f(ReportBase.BasePrefix + "common files: " + (CommonFilesExists ? CommonFilesPath + ", " + CommonFilesCount + " file(s)" : "no folder"));
+		ReportBase.WriteBlankLine();
+		ReportBase.WriteHeading("Components and firewall", true);
+		ReportBase.WriteLine(ReportBase.BasePrefix + "install flag: " + (ValueNumber.HasValue ? ValueNumber.Value.ToString() : "(not set)") + (string.IsNullOrEmpty(ErrorText) ? "" : " " + ErrorText));
+		ReportBase.WriteLine(ReportBase.BasePrefix + "firewall rules: " + CachedEntries.Count + " inbound, " + CachedAliases.Count + " outbound");
+		ReportBase.WriteLine(ReportBase.BasePrefix + "common files: " + (CommonFilesExists ? CommonFilesPath + ", " + CommonFilesCount + " file(s)" : "no folder"));
 		if (ProgramFilesPath != null)
 		{
-			ReportBase.f(ReportBase.BasePrefix + "program files: " + (ProgramFilesExists ? ProgramFilesPath + ", " + ProgramFilesCount + " file(s)" : "no folder"));
+			ReportBase.WriteLine(ReportBase.BasePrefix + "program files: " + (ProgramFilesExists ? ProgramFilesPath + ", " + ProgramFilesCount + " file(s)" : "no folder"));
 		}
 	}
 

@@ -76,7 +76,7 @@ public class AsyncLogger
 
 	public void ReportState()
 	{
-		ReportBase.f(ReportBase.BasePrefix + "Logger " + format + ": " + (IsRunning() ? "running" : "stopped") + (string.IsNullOrEmpty(source) ? "" : " (" + source + ")"));
+		ReportBase.WriteLine(ReportBase.BasePrefix + "Logger " + format + ": " + (IsRunning() ? "running" : "stopped") + (string.IsNullOrEmpty(source) ? "" : " (" + source + ")"));
 	}
 }
 
@@ -308,17 +308,17 @@ public class LoggingBase
 
 	protected void a()
 	{
-		ReportBase.d();
+		ReportBase.WriteBlankLine();
 	}
 
 	protected void a(object source, string text)
 	{
-		ReportBase.a(new LogRecord(source, ErrorCategory.Value7, text));
+		ReportBase.WriteRecord(new LogRecord(source, ErrorCategory.Value7, text));
 	}
 
 	protected void c(string text)
 	{
-		ReportBase.c(text);
+		ReportBase.WriteWarning(text);
 	}
 }
 

@@ -66,102 +66,94 @@ public abstract class ReportBase
 	}
 
 	/// <summary>A blank line between report sections.</summary>
-	public static void d()
+	public static void WriteBlankLine()
 	{
 		Write(new LogRecord(ErrorCategory.Value0, ""));
 	}
 
 	/// <summary>A plain report line.</summary>
-	public static void f(string text)
+	public static void WriteLine(string text)
 	{
 		Write(new LogRecord(ErrorCategory.Value0, text));
 	}
 
 	/// <summary>A heading (emphasised when the flag is set).</summary>
-	public static void a(string text, bool emphasis)
+	public static void WriteHeading(string text, bool emphasis)
 	{
 		Write(new LogRecord(ErrorCategory.Value0, text, emphasis));
 	}
 
 	/// <summary>A report line linked to the action id that Reporter gave (null: no action).</summary>
-	public static void a(object actionId, string text)
+	public static void WriteEntry(object actionId, string text)
 	{
 		Write(new LogRecord(actionId, ErrorCategory.Value0, text));
 	}
 
 	/// <summary>An error line linked to an action id.</summary>
-	public static void b(object actionId, string text)
+	public static void WriteError(object actionId, string text)
 	{
 		Write(new LogRecord(actionId, ErrorCategory.Value7, text));
 	}
 
 	/// <summary>A detail (debug) line.</summary>
-	public static void b(string text)
+	public static void WriteDetail(string text)
 	{
 		Write(new LogRecord(ErrorCategory.Value3, text));
 	}
 
 	/// <summary>A warning line.</summary>
-	public static void c(string text)
+	public static void WriteWarning(string text)
 	{
 		Write(new LogRecord(ErrorCategory.Value6, text));
 	}
 
 	/// <summary>True on a 64-bit operating system.</summary>
-	public static bool h()
+	public static bool Is64BitSystem()
 	{
 		return Environment.Is64BitOperatingSystem;
 	}
 
-	public static void WriteLine(string text) { f(text); }
+	public static void AddLine(string text) { WriteLine(text); }
 
-	public static void AddLine(string text) { f(text); }
+	public static void AppendLine(string text) { WriteLine(text); }
 
-	public static void AppendLine(string text) { f(text); }
+	public static void AddToReport(string text) { WriteLine(text); }
 
-	public static void AddToReport(string text) { f(text); }
+	public static void AddRow(object actionId, string text) { WriteEntry(actionId, text); }
 
-	public static void WriteEntry(object actionId, string text) { a(actionId, text); }
+	public static void AddItem(object actionId, string text) { WriteEntry(actionId, text); }
 
-	public static void AddRow(object actionId, string text) { a(actionId, text); }
+	public static void WriteMessage(object actionId, string text) { WriteEntry(actionId, text); }
 
-	public static void AddItem(object actionId, string text) { a(actionId, text); }
+	public static void WriteTitle(string text, bool emphasis) { WriteHeading(text, emphasis); }
 
-	public static void WriteMessage(object actionId, string text) { a(actionId, text); }
+	public static void AddHeading(string text, bool emphasis) { WriteHeading(text, emphasis); }
 
-	public static void WriteTitle(string text, bool emphasis) { a(text, emphasis); }
+	public static void NewLine() { WriteBlankLine(); }
 
-	public static void WriteHeading(string text, bool emphasis) { a(text, emphasis); }
+	public static void AddSpacer() { WriteBlankLine(); }
 
-	public static void AddHeading(string text, bool emphasis) { a(text, emphasis); }
+	public static void AddBlankLine() { WriteBlankLine(); }
 
-	public static void WriteBlankLine() { d(); }
+	public static void StartGroup() { WriteBlankLine(); }
 
-	public static void NewLine() { d(); }
+	public static void Reset() { WriteBlankLine(); }
 
-	public static void AddSpacer() { d(); }
+	public static void Out(string text) { WriteLine(text); }
 
-	public static void AddBlankLine() { d(); }
+	public static void WriteText(string text) { WriteLine(text); }
 
-	public static void StartGroup() { d(); }
+	public static void WriteItem(object actionId, string text) { WriteEntry(actionId, text); }
 
-	public static void Reset() { d(); }
+	public static void Report(object actionId, string text) { WriteEntry(actionId, text); }
 
-	public static void Out(string text) { f(text); }
+	public static void Report(string text, bool emphasis) { WriteHeading(text, emphasis); }
 
-	public static void WriteText(string text) { f(text); }
+	public static void Report(string text) { WriteLine(text); }
 
-	public static void WriteItem(object actionId, string text) { a(actionId, text); }
+	public static void NewSection() { WriteBlankLine(); }
 
-	public static void Report(object actionId, string text) { a(actionId, text); }
-
-	public static void Report(string text, bool emphasis) { a(text, emphasis); }
-
-	public static void Report(string text) { f(text); }
-
-	public static void NewSection() { d(); }
-
-	public static void WriteLinkedEntry(object actionId, string text) { a(actionId, text); }
+	public static void WriteLinkedEntry(object actionId, string text) { WriteEntry(actionId, text); }
 
 	/// <summary>The value with its environment references expanded.</summary>
 	protected static string ExpandValue(string value) { return IMessage.e(value); }
@@ -212,14 +204,14 @@ public abstract class ReportBase
 		return PathSplitter.a(PathSplitter.f(entries), text, also);
 	}
 
-	public static void Clear() { d(); }
+	public static void Clear() { WriteBlankLine(); }
 
-	public static void Open(string text, bool emphasis) { a(text, emphasis); }
+	public static void Open(string text, bool emphasis) { WriteHeading(text, emphasis); }
 
-	public static void Info(string text) { f(text); }
+	public static void Info(string text) { WriteLine(text); }
 
 	/// <summary>Writes a prepared record.</summary>
-	public static void a(LogRecord record)
+	public static void WriteRecord(LogRecord record)
 	{
 		if (record != null)
 		{
