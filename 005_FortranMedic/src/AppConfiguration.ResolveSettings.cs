@@ -37,7 +37,7 @@ public partial class AppConfiguration : ReportBase
 			catch
 			{
 			}
-			aln = a(text, DisplayName, TimestampForm.DecodeString("", 0));
+			aln = FoldersHolding(text, DisplayName, TimestampForm.DecodeString("", 0));
 			try
 			{
 				text = Environment.GetEnvironmentVariable(TimestampForm.DecodeString("", 0), EnvironmentVariableTarget.Machine);
@@ -48,51 +48,51 @@ public partial class AppConfiguration : ReportBase
 			flag = false;
 			if (ArgumentText.StartsWith(TimestampForm.DecodeString("", 0)))
 			{
-				alo = base.a(text, DisplayName, null);
+				alo = base.FoldersHolding(text, DisplayName, null);
 				flag = true;
 			}
 			else if (ArgumentText.StartsWith(TimestampForm.DecodeString("", 0)))
 			{
-				alo = base.a(text, DisplayName, null);
+				alo = base.FoldersHolding(text, DisplayName, null);
 				flag = true;
 			}
 			else if (ArgumentText.StartsWith(TimestampForm.DecodeString("", 0)))
 			{
-				alo = base.a(text, DisplayName, null);
+				alo = base.FoldersHolding(text, DisplayName, null);
 			}
 			else if (ArgumentText.StartsWith(TimestampForm.DecodeString("", 0)))
 			{
-				alo = base.a(text, DisplayName, null);
+				alo = base.FoldersHolding(text, DisplayName, null);
 			}
 			else if (ArgumentText.StartsWith(TimestampForm.DecodeString("", 0)))
 			{
-				alo = base.a(text, DisplayName, null);
+				alo = base.FoldersHolding(text, DisplayName, null);
 			}
 			else if (ArgumentText.StartsWith(TimestampForm.DecodeString("", 0)))
 			{
-				alo = base.a(text, DisplayName, null);
+				alo = base.FoldersHolding(text, DisplayName, null);
 			}
 			else if (ArgumentText.StartsWith(TimestampForm.DecodeString("", 0)))
 			{
-				alo = base.a(text, DisplayName, null);
+				alo = base.FoldersHolding(text, DisplayName, null);
 			}
 			else if (ArgumentText.StartsWith(TimestampForm.DecodeString("", 0)))
 			{
-				alo = base.a(text, DisplayName, null);
+				alo = base.FoldersHolding(text, DisplayName, null);
 			}
 			else
 			{
-				alo = a(text, DisplayName, TimestampForm.DecodeString("", 0));
+				alo = FoldersHolding(text, DisplayName, TimestampForm.DecodeString("", 0));
 			}
 			Initialize();
-			array = a(Author, TimestampForm.DecodeString("", 0));
+			array = FilesIn(Author, TimestampForm.DecodeString("", 0));
 			if (Is64Bit())
 			{
-				alt = a(array, flag);
+				alt = FilesForPlatform(array, flag);
 			}
 			else
 			{
-				alt = base.a(array);
+				alt = base.ExistingFiles(array);
 			}
 			if (IsVersionValid())
 			{
@@ -104,14 +104,14 @@ public partial class AppConfiguration : ReportBase
 						string path = Path.Combine(Author.Substring(0, num + 9), TimestampForm.DecodeString("", 0), TimestampForm.DecodeString("", 0));
 						if (Directory.Exists(path))
 						{
-							string[] array2 = a(path, TimestampForm.DecodeString("", 0));
+							string[] array2 = FilesIn(path, TimestampForm.DecodeString("", 0));
 							if (Is64Bit())
 							{
-								alv = a(array2, flag);
+								alv = FilesForPlatform(array2, flag);
 							}
 							else
 							{
-								alv = base.a(array2);
+								alv = base.ExistingFiles(array2);
 							}
 						}
 					}
@@ -132,14 +132,14 @@ public partial class AppConfiguration : ReportBase
 			catch
 			{
 			}
-			array = a(text3, GetDisplayName2());
+			array = FilesIn(text3, GetDisplayName2());
 			if (Is64Bit())
 			{
-				alu = a(array, false);
+				alu = FilesForPlatform(array, false);
 			}
 			else
 			{
-				alu = base.a(array);
+				alu = base.ExistingFiles(array);
 			}
 			ScanDirectories();
 			DetectInstall();

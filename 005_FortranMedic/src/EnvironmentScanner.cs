@@ -122,7 +122,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             {
             }
 
-            this.primaryEnvironmentPaths = base.a(variableValue, pattern, (string)null);
+            this.primaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, (string)null);
             try
             {
                 variableValue = Environment.GetEnvironmentVariable(TimestampForm.DecodeString("", 13), EnvironmentVariableTarget.Machine);
@@ -131,7 +131,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             {
             }
 
-            this.secondaryEnvironmentPaths = base.a(variableValue, pattern, (string)null);
+            this.secondaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, (string)null);
             try
             {
                 variableValue = Environment.GetEnvironmentVariable(TimestampForm.DecodeString("", 13), EnvironmentVariableTarget.Machine);
@@ -140,7 +140,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             {
             }
 
-            this.tertiaryEnvironmentPaths = base.a(variableValue, pattern, (string)null);
+            this.tertiaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, (string)null);
             if (this.primaryEnvironmentPaths != null)
             {
                 this.environmentEntryCount += this.primaryEnvironmentPaths.Length;
@@ -158,8 +158,8 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             this.BuildSearchPaths();
             this.ReadRegistryValues();
-            this.installFolderFiles = this.b(this.installFolderEntry.Footer, TimestampForm.DecodeString("", 13), SearchOption.TopDirectoryOnly);
-            this.expectedFolderFiles = this.b(this.tertiaryExpectedPaths[0], TimestampForm.DecodeString("", 13), SearchOption.TopDirectoryOnly);
+            this.installFolderFiles = this.FindFiles(this.installFolderEntry.Footer, TimestampForm.DecodeString("", 13), SearchOption.TopDirectoryOnly);
+            this.expectedFolderFiles = this.FindFiles(this.tertiaryExpectedPaths[0], TimestampForm.DecodeString("", 13), SearchOption.TopDirectoryOnly);
         }
         catch
         {
@@ -509,7 +509,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             foreach (string path in this.primaryExpectedPaths)
             {
                 ReportBase.WriteLine(ReportBase.ty + path);
-                if (this.d(this.primaryEnvironmentPaths, path))
+                if (this.ContainsEntry(this.primaryEnvironmentPaths, path))
                 {
                     ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
@@ -532,7 +532,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             foreach (string path in this.secondaryExpectedPaths)
             {
                 ReportBase.WriteLine(ReportBase.ty + path);
-                if (this.d(this.secondaryEnvironmentPaths, path))
+                if (this.ContainsEntry(this.secondaryEnvironmentPaths, path))
                 {
                     ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
@@ -555,7 +555,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             foreach (string path in this.tertiaryExpectedPaths)
             {
                 ReportBase.WriteLine(ReportBase.ty + path);
-                if (this.d(this.tertiaryEnvironmentPaths, path))
+                if (this.ContainsEntry(this.tertiaryEnvironmentPaths, path))
                 {
                     ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }

@@ -131,10 +131,10 @@ public class LibraryPathResolver : ReportBase, IPipeline
 
     public override void RunSecond()
     {
-        this.p();
+        this.Analyse();
     }
 
-    protected override void p()
+    protected override void Analyse()
     {
         int id;
         string value;
@@ -176,7 +176,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
         if (!string.IsNullOrEmpty(this.secondaryValue))
         {
             found = false;
-            entries = this.h(this.secondaryValue);
+            entries = this.SplitList(this.secondaryValue);
 
             name = TimestampForm.DecodeString("", 6);
             if (PathSplitter.h(entries, name))
@@ -339,7 +339,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             {
             }
 
-            this.installPaths = base.a(this.pathValue, TimestampForm.DecodeString("", 10), (string)null);
+            this.installPaths = base.FoldersHolding(this.pathValue, TimestampForm.DecodeString("", 10), (string)null);
             this.foundCount += this.installPaths.Length;
 
             if (this.installPaths != null && this.installPaths.Length > 0)
@@ -351,19 +351,19 @@ public class LibraryPathResolver : ReportBase, IPipeline
                 SetBasePath("");
             }
 
-            array = base.a(this.pathValue, TimestampForm.DecodeString("", 10), (string)null);
+            array = base.FoldersHolding(this.pathValue, TimestampForm.DecodeString("", 10), (string)null);
             this.installPaths = PathSplitter.a(this.installPaths, array);
             this.installPaths = PathSplitter.b(this.installPaths);
             this.v();
 
             if (this.installPaths != null && this.installPaths.Length > 0)
             {
-                this.primaryMatches = base.a(this.installPaths[0], TimestampForm.DecodeString("", 10));
+                this.primaryMatches = base.FilesIn(this.installPaths[0], TimestampForm.DecodeString("", 10));
                 text = this.installPaths[0].Replace(TimestampForm.DecodeString("", 10), TimestampForm.DecodeString("", 10));
-                this.alternateMatches = base.a(text, TimestampForm.DecodeString("", 10));
+                this.alternateMatches = base.FilesIn(text, TimestampForm.DecodeString("", 10));
             }
 
-            this.registryMatches = base.a(this.directoryEntry.Footer, TimestampForm.DecodeString("", 10));
+            this.registryMatches = base.FilesIn(this.directoryEntry.Footer, TimestampForm.DecodeString("", 10));
         }
         catch
         {

@@ -612,10 +612,10 @@ public abstract class RuntimeLocator : ReportBase
 
 			if (IsDetected() && !string.IsNullOrEmpty(libraryPathEnv))
 			{
-				string[] candidates = base.h(libraryPathEnv);
+				string[] candidates = base.SplitList(libraryPathEnv);
 				if (!string.IsNullOrEmpty(GetMachineValue()))
 				{
-					candidates = this.a(candidates, GetMachineValue(), null);
+					candidates = this.EntriesContaining(candidates, GetMachineValue(), null);
 				}
 				else
 				{
@@ -633,10 +633,10 @@ public abstract class RuntimeLocator : ReportBase
 
 			if (!string.IsNullOrEmpty(machinePath))
 			{
-				string[] resolved = base.h(machinePath);
+				string[] resolved = base.SplitList(machinePath);
 				if (!string.IsNullOrEmpty(GetMachineValue()))
 				{
-					resolved = this.a(resolved, GetMachineValue(), null);
+					resolved = this.EntriesContaining(resolved, GetMachineValue(), null);
 				}
 				else
 				{
@@ -649,12 +649,12 @@ public abstract class RuntimeLocator : ReportBase
 
 			if (!string.IsNullOrEmpty(GetRootPath()))
 			{
-				searchPaths = this.a(GetRootPath(), configSuffix);
+				searchPaths = this.FilesIn(GetRootPath(), configSuffix);
 			}
 
 			if (!string.IsNullOrEmpty(GetRootPath()))
 			{
-				extraPaths = this.a(GetRootPath(), GetInstallPath());
+				extraPaths = this.FilesIn(GetRootPath(), GetInstallPath());
 			}
 
 			Detect();
@@ -1017,7 +1017,7 @@ public abstract class RuntimeLocator : ReportBase
 				for (int i = 0; i < parts.Length; i++)
 				{
 					string part = parts[i];
-					if (this.d(candidatePaths, part))
+					if (this.ContainsEntry(candidatePaths, part))
 					{
 						id = Reporter.a(new EnvironmentOperation(operationName, EnvironmentVariableTarget.Machine, label, part));
 					}
@@ -1045,7 +1045,7 @@ public abstract class RuntimeLocator : ReportBase
 			for (int i = 0; i < parts.Length; i++)
 			{
 				string part = parts[i];
-				if (this.d(resolvedPaths, part))
+				if (this.ContainsEntry(resolvedPaths, part))
 				{
 					id = Reporter.a(new EnvironmentOperation(operationName, EnvironmentVariableTarget.Machine, label, part));
 				}

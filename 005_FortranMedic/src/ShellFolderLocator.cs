@@ -544,10 +544,10 @@ public class ShellFolderLocator : ReportBase, IPipeline
 
 	public override void RunSecond()
 	{
-		this.p();
+		this.Analyse();
 	}
 
-	protected override void p()
+	protected override void Analyse()
 	{
 		int messageId;
 		bool handled;

@@ -40,7 +40,7 @@ public abstract class ReportBase
 	/// <summary>Analyses what was collected.</summary>
 	public virtual void RunSecond()
 	{
-		p();
+		Analyse();
 	}
 
 	/// <summary>Writes the report.</summary>
@@ -48,7 +48,7 @@ public abstract class ReportBase
 	{
 	}
 
-	protected virtual void p()
+	protected virtual void Analyse()
 	{
 	}
 
@@ -159,7 +159,7 @@ public abstract class ReportBase
 	protected static string ExpandValue(string value) { return IMessage.e(value); }
 
 	/// <summary>The files of the list that exist.</summary>
-	protected string[] a(string[] files)
+	protected string[] ExistingFiles(string[] files)
 	{
 		List<string> found = new List<string>();
 		foreach (string file in files ?? new string[0])
@@ -173,10 +173,10 @@ public abstract class ReportBase
 	}
 
 	/// <summary>The existing files of the list built for 64-bit (wide) or 32-bit machines, by their PE header.</summary>
-	protected string[] a(string[] files, bool wide)
+	protected string[] FilesForPlatform(string[] files, bool wide)
 	{
 		List<string> found = new List<string>();
-		foreach (string file in a(files))
+		foreach (string file in ExistingFiles(files))
 		{
 			try
 			{
@@ -199,7 +199,7 @@ public abstract class ReportBase
 	}
 
 	/// <summary>The entries that contain the text (and, when given, the second text).</summary>
-	protected string[] a(string[] entries, string text, string also)
+	protected string[] EntriesContaining(string[] entries, string text, string also)
 	{
 		return PathSplitter.a(PathSplitter.f(entries), text, also);
 	}
@@ -220,13 +220,13 @@ public abstract class ReportBase
 	}
 
 	/// <summary>The entries of a ';'-separated list value.</summary>
-	protected string[] h(string value)
+	protected string[] SplitList(string value)
 	{
 		return PathSplitter.c(value);
 	}
 
 	/// <summary>The files under the folder that match the pattern.</summary>
-	protected string[] b(string folder, string pattern, SearchOption option)
+	protected string[] FindFiles(string folder, string pattern, SearchOption option)
 	{
 		try
 		{
@@ -242,13 +242,13 @@ public abstract class ReportBase
 	}
 
 	/// <summary>True when the entry is one of the paths.</summary>
-	protected bool d(string[] paths, string entry)
+	protected bool ContainsEntry(string[] paths, string entry)
 	{
 		return PathSplitter.h(paths, entry);
 	}
 
 	/// <summary>The files in the folder that match the pattern (none when the folder is missing).</summary>
-	protected string[] a(string folder, string pattern)
+	protected string[] FilesIn(string folder, string pattern)
 	{
 		try
 		{
@@ -267,7 +267,7 @@ public abstract class ReportBase
 	/// The folders of a path list (separated by ';') that hold the file, looked for in the folder itself or,
 	/// when subFolder is given, in that subfolder.
 	/// </summary>
-	protected string[] a(string pathList, string fileName, string subFolder)
+	protected string[] FoldersHolding(string pathList, string fileName, string subFolder)
 	{
 		List<string> found = new List<string>();
 		if (string.IsNullOrEmpty(pathList) || string.IsNullOrEmpty(fileName))
