@@ -11,7 +11,7 @@ public partial class AppConfiguration : ReportBase
 	private void ReportDirectory(string label, string value, IMessage message, bool allowMultiple)
 	{
 		ReportBase.WriteLine(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 0) + value);
-		string[] parts = PathSplitter.c(value);
+		string[] parts = PathSplitter.Split(value);
 		if (value == null)
 		{
 			ReportBase.WriteEntry(Reporter.a(message), ReportBase.tz + TimestampForm.DecodeString("", 0));

@@ -12,7 +12,7 @@ public partial class AppConfiguration : ReportBase
 		{
 			ali = ReadMachineVariable(BuildCachedPath());
 			alj = ReadDefaultVariable();
-			ae = PathSplitter.c(alj);
+			ae = PathSplitter.Split(alj);
 			all = false;
 			alk = false;
 			alm = MatchPathPair(ae);

@@ -53,13 +53,13 @@ public static class EnvVarEditor
     catch
     {
     }
-    string[] items = PathSplitter.c(str1);
-    if (PathSplitter.g(items))
+    string[] items = PathSplitter.Split(str1);
+    if (PathSplitter.IsNullOrEmpty(items))
       throw new Exception(TimestampForm.DecodeString("", 9) + name + TimestampForm.DecodeString("", 9));
-    remaining = PathSplitter.b(items, value);
+    remaining = PathSplitter.Remove(items, value);
     if (items.Length == remaining.Length)
       throw new Exception(TimestampForm.DecodeString("", 9) + name + TimestampForm.DecodeString("", 9));
-    str2 = PathSplitter.f(remaining);
+    str2 = PathSplitter.Join(remaining);
     if (string.Compare(name, TimestampForm.DecodeString("", 9), true) == 0 && string.IsNullOrEmpty(str2))
       throw new Exception(TimestampForm.DecodeString("", 9) + name + TimestampForm.DecodeString("", 9));
     if (remaining.Length == 1)
@@ -94,13 +94,13 @@ public static class EnvVarEditor
     catch
     {
     }
-    string[] items = PathSplitter.c(str1);
-    if (PathSplitter.g(items))
+    string[] items = PathSplitter.Split(str1);
+    if (PathSplitter.IsNullOrEmpty(items))
       throw new Exception(TimestampForm.DecodeString("", 15) + name + TimestampForm.DecodeString("", 15));
-    strArray1 = PathSplitter.a(items, value);
+    strArray1 = PathSplitter.RemoveLiteral(items, value);
     if (items.Length == strArray1.Length)
       throw new Exception(TimestampForm.DecodeString("", 15) + name + TimestampForm.DecodeString("", 15));
-    str2 = PathSplitter.f(strArray1);
+    str2 = PathSplitter.Join(strArray1);
     if (string.Compare(name, TimestampForm.DecodeString("", 15), true) == 0 && string.IsNullOrEmpty(str2))
       throw new Exception(TimestampForm.DecodeString("", 15) + name + TimestampForm.DecodeString("", 15));
     if (strArray1.Length == 1)
@@ -135,13 +135,13 @@ public static class EnvVarEditor
     catch
     {
     }
-    string[] strArray2 = PathSplitter.c(str2);
-    if (PathSplitter.g(strArray2))
+    string[] strArray2 = PathSplitter.Split(str2);
+    if (PathSplitter.IsNullOrEmpty(strArray2))
       throw new Exception(TimestampForm.DecodeString("", 0) + name + TimestampForm.DecodeString("", 0));
-    strArray1 = PathSplitter.a(strArray2, value, position);
+    strArray1 = PathSplitter.Add(strArray2, value, position);
     if (strArray2.Length == strArray1.Length)
       return true;
-    str1 = PathSplitter.f(strArray1);
+    str1 = PathSplitter.Join(strArray1);
     if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0 && string.IsNullOrEmpty(str1))
       throw new Exception(TimestampForm.DecodeString("", 0) + name + TimestampForm.DecodeString("", 0));
     if (strArray1.Length == 1)
@@ -210,12 +210,12 @@ public static class EnvVarEditor
     }
     else
     {
-      strArray1 = PathSplitter.c(str1);
-      index = PathSplitter.e(strArray1, oldValue);
+      strArray1 = PathSplitter.Split(str1);
+      index = PathSplitter.IndexOf(strArray1, oldValue);
       if (index < 0)
         throw new Exception(TimestampForm.DecodeString("", 15) + name + TimestampForm.DecodeString("", 15));
       strArray1[index] = newValue;
-      str2 = PathSplitter.f(strArray1);
+      str2 = PathSplitter.Join(strArray1);
       if (string.IsNullOrEmpty(str2))
         throw new Exception(TimestampForm.DecodeString("", 15) + name + TimestampForm.DecodeString("", 15));
       if (strArray1.Length > 1 && !str2.EndsWith(TimestampForm.DecodeString("", 15)))

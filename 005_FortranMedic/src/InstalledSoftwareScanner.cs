@@ -91,14 +91,14 @@ public class InstalledSoftwareScanner : IPipeline
 	{
 		this.AddMessage(this.messages, TimestampForm.DecodeString("", 9));
 		string environmentVariable = Environment.GetEnvironmentVariable("FMSDATA", EnvironmentVariableTarget.Machine);
-		string[] array = PathSplitter.a(environmentVariable, "2010", null);
-		string[] array2 = PathSplitter.a(environmentVariable, "2009", null);
-		string[] array3 = PathSplitter.a(array, array2);
+		string[] array = PathSplitter.EntriesContaining(environmentVariable, "2010", null);
+		string[] array2 = PathSplitter.EntriesContaining(environmentVariable, "2009", null);
+		string[] array3 = PathSplitter.Concat(array, array2);
 		string environmentVariable2 = Environment.GetEnvironmentVariable("FMSDATA64", EnvironmentVariableTarget.Machine);
-		string[] array4 = PathSplitter.a(environmentVariable2, "2010", null);
-		string[] array5 = PathSplitter.a(environmentVariable2, "2009", null);
-		string[] array6 = PathSplitter.a(array4, array5);
-		string[] array7 = PathSplitter.a(array3, array6);
+		string[] array4 = PathSplitter.EntriesContaining(environmentVariable2, "2010", null);
+		string[] array5 = PathSplitter.EntriesContaining(environmentVariable2, "2009", null);
+		string[] array6 = PathSplitter.Concat(array4, array5);
+		string[] array7 = PathSplitter.Concat(array3, array6);
 		for (int i = 0; i < array7.Length; i++)
 		{
 			string text = array7[i];

@@ -179,29 +179,29 @@ public class LibraryPathResolver : ReportBase, IPipeline
             entries = this.SplitList(this.secondaryValue);
 
             name = TimestampForm.DecodeString("", 6);
-            if (PathSplitter.h(entries, name))
+            if (PathSplitter.Contains(entries, name))
             {
                 id = Reporter.a(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
-                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.g(entries, name) + TimestampForm.DecodeString("", 6));
+                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
             }
 
             name = TimestampForm.DecodeString("", 6);
-            if (PathSplitter.h(entries, name))
+            if (PathSplitter.Contains(entries, name))
             {
                 id = Reporter.a(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
-                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.g(entries, name) + TimestampForm.DecodeString("", 6));
+                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
             }
 
             name = TimestampForm.DecodeString("", 6);
-            if (PathSplitter.h(entries, name))
+            if (PathSplitter.Contains(entries, name))
             {
                 id = Reporter.a(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
-                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.g(entries, name) + TimestampForm.DecodeString("", 6));
+                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
             }
 
@@ -255,7 +255,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
         try
         {
             A_1 = A_1.ToLower();
-            array = PathSplitter.c(A_0);
+            array = PathSplitter.Split(A_0);
             for (i = 0; i < array.Length; i++)
             {
                 if (!array[i].ToLower().Contains(A_1))
@@ -263,7 +263,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
                     array[i] = null;
                 }
             }
-            result = PathSplitter.c(array);
+            result = PathSplitter.WithoutEmpty(array);
         }
         catch
         {
@@ -352,8 +352,8 @@ public class LibraryPathResolver : ReportBase, IPipeline
             }
 
             array = base.FoldersHolding(this.pathValue, TimestampForm.DecodeString("", 10), (string)null);
-            this.installPaths = PathSplitter.a(this.installPaths, array);
-            this.installPaths = PathSplitter.b(this.installPaths);
+            this.installPaths = PathSplitter.Concat(this.installPaths, array);
+            this.installPaths = PathSplitter.WithoutRepeats(this.installPaths);
             this.v();
 
             if (this.installPaths != null && this.installPaths.Length > 0)

@@ -70,8 +70,8 @@ public class PathScanner : ReportBase, IPipeline {
         ReportBase.WriteLine(TimestampForm.DecodeString("", 3) + name);
         this.variableValue = Environment.GetEnvironmentVariable(this.variableName, this.target);
         string text = this.variableValue;
-        this.pathEntries = PathSplitter.c(text);
-        this.normalizedEntries = PathSplitter.e(this.pathEntries);
+        this.pathEntries = PathSplitter.Split(text);
+        this.normalizedEntries = PathSplitter.Normalize(this.pathEntries);
     }
 
     public override void RunSecond()
@@ -88,7 +88,7 @@ public class PathScanner : ReportBase, IPipeline {
             {
                 this.CheckDefaults(this.pathEntries, this.variableName, this.target);
             }
-            if (!PathSplitter.g(this.pathEntries))
+            if (!PathSplitter.IsNullOrEmpty(this.pathEntries))
             {
                 this.CheckQuotes(this.pathEntries);
                 this.CheckWhitespace(this.pathEntries);
@@ -110,7 +110,7 @@ public class PathScanner : ReportBase, IPipeline {
     {
         ReportBase.WriteBlankLine();
         ReportBase.WriteHeading(this.variableName + TimestampForm.DecodeString("", 1) + this.target.ToString() + TimestampForm.DecodeString("", 1), true);
-        if (PathSplitter.g(this.pathEntries))
+        if (PathSplitter.IsNullOrEmpty(this.pathEntries))
         {
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 1));
             return;
@@ -438,7 +438,7 @@ public class PathScanner : ReportBase, IPipeline {
 
     private void CheckInvalidCharacters(string[] values)
     {
-        string[] array = PathSplitter.a(values);
+        string[] array = PathSplitter.Expand(values);
         char[] invalidPathChars = Path.GetInvalidPathChars();
         string text = new string(invalidPathChars);
         ArrayList arrayList = new ArrayList();
@@ -477,7 +477,7 @@ public class PathScanner : ReportBase, IPipeline {
 
     private void CheckDuplicates(string[] values)
     {
-        string[] array = PathSplitter.e(values);
+        string[] array = PathSplitter.Normalize(values);
         ArrayList arrayList = new ArrayList();
         SortedList sortedList = new SortedList(values.Length);
         for (int i = 0; i < values.Length; i++)
@@ -517,7 +517,7 @@ public class PathScanner : ReportBase, IPipeline {
             {
                 object current = enumerator.Current;
                 string text = (string)current;
-                int position = PathSplitter.i(array, text);
+                int position = PathSplitter.IndexOf(array, text);
                 int value = Reporter.a(new EnvironmentVariableRetry(this.target, this.variableName, text, position));
                 b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
@@ -561,7 +561,7 @@ public class PathScanner : ReportBase, IPipeline {
     private void CheckMissingDirectories(string[] values)
     {
         EntryCache b = new EntryCache();
-        string[] array = PathSplitter.a(values);
+        string[] array = PathSplitter.Expand(values);
         ArrayList arrayList = new ArrayList();
         for (int i = 0; i < array.Length; i++)
         {
@@ -604,7 +604,7 @@ public class PathScanner : ReportBase, IPipeline {
         {
             return;
         }
-        string[] array = PathSplitter.a(values);
+        string[] array = PathSplitter.Expand(values);
         ArrayList arrayList = new ArrayList();
         for (int i = 0; i < array.Length; i++)
         {
@@ -656,8 +656,8 @@ public class PathScanner : ReportBase, IPipeline {
                 value = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19)));
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));
             }
-            string[] array = PathSplitter.a(values);
-            if (PathSplitter.g(array))
+            string[] array = PathSplitter.Expand(values);
+            if (PathSplitter.IsNullOrEmpty(array))
             {
                 value = Reporter.a(new DefaultReport());
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));
@@ -671,12 +671,12 @@ public class PathScanner : ReportBase, IPipeline {
             }
             string retValue = FolderLocator.GetFolderPathByKind(FolderLocator.FolderKind.Personal);
             string retValue2 = FolderLocator.GetFolderPathByKind(FolderLocator.FolderKind.SendTo);
-            if (PathSplitter.f(array, retValue2) < 0)
+            if (PathSplitter.IndexOf(array, retValue2) < 0)
             {
                 value = Reporter.a(new VariableSetter(variableTarget, name, retValue2, DisplayMode.Value0));
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));
             }
-            if (PathSplitter.f(array, retValue) < 0)
+            if (PathSplitter.IndexOf(array, retValue) < 0)
             {
                 value = Reporter.a(new VariableSetter(variableTarget, name, retValue, DisplayMode.Value0));
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));

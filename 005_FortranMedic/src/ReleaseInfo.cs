@@ -112,7 +112,7 @@ public class ReleaseInfo
 		{
 			return null;
 		}
-		string releaseName = PathSplitter.h(parts, "xxx") ? "xxx" : "x86";
+		string releaseName = PathSplitter.Contains(parts, "xxx") ? "xxx" : "x86";
 		Version releaseVersion;
 		if (!Version.TryParse(parts[count - 1], out releaseVersion))
 		{

@@ -1013,7 +1013,7 @@ public abstract class RuntimeLocator : ReportBase
 			{
 				label = TimestampForm.DecodeString("", 9);
 				ReportBase.WriteLine(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 9) + GetLibraryName());
-				parts = PathSplitter.c(GetLibraryName());
+				parts = PathSplitter.Split(GetLibraryName());
 				for (int i = 0; i < parts.Length; i++)
 				{
 					string part = parts[i];
@@ -1041,7 +1041,7 @@ public abstract class RuntimeLocator : ReportBase
 
 			label = TimestampForm.DecodeString("", 9);
 			ReportBase.WriteLine(ReportBase.BasePrefix + label + TimestampForm.DecodeString("", 9) + GetHomeDirectory());
-			parts = PathSplitter.c(GetHomeDirectory());
+			parts = PathSplitter.Split(GetHomeDirectory());
 			for (int i = 0; i < parts.Length; i++)
 			{
 				string part = parts[i];

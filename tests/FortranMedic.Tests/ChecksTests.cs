@@ -40,12 +40,12 @@ public class ChecksTests
 	[Fact]
 	public void PathListsCompareEntriesInNormalFormAndKeepTheirOrder()
 	{
-		string[] items = PathSplitter.c(@"C:\A;;c:\a\;C:\B");
+		string[] items = PathSplitter.Split(@"C:\A;;c:\a\;C:\B");
 		Assert.Equal(3, items.Length);
-		Assert.Equal(new[] { @"C:\A", @"C:\B" }, PathSplitter.b(items));
-		Assert.Equal(0, PathSplitter.e(items, "\"C:\\a\""));
-		Assert.Same(items, PathSplitter.a(items, @"c:\b", PathSplitter.ListPosition.Start));
-		Assert.Equal(@"C:\N;C:\A;c:\a\;C:\B", PathSplitter.f(PathSplitter.a(items, @"C:\N", PathSplitter.ListPosition.Start)));
+		Assert.Equal(new[] { @"C:\A", @"C:\B" }, PathSplitter.WithoutRepeats(items));
+		Assert.Equal(0, PathSplitter.IndexOf(items, "\"C:\\a\""));
+		Assert.Same(items, PathSplitter.Add(items, @"c:\b", PathSplitter.ListPosition.Start));
+		Assert.Equal(@"C:\N;C:\A;c:\a\;C:\B", PathSplitter.Join(PathSplitter.Add(items, @"C:\N", PathSplitter.ListPosition.Start)));
 		Assert.Equal(new[] { @"C:\A", @"C:\B" }, EnvironmentVariableRetry.WithoutRepeats(items, @"C:\A", 0));
 	}
 

@@ -54,8 +54,8 @@ public class EnvironmentVariableRetry : IMessage
 	public static string[] WithoutRepeats(string[] entries, string value, int position)
 	{
 		List<string> kept = new List<string>();
-		string[] normal = PathSplitter.e(entries);
-		string wanted = PathSplitter.e(new[] { value })[0];
+		string[] normal = PathSplitter.Normalize(entries);
+		string wanted = PathSplitter.Normalize(new[] { value })[0];
 		for (int i = 0; i < entries.Length; i++)
 		{
 			if (i == position || !string.Equals(normal[i], wanted, StringComparison.OrdinalIgnoreCase))
@@ -74,8 +74,8 @@ public class EnvironmentVariableRetry : IMessage
 		}
 		try
 		{
-			string[] entries = PathSplitter.c(Environment.GetEnvironmentVariable(name, target));
-			return EnvVarEditor.SetVariable(target, name, PathSplitter.f(WithoutRepeats(entries, value, position)));
+			string[] entries = PathSplitter.Split(Environment.GetEnvironmentVariable(name, target));
+			return EnvVarEditor.SetVariable(target, name, PathSplitter.Join(WithoutRepeats(entries, value, position)));
 		}
 		catch (Exception ex)
 		{

@@ -154,7 +154,7 @@ public static partial class CacheLog
 	{
 		try
 		{
-			return PathSplitter.c(Environment.GetEnvironmentVariable("PATH", target));
+			return PathSplitter.Split(Environment.GetEnvironmentVariable("PATH", target));
 		}
 		catch (Exception)
 		{
@@ -177,9 +177,9 @@ public static partial class CacheLog
 	/// <summary>True when the machine (and/or user) PATH holds the folder.</summary>
 	public static bool ContainsPath(string folder, bool machine, bool user)
 	{
-		return (machine && PathSplitter.h(GetPaths(EnvironmentVariableTarget.Machine), folder))
-			|| (user && PathSplitter.h(GetPaths(EnvironmentVariableTarget.User), folder))
-			|| PathSplitter.h(GetPaths(EnvironmentVariableTarget.Process), folder);
+		return (machine && PathSplitter.Contains(GetPaths(EnvironmentVariableTarget.Machine), folder))
+			|| (user && PathSplitter.Contains(GetPaths(EnvironmentVariableTarget.User), folder))
+			|| PathSplitter.Contains(GetPaths(EnvironmentVariableTarget.Process), folder);
 	}
 
 	/// <summary>True when a variable (machine, user or process) has the value.</summary>

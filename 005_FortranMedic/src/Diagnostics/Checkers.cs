@@ -293,7 +293,7 @@ public class EnvironmentConfig : ReportBase, IPipeline
 				{
 					continue;
 				}
-				foreach (string entry in PathSplitter.c(value))
+				foreach (string entry in PathSplitter.Split(value))
 				{
 					if (!IMessage.c(entry))
 					{

@@ -14,7 +14,7 @@ public static class PathSplitter
 	private static readonly StringComparer Same = StringComparer.OrdinalIgnoreCase;
 
 	/// <summary>The entries of a list value (empty entries dropped).</summary>
-	public static string[] c(string value)
+	public static string[] Split(string value)
 	{
 		if (string.IsNullOrEmpty(value))
 		{
@@ -23,10 +23,8 @@ public static class PathSplitter
 		return value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 	}
 
-	public static string[] Split(string value) { return c(value); }
-
 	/// <summary>The entries that are not empty.</summary>
-	public static string[] c(string[] items)
+	public static string[] WithoutEmpty(string[] items)
 	{
 		List<string> result = new List<string>();
 		if (items != null)
@@ -43,27 +41,23 @@ public static class PathSplitter
 	}
 
 	/// <summary>True for no entries.</summary>
-	public static bool g(string[] items)
+	public static bool IsNullOrEmpty(string[] items)
 	{
 		return items == null || items.Length == 0;
 	}
 
-	public static bool IsNullOrEmpty(string[] items) { return g(items); }
-
 	/// <summary>The entry that is the value (in normal form), or null.</summary>
-	public static string g(string[] items, string value)
+	public static string FindEntry(string[] items, string value)
 	{
-		int index = e(items, value);
+		int index = IndexOf(items, value);
 		return index < 0 ? null : items[index];
 	}
 
 	/// <summary>The list value of the entries.</summary>
-	public static string f(string[] items)
+	public static string Join(string[] items)
 	{
 		return items == null ? "" : string.Join(";", items);
 	}
-
-	public static string Join(string[] items) { return f(items); }
 
 	/// <summary>One entry in the form used to compare: expanded, unquoted, without a trailing separator.</summary>
 	private static string Normal(string entry)
@@ -77,7 +71,7 @@ public static class PathSplitter
 	}
 
 	/// <summary>The entries expanded (environment references resolved, quotes removed).</summary>
-	public static string[] a(string[] items)
+	public static string[] Expand(string[] items)
 	{
 		if (items == null)
 		{
@@ -92,7 +86,7 @@ public static class PathSplitter
 	}
 
 	/// <summary>The entries in compare form.</summary>
-	public static string[] e(string[] items)
+	public static string[] Normalize(string[] items)
 	{
 		if (items == null)
 		{
@@ -107,7 +101,7 @@ public static class PathSplitter
 	}
 
 	/// <summary>Index of the entry that is the value (compared in normal form), or -1.</summary>
-	public static int e(string[] items, string value)
+	public static int IndexOf(string[] items, string value)
 	{
 		if (items == null)
 		{
@@ -124,15 +118,11 @@ public static class PathSplitter
 		return -1;
 	}
 
-	public static int f(string[] items, string value) { return e(items, value); }
-
-	public static int i(string[] items, string value) { return e(items, value); }
-
 	/// <summary>True when the value is one of the entries.</summary>
-	public static bool h(string[] items, string value) { return e(items, value) >= 0; }
+	public static bool Contains(string[] items, string value) { return IndexOf(items, value) >= 0; }
 
 	/// <summary>The entries without those equal (ignoring case) to the value.</summary>
-	public static string[] a(string[] items, string value)
+	public static string[] RemoveLiteral(string[] items, string value)
 	{
 		List<string> result = new List<string>();
 		if (items != null)
@@ -149,7 +139,7 @@ public static class PathSplitter
 	}
 
 	/// <summary>The entries without those that are the value in normal form.</summary>
-	public static string[] b(string[] items, string value)
+	public static string[] Remove(string[] items, string value)
 	{
 		List<string> result = new List<string>();
 		if (items != null)
@@ -166,19 +156,17 @@ public static class PathSplitter
 		return result.ToArray();
 	}
 
-	public static string[] Remove(string[] items, string value) { return b(items, value); }
-
-	public static string[] Apply(string[] items, string value) { return b(items, value); }
+	public static string[] Apply(string[] items, string value) { return Remove(items, value); }
 
 	/// <summary>The entries without repeats (first one kept).</summary>
-	public static string[] b(string[] items)
+	public static string[] WithoutRepeats(string[] items)
 	{
 		List<string> result = new List<string>();
 		if (items != null)
 		{
 			foreach (string item in items)
 			{
-				if (!string.IsNullOrEmpty(item) && e(result.ToArray(), item) < 0)
+				if (!string.IsNullOrEmpty(item) && IndexOf(result.ToArray(), item) < 0)
 				{
 					result.Add(item);
 				}
@@ -188,7 +176,7 @@ public static class PathSplitter
 	}
 
 	/// <summary>Both lists, one after the other.</summary>
-	public static string[] a(string[] first, string[] second)
+	public static string[] Concat(string[] first, string[] second)
 	{
 		List<string> result = new List<string>();
 		if (first != null)
@@ -203,13 +191,13 @@ public static class PathSplitter
 	}
 
 	/// <summary>The value added at the start or the end, unless it is there already.</summary>
-	public static string[] a(string[] items, string value, ListPosition position)
+	public static string[] Add(string[] items, string value, ListPosition position)
 	{
 		if (items == null)
 		{
 			items = new string[0];
 		}
-		if (string.IsNullOrEmpty(value) || h(items, value))
+		if (string.IsNullOrEmpty(value) || Contains(items, value))
 		{
 			return items;
 		}
@@ -225,13 +213,13 @@ public static class PathSplitter
 		return result.ToArray();
 	}
 
-	public static string[] Add(string[] items, string value) { return a(items, value, ListPosition.End); }
+	public static string[] Add(string[] items, string value) { return Add(items, value, ListPosition.End); }
 
 	/// <summary>The entries of a list value that contain the text (and, when given, also the second text).</summary>
-	public static string[] a(string value, string text, string also)
+	public static string[] EntriesContaining(string value, string text, string also)
 	{
 		List<string> result = new List<string>();
-		foreach (string item in c(value))
+		foreach (string item in Split(value))
 		{
 			if ((string.IsNullOrEmpty(text) || item.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
 				&& (string.IsNullOrEmpty(also) || item.IndexOf(also, StringComparison.OrdinalIgnoreCase) >= 0))

@@ -201,7 +201,7 @@ public abstract class ReportBase
 	/// <summary>The entries that contain the text (and, when given, the second text).</summary>
 	protected string[] EntriesContaining(string[] entries, string text, string also)
 	{
-		return PathSplitter.a(PathSplitter.f(entries), text, also);
+		return PathSplitter.EntriesContaining(PathSplitter.Join(entries), text, also);
 	}
 
 	public static void Clear() { WriteBlankLine(); }
@@ -222,7 +222,7 @@ public abstract class ReportBase
 	/// <summary>The entries of a ';'-separated list value.</summary>
 	protected string[] SplitList(string value)
 	{
-		return PathSplitter.c(value);
+		return PathSplitter.Split(value);
 	}
 
 	/// <summary>The files under the folder that match the pattern.</summary>
@@ -244,7 +244,7 @@ public abstract class ReportBase
 	/// <summary>True when the entry is one of the paths.</summary>
 	protected bool ContainsEntry(string[] paths, string entry)
 	{
-		return PathSplitter.h(paths, entry);
+		return PathSplitter.Contains(paths, entry);
 	}
 
 	/// <summary>The files in the folder that match the pattern (none when the folder is missing).</summary>
