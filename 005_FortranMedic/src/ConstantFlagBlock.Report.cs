@@ -19,7 +19,7 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		ReportBase.WriteEntry(null, section + ReportBase.BasePrefix + TimestampForm.DecodeString("", 8));
 		if (state == DirectoryState.cl)
 		{
-			ReportBase.WriteEntry(Reporter.a(new TextMessage(TimestampForm.DecodeString("", 8))), section + ReportBase.ty + CodeResolver.BuildMessage(state));
+			ReportBase.WriteEntry(Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 8))), section + ReportBase.ty + CodeResolver.BuildMessage(state));
 		}
 		else
 		{

@@ -6,9 +6,9 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline {
 		string fileName = string.Format(TimestampForm.DecodeString("", stringKey), baseName, TimestampForm.DecodeString("", stringKey), TimestampForm.DecodeString("", stringKey));
 		string destPath = string.Format(TimestampForm.DecodeString("", stringKey), baseName, TimestampForm.DecodeString("", stringKey));
 		string format = string.Format(TimestampForm.DecodeString("", stringKey), baseName, TimestampForm.DecodeString("", stringKey));
-		int combinedId = Reporter.a(new FileImportTask(fileName, baseName, context, TimestampForm.DecodeString("", stringKey), TimestampForm.DecodeString("", stringKey)));
-		int primaryId = Reporter.a(new FileImportTask(destPath, baseName, context, TimestampForm.DecodeString("", stringKey), ""));
-		int secondaryId = Reporter.a(new FileImportTask(format, baseName, context, "", TimestampForm.DecodeString("", stringKey)));
+		int combinedId = Reporter.Register(new FileImportTask(fileName, baseName, context, TimestampForm.DecodeString("", stringKey), TimestampForm.DecodeString("", stringKey)));
+		int primaryId = Reporter.Register(new FileImportTask(destPath, baseName, context, TimestampForm.DecodeString("", stringKey), ""));
+		int secondaryId = Reporter.Register(new FileImportTask(format, baseName, context, "", TimestampForm.DecodeString("", stringKey)));
 		if (!enabled) {
 			return;
 		}

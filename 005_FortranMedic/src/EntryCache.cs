@@ -91,7 +91,7 @@ public class EntryCache
             {
                 if (option != null)
                 {
-                    var userSetting = new CacheEntry(Reporter.a(option), Key);
+                    var userSetting = new CacheEntry(Reporter.Register(option), Key);
                     this.Items().Add(userSetting);
                 }
                 else

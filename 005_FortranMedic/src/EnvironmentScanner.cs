@@ -343,14 +343,14 @@ public class EnvironmentScanner : ReportBase, IPipeline
                     entryName = TimestampForm.DecodeString("", 18) + this.versionEntry.Footer + TimestampForm.DecodeString("", 18);
                 }
 
-                messageKey = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 18) + entryName + TimestampForm.DecodeString("", 18)));
+                messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + entryName + TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18) + entryName + TimestampForm.DecodeString("", 18));
                 return;
             }
 
             if (string.Compare(this.DetectedVersion, TimestampForm.DecodeString("", 18), true) == 0)
             {
-                messageKey = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 18)));
+                messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18));
                 return;
             }
@@ -364,7 +364,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 && this.HasFoundItems
                 && RuntimeRegistryCache.IsAtLeast32(TimestampForm.DecodeString("", 18)))
             {
-                messageKey = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 18)));
+                messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18));
             }
 
@@ -372,7 +372,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             {
                 if (this.expectedFolderFiles == null || this.expectedFolderFiles.Length == 0)
                 {
-                    messageKey = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 18) + RuntimeOptions.SecondaryKey));
+                    messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + RuntimeOptions.SecondaryKey));
                     this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18));
                     this.reportEntries.AddWithKey(messageKey, ReportBase.ty + TimestampForm.DecodeString("", 18) + StatusMessage);
                 }
@@ -380,19 +380,19 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (this.HasFoundItems && RegistryScanner6.HasAnyInstall(TimestampForm.DecodeString("", 18)))
             {
-                messageKey = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
+                messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18));
             }
 
             if (this.HasFoundItems && RegistryScanner6.HasEntryBefore(TimestampForm.DecodeString("", 18)))
             {
-                messageKey = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
+                messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18));
             }
 
             if (this.HasFoundItems && RegistryScanner6.HasLegacyInstall())
             {
-                messageKey = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
+                messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18));
             }
         }
@@ -439,7 +439,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                     }
                     else
                     {
-                        ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
@@ -462,7 +462,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                     }
                     else
                     {
-                        ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
@@ -485,7 +485,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                     }
                     else
                     {
-                        ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
@@ -524,7 +524,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 }
                 else
                 {
-                    ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
             }
 
@@ -547,7 +547,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 }
                 else
                 {
-                    ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
             }
 
@@ -570,7 +570,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 }
                 else
                 {
-                    ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                 }
             }
 
@@ -662,7 +662,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                     }
                     else
                     {
-                        ReportBase.WriteEntry((object)Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
                     }
                 }
                 else
@@ -729,11 +729,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
     {
         if (RegistryScanner6.ScanX86Entries())
         {
-            ReportBase.WriteEntry((object)Reporter.a(new VariableSetter(target, variableName, variableValue, mode)), ReportBase.tz + TimestampForm.DecodeString("", 18));
+            ReportBase.WriteEntry((object)Reporter.Register(new VariableSetter(target, variableName, variableValue, mode)), ReportBase.tz + TimestampForm.DecodeString("", 18));
         }
         else if (RegistryScanner6.ScanWowEntries())
         {
-            ReportBase.WriteError((object)Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", 18))), ReportBase.tz + TimestampForm.DecodeString("", 18));
+            ReportBase.WriteError((object)Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 18))), ReportBase.tz + TimestampForm.DecodeString("", 18));
         }
     }
 }

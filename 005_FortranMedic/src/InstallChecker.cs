@@ -49,8 +49,8 @@ public class InstallChecker : IMessage
 				MessageBox.Show(TimestampForm.DecodeString("\0", stringId), this.title);
 				return false;
 			}
-			string firstLibraryPath = IMessage.e(Path.Combine(libraryFolder, TimestampForm.DecodeString("\0", stringId))).ToLower();
-			string secondLibraryPath = IMessage.e(Path.Combine(libraryFolder, TimestampForm.DecodeString("\0", stringId))).ToLower();
+			string firstLibraryPath = IMessage.ExpandVariables(Path.Combine(libraryFolder, TimestampForm.DecodeString("\0", stringId))).ToLower();
+			string secondLibraryPath = IMessage.ExpandVariables(Path.Combine(libraryFolder, TimestampForm.DecodeString("\0", stringId))).ToLower();
 			string scriptFolder = Path.Combine(libraryFolder, TimestampForm.DecodeString("\0", stringId));
 			string scriptFile = Path.Combine(scriptFolder, TimestampForm.DecodeString("\0", stringId));
 			if (!this.WriteScript(scriptFile, firstLibraryPath, secondLibraryPath))
@@ -159,9 +159,9 @@ public class InstallChecker : IMessage
 		try
 		{
 			streamWriter = new StreamWriter(A_0);
-			string str = TimestampForm.DecodeString("\0", stringId) + IMessage.e(A_1);
+			string str = TimestampForm.DecodeString("\0", stringId) + IMessage.ExpandVariables(A_1);
 			streamWriter.WriteLine(str);
-			str = IMessage.e(A_2) + TimestampForm.DecodeString("\0", stringId);
+			str = IMessage.ExpandVariables(A_2) + TimestampForm.DecodeString("\0", stringId);
 			streamWriter.WriteLine(str);
 			result = true;
 		}
@@ -204,7 +204,7 @@ public class InstallChecker : IMessage
 				try
 				{
 					streamWriter = new StreamWriter(path);
-					str = TimestampForm.DecodeString("\0", stringId) + IMessage.e(A_2) + TimestampForm.DecodeString("\0", stringId) + A_3;
+					str = TimestampForm.DecodeString("\0", stringId) + IMessage.ExpandVariables(A_2) + TimestampForm.DecodeString("\0", stringId) + A_3;
 					streamWriter.WriteLine(str);
 				}
 				catch (Exception ex)

@@ -148,18 +148,18 @@ public class LibraryPathResolver : ReportBase, IPipeline
         this.pendingEntries = new EntryCache();
 
         if (!string.IsNullOrEmpty(this.variableValue)
-            && (IMessage.b(this.variableValue) || !IMessage.c(this.variableValue))
-            && !IMessage.a(this.variableValue))
+            && (IMessage.HasVariableReference(this.variableValue) || !IMessage.PathExists(this.variableValue))
+            && !IMessage.HasNoBlank(this.variableValue))
         {
             value = this.variableValue;
-            expanded = IMessage.e(value);
-            id = Reporter.a(new VariableAppender(EnvironmentVariableTarget.Machine, TimestampForm.DecodeString("", 6), value, expanded));
+            expanded = IMessage.ExpandVariables(value);
+            id = Reporter.Register(new VariableAppender(EnvironmentVariableTarget.Machine, TimestampForm.DecodeString("", 6), value, expanded));
             this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
         }
 
         if (this.installPaths.Length > 1)
         {
-            id = Reporter.a(new DefaultReport());
+            id = Reporter.Register(new DefaultReport());
             this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
         }
 
@@ -167,7 +167,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
         {
             if (this.installPaths[i].IndexOf(TimestampForm.DecodeString("", 6), StringComparison.InvariantCultureIgnoreCase) > 0)
             {
-                id = Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", 6) + RuntimeOptions.SecondaryKey));
+                id = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 6) + RuntimeOptions.SecondaryKey));
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
                 this.pendingEntries.AddWithKey(id, ReportBase.ty + this.installPaths[i]);
             }
@@ -181,7 +181,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             name = TimestampForm.DecodeString("", 6);
             if (PathSplitter.Contains(entries, name))
             {
-                id = Reporter.a(new DefaultReport());
+                id = Reporter.Register(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
                 this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
@@ -190,7 +190,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             name = TimestampForm.DecodeString("", 6);
             if (PathSplitter.Contains(entries, name))
             {
-                id = Reporter.a(new DefaultReport());
+                id = Reporter.Register(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
                 this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
@@ -199,7 +199,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             name = TimestampForm.DecodeString("", 6);
             if (PathSplitter.Contains(entries, name))
             {
-                id = Reporter.a(new DefaultReport());
+                id = Reporter.Register(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
                 this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
@@ -207,7 +207,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
 
             if (!found)
             {
-                id = Reporter.a(new DefaultReport());
+                id = Reporter.Register(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
             }
         }
@@ -217,26 +217,26 @@ public class LibraryPathResolver : ReportBase, IPipeline
         {
             foreach (string item in present)
             {
-                id = Reporter.a(new DefaultReport());
+                id = Reporter.Register(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + item + TimestampForm.DecodeString("", 6));
             }
         }
 
         if (this.primaryMatches == null || this.primaryMatches.Length == 0)
         {
-            id = Reporter.a(new TextWarning(TimestampForm.DecodeString("", 6)));
+            id = Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 6)));
             this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
         }
 
         if (this.alternateMatches == null || this.alternateMatches.Length == 0)
         {
-            id = Reporter.a(new TextWarning(TimestampForm.DecodeString("", 6)));
+            id = Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 6)));
             this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
         }
 
         if (!RegistryScanner6.ScanX86Entries())
         {
-            id = Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", 6)));
+            id = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 6)));
             this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
         }
     }
@@ -490,7 +490,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             }
             else
             {
-                id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
+                id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
                 ReportBase.WriteEntry((object)id, ReportBase.tz + TimestampForm.DecodeString("", 9));
             }
         }
@@ -510,7 +510,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
                         path = Path.Combine(path, TimestampForm.DecodeString("", 9));
                         if (Directory.Exists(path))
                         {
-                            id = Reporter.a(new VariableSetter(EnvironmentVariableTarget.Machine, this.variableName, path, DisplayMode.Value0));
+                            id = Reporter.Register(new VariableSetter(EnvironmentVariableTarget.Machine, this.variableName, path, DisplayMode.Value0));
                         }
                     }
                 }
@@ -521,7 +521,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
 
             if (id == 0)
             {
-                id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
+                id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
             }
 
             if (RegistryScanner6.ScanWowEntries())
@@ -546,14 +546,14 @@ public class LibraryPathResolver : ReportBase, IPipeline
                 }
                 else
                 {
-                    id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
+                    id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
                     ReportBase.WriteEntry((object)id, ReportBase.tz + TimestampForm.DecodeString("", 9));
                 }
             }
         }
         else
         {
-            id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
+            id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
             if (RegistryScanner6.ScanWowEntries())
             {
                 ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
@@ -601,7 +601,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             }
             else
             {
-                id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
+                id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
                 ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
         }
@@ -619,7 +619,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             }
             else
             {
-                id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
+                id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
                 ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
         }
@@ -637,7 +637,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             }
             else
             {
-                id = Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9)));
+                id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
                 ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
             }
         }

@@ -18,7 +18,7 @@ public partial class MainForm : Form
             CacheLog.VerboseLogging = false;
             FileHelper2.i();
             FileHelper2.k();
-            Reporter.a();
+            Reporter.Clear();
             Stopwatch stopwatch = Stopwatch.StartNew();
             CacheLog.o();
             ExpiryCheck expiryCheck = new ExpiryCheck();
@@ -130,14 +130,14 @@ public partial class MainForm : Form
                 {
                     LogHeader();
                     LogErrorFrom(null, TimestampForm.DecodeString("", 4));
-                    int messageId = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 4)));
+                    int messageId = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 4)));
                     LogErrorFrom(messageId, logPrefix + TimestampForm.DecodeString("", 4));
                 }
                 else if (isOutdated)
                 {
                     LogHeader();
                     LogErrorFrom(null, TimestampForm.DecodeString("", 4));
-                    int messageId = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 4)));
+                    int messageId = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 4)));
                     LogErrorFrom(messageId, logPrefix + TimestampForm.DecodeString("", 4));
                 }
             }
@@ -209,7 +209,7 @@ public partial class MainForm : Form
         }
         catch (Exception ex)
         {
-            int messageId = Reporter.a(new DefaultReport());
+            int messageId = Reporter.Register(new DefaultReport());
             LogErrorFrom(messageId, TimestampForm.DecodeString("", 4));
             LogErrorFrom(messageId, TimestampForm.DecodeString("", 4) + ex.Message);
         }
@@ -228,7 +228,7 @@ public partial class MainForm : Form
             isBusy2 = false;
             FileHelper2.i();
             FileHelper2.k();
-            Reporter.a();
+            Reporter.Clear();
             CacheLog.ProcessFlags(true, true, true, false, false, false, false, false, false, false, false);
             RegistryScanner6 registryScanner6 = new RegistryScanner6();
             EntryStore entryStore = new EntryStore();
@@ -246,7 +246,7 @@ public partial class MainForm : Form
         }
         catch (Exception ex)
         {
-            int messageId = Reporter.a(new DefaultReport());
+            int messageId = Reporter.Register(new DefaultReport());
             LogErrorFrom(messageId, TimestampForm.DecodeString("", 18));
             LogErrorFrom(messageId, TimestampForm.DecodeString("", 18) + ex.Message);
         }

@@ -158,7 +158,7 @@ public class PathScanner : ReportBase, IPipeline {
     {
         for (int i = 0; i < this.normalizedEntries.Length; i++)
         {
-            ReportBase.WriteError(Reporter.a(new EnvironmentVariableSetting2(this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
+            ReportBase.WriteError(Reporter.Register(new EnvironmentVariableSetting2(this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
         }
         return true;
     }
@@ -167,7 +167,7 @@ public class PathScanner : ReportBase, IPipeline {
     {
         for (int i = 0; i < this.normalizedEntries.Length; i++)
         {
-            ReportBase.WriteError(Reporter.a(new EnvironmentVariableUpdater(this.target, this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
+            ReportBase.WriteError(Reporter.Register(new EnvironmentVariableUpdater(this.target, this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
         }
         return true;
     }
@@ -220,7 +220,7 @@ public class PathScanner : ReportBase, IPipeline {
                 if (flag)
                 {
                     string value3 = value.Replace(TimestampForm.DecodeString("", 15), "");
-                    int value4 = Reporter.a(new VariableAppender(this.target, this.variableName, value, value3));
+                    int value4 = Reporter.Register(new VariableAppender(this.target, this.variableName, value, value3));
                     b.Add2(new CacheEntry(value4, ReportBase.BasePrefix + value));
                     num++;
                 }
@@ -253,7 +253,7 @@ public class PathScanner : ReportBase, IPipeline {
             {
                 continue;
             }
-            int value = Reporter.a(new VariableAppender(this.target, this.variableName, text, trimmed));
+            int value = Reporter.Register(new VariableAppender(this.target, this.variableName, text, trimmed));
             b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
             num++;
         }
@@ -282,7 +282,7 @@ public class PathScanner : ReportBase, IPipeline {
             }
             string text2 = text.Trim();
             text2 = text2.Replace('/', '\\');
-            int value = Reporter.a(new VariableAppender(this.target, this.variableName, text, text2));
+            int value = Reporter.Register(new VariableAppender(this.target, this.variableName, text, text2));
             b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
             num++;
         }
@@ -346,7 +346,7 @@ public class PathScanner : ReportBase, IPipeline {
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4));
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4));
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4));
-        int value = Reporter.a(new TextMessage(stringBuilder.ToString()));
+        int value = Reporter.Register(new TextMessage(stringBuilder.ToString()));
         IEnumerator enumerator = arrayList.GetEnumerator();
         try
         {
@@ -411,7 +411,7 @@ public class PathScanner : ReportBase, IPipeline {
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4));
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4));
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4));
-        int value = Reporter.a(new TextMessage(stringBuilder.ToString()));
+        int value = Reporter.Register(new TextMessage(stringBuilder.ToString()));
         IEnumerator enumerator = arrayList.GetEnumerator();
         try
         {
@@ -518,7 +518,7 @@ public class PathScanner : ReportBase, IPipeline {
                 object current = enumerator.Current;
                 string text = (string)current;
                 int position = PathSplitter.IndexOf(array, text);
-                int value = Reporter.a(new EnvironmentVariableRetry(this.target, this.variableName, text, position));
+                int value = Reporter.Register(new EnvironmentVariableRetry(this.target, this.variableName, text, position));
                 b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }
@@ -583,7 +583,7 @@ public class PathScanner : ReportBase, IPipeline {
             {
                 object current = enumerator.Current;
                 string text = (string)current;
-                int value = Reporter.a(new EnvironmentOperation(this.target, this.variableName, text));
+                int value = Reporter.Register(new EnvironmentOperation(this.target, this.variableName, text));
                 b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }
@@ -631,7 +631,7 @@ public class PathScanner : ReportBase, IPipeline {
             {
                 object current = enumerator.Current;
                 string text = (string)current;
-                int value = Reporter.a(new RemoteAppendToEnvVar(this.target, this.variableName, text));
+                int value = Reporter.Register(new RemoteAppendToEnvVar(this.target, this.variableName, text));
                 b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }
@@ -653,19 +653,19 @@ public class PathScanner : ReportBase, IPipeline {
             int value;
             if (this.variableValue != null && this.variableValue.Length > MaxLength)
             {
-                value = Reporter.a(new TextMessage(TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19)));
+                value = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19)));
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));
             }
             string[] array = PathSplitter.Expand(values);
             if (PathSplitter.IsNullOrEmpty(array))
             {
-                value = Reporter.a(new DefaultReport());
+                value = Reporter.Register(new DefaultReport());
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));
                 return;
             }
             if (array != null && array.Length == 1)
             {
-                value = Reporter.a(new DefaultReport());
+                value = Reporter.Register(new DefaultReport());
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));
                 return;
             }
@@ -673,12 +673,12 @@ public class PathScanner : ReportBase, IPipeline {
             string retValue2 = FolderLocator.GetFolderPathByKind(FolderLocator.FolderKind.SendTo);
             if (PathSplitter.IndexOf(array, retValue2) < 0)
             {
-                value = Reporter.a(new VariableSetter(variableTarget, name, retValue2, DisplayMode.Value0));
+                value = Reporter.Register(new VariableSetter(variableTarget, name, retValue2, DisplayMode.Value0));
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));
             }
             if (PathSplitter.IndexOf(array, retValue) < 0)
             {
-                value = Reporter.a(new VariableSetter(variableTarget, name, retValue, DisplayMode.Value0));
+                value = Reporter.Register(new VariableSetter(variableTarget, name, retValue, DisplayMode.Value0));
                 this.results.AddWithKey(value, TimestampForm.DecodeString("", 19) + name + TimestampForm.DecodeString("", 19));
             }
         }

@@ -289,14 +289,14 @@ public class RegistryConfig2 : ReportBase, IPipeline
         if (!InstallChecker2.IsAllowed(kind))
         {
             string text = reportPrefix + TimestampForm.DecodeString("", 19) + SoftwareInventory.ProductName(kind);
-            int key = Reporter.a(new UrlNavigator(text + TimestampForm.DecodeString("", 19), SoftwareInventory.ProductPath(kind)));
+            int key = Reporter.Register(new UrlNavigator(text + TimestampForm.DecodeString("", 19), SoftwareInventory.ProductPath(kind)));
             this.entries.AddWithKey(key, text);
         }
         ColorPalette palette = ColorPalette.Crop;
         if (!Logger.MatchesKind(palette))
         {
             string message = string.Format(TimestampForm.DecodeString("", 19), reportPrefix, NetFrameworkCheck.DescribeTarget(palette));
-            int key = Reporter.a(new TextMessage(message));
+            int key = Reporter.Register(new TextMessage(message));
             this.entries.AddWithKey(key, message);
         }
     }

@@ -89,7 +89,7 @@ public class RegistryFolderSetup : IMessage
 					registryKeys.Close();
 				}
 			}
-			if (IMessage.b())
+			if (IMessage.Is64BitSystem())
 			{
 				registryKeys = null;
 				try

@@ -124,19 +124,19 @@ public abstract class RuntimeLocator : ReportBase
 
 		if (LibraryPathResolver.Instance() != null && LibraryPathResolver.Instance().IsConfigured() && !File.Exists(GetLibraryFilePath()))
 		{
-			id = Reporter.a(new TextWarning(TimestampForm.DecodeString("", 2)));
+			id = Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 2)));
 			messageLog.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 2) + GetInstallPath() + TimestampForm.DecodeString("", 2));
 		}
 
 		if (!File.Exists(GetLibraryFilePath()))
 		{
-			id = Reporter.a(new SystemPathUpdater(FailureItem()));
+			id = Reporter.Register(new SystemPathUpdater(FailureItem()));
 			messageLog.AddWithKey(id, TimestampForm.DecodeString("", 2) + GetKeyName() + TimestampForm.DecodeString("", 2));
 		}
 
 		if (searchPaths == null || searchPaths.Length == 0)
 		{
-			id = Reporter.a(new TextWarning(TimestampForm.DecodeString("", 2)));
+			id = Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 2)));
 			messageLog.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
 		}
 
@@ -150,12 +150,12 @@ public abstract class RuntimeLocator : ReportBase
 					string name = names[i];
 					if (CacheLog.ContainsPath(name, true, true))
 					{
-						id = Reporter.a(new TextMessage(string.Format(TimestampForm.DecodeString("", 2), name, GetKeyName())));
+						id = Reporter.Register(new TextMessage(string.Format(TimestampForm.DecodeString("", 2), name, GetKeyName())));
 						messageLog.AddWithKey(id, string.Format(TimestampForm.DecodeString("", 2), ReportBase.BasePrefix, name, GetKeyName()));
 					}
 					else
 					{
-						id = Reporter.a(new TextMessage(string.Format(TimestampForm.DecodeString("", 2), name, GetKeyName())));
+						id = Reporter.Register(new TextMessage(string.Format(TimestampForm.DecodeString("", 2), name, GetKeyName())));
 						messageLog.AddWithKey(id, string.Format(TimestampForm.DecodeString("", 2), ReportBase.BasePrefix, name, GetKeyName()));
 					}
 				}
@@ -202,7 +202,7 @@ public abstract class RuntimeLocator : ReportBase
 			return;
 		}
 
-		id = Reporter.a(new TextMessage(binLocation + TimestampForm.DecodeString("", 2)));
+		id = Reporter.Register(new TextMessage(binLocation + TimestampForm.DecodeString("", 2)));
 		messageLog.AddWithKey(id, ReportBase.BasePrefix + binLocation + TimestampForm.DecodeString("", 2));
 	}
 
@@ -878,7 +878,7 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.a(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else if (isEnvironmentHinted)
@@ -904,7 +904,7 @@ public abstract class RuntimeLocator : ReportBase
 						}
 						else
 						{
-							ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+							ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 						}
 					}
 				}
@@ -930,7 +930,7 @@ public abstract class RuntimeLocator : ReportBase
 					}
 					else
 					{
-						ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 					}
 				}
 			}
@@ -1019,11 +1019,11 @@ public abstract class RuntimeLocator : ReportBase
 					string part = parts[i];
 					if (this.ContainsEntry(candidatePaths, part))
 					{
-						id = Reporter.a(new EnvironmentOperation(operationName, EnvironmentVariableTarget.Machine, label, part));
+						id = Reporter.Register(new EnvironmentOperation(operationName, EnvironmentVariableTarget.Machine, label, part));
 					}
 					else
 					{
-						id = Reporter.a(new VariableSetter(setterName, EnvironmentVariableTarget.Machine, label, part, DisplayMode.Value0));
+						id = Reporter.Register(new VariableSetter(setterName, EnvironmentVariableTarget.Machine, label, part, DisplayMode.Value0));
 					}
 					ReportBase.WriteError(id, ReportBase.ty + part);
 					ReportBase.WriteError(id, ReportBase.tz + TimestampForm.DecodeString("", 9));
@@ -1034,7 +1034,7 @@ public abstract class RuntimeLocator : ReportBase
 					}
 					else
 					{
-						ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 					}
 				}
 			}
@@ -1047,11 +1047,11 @@ public abstract class RuntimeLocator : ReportBase
 				string part = parts[i];
 				if (this.ContainsEntry(resolvedPaths, part))
 				{
-					id = Reporter.a(new EnvironmentOperation(operationName, EnvironmentVariableTarget.Machine, label, part));
+					id = Reporter.Register(new EnvironmentOperation(operationName, EnvironmentVariableTarget.Machine, label, part));
 				}
 				else
 				{
-					id = Reporter.a(new VariableSetter(setterName, EnvironmentVariableTarget.Machine, label, part, DisplayMode.Value0));
+					id = Reporter.Register(new VariableSetter(setterName, EnvironmentVariableTarget.Machine, label, part, DisplayMode.Value0));
 				}
 				ReportBase.WriteError(id, ReportBase.ty + part);
 				ReportBase.WriteError(id, ReportBase.tz + TimestampForm.DecodeString("", 9));
@@ -1062,7 +1062,7 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
 				}
 			}
 
@@ -1105,7 +1105,7 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
@@ -1122,7 +1122,7 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
@@ -1139,7 +1139,7 @@ public abstract class RuntimeLocator : ReportBase
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.a(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
@@ -1167,7 +1167,7 @@ public abstract class RuntimeLocator : ReportBase
 			ReportBase.WriteLine(ReportBase.ty + configFilePath);
 			if (!File.Exists(configFilePath))
 			{
-				ReportBase.WriteEntry(Reporter.a(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteEntry(Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
 			}
 
 			ReportBase.WriteBlankLine();

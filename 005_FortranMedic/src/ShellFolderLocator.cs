@@ -179,7 +179,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			{
 				path = path.TrimEnd(new char[] { '\\' });
 			}
-			if (IMessage.a(path))
+			if (IMessage.HasNoBlank(path))
 			{
 				return result;
 			}
@@ -562,13 +562,13 @@ public class ShellFolderLocator : ReportBase, IPipeline
 
 		if (this.EmptyReportItem() != 0)
 		{
-			messageId = Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", 12) + detail));
+			messageId = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 12) + detail));
 			this.mcReportEntries.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", 12));
 		}
 
 		if (this.mdRegistryStatus == 1)
 		{
-			messageId = Reporter.a(new ErrorMessage(TimestampForm.DecodeString("", 12) + detail));
+			messageId = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 12) + detail));
 			this.mcReportEntries.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", 12));
 		}
 
@@ -576,28 +576,28 @@ public class ShellFolderLocator : ReportBase, IPipeline
 		if (!string.IsNullOrEmpty(this.msShellCommonDocumentsError) || this.mdShellCommonDocumentsErrorCode != 0)
 		{
 			handled = true;
-			messageId = Reporter.a(new RegistryFolderSetup());
+			messageId = Reporter.Register(new RegistryFolderSetup());
 			this.mcReportEntries.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", 12));
 		}
 
 		if (!handled && !string.IsNullOrEmpty(this.msShellCommonDocuments) && !Directory.Exists(this.msShellCommonDocuments))
 		{
 			handled = true;
-			messageId = Reporter.a(new DirectoryCreationTask(this.msShellCommonDocuments));
+			messageId = Reporter.Register(new DirectoryCreationTask(this.msShellCommonDocuments));
 			this.mcReportEntries.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", 12));
 		}
 
 		if (!handled && !string.IsNullOrEmpty(this.msRegistry32FolderA) && !Directory.Exists(this.msRegistry32FolderA))
 		{
 			handled = true;
-			messageId = Reporter.a(new DirectoryCreationTask(this.msRegistry32FolderA));
+			messageId = Reporter.Register(new DirectoryCreationTask(this.msRegistry32FolderA));
 			this.mcReportEntries.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", 12));
 		}
 
 		if (ReportBase.Is64BitSystem() && !string.IsNullOrEmpty(this.msRegistry64FolderA) && !Directory.Exists(this.msRegistry64FolderA))
 		{
 			handled = true;
-			messageId = Reporter.a(new DirectoryCreationTask(this.msRegistry64FolderA));
+			messageId = Reporter.Register(new DirectoryCreationTask(this.msRegistry64FolderA));
 			this.mcReportEntries.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", 12));
 		}
 	}
@@ -719,7 +719,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				ReportBase.WriteLine(ReportBase.tz + this.msRegistry32FolderA);
 				if (!Directory.Exists(this.msRegistry32FolderA))
 				{
-					ReportBase.WriteEntry(Reporter.a(new DirectoryCreationTask(this.msRegistry32FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry32FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
 				}
 				else
 				{
@@ -739,7 +739,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				{
 					if (!Directory.Exists(this.msRegistry32FolderB))
 					{
-						ReportBase.WriteEntry(Reporter.a(new DirectoryCreationTask(this.msRegistry32FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry32FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
 					}
 					else
 					{
@@ -760,7 +760,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 					ReportBase.WriteLine(ReportBase.tz + this.msRegistry64FolderA);
 					if (!Directory.Exists(this.msRegistry64FolderA))
 					{
-						ReportBase.WriteEntry(Reporter.a(new DirectoryCreationTask(this.msRegistry64FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry64FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
 					}
 					else
 					{
@@ -780,7 +780,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 					{
 						if (!Directory.Exists(this.msRegistry64FolderB))
 						{
-							ReportBase.WriteEntry(Reporter.a(new DirectoryCreationTask(this.msRegistry64FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+							ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry64FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
 						}
 						else
 						{
@@ -898,7 +898,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				message.AppendLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				message.AppendLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				message.AppendLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-				messageId = Reporter.a(new TextMessage(message.ToString()));
+				messageId = Reporter.Register(new TextMessage(message.ToString()));
 
 				if (this.meWriteTestState != DirectoryState.a)
 				{

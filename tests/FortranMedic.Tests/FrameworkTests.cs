@@ -43,7 +43,7 @@ public class FrameworkTests
 	[Fact]
 	public void ReporterRunsOnlyRegisteredActionsWhileEnabled()
 	{
-		Reporter.a();
+		Reporter.Clear();
 		var action = new CountingAction();
 		int id = Reporter.Register(action);
 		Assert.Equal(0, id);
@@ -52,7 +52,7 @@ public class FrameworkTests
 		Reporter.Enabled = true;
 		Assert.True(Reporter.Run(id));
 		Assert.False(Reporter.Run(id + 1));
-		Reporter.a();
+		Reporter.Clear();
 		Assert.False(Reporter.Run(id));
 		Assert.Equal(1, action.Runs);
 	}

@@ -45,7 +45,7 @@ public class JobsTests
 	{
 		string missing = Path.Combine(Seeded.Root, "missing-temp");
 		Reporter.Enabled = true;
-		int id = Reporter.a(new FolderCreationTask("create", missing, true));
+		int id = Reporter.Register(new FolderCreationTask("create", missing, true));
 		Assert.True(Reporter.Run(id));
 		Assert.True(Directory.Exists(missing));
 	}
@@ -56,7 +56,7 @@ public class JobsTests
 		const string name = "FM_TEST_MOVE";
 		Environment.SetEnvironmentVariable(name, "/x86/tools;/bin;/usr/bin");
 		Reporter.Enabled = true;
-		int id = Reporter.a(new RemoteAppendToEnvVar(EnvironmentVariableTarget.Process, name, "/x86/tools"));
+		int id = Reporter.Register(new RemoteAppendToEnvVar(EnvironmentVariableTarget.Process, name, "/x86/tools"));
 		using (Timer confirm = new Timer { Interval = 300 })
 		{
 			confirm.Tick += (s, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { box.DialogResult = DialogResult.OK; } };

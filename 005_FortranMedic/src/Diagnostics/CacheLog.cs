@@ -201,7 +201,7 @@ public static partial class CacheLog
 	/// <summary>True when the value, expanded, is an existing folder or file.</summary>
 	public static bool IsPathPresent(string value)
 	{
-		return IMessage.c(value);
+		return IMessage.PathExists(value);
 	}
 
 	private static string ExpandTemplate(string name, string path)

@@ -31,7 +31,7 @@ public class ExpiryCheck : ReportBase, IPipeline
 	public override void RunSecond()
 	{
 		expired = IsExpired(buildDate, DateTime.Now);
-		messageId = expired ? Reporter.a(new ErrorMessage("This Fortran Medic was built on " + buildDate.ToString("yyyy-MM-dd") + " and is outdated: its checks no longer match the current PSCAD releases. Download the current version.")) : -1;
+		messageId = expired ? Reporter.Register(new ErrorMessage("This Fortran Medic was built on " + buildDate.ToString("yyyy-MM-dd") + " and is outdated: its checks no longer match the current PSCAD releases. Download the current version.")) : -1;
 	}
 
 	public override void RunThird()
@@ -105,7 +105,7 @@ public class UserInfoCollector : ReportBase, IPipeline
 
 	public override void RunSecond()
 	{
-		profileHasBlank = !IMessage.a(profile);
+		profileHasBlank = !IMessage.HasNoBlank(profile);
 	}
 
 	public override void RunThird()
@@ -117,7 +117,7 @@ public class UserInfoCollector : ReportBase, IPipeline
 		ReportBase.WriteLine(ReportBase.BasePrefix + "local application data: " + appData);
 		if (profileHasBlank)
 		{
-			int id = Reporter.a(new TextMessage("The user profile folder " + profile + " contains blanks; the GNU Fortran compiler may fail on such paths. Use a project folder without blanks."));
+			int id = Reporter.Register(new TextMessage("The user profile folder " + profile + " contains blanks; the GNU Fortran compiler may fail on such paths. Use a project folder without blanks."));
 			ReportBase.WriteEntry((object)id, ReportBase.tz + "the profile folder contains blanks");
 		}
 	}
@@ -295,7 +295,7 @@ public class EnvironmentConfig : ReportBase, IPipeline
 				}
 				foreach (string entry in PathSplitter.Split(value))
 				{
-					if (!IMessage.c(entry))
+					if (!IMessage.PathExists(entry))
 					{
 						broken.Add(new[] { name, target.ToString(), entry });
 					}
@@ -315,7 +315,7 @@ public class EnvironmentConfig : ReportBase, IPipeline
 		foreach (string[] row in broken)
 		{
 			EnvironmentVariableTarget target = (EnvironmentVariableTarget)Enum.Parse(typeof(EnvironmentVariableTarget), row[1]);
-			int id = Reporter.a(new EnvironmentOperation(target, row[0], row[2]));
+			int id = Reporter.Register(new EnvironmentOperation(target, row[0], row[2]));
 			ReportBase.WriteError((object)id, ReportBase.BasePrefix + row[0] + " (" + row[1] + "): missing folder " + row[2]);
 		}
 	}
@@ -562,16 +562,16 @@ public class EnvironmentReport : ReportBase, IPipeline
 		ReportBase.WriteLine(ReportBase.BasePrefix + temp);
 		if (!exists)
 		{
-			int id = Reporter.a(new FolderCreationTask("Create the temporary folder", temp));
+			int id = Reporter.Register(new FolderCreationTask("Create the temporary folder", temp));
 			ReportBase.WriteError((object)id, ReportBase.BasePrefix + "the folder does not exist");
 		}
 		else if (!writable)
 		{
-			ReportBase.WriteError(Reporter.a(new ErrorMessage("The temporary folder " + temp + " can't be written: PSCAD can't compile.")), ReportBase.BasePrefix + "the folder can't be written");
+			ReportBase.WriteError(Reporter.Register(new ErrorMessage("The temporary folder " + temp + " can't be written: PSCAD can't compile.")), ReportBase.BasePrefix + "the folder can't be written");
 		}
-		if (!IMessage.a(temp))
+		if (!IMessage.HasNoBlank(temp))
 		{
-			ReportBase.WriteEntry((object)Reporter.a(new TextMessage("The temporary folder path contains blanks; set TEMP and TMP to a folder without blanks.")), ReportBase.tz + "the path contains blanks");
+			ReportBase.WriteEntry((object)Reporter.Register(new TextMessage("The temporary folder path contains blanks; set TEMP and TMP to a folder without blanks.")), ReportBase.tz + "the path contains blanks");
 		}
 	}
 }

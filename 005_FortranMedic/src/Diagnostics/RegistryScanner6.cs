@@ -78,7 +78,7 @@ public class RegistryScanner6 : ReportBase, IPipeline
 		}
 		if (!installed)
 		{
-			errorId = Reporter.a(new ErrorMessage("No GNU Fortran compiler for PSCAD was found. Install the GNU Fortran package from the PSCAD download page, then run the check again."));
+			errorId = Reporter.Register(new ErrorMessage("No GNU Fortran compiler for PSCAD was found. Install the GNU Fortran package from the PSCAD download page, then run the check again."));
 		}
 	}
 
@@ -97,7 +97,7 @@ public class RegistryScanner6 : ReportBase, IPipeline
 			ReportBase.WriteLine(ReportBase.ItemIndent + "folder: " + (entry.OutputPath ?? "(not set)"));
 			if (!entry.IsInstalled)
 			{
-				int id = Reporter.a(new ErrorMessage("The compiler program " + entry.Label + " is missing. Install GNU Fortran " + entry.ScriptPath + " again."));
+				int id = Reporter.Register(new ErrorMessage("The compiler program " + entry.Label + " is missing. Install GNU Fortran " + entry.ScriptPath + " again."));
 				ReportBase.WriteError((object)id, ReportBase.ItemIndent + "compiler: missing " + (entry.Label ?? CompilerFile));
 				continue;
 			}
@@ -109,7 +109,7 @@ public class RegistryScanner6 : ReportBase, IPipeline
 			}
 			else
 			{
-				int id = Reporter.a(new ErrorMessage("The script " + CacheBootstrapper.BatchScriptName + " that PSCAD runs to compile is missing from " + entry.Summary + "."));
+				int id = Reporter.Register(new ErrorMessage("The script " + CacheBootstrapper.BatchScriptName + " that PSCAD runs to compile is missing from " + entry.Summary + "."));
 				ReportBase.WriteError((object)id, ReportBase.ItemIndent + "script: missing " + CacheBootstrapper.BatchScriptName);
 			}
 		}

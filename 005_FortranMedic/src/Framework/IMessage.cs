@@ -16,32 +16,32 @@ public abstract class IMessage
 	}
 
 	/// <summary>True when the path holds no blank (so it needs no short or quoted form).</summary>
-	public static bool a(string path)
+	public static bool HasNoBlank(string path)
 	{
 		return !string.IsNullOrEmpty(path) && path.IndexOf(' ') < 0;
 	}
 
 	/// <summary>True on a 64-bit operating system (the 64-bit registry view is written as well).</summary>
-	public static bool b()
+	public static bool Is64BitSystem()
 	{
 		return Environment.Is64BitOperatingSystem;
 	}
 
 	/// <summary>True when the value holds an environment variable reference (%NAME%).</summary>
-	public static bool b(string value)
+	public static bool HasVariableReference(string value)
 	{
 		return !string.IsNullOrEmpty(value) && value.IndexOf('%') >= 0 && value.IndexOf('%') != value.LastIndexOf('%');
 	}
 
 	/// <summary>True when the value, expanded, names an existing folder or file.</summary>
-	public static bool c(string value)
+	public static bool PathExists(string value)
 	{
-		string path = e(value);
+		string path = ExpandVariables(value);
 		return !string.IsNullOrEmpty(path) && (Directory.Exists(path) || File.Exists(path));
 	}
 
 	/// <summary>The value with its environment variable references expanded.</summary>
-	public static string e(string value)
+	public static string ExpandVariables(string value)
 	{
 		return string.IsNullOrEmpty(value) ? value : Environment.ExpandEnvironmentVariables(value);
 	}

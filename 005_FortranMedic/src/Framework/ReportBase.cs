@@ -156,7 +156,7 @@ public abstract class ReportBase
 	public static void WriteLinkedEntry(object actionId, string text) { WriteEntry(actionId, text); }
 
 	/// <summary>The value with its environment references expanded.</summary>
-	protected static string ExpandValue(string value) { return IMessage.e(value); }
+	protected static string ExpandValue(string value) { return IMessage.ExpandVariables(value); }
 
 	/// <summary>The files of the list that exist.</summary>
 	protected string[] ExistingFiles(string[] files)

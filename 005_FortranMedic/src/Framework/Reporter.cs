@@ -12,7 +12,7 @@ public static class Reporter
 	public static bool Enabled;
 
 	/// <summary>Forgets the actions of the previous run.</summary>
-	public static void a()
+	public static void Clear()
 	{
 		lock (messages)
 		{
@@ -21,7 +21,7 @@ public static class Reporter
 	}
 
 	/// <summary>Registers an action; returns its id, or -1 for none.</summary>
-	public static int a(IMessage message)
+	public static int Register(IMessage message)
 	{
 		if (message == null)
 		{
@@ -34,15 +34,13 @@ public static class Reporter
 		}
 	}
 
-	public static int Register(IMessage message) { return a(message); }
+	public static int AddMessage(IMessage message) { return Register(message); }
 
-	public static int AddMessage(IMessage message) { return a(message); }
+	public static int Create(IMessage message) { return Register(message); }
 
-	public static int Create(IMessage message) { return a(message); }
+	public static int Show(IMessage message) { return Register(message); }
 
-	public static int Show(IMessage message) { return a(message); }
-
-	public static int Evaluate(IMessage message) { return a(message); }
+	public static int Evaluate(IMessage message) { return Register(message); }
 
 	public static int Count
 	{
