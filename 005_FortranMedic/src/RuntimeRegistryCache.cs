@@ -56,8 +56,8 @@ public class RuntimeRegistryCache : IPipeline
 		RuntimeRequirementCheck result = null;
 		try
 		{
-			ConfigSource source = ConfigSource.a(name, platform);
-			int num = entries.IndexOfKey(source.b());
+			ConfigSource source = ConfigSource.Create(name, platform);
+			int num = entries.IndexOfKey(source.GetKey());
 			if (num == -1)
 			{
 				result = null;
@@ -115,8 +115,8 @@ public class RuntimeRegistryCache : IPipeline
 					for (int num = 0; num < array.Length; num++)
 					{
 						string text = array[num];
-						ConfigSource source = ConfigSource.a(text, platform);
-						if (!source.g() || entries.ContainsKey(source.b()))
+						ConfigSource source = ConfigSource.Create(text, platform);
+						if (!source.HasVersion() || entries.ContainsKey(source.GetKey()))
 						{
 							continue;
 						}
@@ -134,7 +134,7 @@ public class RuntimeRegistryCache : IPipeline
 								stringBuilder.AppendFormat(TimestampForm.DecodeString("\x9190\x922b\x460b\x4c32\x4e3d\x5026\x5533\x5221\x5e33\x5d7c", 15), value);
 							}
 							AddRecord(log, stringBuilder.ToString());
-							entries.Add(source.b(), check);
+							entries.Add(source.GetKey(), check);
 						}
 						catch
 						{

@@ -71,9 +71,9 @@ public class XmlConfigFile : LoggingBase
             }
             catch (Exception ex)
             {
-                this.a(null, "ANormalExceptionOccurred");
-                this.a(null, LoggingBase.uc + "AErrorOccurredWhileOpeningOrParsingTheFileOr" + this.GetFilePath());
-                this.a(null, LoggingBase.uc + "AErrorOccurredWhileOpeningOrParsingTheFileOr" + ex.Message);
+                this.WriteError(null, "ANormalExceptionOccurred");
+                this.WriteError(null, LoggingBase.Indent + "AErrorOccurredWhileOpeningOrParsingTheFileOr" + this.GetFilePath());
+                this.WriteError(null, LoggingBase.Indent + "AErrorOccurredWhileOpeningOrParsingTheFileOr" + ex.Message);
             }
             finally
             {
@@ -110,9 +110,9 @@ public class XmlConfigFile : LoggingBase
             }
             catch (Exception ex)
             {
-                this.a(null, "ANormalExceptionOccurred");
-                this.a(null, LoggingBase.uc + "AErrorOccurredWhileOpeningOrParsingTheFileOr" + this.GetFilePath());
-                this.a(null, LoggingBase.uc + "AErrorOccurredWhileOpeningOrParsingTheFileOr" + ex.Message);
+                this.WriteError(null, "ANormalExceptionOccurred");
+                this.WriteError(null, LoggingBase.Indent + "AErrorOccurredWhileOpeningOrParsingTheFileOr" + this.GetFilePath());
+                this.WriteError(null, LoggingBase.Indent + "AErrorOccurredWhileOpeningOrParsingTheFileOr" + ex.Message);
             }
         }
         else
@@ -139,9 +139,9 @@ public class XmlConfigFile : LoggingBase
             }
             catch (Exception ex)
             {
-                this.a(null, "ANormalExceptionOccurred");
-                this.a(null, LoggingBase.uc + "ErrorOccurredWhileSavingTheFile" + path);
-                this.a(null, LoggingBase.uc + "ErrorOccurredWhileSavingTheFile" + ex.Message);
+                this.WriteError(null, "ANormalExceptionOccurred");
+                this.WriteError(null, LoggingBase.Indent + "ErrorOccurredWhileSavingTheFile" + path);
+                this.WriteError(null, LoggingBase.Indent + "ErrorOccurredWhileSavingTheFile" + ex.Message);
                 
                 return (false);
             }
@@ -343,9 +343,9 @@ public class XmlConfigFile : LoggingBase
 			this.isModified = true;
 			result = true;
 		} catch (Exception ex) {
-			this.a(null, "ANormalExceptionOccurred");
-			this.a(null, LoggingBase.uc + "AFileWasNotSaved" + this.GetFilePath());
-			this.a(null, LoggingBase.uc + "AFileWasNotSaved" + ex.Message);
+			this.WriteError(null, "ANormalExceptionOccurred");
+			this.WriteError(null, LoggingBase.Indent + "AFileWasNotSaved" + this.GetFilePath());
+			this.WriteError(null, LoggingBase.Indent + "AFileWasNotSaved" + ex.Message);
 			
 			result = false;
 		}
@@ -363,9 +363,9 @@ public class XmlConfigFile : LoggingBase
 			}
 		}
 		catch (Exception ex) {
-            this.a(null, "ANormalExceptionOccurred");
-            this.a(null, LoggingBase.uc + "AFileWasNotSaved" + this.GetFilePath());
-            this.a(null, LoggingBase.uc + "AFileWasNotSaved" + ex.Message);
+            this.WriteError(null, "ANormalExceptionOccurred");
+            this.WriteError(null, LoggingBase.Indent + "AFileWasNotSaved" + this.GetFilePath());
+            this.WriteError(null, LoggingBase.Indent + "AFileWasNotSaved" + ex.Message);
 
 			return (false);
 		}
@@ -427,9 +427,9 @@ public class XmlConfigFile : LoggingBase
             builder.AppendLine(String.Empty);
             builder.AppendLine(String.Empty);
             
-            base.a();
-            base.c(builder.ToString());
-            base.a();
+            base.WriteBlankLine();
+            base.WriteWarning(builder.ToString());
+            base.WriteBlankLine();
 
             System.IO.StreamWriter writer = null;
 
@@ -454,7 +454,7 @@ public class XmlConfigFile : LoggingBase
                 }
             }
         } catch (Exception ex) {
-            base.c(String.Empty + ex.Message);
+            base.WriteWarning(String.Empty + ex.Message);
         }
 	}
 }

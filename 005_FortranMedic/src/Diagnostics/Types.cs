@@ -100,16 +100,16 @@ public class ConfigSource
 	}
 
 	/// <summary>The package the subkey name describes.</summary>
-	public static ConfigSource a(string name, PlatformTarget platform)
+	public static ConfigSource Create(string name, PlatformTarget platform)
 	{
 		return new ConfigSource(name, platform);
 	}
 
 	/// <summary>True when the name holds a version.</summary>
-	public bool g() { return version != null; }
+	public bool HasVersion() { return version != null; }
 
 	/// <summary>The key that tells packages apart: name and platform.</summary>
-	public string b() { return name.ToLowerInvariant() + "|" + platform; }
+	public string GetKey() { return name.ToLowerInvariant() + "|" + platform; }
 
 	public Version GetVersion() { return version; }
 
@@ -304,19 +304,19 @@ public class ServiceCredentials
 /// <summary>Base of the settings files: their errors go to the log.</summary>
 public class LoggingBase
 {
-	public static string uc = "    ";
+	public static string Indent = "    ";
 
-	protected void a()
+	protected void WriteBlankLine()
 	{
 		ReportBase.WriteBlankLine();
 	}
 
-	protected void a(object source, string text)
+	protected void WriteError(object source, string text)
 	{
 		ReportBase.WriteRecord(new LogRecord(source, ErrorCategory.Value7, text));
 	}
 
-	protected void c(string text)
+	protected void WriteWarning(string text)
 	{
 		ReportBase.WriteWarning(text);
 	}
