@@ -8,21 +8,21 @@ public static partial class CacheLog
     {
         const int stringKey = 16;
 
-        e(new ArrayList(100));
-        d(new ArrayList(100));
+        SetReleases(new ArrayList(100));
+        SetProductNames(new ArrayList(100));
         SortedList versions = new SortedList(100);
 
         try
         {
             LogIfEnabled(TimestampForm.DecodeString("", stringKey));
-            foreach (ServiceEntry service in ae())
+            foreach (ServiceEntry service in GetServices())
             {
                 if (service == null || string.IsNullOrEmpty(service.ServiceName) || string.IsNullOrEmpty(service.ExecutablePath))
                 {
                     continue;
                 }
 
-                LogIfEnabled(string.Format(ah + TimestampForm.DecodeString("", stringKey), service.ServiceName, service.ExecutablePath));
+                LogIfEnabled(string.Format(ServiceTraceFormat + TimestampForm.DecodeString("", stringKey), service.ServiceName, service.ExecutablePath));
                 string name = service.ServiceName.ToLowerInvariant();
                 string path = service.ExecutablePath.ToLowerInvariant();
                 bool recognized = false;
@@ -41,7 +41,7 @@ public static partial class CacheLog
                     || name.Contains(TimestampForm.DecodeString("", stringKey))
                     || name.Contains(TimestampForm.DecodeString("", stringKey)))
                 {
-                    LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                    LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                     recognized = true;
                 }
 
@@ -59,22 +59,22 @@ public static partial class CacheLog
                     {
                         if (path.StartsWith(TimestampForm.DecodeString("", stringKey)))
                         {
-                            LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                            LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                             recognized = true;
                         }
                         else if (path.StartsWith(TimestampForm.DecodeString("", stringKey)))
                         {
-                            LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                            LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                             recognized = true;
                         }
                         else if (path.StartsWith(TimestampForm.DecodeString("", stringKey)))
                         {
-                            LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                            LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                             recognized = true;
                         }
                         else if (!string.IsNullOrEmpty(FindMatchingRoot(name)))
                         {
-                            LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                            LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                             recognized = true;
                         }
                     }
@@ -85,14 +85,14 @@ public static partial class CacheLog
                     continue;
                 }
 
-                LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                 if (!name.Contains(TimestampForm.DecodeString("", stringKey))
                     && !name.Contains(TimestampForm.DecodeString("", stringKey)))
                 {
                     continue;
                 }
 
-                LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                 if (name.Contains(TimestampForm.DecodeString("", stringKey))
                     || name.Contains(TimestampForm.DecodeString("", stringKey))
                     || name.Contains(TimestampForm.DecodeString("", stringKey))
@@ -103,7 +103,7 @@ public static partial class CacheLog
                     continue;
                 }
 
-                LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                 string template = ExpandTemplate(name, path);
                 string versionKey = FormatVersion(name, path);
                 if (versions.ContainsKey(versionKey))
@@ -111,7 +111,7 @@ public static partial class CacheLog
                     continue;
                 }
 
-                LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                 versions.Add(versionKey, template);
             }
 
@@ -139,7 +139,7 @@ public static partial class CacheLog
                             string label = string.Format(TimestampForm.DecodeString("", stringKey), version.ToString(4));
                             if (!MatchesAnyEntry(versions, versionKey, label))
                             {
-                                LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey) + label);
+                                LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey) + label);
                                 versions.Add(versionKey, label);
                             }
                         }
@@ -169,7 +169,7 @@ public static partial class CacheLog
                             string label = string.Format(TimestampForm.DecodeString("", stringKey), version.ToString(4));
                             if (!MatchesAnyEntry(versions, versionKey, label))
                             {
-                                LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey) + label);
+                                LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey) + label);
                                 versions.Add(versionKey, label);
                             }
                         }
@@ -200,15 +200,15 @@ public static partial class CacheLog
                             string label = string.Format(TimestampForm.DecodeString("", stringKey), normalized, version.ToString(4));
                             if (!MatchesAnyEntry(versions, versionKey, label))
                             {
-                                LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey) + label);
-                                if (vv)
+                                LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey) + label);
+                                if (keepRegistryOnlyVersions)
                                 {
-                                    LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                                    LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                                     versions.Add(versionKey, label);
                                 }
                                 else
                                 {
-                                    LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                                    LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                                 }
                             }
                         }
@@ -239,15 +239,15 @@ public static partial class CacheLog
                             string label = string.Format(TimestampForm.DecodeString("", stringKey), normalized, version.ToString(4));
                             if (!MatchesAnyEntry(versions, versionKey, label))
                             {
-                                LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey) + label);
-                                if (vv)
+                                LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey) + label);
+                                if (keepRegistryOnlyVersions)
                                 {
-                                    LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                                    LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                                     versions.Add(versionKey, label);
                                 }
                                 else
                                 {
-                                    LogIfEnabled(ai + TimestampForm.DecodeString("", stringKey));
+                                    LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey));
                                 }
                             }
                         }
@@ -262,9 +262,9 @@ public static partial class CacheLog
         foreach (DictionaryEntry entry in versions)
         {
             string label = (string)entry.Value;
-            if (!aa().Contains(label))
+            if (!GetProductNames().Contains(label))
             {
-                aa().Add(label);
+                GetProductNames().Add(label);
             }
         }
 
@@ -279,7 +279,7 @@ public static partial class CacheLog
             ReleaseInfo release = ReleaseInfo.Parse(label);
             if (release != null)
             {
-                z().Add(release);
+                GetReleases().Add(release);
             }
         }
     }

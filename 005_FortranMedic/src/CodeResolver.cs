@@ -18,7 +18,7 @@ public partial class CodeResolver
         CodeResolver.InfoText = TimestampForm.DecodeString("", key);
         CodeResolver.SuccessText = TimestampForm.DecodeString("", key);
         CodeResolver.CancelText = TimestampForm.DecodeString("", key);
-        CodeResolver.CompositeText = TimestampForm.DecodeString("", key) + CodeResolver.e() + TimestampForm.DecodeString("", key);
+        CodeResolver.CompositeText = TimestampForm.DecodeString("", key) + CodeResolver.GetToolVersion() + TimestampForm.DecodeString("", key);
         CodeResolver.ConfirmText = TimestampForm.DecodeString("", key);
         CodeResolver.PromptText = TimestampForm.DecodeString("", key);
         CodeResolver.HintText = TimestampForm.DecodeString("", key);

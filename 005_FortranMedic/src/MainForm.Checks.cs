@@ -20,7 +20,7 @@ public partial class MainForm : Form
             FileHelper2.k();
             Reporter.Clear();
             Stopwatch stopwatch = Stopwatch.StartNew();
-            CacheLog.o();
+            CacheLog.Refresh();
             ExpiryCheck expiryCheck = new ExpiryCheck();
             EnvironmentProbe environmentProbe = new EnvironmentProbe();
             Configuration2 configuration = new Configuration2();

@@ -98,7 +98,7 @@ public static class RuntimeGuard
 
 	public static bool IsVersionAtLeast(Version version)
 	{
-		Version current = CacheLog.y();
+		Version current = CacheLog.GetRuntimeVersion();
 		if (version == null)
 		{
 			return true;
@@ -201,7 +201,7 @@ public static class RuntimeGuard
 		{
 			return;
 		}
-		CacheLog.s();
+		CacheLog.Refresh();
 		logger.RunFirst();
 		runtimeChecker.Refresh();
 		installChecker.RunFirst();

@@ -172,9 +172,9 @@ public abstract class RuntimeLocator : ReportBase
 
 		string binLocation = "";
 		string envFilePath = "";
-		if (CacheLog.ae().Count > 0)
+		if (CacheLog.GetServices().Count > 0)
 		{
-			foreach (ServiceEntry entry in CacheLog.ae())
+			foreach (ServiceEntry entry in CacheLog.GetServices())
 			{
 				if (entry.ServiceName == null)
 					continue;

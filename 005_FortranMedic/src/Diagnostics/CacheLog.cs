@@ -14,11 +14,11 @@ public static partial class CacheLog
 	public static bool VerboseLogging;
 
 	/// <summary>Prefixes of the trace lines.</summary>
-	private static string ah = "  service {0}: ";
-	private static string ai = "    ";
+	private static string ServiceTraceFormat = "  service {0}: ";
+	private static string TraceIndent = "    ";
 
 	/// <summary>When set, versions only found through the registry are kept too.</summary>
-	private static bool vv;
+	private static bool keepRegistryOnlyVersions;
 
 	private static ArrayList productNames = new ArrayList();
 	private static ArrayList releases = new ArrayList();
@@ -33,16 +33,16 @@ public static partial class CacheLog
 		}
 	}
 
-	private static ArrayList aa() { return productNames; }
+	public static ArrayList GetProductNames() { return productNames; }
 
-	private static void d(ArrayList list) { productNames = list; }
+	private static void SetProductNames(ArrayList list) { productNames = list; }
 
-	private static ArrayList z() { return releases; }
+	public static ArrayList GetReleases() { return releases; }
 
-	private static void e(ArrayList list) { releases = list; }
+	private static void SetReleases(ArrayList list) { releases = list; }
 
 	/// <summary>The installed services with their program paths (empty where the system has no service manager).</summary>
-	public static ArrayList ae()
+	public static ArrayList GetServices()
 	{
 		if (services != null)
 		{
@@ -84,7 +84,7 @@ public static partial class CacheLog
 		return exe > 0 ? text.Substring(0, exe + 4) : text;
 	}
 
-	public static ArrayList GetServiceEntries() { return ae(); }
+	public static ArrayList GetServiceEntries() { return GetServices(); }
 
 	/// <summary>The services as controllers (empty where the system has no service manager).</summary>
 	public static ArrayList GetServiceHandles()
@@ -109,7 +109,7 @@ public static partial class CacheLog
 	/// <summary>The service with the name: its start mode as Value and its program as Path; null when there is none.</summary>
 	public static CacheItem FindEntry(string serviceName)
 	{
-		foreach (ServiceEntry entry in ae())
+		foreach (ServiceEntry entry in GetServices())
 		{
 			if (string.Compare(entry.ServiceName, serviceName, true) == 0)
 			{
@@ -119,32 +119,26 @@ public static partial class CacheLog
 		return null;
 	}
 
-	public static ArrayList ListEntries() { return new ArrayList(ae()); }
-
-	public static ArrayList GetProductNames() { return aa(); }
-
-	public static ArrayList GetReleases() { return z(); }
+	public static ArrayList ListEntries() { return new ArrayList(GetServices()); }
 
 	/// <summary>Collects the machine facts again.</summary>
-	public static void o()
+	public static void Refresh()
 	{
 		services = null;
 		handles = null;
 		CollectInstalledVersions();
 	}
 
-	public static void s() { o(); }
-
 	/// <summary>Sets what is traced and kept (the fourth flag keeps registry-only versions), then collects.</summary>
 	public static void ProcessFlags(params bool[] flags)
 	{
 		TraceEnabled = flags.Length > 0 && flags[0];
-		vv = flags.Length > 3 && flags[3];
-		o();
+		keepRegistryOnlyVersions = flags.Length > 3 && flags[3];
+		Refresh();
 	}
 
 	/// <summary>The version of the runtime the tool runs on.</summary>
-	public static Version y()
+	public static Version GetRuntimeVersion()
 	{
 		return Environment.Version;
 	}

@@ -35,7 +35,7 @@ public partial class CodeResolver
 	public static string ToolText;
 
 	/// <summary>The version of this tool, as the composite text shows it.</summary>
-	public static string e()
+	public static string GetToolVersion()
 	{
 		return Application.ProductVersion;
 	}

@@ -273,7 +273,7 @@ public class BuildCatalog
 	}
 
 	/// <summary>False when builds of the version are known and the hash is none of them.</summary>
-	public bool a(string version, PlatformTarget platform, string sha256)
+	public bool IsKnownBuild(string version, PlatformTarget platform, string sha256)
 	{
 		List<string> hashes;
 		if (!known.TryGetValue(version + "|" + platform, out hashes))
