@@ -13,11 +13,11 @@ public partial class MainForm : Form
         try
         {
             Cursor.Current = Cursors.WaitCursor;
-            isBusy = true;
-            isBusy2 = false;
+            hasReport = true;
+            reportSaved = false;
             CacheLog.VerboseLogging = false;
-            FileHelper2.i();
-            FileHelper2.k();
+            LogSession.Repaint();
+            LogSession.StartSession();
             Reporter.Clear();
             Stopwatch stopwatch = Stopwatch.StartNew();
             CacheLog.Refresh();
@@ -120,8 +120,8 @@ public partial class MainForm : Form
             }
 
             stopwatch.Stop();
-            FileHelper2.i();
-            FileHelper2.b();
+            LogSession.Repaint();
+            LogSession.EndAnalysis();
             CheckLicenseExpiry();
 
             if (!ArgumentsValid)
@@ -214,7 +214,7 @@ public partial class MainForm : Form
             LogErrorFrom(messageId, TimestampForm.DecodeString("", 4) + ex.Message);
         }
 
-        FileHelper2.a();
+        LogSession.EndRun();
         Cursor.Current = Cursors.Default;
     }
 
@@ -224,10 +224,10 @@ public partial class MainForm : Form
         try
         {
             Cursor.Current = Cursors.WaitCursor;
-            isBusy = true;
-            isBusy2 = false;
-            FileHelper2.i();
-            FileHelper2.k();
+            hasReport = true;
+            reportSaved = false;
+            LogSession.Repaint();
+            LogSession.StartSession();
             Reporter.Clear();
             CacheLog.ProcessFlags(true, true, true, false, false, false, false, false, false, false, false);
             RegistryScanner6 registryScanner6 = new RegistryScanner6();
@@ -251,7 +251,7 @@ public partial class MainForm : Form
             LogErrorFrom(messageId, TimestampForm.DecodeString("", 18) + ex.Message);
         }
 
-        FileHelper2.a();
+        LogSession.EndRun();
         Cursor.Current = Cursors.Default;
     }
 

@@ -137,13 +137,13 @@ public partial class MainForm : Form {
 
     private void LoadSettings() {
         string file;
-        if ( isBusy == false ) {
+        if ( hasReport == false ) {
             LogDebug(TimestampForm.DecodeString("", 19));
             LogInfo(TimestampForm.DecodeString("", 19));
             LogHeader();
             return;
         }
-        if ( isBusy2 == true ) {
+        if ( reportSaved == true ) {
             LogInfo(TimestampForm.DecodeString("", 19));
             LogHeader();
             return;
@@ -153,7 +153,7 @@ public partial class MainForm : Form {
     }
     private void BrowseFolder() {
         string excelFolderPath;
-        if ( isBusy == false ) {
+        if ( hasReport == false ) {
             LogHeader();
             LogDebug(TimestampForm.DecodeString("", 10));
             LogInfo(TimestampForm.DecodeString("", 10));

@@ -33,14 +33,14 @@ public partial class MainForm : Form
 			if (!Directory.Exists(folder))
 				Directory.CreateDirectory(folder);
 
-			FileHelper2.Create(log_folder);
+			LogSession.Create(log_folder);
 			LogInfo(TimestampForm.DecodeString("", 8));
 		}
 		catch (Exception t)
 		{
 			LogErrorFrom(null, "Failed to start Logging - " + t.Message);
 		}
-		isBusy2 = true;
+		reportSaved = true;
 	}
 
 	private static bool IsExcludedUser

@@ -11,8 +11,8 @@ public partial class MainForm : Form
 {
 	private void ValidateRegistration(string title, string prompt, string target, int value)
 	{
-		MainForm.isBusy = true;
-		MainForm.isBusy2 = false;
+		MainForm.hasReport = true;
+		MainForm.reportSaved = false;
 		this.LogHeader();
 		this.LogWithFlag(title, true);
 		this.LogHeader();
@@ -311,7 +311,7 @@ public partial class MainForm : Form
 	{
 		if (this.ShowDetails)
 		{
-			this.CurrentState = MainForm.eSomeEnum.Unknown;
+			this.CurrentState = MainForm.RunState.Unknown;
 			throw new InvalidOperationException();
 		}
 	}
@@ -320,7 +320,7 @@ public partial class MainForm : Form
 
 	public MainForm()
 	{
-		MainForm.isBusy2 = true;
+		MainForm.reportSaved = true;
 		this.InitializeComponent();
 		this.CenterToScreen();
 		this.ApplyMinimumSize();

@@ -257,7 +257,7 @@ public static class IoHelper
 }
 
 /// <summary>Keeps the text of the log view's session so that it can be written to a log file.</summary>
-public static class FileHelper2
+public static class LogSession
 {
 	private static readonly StringBuilder session = new StringBuilder();
 
@@ -274,7 +274,7 @@ public static class FileHelper2
 	}
 
 	/// <summary>Starts a new session text.</summary>
-	public static void k()
+	public static void StartSession()
 	{
 		lock (session)
 		{
@@ -283,19 +283,19 @@ public static class FileHelper2
 	}
 
 	/// <summary>Lets the window repaint while a run goes on.</summary>
-	public static void i()
+	public static void Repaint()
 	{
 		Application.DoEvents();
 	}
 
 	/// <summary>Ends the analysis part of a run (the window repaints).</summary>
-	public static void b()
+	public static void EndAnalysis()
 	{
 		Application.DoEvents();
 	}
 
 	/// <summary>Ends a run (the window repaints).</summary>
-	public static void a()
+	public static void EndRun()
 	{
 		Application.DoEvents();
 	}

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 /// </summary>
 public partial class MainForm : Form
 {
-	public enum eSomeEnum
+	public enum RunState
 	{
 		Unknown,
 		Ready,
@@ -20,8 +20,8 @@ public partial class MainForm : Form
 	public static string RegistryValueName = "Registration";
 
 	private static string logPrefix = "    ";
-	private static bool isBusy;
-	private static bool isBusy2;
+	private static bool hasReport;
+	private static bool reportSaved;
 	private static bool hasFatalError;
 	private static bool updateBlocked;
 	private static int nestingDepth;
@@ -31,7 +31,7 @@ public partial class MainForm : Form
 	private bool isOutdated;
 	private HostAdapter handlers;
 	private bool ShowDetails;
-	private eSomeEnum CurrentState;
+	private RunState CurrentState;
 
 	/// <summary>Command-line settings (see Localizer).</summary>
 	private bool ArgumentsValid;
@@ -146,7 +146,7 @@ public partial class MainForm : Form
 	private void OnShown()
 	{
 		LogSessionStart();
-		CurrentState = eSomeEnum.Ready;
+		CurrentState = RunState.Ready;
 	}
 
 	private string BuildTitle()
@@ -182,9 +182,9 @@ public partial class MainForm : Form
 	private void RunCheck(Action check)
 	{
 		ThrowIfIntegrityFailed();
-		CurrentState = eSomeEnum.Running;
+		CurrentState = RunState.Running;
 		check();
-		CurrentState = eSomeEnum.Ready;
+		CurrentState = RunState.Ready;
 		UpdateTitle();
 	}
 
@@ -196,7 +196,7 @@ public partial class MainForm : Form
 	/// <summary>Shows one record in the log view and keeps it for the log file.</summary>
 	private void ShowRecord(object sender, LogRecord record)
 	{
-		FileHelper2.Add(record);
+		LogSession.Add(record);
 		if (record.StartsSession)
 		{
 			logView.Items.Clear();
