@@ -14,35 +14,35 @@ public partial class AppConfiguration : ReportBase
 		string[] parts = PathSplitter.Split(value);
 		if (value == null)
 		{
-			ReportBase.WriteEntry(Reporter.Register(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			ReportBase.WriteEntry(Reporter.Register(message), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 0));
 			return;
 		}
 		if (string.IsNullOrEmpty(value))
 		{
-			ReportBase.WriteEntry(Reporter.Register(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			ReportBase.WriteEntry(Reporter.Register(message), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 0));
 			return;
 		}
 		if (parts.Length == 0)
 		{
-			ReportBase.WriteEntry(Reporter.Register(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			ReportBase.WriteEntry(Reporter.Register(message), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 0));
 			return;
 		}
 		if (parts.Length > 1 && !allowMultiple)
 		{
-			ReportBase.WriteEntry(Reporter.Register(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+			ReportBase.WriteEntry(Reporter.Register(message), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 0));
 			return;
 		}
 		for (int i = 0; i < parts.Length; i++)
 		{
 			string text = parts[i];
-			ReportBase.WriteLine(ReportBase.ty + text);
+			ReportBase.WriteLine(ReportBase.PlusPrefix + text);
 			if (Directory.Exists(text))
 			{
-				ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 0));
+				ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 0));
 			}
 			else
 			{
-				ReportBase.WriteEntry(Reporter.Register(message), ReportBase.tz + TimestampForm.DecodeString("", 0));
+				ReportBase.WriteEntry(Reporter.Register(message), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 0));
 			}
 		}
 	}
@@ -52,12 +52,12 @@ public partial class AppConfiguration : ReportBase
 		int num = 13;
 		if (RegistryScanner6.ScanX86Entries() && this.IsCompatible())
 		{
-			ReportBase.WriteEntry(Reporter.Register(new VariableSetter(target, name, value, mode)), ReportBase.tz + TimestampForm.DecodeString("", num));
+			ReportBase.WriteEntry(Reporter.Register(new VariableSetter(target, name, value, mode)), ReportBase.MinusPrefix + TimestampForm.DecodeString("", num));
 			return;
 		}
 		if (RegistryScanner6.ScanWowEntries())
 		{
-			ReportBase.WriteError(Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", num))), ReportBase.tz + TimestampForm.DecodeString("", num));
+			ReportBase.WriteError(Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", num))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", num));
 		}
 	}
 

@@ -57,13 +57,13 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 				IPAddress ipAddress = array[index];
 				if (ipAddress.AddressFamily == AddressFamily.InterNetwork)
 				{
-					ReportBase.WriteLine(string.Format(TimestampForm.DecodeString("", 12), ReportBase.tz, host, ipAddress.ToString()));
+					ReportBase.WriteLine(string.Format(TimestampForm.DecodeString("", 12), ReportBase.MinusPrefix, host, ipAddress.ToString()));
 				}
 			}
 		}
 		catch (Exception ex)
 		{
-			ReportBase.WriteWarning(string.Format(TimestampForm.DecodeString("", 12), ReportBase.tz, host, ex.Message));
+			ReportBase.WriteWarning(string.Format(TimestampForm.DecodeString("", 12), ReportBase.MinusPrefix, host, ex.Message));
 		}
 	}
 

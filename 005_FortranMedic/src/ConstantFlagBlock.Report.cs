@@ -19,15 +19,15 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		ReportBase.WriteEntry(null, section + ReportBase.BasePrefix + TimestampForm.DecodeString("", 8));
 		if (state == DirectoryState.cl)
 		{
-			ReportBase.WriteEntry(Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 8))), section + ReportBase.ty + CodeResolver.BuildMessage(state));
+			ReportBase.WriteEntry(Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 8))), section + ReportBase.PlusPrefix + CodeResolver.BuildMessage(state));
 		}
 		else
 		{
-			ReportBase.WriteEntry(null, section + ReportBase.ty + CodeResolver.BuildMessage(state));
+			ReportBase.WriteEntry(null, section + ReportBase.PlusPrefix + CodeResolver.BuildMessage(state));
 		}
 		if (!String.IsNullOrEmpty(detail))
 		{
-			ReportBase.WriteEntry(null, section + ReportBase.ty + detail);
+			ReportBase.WriteEntry(null, section + ReportBase.PlusPrefix + detail);
 		}
 	}
 
@@ -59,28 +59,28 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 	{
 		if (userName == null)
 		{
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 10));
 			return;
 		}
-		ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10) + userName);
+		ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 10) + userName);
 		if (credentials == null)
 		{
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 10));
 			return;
 		}
 		else if (credentials == CredentialCache.DefaultCredentials)
 		{
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 10));
 			return;
 		}
 		else if (credentials == CredentialCache.DefaultNetworkCredentials)
 		{
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 10));
 			return;
 		}
 		else
 		{
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 10));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 10));
 			return;
 		}
 	}

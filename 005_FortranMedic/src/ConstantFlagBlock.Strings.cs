@@ -43,29 +43,29 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline {
 		ReportBase.WriteBlankLine();
 		ReportBase.WriteLine(ReportBase.BasePrefix + baseName);
 		if (bothEmpty) {
-			ReportBase.WriteEntry(combinedId, ReportBase.ty + TimestampForm.DecodeString("", stringKey));
+			ReportBase.WriteEntry(combinedId, ReportBase.PlusPrefix + TimestampForm.DecodeString("", stringKey));
 			return;
 		}
 		if (primaryMissingSuffix | primaryHasMarker) {
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", stringKey) + primaryValue);
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", stringKey) + primaryValue);
 			if (primaryMissingSuffix & primaryHasMarker) {
-				ReportBase.WriteEntry(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+				ReportBase.WriteEntry(primaryId, ReportBase.MinusPrefix + TimestampForm.DecodeString("", stringKey));
 			} else if (primaryMissingSuffix) {
-				ReportBase.WriteEntry(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+				ReportBase.WriteEntry(primaryId, ReportBase.MinusPrefix + TimestampForm.DecodeString("", stringKey));
 			} else {
-				ReportBase.WriteEntry(primaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+				ReportBase.WriteEntry(primaryId, ReportBase.MinusPrefix + TimestampForm.DecodeString("", stringKey));
 			}
 		}
 		if (!(secondaryMissingSuffix | secondaryHasMarker)) {
 			return;
 		}
-		ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", stringKey) + secondaryValue);
+		ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", stringKey) + secondaryValue);
 		if (secondaryMissingSuffix & secondaryHasMarker) {
-			ReportBase.WriteEntry(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			ReportBase.WriteEntry(secondaryId, ReportBase.MinusPrefix + TimestampForm.DecodeString("", stringKey));
 		} else if (secondaryMissingSuffix) {
-			ReportBase.WriteEntry(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			ReportBase.WriteEntry(secondaryId, ReportBase.MinusPrefix + TimestampForm.DecodeString("", stringKey));
 		} else {
-			ReportBase.WriteEntry(secondaryId, ReportBase.tz + TimestampForm.DecodeString("", stringKey));
+			ReportBase.WriteEntry(secondaryId, ReportBase.MinusPrefix + TimestampForm.DecodeString("", stringKey));
 		}
 	}
 }

@@ -374,7 +374,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 {
                     messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + RuntimeOptions.SecondaryKey));
                     this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18));
-                    this.reportEntries.AddWithKey(messageKey, ReportBase.ty + TimestampForm.DecodeString("", 18) + StatusMessage);
+                    this.reportEntries.AddWithKey(messageKey, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 18) + StatusMessage);
                 }
             }
 
@@ -432,14 +432,14 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.primaryEnvironmentPaths.Length; index++)
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.primaryEnvironmentPaths[index]);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.primaryEnvironmentPaths[index]);
                     if (Directory.Exists(this.primaryEnvironmentPaths[index]))
                     {
-                        ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                     }
                     else
                     {
-                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
@@ -455,14 +455,14 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.secondaryEnvironmentPaths.Length; index++)
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.secondaryEnvironmentPaths[index]);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.secondaryEnvironmentPaths[index]);
                     if (Directory.Exists(this.secondaryEnvironmentPaths[index]))
                     {
-                        ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                     }
                     else
                     {
-                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
@@ -478,14 +478,14 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.tertiaryEnvironmentPaths.Length; index++)
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.tertiaryEnvironmentPaths[index]);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.tertiaryEnvironmentPaths[index]);
                     if (Directory.Exists(this.tertiaryEnvironmentPaths[index]))
                     {
-                        ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                     }
                     else
                     {
-                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                     }
                 }
             }
@@ -498,20 +498,20 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (!RegistryScanner6.ScanWowEntries() || RegistryScanner6.ScanX86Entries())
             {
-                ReportBase.WriteLine(ReportBase.k + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.StarPrefix + TimestampForm.DecodeString("", 2));
             }
             else
             {
-                ReportBase.WriteLine(ReportBase.l + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteLine(ReportBase.ArrowPrefix + TimestampForm.DecodeString("", 2));
             }
 
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             foreach (string path in this.primaryExpectedPaths)
             {
-                ReportBase.WriteLine(ReportBase.ty + path);
+                ReportBase.WriteLine(ReportBase.PlusPrefix + path);
                 if (this.ContainsEntry(this.primaryEnvironmentPaths, path))
                 {
-                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
@@ -520,21 +520,21 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
                 if (Directory.Exists(path))
                 {
-                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
-                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
             }
 
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             foreach (string path in this.secondaryExpectedPaths)
             {
-                ReportBase.WriteLine(ReportBase.ty + path);
+                ReportBase.WriteLine(ReportBase.PlusPrefix + path);
                 if (this.ContainsEntry(this.secondaryEnvironmentPaths, path))
                 {
-                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
@@ -543,21 +543,21 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
                 if (Directory.Exists(path))
                 {
-                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
-                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
             }
 
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
             foreach (string path in this.tertiaryExpectedPaths)
             {
-                ReportBase.WriteLine(ReportBase.ty + path);
+                ReportBase.WriteLine(ReportBase.PlusPrefix + path);
                 if (this.ContainsEntry(this.tertiaryEnvironmentPaths, path))
                 {
-                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
@@ -566,11 +566,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
                 if (Directory.Exists(path))
                 {
-                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
                 else
                 {
-                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                    ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                 }
             }
 
@@ -595,11 +595,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + this.versionEntry.Header + TimestampForm.DecodeString("", 2) + this.versionEntry.Body);
                 if (!string.IsNullOrEmpty(this.versionEntry.Footer))
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.versionEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.versionEntry.Footer);
                 }
                 else
                 {
-                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -610,11 +610,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + this.majorVersionEntry.Header + TimestampForm.DecodeString("", 2) + this.majorVersionEntry.Body);
                 if (!string.IsNullOrEmpty(this.majorVersionEntry.Footer))
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.majorVersionEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.majorVersionEntry.Footer);
                 }
                 else
                 {
-                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -625,11 +625,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + this.minorVersionEntry.Header + TimestampForm.DecodeString("", 2) + this.minorVersionEntry.Body);
                 if (!string.IsNullOrEmpty(this.minorVersionEntry.Footer))
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.minorVersionEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.minorVersionEntry.Footer);
                 }
                 else
                 {
-                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -640,11 +640,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + this.secondaryEntry.Header + TimestampForm.DecodeString("", 2) + this.secondaryEntry.Body);
                 if (!string.IsNullOrEmpty(this.secondaryEntry.Footer))
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.secondaryEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.secondaryEntry.Footer);
                 }
                 else
                 {
-                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -655,19 +655,19 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + this.installFolderEntry.Header + TimestampForm.DecodeString("", 2) + this.installFolderEntry.Body);
                 if (!string.IsNullOrEmpty(this.installFolderEntry.Footer))
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.installFolderEntry.Footer);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.installFolderEntry.Footer);
                     if (Directory.Exists(this.installFolderEntry.Footer))
                     {
-                        ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                     }
                     else
                     {
-                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.tz + TimestampForm.DecodeString("", 2));
+                        ReportBase.WriteEntry((object)Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 2))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 2));
                     }
                 }
                 else
                 {
-                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.ty + TimestampForm.DecodeString("", 2)));
+                    ReportBase.WriteRecord(new LogRecord(category, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 2)));
                 }
 
                 reportedCount++;
@@ -686,7 +686,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.installFolderFiles.Length; index++)
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.installFolderFiles[index]);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.installFolderFiles[index]);
                 }
             }
             else
@@ -701,7 +701,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.expectedFolderFiles.Length; index++)
                 {
-                    ReportBase.WriteLine(ReportBase.ty + this.expectedFolderFiles[index]);
+                    ReportBase.WriteLine(ReportBase.PlusPrefix + this.expectedFolderFiles[index]);
                 }
             }
             else
@@ -712,7 +712,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             if (this.reportEntries != null && this.reportEntries.Count() > 0)
             {
                 ReportBase.WriteBlankLine();
-                ReportBase.WriteEntry((object)null, ReportBase.tx + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteEntry((object)null, ReportBase.ShortIndent + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.reportEntries.Count(); index++)
                 {
                     CacheEntry entry = (CacheEntry)this.reportEntries.Items()[index];
@@ -729,11 +729,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
     {
         if (RegistryScanner6.ScanX86Entries())
         {
-            ReportBase.WriteEntry((object)Reporter.Register(new VariableSetter(target, variableName, variableValue, mode)), ReportBase.tz + TimestampForm.DecodeString("", 18));
+            ReportBase.WriteEntry((object)Reporter.Register(new VariableSetter(target, variableName, variableValue, mode)), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 18));
         }
         else if (RegistryScanner6.ScanWowEntries())
         {
-            ReportBase.WriteError((object)Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 18))), ReportBase.tz + TimestampForm.DecodeString("", 18));
+            ReportBase.WriteError((object)Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 18))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 18));
         }
     }
 }

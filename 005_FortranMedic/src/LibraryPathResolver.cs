@@ -169,7 +169,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             {
                 id = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 6) + RuntimeOptions.SecondaryKey));
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
-                this.pendingEntries.AddWithKey(id, ReportBase.ty + this.installPaths[i]);
+                this.pendingEntries.AddWithKey(id, ReportBase.PlusPrefix + this.installPaths[i]);
             }
         }
 
@@ -183,7 +183,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             {
                 id = Reporter.Register(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
-                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
+                this.pendingEntries.AddWithKey(id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
             }
 
@@ -192,7 +192,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             {
                 id = Reporter.Register(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
-                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
+                this.pendingEntries.AddWithKey(id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
             }
 
@@ -201,7 +201,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             {
                 id = Reporter.Register(new DefaultReport());
                 this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
-                this.pendingEntries.AddWithKey(id, ReportBase.ty + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
+                this.pendingEntries.AddWithKey(id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 6) + PathSplitter.FindEntry(entries, name) + TimestampForm.DecodeString("", 6));
                 found = true;
             }
 
@@ -478,20 +478,20 @@ public class LibraryPathResolver : ReportBase, IPipeline
         ReportBase.WriteBlankLine();
         ReportBase.WriteHeading(TimestampForm.DecodeString("", 9), true);
         ReportBase.WriteBlankLine();
-        ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
+        ReportBase.WriteLine(ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
         ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 
         if (!string.IsNullOrEmpty(this.variableValue))
         {
-            ReportBase.WriteLine(ReportBase.ty + this.variableValue);
+            ReportBase.WriteLine(ReportBase.PlusPrefix + this.variableValue);
             if (this.variableDirectoryExists)
             {
-                ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
             }
             else
             {
                 id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                ReportBase.WriteEntry((object)id, ReportBase.tz + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
             }
         }
         else
@@ -526,11 +526,11 @@ public class LibraryPathResolver : ReportBase, IPipeline
 
             if (RegistryScanner6.ScanWowEntries())
             {
-                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
             else
             {
-                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
         }
 
@@ -539,15 +539,15 @@ public class LibraryPathResolver : ReportBase, IPipeline
         {
             for (i = 0; i < this.installPaths.Length; i++)
             {
-                ReportBase.WriteLine(ReportBase.ty + this.installPaths[i]);
+                ReportBase.WriteLine(ReportBase.PlusPrefix + this.installPaths[i]);
                 if (Directory.Exists(this.installPaths[i]))
                 {
-                    ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
+                    ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
                 }
                 else
                 {
                     id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                    ReportBase.WriteEntry((object)id, ReportBase.tz + TimestampForm.DecodeString("", 9));
+                    ReportBase.WriteEntry((object)id, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
                 }
             }
         }
@@ -556,24 +556,24 @@ public class LibraryPathResolver : ReportBase, IPipeline
             id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
             if (RegistryScanner6.ScanWowEntries())
             {
-                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
             else
             {
-                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
         }
 
         ReportBase.WriteBlankLine();
         if (this.registryCount == 0 || this.registryCount == RequiredComponentCount)
         {
-            ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
+            ReportBase.WriteLine(ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
             category = ErrorCategory.Value0;
         }
         else
         {
             string[] message = new string[6];
-            message[0] = ReportBase.tx;
+            message[0] = ReportBase.ShortIndent;
             message[1] = TimestampForm.DecodeString("", 9);
             message[2] = this.registryCount.ToString();
             message[3] = TimestampForm.DecodeString("", 9);
@@ -597,12 +597,12 @@ public class LibraryPathResolver : ReportBase, IPipeline
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.directoryEntry.Footer);
             if (this.directoryEntryExists)
             {
-                ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
             else
             {
                 id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
         }
         else
@@ -615,12 +615,12 @@ public class LibraryPathResolver : ReportBase, IPipeline
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.primaryFileEntry.Footer);
             if (this.primaryFileExists)
             {
-                ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
             else
             {
                 id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
         }
         else
@@ -633,12 +633,12 @@ public class LibraryPathResolver : ReportBase, IPipeline
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + this.secondaryFileEntry.Footer);
             if (this.secondaryFileExists)
             {
-                ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
             else
             {
                 id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
-                ReportBase.WriteEntry((object)id, ReportBase.ty + TimestampForm.DecodeString("", 9));
+                ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
         }
         else
@@ -647,14 +647,14 @@ public class LibraryPathResolver : ReportBase, IPipeline
         }
 
         ReportBase.WriteBlankLine();
-        ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
+        ReportBase.WriteLine(ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
 
         if (this.primaryMatches != null && this.primaryMatches.Length != 0)
         {
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
             for (i = 0; i < this.primaryMatches.Length; i++)
             {
-                ReportBase.WriteLine(ReportBase.ty + this.primaryMatches[i]);
+                ReportBase.WriteLine(ReportBase.PlusPrefix + this.primaryMatches[i]);
             }
         }
         else
@@ -667,7 +667,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
             for (i = 0; i < this.alternateMatches.Length; i++)
             {
-                ReportBase.WriteLine(ReportBase.ty + this.alternateMatches[i]);
+                ReportBase.WriteLine(ReportBase.PlusPrefix + this.alternateMatches[i]);
             }
         }
         else
@@ -682,7 +682,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
             for (i = 0; i < this.registryMatches.Length; i++)
             {
-                ReportBase.WriteLine(ReportBase.ty + this.registryMatches[i]);
+                ReportBase.WriteLine(ReportBase.PlusPrefix + this.registryMatches[i]);
             }
         }
         else

@@ -146,7 +146,7 @@ public class PathScanner : ReportBase, IPipeline {
             return;
         }
         ReportBase.WriteBlankLine();
-        ReportBase.WriteEntry(null, ReportBase.tx + TimestampForm.DecodeString("", 1));
+        ReportBase.WriteEntry(null, ReportBase.ShortIndent + TimestampForm.DecodeString("", 1));
         for (int index = 0; index < this.results.Count(); index++)
         {
             CacheEntry entry = (CacheEntry)this.results.Items()[index];
@@ -158,7 +158,7 @@ public class PathScanner : ReportBase, IPipeline {
     {
         for (int i = 0; i < this.normalizedEntries.Length; i++)
         {
-            ReportBase.WriteError(Reporter.Register(new EnvironmentVariableSetting2(this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
+            ReportBase.WriteError(Reporter.Register(new EnvironmentVariableSetting2(this.variableName, this.normalizedEntries[i])), ReportBase.PlusPrefix + this.normalizedEntries[i]);
         }
         return true;
     }
@@ -167,7 +167,7 @@ public class PathScanner : ReportBase, IPipeline {
     {
         for (int i = 0; i < this.normalizedEntries.Length; i++)
         {
-            ReportBase.WriteError(Reporter.Register(new EnvironmentVariableUpdater(this.target, this.variableName, this.normalizedEntries[i])), ReportBase.ty + this.normalizedEntries[i]);
+            ReportBase.WriteError(Reporter.Register(new EnvironmentVariableUpdater(this.target, this.variableName, this.normalizedEntries[i])), ReportBase.PlusPrefix + this.normalizedEntries[i]);
         }
         return true;
     }

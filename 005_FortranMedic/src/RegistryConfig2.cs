@@ -318,7 +318,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
             {
                 status = TimestampForm.DecodeString("", 0);
             }
-            string header = string.Format(TimestampForm.DecodeString("", 0), new object[] { "", this.GetValueName(), ReportBase.ua, status });
+            string header = string.Format(TimestampForm.DecodeString("", 0), new object[] { "", this.GetValueName(), ReportBase.WideIndent, status });
             ReportBase.WriteBlankLine();
             ReportBase.WriteLine(header);
             if (!string.IsNullOrEmpty(this.GetDataPath()))
@@ -331,7 +331,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
             }
             if (!string.IsNullOrEmpty(this.GetValueKey()))
             {
-                ReportBase.WriteLine(ReportBase.ty + this.GetValueKey());
+                ReportBase.WriteLine(ReportBase.PlusPrefix + this.GetValueKey());
             }
             if (this.entries != null && this.entries.Count() > 0)
             {
@@ -340,7 +340,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
                 for (int i = 0; i < this.entries.Count(); i++)
                 {
                     CacheEntry entry = (CacheEntry)this.entries.Items()[i];
-                    ReportBase.WriteEntry(entry.Value(), ReportBase.ty + entry.Key());
+                    ReportBase.WriteEntry(entry.Value(), ReportBase.PlusPrefix + entry.Key());
                 }
             }
         }

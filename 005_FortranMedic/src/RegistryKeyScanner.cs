@@ -130,7 +130,7 @@ public class RegistryKeyScanner : ReportBase, IPipeline
                             while (enumerator.MoveNext())
                             {
                                 string value = (string)enumerator.Current;
-                                ReportBase.WriteLine(ReportBase.ty + DescribeName(value));
+                                ReportBase.WriteLine(ReportBase.PlusPrefix + DescribeName(value));
                             }
                         }
                         finally
@@ -159,7 +159,7 @@ public class RegistryKeyScanner : ReportBase, IPipeline
                 for (int i = 0; i < this.entries.Count(); i++)
                 {
                     CacheEntry entry = (CacheEntry)this.entries.Items()[i];
-                    ReportBase.WriteEntry(entry.Value(), ReportBase.ty + entry.Key());
+                    ReportBase.WriteEntry(entry.Value(), ReportBase.PlusPrefix + entry.Key());
                 }
             }
         }

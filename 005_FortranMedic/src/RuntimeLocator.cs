@@ -868,17 +868,17 @@ public abstract class RuntimeLocator : ReportBase
 			}
 
 			ReportBase.WriteBlankLine();
-			ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
+			ReportBase.WriteLine(ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
 			if (!string.IsNullOrEmpty(environmentValue))
 			{
 				ReportBase.WriteLine(ReportBase.BasePrefix + environmentKey + TimestampForm.DecodeString("", 9) + environmentValue);
 				if (Directory.Exists(environmentValue))
 				{
-					ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else if (isEnvironmentHinted)
@@ -897,14 +897,14 @@ public abstract class RuntimeLocator : ReportBase
 					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9) + libraryPathEnv);
 					for (int i = 0; i < candidatePaths.Length; i++)
 					{
-						ReportBase.WriteLine(ReportBase.ty + candidatePaths[i]);
+						ReportBase.WriteLine(ReportBase.PlusPrefix + candidatePaths[i]);
 						if (Directory.Exists(candidatePaths[i]))
 						{
-							ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
+							ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 						}
 						else
 						{
-							ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+							ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 						}
 					}
 				}
@@ -923,14 +923,14 @@ public abstract class RuntimeLocator : ReportBase
 				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < resolvedPaths.Length; i++)
 				{
-					ReportBase.WriteLine(ReportBase.ty + resolvedPaths[i]);
+					ReportBase.WriteLine(ReportBase.PlusPrefix + resolvedPaths[i]);
 					if (Directory.Exists(resolvedPaths[i]))
 					{
-						ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 					}
 					else
 					{
-						ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 					}
 				}
 			}
@@ -1004,7 +1004,7 @@ public abstract class RuntimeLocator : ReportBase
 			}
 
 			ReportBase.WriteBlankLine();
-			ReportBase.WriteLine(ReportBase.tx + ReportBase.l + TimestampForm.DecodeString("", 9));
+			ReportBase.WriteLine(ReportBase.ShortIndent + ReportBase.ArrowPrefix + TimestampForm.DecodeString("", 9));
 			operationName = TimestampForm.DecodeString("", 9);
 			setterName = TimestampForm.DecodeString("", 9) + RuntimeOptions.SecondaryKey;
 			label = null;
@@ -1025,16 +1025,16 @@ public abstract class RuntimeLocator : ReportBase
 					{
 						id = Reporter.Register(new VariableSetter(setterName, EnvironmentVariableTarget.Machine, label, part, DisplayMode.Value0));
 					}
-					ReportBase.WriteError(id, ReportBase.ty + part);
-					ReportBase.WriteError(id, ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteError(id, ReportBase.PlusPrefix + part);
+					ReportBase.WriteError(id, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 
 					if (Directory.Exists(part))
 					{
-						ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 					}
 					else
 					{
-						ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+						ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 					}
 				}
 			}
@@ -1053,28 +1053,28 @@ public abstract class RuntimeLocator : ReportBase
 				{
 					id = Reporter.Register(new VariableSetter(setterName, EnvironmentVariableTarget.Machine, label, part, DisplayMode.Value0));
 				}
-				ReportBase.WriteError(id, ReportBase.ty + part);
-				ReportBase.WriteError(id, ReportBase.tz + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteError(id, ReportBase.PlusPrefix + part);
+				ReportBase.WriteError(id, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 
 				if (Directory.Exists(part))
 				{
-					ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.tz + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 9));
 				}
 			}
 
 			ReportBase.WriteBlankLine();
 			if (foundCount != 0 && foundCount != MaxProbeCount)
 			{
-				ReportBase.WriteDetail(ReportBase.tx + TimestampForm.DecodeString("", 9) + foundCount.ToString() + TimestampForm.DecodeString("", 9) + MaxProbeCount.ToString() + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteDetail(ReportBase.ShortIndent + TimestampForm.DecodeString("", 9) + foundCount.ToString() + TimestampForm.DecodeString("", 9) + MaxProbeCount.ToString() + TimestampForm.DecodeString("", 9));
 				category = ErrorCategory.Value7;
 			}
 			else
 			{
-				ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteLine(ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
 				category = ErrorCategory.Value0;
 			}
 
@@ -1101,11 +1101,11 @@ public abstract class RuntimeLocator : ReportBase
 				ReportBase.WriteLine(ReportBase.BasePrefix + machineEntry.Header + TimestampForm.DecodeString("", 9) + machineEntry.Body + TimestampForm.DecodeString("", 9) + machineEntry.Footer);
 				if (Directory.Exists(machineEntry.Footer))
 				{
-					ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
@@ -1118,11 +1118,11 @@ public abstract class RuntimeLocator : ReportBase
 				ReportBase.WriteLine(ReportBase.BasePrefix + fallbackEntry.Header + TimestampForm.DecodeString("", 9) + fallbackEntry.Body + TimestampForm.DecodeString("", 9) + fallbackEntry.Footer);
 				if (Directory.Exists(fallbackEntry.Footer))
 				{
-					ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
@@ -1135,11 +1135,11 @@ public abstract class RuntimeLocator : ReportBase
 				ReportBase.WriteLine(ReportBase.BasePrefix + userEntry.Header + TimestampForm.DecodeString("", 9) + userEntry.Body + TimestampForm.DecodeString("", 9) + userEntry.Footer);
 				if (Directory.Exists(userEntry.Footer))
 				{
-					ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
 				}
 				else
 				{
-					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+					ReportBase.WriteEntry(Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9))), ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
 				}
 			}
 			else
@@ -1148,13 +1148,13 @@ public abstract class RuntimeLocator : ReportBase
 			}
 
 			ReportBase.WriteBlankLine();
-			ReportBase.WriteLine(ReportBase.tx + TimestampForm.DecodeString("", 9));
+			ReportBase.WriteLine(ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
 			if (searchPaths != null && searchPaths.Length != 0)
 			{
 				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < searchPaths.Length; i++)
 				{
-					ReportBase.WriteLine(ReportBase.ty + searchPaths[i]);
+					ReportBase.WriteLine(ReportBase.PlusPrefix + searchPaths[i]);
 				}
 			}
 			else
@@ -1164,10 +1164,10 @@ public abstract class RuntimeLocator : ReportBase
 
 			ReportBase.WriteBlankLine();
 			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 9));
-			ReportBase.WriteLine(ReportBase.ty + configFilePath);
+			ReportBase.WriteLine(ReportBase.PlusPrefix + configFilePath);
 			if (!File.Exists(configFilePath))
 			{
-				ReportBase.WriteEntry(Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.ty + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteEntry(Reporter.Register(new TextWarning(TimestampForm.DecodeString("", 9))), ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
 			}
 
 			ReportBase.WriteBlankLine();
@@ -1176,7 +1176,7 @@ public abstract class RuntimeLocator : ReportBase
 				ReportBase.WriteLine(ReportBase.BasePrefix + GetInstallPath() + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < extraPaths.Length; i++)
 				{
-					ReportBase.WriteLine(ReportBase.ty + extraPaths[i]);
+					ReportBase.WriteLine(ReportBase.PlusPrefix + extraPaths[i]);
 				}
 			}
 			else
@@ -1187,7 +1187,7 @@ public abstract class RuntimeLocator : ReportBase
 			if (messageLog != null && messageLog.Count() > 0)
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteEntry((object)null, ReportBase.tx + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteEntry((object)null, ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < messageLog.Count(); i++)
 				{
 					CacheEntry entry = (CacheEntry)messageLog.Items()[i];

@@ -362,7 +362,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				if (!string.IsNullOrEmpty(this.msMachineVariable))
 				{
 					this.msMachineVariable = this.msMachineVariable.TrimEnd(new char[] { '\\' });
-					this.msMachineVariableReport = FolderVisibility.a(ReportBase.tz, this.msMachineVariable, true, true, true);
+					this.msMachineVariableReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msMachineVariable, true, true, true);
 				}
 			}
 			catch
@@ -375,7 +375,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				if (!string.IsNullOrEmpty(this.msMachineVariable2))
 				{
 					this.msMachineVariable2 = this.msMachineVariable2.TrimEnd(new char[] { '\\' });
-					this.msMachineVariable2Report = FolderVisibility.a(ReportBase.tz, this.msMachineVariable2, true, true, true);
+					this.msMachineVariable2Report = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msMachineVariable2, true, true, true);
 				}
 			}
 			catch
@@ -388,7 +388,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				if (!string.IsNullOrEmpty(this.msUserVariable))
 				{
 					this.msUserVariable = this.msUserVariable.TrimEnd(new char[] { '\\' });
-					this.msUserVariableReport = FolderVisibility.a(ReportBase.tz, this.msUserVariable, true, true, true);
+					this.msUserVariableReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msUserVariable, true, true, true);
 				}
 			}
 			catch
@@ -401,7 +401,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				if (!string.IsNullOrEmpty(this.msUserVariable2))
 				{
 					this.msUserVariable2 = this.msUserVariable2.TrimEnd(new char[] { '\\' });
-					this.msUserVariable2Report = FolderVisibility.a(ReportBase.tz, this.msUserVariable2, true, true, true);
+					this.msUserVariable2Report = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msUserVariable2, true, true, true);
 				}
 			}
 			catch
@@ -409,11 +409,11 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			}
 
 			this.msSystemX86Path = Environment.GetFolderPath(Environment.SpecialFolder.SystemX86);
-			this.msSystemX86Report = FolderVisibility.a(ReportBase.tz, this.msSystemX86Path, true, true, true);
+			this.msSystemX86Report = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msSystemX86Path, true, true, true);
 			this.msSystemPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
 			if (string.Compare(this.msSystemX86Path, this.msSystemPath, true) != 0)
 			{
-				this.msSystemReport = FolderVisibility.a(ReportBase.tz, this.msSystemPath, true, true, true);
+				this.msSystemReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msSystemPath, true, true, true);
 			}
 			else
 			{
@@ -421,9 +421,9 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			}
 
 			this.msWindowsSubFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), TimestampForm.DecodeString("", 17));
-			this.msWindowsSubFolderReport = FolderVisibility.a(ReportBase.tz, this.msWindowsSubFolder, true, true, true);
+			this.msWindowsSubFolderReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msWindowsSubFolder, true, true, true);
 			this.msProgramFilesX86 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
-			this.msProgramFilesX86Report = FolderVisibility.a(ReportBase.tz, this.msProgramFilesX86, true, true, true);
+			this.msProgramFilesX86Report = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msProgramFilesX86, true, true, true);
 			this.msTempPath = "";
 
 			try
@@ -431,7 +431,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				this.msTempPath = FolderLocator.GetFolderPathByKind(FolderLocator.FolderKind.Temp);
 				if (!string.IsNullOrEmpty(this.msTempPath) && Directory.Exists(this.msTempPath))
 				{
-					this.msTempReport = FolderVisibility.a(ReportBase.tz, this.msTempPath, true, true, true);
+					this.msTempReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msTempPath, true, true, true);
 				}
 			}
 			catch
@@ -444,7 +444,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				this.msCommonDocumentsPath = FolderLocator.GetFolderPathByKind(FolderLocator.FolderKind.CommonDocuments);
 				if (!string.IsNullOrEmpty(this.msCommonDocumentsPath) && Directory.Exists(this.msCommonDocumentsPath))
 				{
-					this.msCommonDocumentsReport = FolderVisibility.a(ReportBase.tz, this.msCommonDocumentsPath, true, true, true);
+					this.msCommonDocumentsReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msCommonDocumentsPath, true, true, true);
 				}
 			}
 			catch
@@ -459,7 +459,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				{
 					if (Directory.Exists(this.msVendorDataPath))
 					{
-						this.msVendorDataReport = FolderVisibility.a(ReportBase.tz, this.msVendorDataPath, true, true, true);
+						this.msVendorDataReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msVendorDataPath, true, true, true);
 					}
 					this.meWriteTestState = this.TestDirectoryAccess(this.msVendorDataPath);
 				}
@@ -493,7 +493,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 							continue;
 						}
 						this.msVendorSubFolder = vendorFolder;
-						this.msVendorSubFolderReport = FolderVisibility.a(ReportBase.tz, this.msVendorSubFolder, true, true, true);
+						this.msVendorSubFolderReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msVendorSubFolder, true, true, true);
 						break;
 					}
 				}
@@ -526,7 +526,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 							continue;
 						}
 						this.msVendorNestedFolder = nestedFolder;
-						this.msVendorNestedFolderReport = FolderVisibility.a(ReportBase.tz, this.msVendorNestedFolder, true, true, true);
+						this.msVendorNestedFolderReport = FolderVisibility.DescribeAccess(ReportBase.MinusPrefix, this.msVendorNestedFolder, true, true, true);
 						break;
 					}
 				}
@@ -611,15 +611,15 @@ public class ShellFolderLocator : ReportBase, IPipeline
 		{
 			ReportBase.WriteBlankLine();
 			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msPersonalPath);
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11) + this.msPersonalPath);
 			if (ReportBase.Is64BitSystem())
 			{
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msProgramFilesRoot);
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msLocalRoot);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11) + this.msProgramFilesRoot);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11) + this.msLocalRoot);
 			}
 			else
 			{
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msDocumentsPath);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11) + this.msDocumentsPath);
 			}
 
 			if (this.msDriveFolders != null && this.msDriveFolders.Length != 0)
@@ -627,7 +627,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				for (int index = 0; index < this.msDriveFolders.Length; index++)
 				{
-					ReportBase.WriteLine(ReportBase.ty + this.msDriveFolders[index]);
+					ReportBase.WriteLine(ReportBase.PlusPrefix + this.msDriveFolders[index]);
 				}
 			}
 
@@ -637,12 +637,12 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			{
 				foreach (string rootFolder in this.maRootFolders)
 				{
-					ReportBase.WriteLine(ReportBase.ty + rootFolder);
+					ReportBase.WriteLine(ReportBase.PlusPrefix + rootFolder);
 				}
 			}
 			else
 			{
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11));
 			}
 
 			ReportBase.WriteBlankLine();
@@ -651,146 +651,146 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			{
 				foreach (string nestedFolder in this.maNestedFolders)
 				{
-					ReportBase.WriteLine(ReportBase.ty + nestedFolder);
+					ReportBase.WriteLine(ReportBase.PlusPrefix + nestedFolder);
 				}
 			}
 			else
 			{
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11));
 			}
 
 			ReportBase.WriteBlankLine();
 			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11) + DescribeErrorCode(this.EmptyReportItem()));
 			if (this.EmptyReportItem() > -1)
 			{
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msLongPath);
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11) + this.msShortPath);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11) + this.msLongPath);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11) + this.msShortPath);
 			}
 			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11) + this.msRegistryStatusText);
 
 			ReportBase.WriteBlankLine();
 			ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.mstrCommonDocuments))
 			{
-				ReportBase.WriteLine(ReportBase.tz + this.mstrCommonDocuments);
+				ReportBase.WriteLine(ReportBase.MinusPrefix + this.mstrCommonDocuments);
 			}
 			else
 			{
-				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
 			}
 			if (!string.IsNullOrEmpty(this.mstrCommonDocumentsError))
 			{
-				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mstrCommonDocumentsError);
+				ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11) + this.mstrCommonDocumentsError);
 			}
 
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msShellCommonDocuments))
 			{
 				if (this.msShellCommonDocuments.Length > 5)
 				{
-					ReportBase.WriteLine(ReportBase.tz + this.msShellCommonDocuments);
+					ReportBase.WriteLine(ReportBase.MinusPrefix + this.msShellCommonDocuments);
 				}
 				else
 				{
-					ReportBase.WriteLine(string.Format(ReportBase.tz + TimestampForm.DecodeString("", 11), this.msShellCommonDocuments));
+					ReportBase.WriteLine(string.Format(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11), this.msShellCommonDocuments));
 				}
 			}
 			else
 			{
-				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
 			}
 			if (!string.IsNullOrEmpty(this.msShellCommonDocumentsError))
 			{
-				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.msShellCommonDocumentsError);
+				ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11) + this.msShellCommonDocumentsError);
 			}
 			if (this.mdShellCommonDocumentsErrorCode == 2)
 			{
-				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mdShellCommonDocumentsErrorCode.ToString() + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11) + this.mdShellCommonDocumentsErrorCode.ToString() + TimestampForm.DecodeString("", 11));
 			}
 			else if (this.mdShellCommonDocumentsErrorCode != 0)
 			{
-				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11) + this.mdShellCommonDocumentsErrorCode.ToString());
+				ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11) + this.mdShellCommonDocumentsErrorCode.ToString());
 			}
 
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msRegistry32FolderA))
 			{
-				ReportBase.WriteLine(ReportBase.tz + this.msRegistry32FolderA);
+				ReportBase.WriteLine(ReportBase.MinusPrefix + this.msRegistry32FolderA);
 				if (!Directory.Exists(this.msRegistry32FolderA))
 				{
-					ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry32FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry32FolderA)), ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 				}
 				else
 				{
-					ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 				}
 			}
 			else
 			{
-				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
 			}
 
-			ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
+			ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11));
 			if (!string.IsNullOrEmpty(this.msRegistry32FolderB))
 			{
-				ReportBase.WriteLine(ReportBase.tz + this.msRegistry32FolderB);
+				ReportBase.WriteLine(ReportBase.MinusPrefix + this.msRegistry32FolderB);
 				if (!this.msRegistry32FolderB.Contains(TimestampForm.DecodeString("", 11)))
 				{
 					if (!Directory.Exists(this.msRegistry32FolderB))
 					{
-						ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry32FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry32FolderB)), ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 					}
 					else
 					{
-						ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteLine(ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 					}
 				}
 			}
 			else
 			{
-				ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
 			}
 
 			if (ReportBase.Is64BitSystem())
 			{
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11));
 				if (!string.IsNullOrEmpty(this.msRegistry64FolderA))
 				{
-					ReportBase.WriteLine(ReportBase.tz + this.msRegistry64FolderA);
+					ReportBase.WriteLine(ReportBase.MinusPrefix + this.msRegistry64FolderA);
 					if (!Directory.Exists(this.msRegistry64FolderA))
 					{
-						ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry64FolderA)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry64FolderA)), ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 					}
 					else
 					{
-						ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteLine(ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 					}
 				}
 				else
 				{
-					ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
 				}
 
-				ReportBase.WriteLine(ReportBase.ty + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteLine(ReportBase.PlusPrefix + TimestampForm.DecodeString("", 11));
 				if (!string.IsNullOrEmpty(this.msRegistry64FolderB))
 				{
-					ReportBase.WriteLine(ReportBase.tz + this.msRegistry64FolderB);
+					ReportBase.WriteLine(ReportBase.MinusPrefix + this.msRegistry64FolderB);
 					if (!this.msRegistry64FolderB.Contains(TimestampForm.DecodeString("", 11)))
 					{
 						if (!Directory.Exists(this.msRegistry64FolderB))
 						{
-							ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry64FolderB)), ReportBase.ua + TimestampForm.DecodeString("", 11));
+							ReportBase.WriteEntry(Reporter.Register(new DirectoryCreationTask(this.msRegistry64FolderB)), ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 						}
 						else
 						{
-							ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
+							ReportBase.WriteLine(ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 						}
 					}
 				}
 				else
 				{
-					ReportBase.WriteEntry(null, ReportBase.tz + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteEntry(null, ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
 				}
 			}
 
@@ -805,7 +805,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				{
 					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				}
-				ReportBase.WriteLine(ReportBase.ty + this.msMachineVariable);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msMachineVariable);
 				ReportBase.WriteLine(this.msMachineVariableReport);
 			}
 
@@ -813,7 +813,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			{
 				ReportBase.WriteBlankLine();
 				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-				ReportBase.WriteLine(ReportBase.ty + this.msMachineVariable2);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msMachineVariable2);
 				ReportBase.WriteLine(this.msMachineVariable2Report);
 			}
 
@@ -828,7 +828,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				{
 					ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				}
-				ReportBase.WriteLine(ReportBase.ty + this.msUserVariable);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msUserVariable);
 				ReportBase.WriteLine(this.msUserVariableReport);
 			}
 
@@ -836,7 +836,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			{
 				ReportBase.WriteBlankLine();
 				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
-				ReportBase.WriteLine(ReportBase.ty + this.msUserVariable2);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msUserVariable2);
 				ReportBase.WriteLine(this.msUserVariable2Report);
 			}
 
@@ -845,19 +845,19 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			if (!string.IsNullOrEmpty(this.msSystemX86Path))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msSystemX86Path);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msSystemX86Path);
 				ReportBase.WriteLine(this.msSystemX86Report);
 			}
 			if (!string.IsNullOrEmpty(this.msSystemPath))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msSystemPath);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msSystemPath);
 				ReportBase.WriteLine(this.msSystemReport);
 			}
 			if (!string.IsNullOrEmpty(this.msWindowsSubFolder))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msWindowsSubFolder);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msWindowsSubFolder);
 				ReportBase.WriteLine(this.msWindowsSubFolderReport);
 			}
 
@@ -866,26 +866,26 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			if (!string.IsNullOrEmpty(this.msProgramFilesX86))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msProgramFilesX86);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msProgramFilesX86);
 				ReportBase.WriteLine(this.msProgramFilesX86Report);
 			}
 			if (!string.IsNullOrEmpty(this.msTempPath))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msTempPath);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msTempPath);
 				ReportBase.WriteLine(this.msTempReport);
 			}
 			if (!string.IsNullOrEmpty(this.msCommonDocumentsPath))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msCommonDocumentsPath);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msCommonDocumentsPath);
 				ReportBase.WriteLine(this.msCommonDocumentsReport);
 			}
 
 			if (!string.IsNullOrEmpty(this.msVendorDataPath))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msVendorDataPath);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msVendorDataPath);
 				ReportBase.WriteLine(this.msVendorDataReport);
 				ReportBase.WriteBlankLine();
 
@@ -904,19 +904,19 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				{
 					if (!string.IsNullOrEmpty(this.msWriteTestError))
 					{
-						ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 11));
-						ReportBase.WriteEntry(messageId, ReportBase.ua + this.msWriteTestError);
+						ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(messageId, ReportBase.WideIndent + this.msWriteTestError);
 					}
 					else
 					{
-						ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 11));
-						ReportBase.WriteEntry(messageId, ReportBase.ua + CodeResolver.BuildMessage(this.meWriteTestState));
+						ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
+						ReportBase.WriteEntry(messageId, ReportBase.WideIndent + CodeResolver.BuildMessage(this.meWriteTestState));
 					}
 				}
 				else
 				{
-					ReportBase.WriteLine(ReportBase.tz + TimestampForm.DecodeString("", 11));
-					ReportBase.WriteLine(ReportBase.ua + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.MinusPrefix + TimestampForm.DecodeString("", 11));
+					ReportBase.WriteLine(ReportBase.WideIndent + TimestampForm.DecodeString("", 11));
 				}
 			}
 
@@ -925,13 +925,13 @@ public class ShellFolderLocator : ReportBase, IPipeline
 			if (!string.IsNullOrEmpty(this.msVendorSubFolder))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msVendorSubFolder);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msVendorSubFolder);
 				ReportBase.WriteLine(this.msVendorSubFolderReport);
 			}
 			if (!string.IsNullOrEmpty(this.msVendorNestedFolder))
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteLine(ReportBase.ty + this.msVendorNestedFolder);
+				ReportBase.WriteLine(ReportBase.PlusPrefix + this.msVendorNestedFolder);
 				ReportBase.WriteLine(this.msVendorNestedFolderReport);
 			}
 
@@ -941,14 +941,14 @@ public class ShellFolderLocator : ReportBase, IPipeline
 				ReportBase.WriteLine(ReportBase.BasePrefix + TimestampForm.DecodeString("", 11));
 				foreach (string installEntry in this.maInstallEntries)
 				{
-					ReportBase.WriteLine(ReportBase.ty + installEntry);
+					ReportBase.WriteLine(ReportBase.PlusPrefix + installEntry);
 				}
 			}
 
 			if (this.mcReportEntries != null && this.mcReportEntries.Count() > 0)
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteEntry(null, ReportBase.tx + TimestampForm.DecodeString("", 11));
+				ReportBase.WriteEntry(null, ReportBase.ShortIndent + TimestampForm.DecodeString("", 11));
 				for (int index = 0; index < this.mcReportEntries.Count(); index++)
 				{
 					CacheEntry entry = (CacheEntry)this.mcReportEntries.Items()[index];

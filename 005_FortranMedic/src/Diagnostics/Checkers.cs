@@ -118,7 +118,7 @@ public class UserInfoCollector : ReportBase, IPipeline
 		if (profileHasBlank)
 		{
 			int id = Reporter.Register(new TextMessage("The user profile folder " + profile + " contains blanks; the GNU Fortran compiler may fail on such paths. Use a project folder without blanks."));
-			ReportBase.WriteEntry((object)id, ReportBase.tz + "the profile folder contains blanks");
+			ReportBase.WriteEntry((object)id, ReportBase.MinusPrefix + "the profile folder contains blanks");
 		}
 	}
 }
@@ -552,7 +552,7 @@ public class EnvironmentReport : ReportBase, IPipeline
 	{
 		temp = Path.GetTempPath();
 		exists = Directory.Exists(temp);
-		writable = exists && FolderVisibility.a("", temp, false, true, false).EndsWith("allowed");
+		writable = exists && FolderVisibility.DescribeAccess("", temp, false, true, false).EndsWith("allowed");
 	}
 
 	public override void RunThird()
@@ -571,7 +571,7 @@ public class EnvironmentReport : ReportBase, IPipeline
 		}
 		if (!IMessage.HasNoBlank(temp))
 		{
-			ReportBase.WriteEntry((object)Reporter.Register(new TextMessage("The temporary folder path contains blanks; set TEMP and TMP to a folder without blanks.")), ReportBase.tz + "the path contains blanks");
+			ReportBase.WriteEntry((object)Reporter.Register(new TextMessage("The temporary folder path contains blanks; set TEMP and TMP to a folder without blanks.")), ReportBase.MinusPrefix + "the path contains blanks");
 		}
 	}
 }

@@ -97,7 +97,7 @@ public static class FileInspector2
 public static class FolderVisibility
 {
 	/// <summary>A report of what the current user may do in the folder (read, write, list), one line each.</summary>
-	public static string a(string prefix, string folder, bool read, bool write, bool list)
+	public static string DescribeAccess(string prefix, string folder, bool read, bool write, bool list)
 	{
 		StringBuilder text = new StringBuilder();
 		if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
