@@ -50,12 +50,12 @@ public partial class AppConfiguration : ReportBase
 	protected void ApplyEnvironmentVariable(EnvironmentVariableTarget target, string name, string value, DisplayMode mode)
 	{
 		int num = 13;
-		if (RegistryScanner6.ScanX86Entries() && this.IsCompatible())
+		if (GnuFortranScanner.ScanX86Entries() && this.IsCompatible())
 		{
 			ReportBase.WriteEntry(Reporter.Register(new VariableSetter(target, name, value, mode)), ReportBase.MinusPrefix + TimestampForm.DecodeString("", num));
 			return;
 		}
-		if (RegistryScanner6.ScanWowEntries())
+		if (GnuFortranScanner.ScanWowEntries())
 		{
 			ReportBase.WriteError(Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", num))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", num));
 		}

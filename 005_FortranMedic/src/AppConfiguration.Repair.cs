@@ -25,7 +25,7 @@ public partial class AppConfiguration : ReportBase
                 Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key));
                 Options.AddWithKey(messageId, ReportBase.DetailPrefix + TimestampForm.DecodeString("", key) + MainFilePath);
             }
-            else if (RegistryScanner6.ScanX86Entries() && IsCompatible() && MainFilePath != null && !File.Exists(MainFilePath))
+            else if (GnuFortranScanner.ScanX86Entries() && IsCompatible() && MainFilePath != null && !File.Exists(MainFilePath))
             {
                 messageId = Reporter.Register(new FileCopier(GetFirstCandidate(), MainFilePath));
                 Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key));
@@ -34,7 +34,7 @@ public partial class AppConfiguration : ReportBase
             }
         }
 
-        if (RegistryScanner6.ScanWowEntries() && (Sources == null || Sources.Length == 0))
+        if (GnuFortranScanner.ScanWowEntries() && (Sources == null || Sources.Length == 0))
         {
             messageId = Reporter.Register(new TextWarning(TimestampForm.DecodeString("", key) + ArgumentText));
             Options.AddWithKey(messageId, string.Format(TimestampForm.DecodeString("", key), ReportBase.BasePrefix, GetDisplayName2()));
@@ -168,11 +168,11 @@ public partial class AppConfiguration : ReportBase
             || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
             || ArgumentText.StartsWith(TimestampForm.DecodeString("", key)))
         {
-            string[] headers = RegistryScanner6.Headers();
+            string[] headers = GnuFortranScanner.Headers();
             for (int index = 0; index < headers.Length; index++)
             {
                 string header = headers[index];
-                if (!RegistryScanner6.HasAnyInstall(header))
+                if (!GnuFortranScanner.HasAnyInstall(header))
                 {
                     continue;
                 }
@@ -243,13 +243,13 @@ public partial class AppConfiguration : ReportBase
             Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key) + ArgumentText + TimestampForm.DecodeString("", key));
         }
 
-        if (RegistryScanner6.HasEntryAfter(TimestampForm.DecodeString("", key)) && ArgumentText.StartsWith(TimestampForm.DecodeString("", key)) && LoggerHub.Accepts(KeyBinding.Value19))
+        if (GnuFortranScanner.HasEntryAfter(TimestampForm.DecodeString("", key)) && ArgumentText.StartsWith(TimestampForm.DecodeString("", key)) && LoggerHub.Accepts(KeyBinding.Value19))
         {
             messageId = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", key) + ArgumentText + TimestampForm.DecodeString("", key)));
             Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key) + ArgumentText + TimestampForm.DecodeString("", key));
         }
 
-        if ((RegistryScanner6.HasEntryBefore(TimestampForm.DecodeString("", key)) || RegistryScanner6.HasLegacyInstall())
+        if ((GnuFortranScanner.HasEntryBefore(TimestampForm.DecodeString("", key)) || GnuFortranScanner.HasLegacyInstall())
             && ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
             && string.Compare(ArgumentText, TimestampForm.DecodeString("", key)) <= 0
             && LoggerHub.Accepts(KeyBinding.Value19))

@@ -76,7 +76,7 @@ public partial class CacheBootstrapper : ReportBase
 			if (this.IsEnabled)
 			{
 				string version = FileInspector2.ComputeSha256(this.Label);
-				return RegistryScanner6.catalog.IsKnownBuild(this.ScriptPath, this.CurrentStep, version);
+				return GnuFortranScanner.catalog.IsKnownBuild(this.ScriptPath, this.CurrentStep, version);
 			}
 		}
 		catch

@@ -332,7 +332,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             if (detected.CompareTo(minimumVersion) < 0)
             {
-                if (!RegistryScanner6.ScanWowEntries())
+                if (!GnuFortranScanner.ScanWowEntries())
                 {
                     return;
                 }
@@ -360,7 +360,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 return;
             }
 
-            if ((RegistryScanner6.ScanX86Entries() || RegistryScanner6.IsVersionMatch(4, 3) || RegistryScanner6.IsVersionMatch(4, 4))
+            if ((GnuFortranScanner.ScanX86Entries() || GnuFortranScanner.IsVersionMatch(4, 3) || GnuFortranScanner.IsVersionMatch(4, 4))
                 && this.HasFoundItems
                 && RuntimeRegistryCache.IsAtLeast32(TimestampForm.DecodeString("", 18)))
             {
@@ -368,7 +368,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18));
             }
 
-            if ((RegistryScanner6.IsVersionMatch(4, 3) || RegistryScanner6.IsVersionMatch(4, 4)) && this.HasFoundItems)
+            if ((GnuFortranScanner.IsVersionMatch(4, 3) || GnuFortranScanner.IsVersionMatch(4, 4)) && this.HasFoundItems)
             {
                 if (this.expectedFolderFiles == null || this.expectedFolderFiles.Length == 0)
                 {
@@ -378,19 +378,19 @@ public class EnvironmentScanner : ReportBase, IPipeline
                 }
             }
 
-            if (this.HasFoundItems && RegistryScanner6.HasAnyInstall(TimestampForm.DecodeString("", 18)))
+            if (this.HasFoundItems && GnuFortranScanner.HasAnyInstall(TimestampForm.DecodeString("", 18)))
             {
                 messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18));
             }
 
-            if (this.HasFoundItems && RegistryScanner6.HasEntryBefore(TimestampForm.DecodeString("", 18)))
+            if (this.HasFoundItems && GnuFortranScanner.HasEntryBefore(TimestampForm.DecodeString("", 18)))
             {
                 messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18));
             }
 
-            if (this.HasFoundItems && RegistryScanner6.HasLegacyInstall())
+            if (this.HasFoundItems && GnuFortranScanner.HasLegacyInstall())
             {
                 messageKey = Reporter.Register(new TextMessage(TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18)));
                 this.reportEntries.AddWithKey(messageKey, ReportBase.BasePrefix + TimestampForm.DecodeString("", 18) + this.DetectedVersion + TimestampForm.DecodeString("", 18));
@@ -496,7 +496,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
             ReportBase.WriteBlankLine();
 
-            if (!RegistryScanner6.ScanWowEntries() || RegistryScanner6.ScanX86Entries())
+            if (!GnuFortranScanner.ScanWowEntries() || GnuFortranScanner.ScanX86Entries())
             {
                 ReportBase.WriteLine(ReportBase.StarPrefix + TimestampForm.DecodeString("", 2));
             }
@@ -727,11 +727,11 @@ public class EnvironmentScanner : ReportBase, IPipeline
 
     protected void LogEnvironmentChange(EnvironmentVariableTarget target, string variableName, string variableValue, DisplayMode mode)
     {
-        if (RegistryScanner6.ScanX86Entries())
+        if (GnuFortranScanner.ScanX86Entries())
         {
             ReportBase.WriteEntry((object)Reporter.Register(new VariableSetter(target, variableName, variableValue, mode)), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 18));
         }
-        else if (RegistryScanner6.ScanWowEntries())
+        else if (GnuFortranScanner.ScanWowEntries())
         {
             ReportBase.WriteError((object)Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 18))), ReportBase.MinusPrefix + TimestampForm.DecodeString("", 18));
         }

@@ -234,7 +234,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
         }
 
-        if (!RegistryScanner6.ScanX86Entries())
+        if (!GnuFortranScanner.ScanX86Entries())
         {
             id = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", 6)));
             this.pendingEntries.AddWithKey(id, ReportBase.BasePrefix + TimestampForm.DecodeString("", 6));
@@ -524,7 +524,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
                 id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
             }
 
-            if (RegistryScanner6.ScanWowEntries())
+            if (GnuFortranScanner.ScanWowEntries())
             {
                 ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }
@@ -554,7 +554,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
         else
         {
             id = Reporter.Register(new MessageWarning(TimestampForm.DecodeString("", 9)));
-            if (RegistryScanner6.ScanWowEntries())
+            if (GnuFortranScanner.ScanWowEntries())
             {
                 ReportBase.WriteEntry((object)id, ReportBase.PlusPrefix + TimestampForm.DecodeString("", 9));
             }

@@ -26,7 +26,7 @@ public partial class MainForm : Form
             Configuration2 configuration = new Configuration2();
             ShellFolderLocator shellFolderLocator = new ShellFolderLocator();
             UserInfoCollector userInfoCollector = new UserInfoCollector();
-            ProcessRunner2 processRunner = new ProcessRunner2();
+            CompilerVersionRunner processRunner = new CompilerVersionRunner();
             ObjectCache.FlushEntries();
             EnvironmentPathEditor pathEditor = new EnvironmentPathEditor();
             PathScanner machinePathScanner = new PathScanner(TimestampForm.DecodeString("", 4), EnvironmentVariableTarget.Machine);
@@ -39,13 +39,13 @@ public partial class MainForm : Form
             InstallChecker2 installChecker = new InstallChecker2();
             LibraryPathResolver libraryPathResolver = new LibraryPathResolver();
             EntryStore entryStore = new EntryStore();
-            RegistryScanner6 registryScanner6 = new RegistryScanner6();
+            GnuFortranScanner gnuFortranScanner = new GnuFortranScanner();
             RegistryEntryReport registryEntryReport = new RegistryEntryReport();
-            RegistryScanner registryScanner = new RegistryScanner();
-            RegistryScanner4 registryScanner4 = new RegistryScanner4();
+            PscadInstallScanner pscadInstallScanner = new PscadInstallScanner();
+            InitializerInstallScanner initializerInstallScanner = new InitializerInstallScanner();
             RegistryCache registryCache = new RegistryCache();
-            RegistryScanner5 registryScanner5 = new RegistryScanner5();
-            RegistryScanner2 registryScanner2 = new RegistryScanner2();
+            ComponentInstallScanner componentInstallScanner = new ComponentInstallScanner();
+            InstalledProgramList installedProgramList = new InstalledProgramList();
             ObjectCache.ResetEntries();
             EnvironmentScanner environmentScanner = new EnvironmentScanner();
             RegistryKeyScanner registryKeyScanner = new RegistryKeyScanner();
@@ -74,18 +74,18 @@ public partial class MainForm : Form
 
             IPipeline[] pipelines = new IPipeline[]
             {
-                logger, runtimeDetector, versionQuery, installChecker, registryScanner6, entryStore, libraryPathResolver,
+                logger, runtimeDetector, versionQuery, installChecker, gnuFortranScanner, entryStore, libraryPathResolver,
                 installedSoftwareScanner, loggerHub, registryCatalog, runtimeRegistryCache, expiryCheck, environmentProbe,
                 configuration, shellFolderLocator, userInfoCollector, pathEditor, machinePathScanner, userPathScanner,
-                machinePathScanner2, userPathScanner2, processRunner, registryEntryReport, registryScanner, registryScanner4,
-                registryScanner2, registryCache, registryScanner5, environmentScanner, registryKeyScanner, environmentConfig,
+                machinePathScanner2, userPathScanner2, processRunner, registryEntryReport, pscadInstallScanner, initializerInstallScanner,
+                installedProgramList, registryCache, componentInstallScanner, environmentScanner, registryKeyScanner, environmentConfig,
                 registryScanner3, buildToolRunner, automationSettings, registrationRecord, hostEnvironment, constantFlagBlock,
                 registryReport, environmentReport, componentScanner, serviceStatusReporter, systemInfoCollector
             };
 
             if (ArgumentsValid)
             {
-                registryScanner6.RunFirst();
+                gnuFortranScanner.RunFirst();
                 entryStore.RunFirst();
                 libraryPathResolver.RunFirst();
                 this.Update();
@@ -107,7 +107,7 @@ public partial class MainForm : Form
 
             if (ArgumentsValid)
             {
-                registryScanner6.RunSecond();
+                gnuFortranScanner.RunSecond();
                 installedSoftwareScanner.RunSecond();
                 runtimeRegistryCache.RunSecond();
             }
@@ -144,7 +144,7 @@ public partial class MainForm : Form
 
             if (ArgumentsValid)
             {
-                registryScanner6.RunThird();
+                gnuFortranScanner.RunThird();
                 libraryPathResolver.RunThird();
                 entryStore.RunThird();
                 environmentScanner.RunThird();
@@ -169,12 +169,12 @@ public partial class MainForm : Form
                 runtimeDetector.RunThird();
                 installChecker.RunThird();
                 registryEntryReport.RunThird();
-                registryScanner6.RunThird();
-                registryScanner.RunThird();
-                registryScanner4.RunThird();
+                gnuFortranScanner.RunThird();
+                pscadInstallScanner.RunThird();
+                initializerInstallScanner.RunThird();
                 registryCache.RunThird();
-                registryScanner5.RunThird();
-                registryScanner2.RunThird();
+                componentInstallScanner.RunThird();
+                installedProgramList.RunThird();
                 libraryPathResolver.RunThird();
                 entryStore.RunThird();
                 environmentScanner.RunThird();
@@ -230,12 +230,12 @@ public partial class MainForm : Form
             LogSession.StartSession();
             Reporter.Clear();
             CacheLog.ProcessFlags(true, true, true, false, false, false, false, false, false, false, false);
-            RegistryScanner6 registryScanner6 = new RegistryScanner6();
+            GnuFortranScanner gnuFortranScanner = new GnuFortranScanner();
             EntryStore entryStore = new EntryStore();
             LibraryPathResolver libraryPathResolver = new LibraryPathResolver();
             InstalledSoftwareScanner installedSoftwareScanner = new InstalledSoftwareScanner();
             RuntimeRegistryCache runtimeRegistryCache = new RuntimeRegistryCache();
-            registryScanner6.RunFirst();
+            gnuFortranScanner.RunFirst();
             entryStore.RunFirst();
             libraryPathResolver.RunFirst();
             this.Update();

@@ -345,7 +345,7 @@ public partial class MainForm : Form
 		if (this.ArgumentsValid)
 		{
 			EntryCache.Initialized = false;
-			RegistryScanner6.cancelRequested = true;
+			GnuFortranScanner.cancelRequested = true;
 		}
 	}
 }

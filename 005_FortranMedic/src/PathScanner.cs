@@ -600,7 +600,7 @@ public class PathScanner : ReportBase, IPipeline {
 
     private void CheckPlatformEntries(string[] values)
     {
-        if (!RegistryScanner6.ScanX86Entries())
+        if (!GnuFortranScanner.ScanX86Entries())
         {
             return;
         }

@@ -128,7 +128,7 @@ public class RegistryEntryReport : ReportBase, IPipeline
         else
             WriteText(ItemPrefix + TimestampForm.DecodeString("", 15) + data.Value);
 
-        CacheBootstrapper program = RegistryScanner6.FindEntry(data.ExtractPrefix());
+        CacheBootstrapper program = GnuFortranScanner.FindEntry(data.ExtractPrefix());
         if (program == null)
         {
             if (data.Exists)

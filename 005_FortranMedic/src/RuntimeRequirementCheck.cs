@@ -125,10 +125,10 @@ public class RuntimeRequirementCheck : ReportBase
 
 		if (GetPlatform() == PlatformTarget.Amd64)
 		{
-			ServiceCredentials[] found = RegistryScanner6.Search(TimestampForm.DecodeString("", 19), TimestampForm.DecodeString("", 19), true, true, false);
+			ServiceCredentials[] found = GnuFortranScanner.Search(TimestampForm.DecodeString("", 19), TimestampForm.DecodeString("", 19), true, true, false);
 			if (found != null && found.Length != 0)
 			{
-				string[] names = RegistryScanner6.ToNames(found);
+				string[] names = GnuFortranScanner.ToNames(found);
 				string joinedNames = string.Empty;
 				if (!StringArrayUtils.IsEmptyArray(names))
 				{
@@ -141,7 +141,7 @@ public class RuntimeRequirementCheck : ReportBase
 				text.AppendLine();
 				text.AppendLine();
 				bool hasDetails = false;
-				if (RegistryScanner6.ScanX86Entries())
+				if (GnuFortranScanner.ScanX86Entries())
 				{
 					hasDetails = true;
 					text.AppendLine(TimestampForm.DecodeString("", 19));
@@ -150,7 +150,7 @@ public class RuntimeRequirementCheck : ReportBase
 					text.AppendLine(TimestampForm.DecodeString("", 19) + RuntimeOptions.SecondaryKey + TimestampForm.DecodeString("", 19));
 					text.AppendLine();
 				}
-				if (RegistryScanner6.ScanX64Entries())
+				if (GnuFortranScanner.ScanX64Entries())
 				{
 					hasDetails = true;
 					text.AppendLine(TimestampForm.DecodeString("", 19));
@@ -166,7 +166,7 @@ public class RuntimeRequirementCheck : ReportBase
 			}
 		}
 
-		if (version != null && version.CompareTo(MaxSupportedVersion) > 0 && RegistryScanner6.ScanX64Entries())
+		if (version != null && version.CompareTo(MaxSupportedVersion) > 0 && GnuFortranScanner.ScanX64Entries())
 		{
 			int versionKey = Reporter.Register(new ErrorMessage(string.Format(TimestampForm.DecodeString("", 19), GetProductName())));
 			entries.AddWithKey(versionKey, string.Format(TimestampForm.DecodeString("", 19), GetProductName()));

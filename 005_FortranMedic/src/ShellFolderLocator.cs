@@ -555,7 +555,7 @@ public class ShellFolderLocator : ReportBase, IPipeline
 
 		this.mcReportEntries = new EntryCache();
 		detail = "";
-		if (RegistryScanner6.HasEntryAfter(TimestampForm.DecodeString("", 12)))
+		if (GnuFortranScanner.HasEntryAfter(TimestampForm.DecodeString("", 12)))
 		{
 			detail = TimestampForm.DecodeString("", 12);
 		}

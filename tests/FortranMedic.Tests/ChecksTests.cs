@@ -29,12 +29,12 @@ public class ChecksTests
 	public void CompilerScanListsTheRegisteredVersionsAndFlagsTheirCompilerMissing()
 	{
 		Seeded.Compiler("4.6.2");
-		List<string> lines = Report(new RegistryScanner6());
+		List<string> lines = Report(new GnuFortranScanner());
 
 		Assert.Contains(lines, l => l.Contains("GNU Fortran 4.6.2 (64-bit)"));
 		Assert.Contains(lines, l => l.StartsWith("ERROR:") && l.Contains("compiler: missing"));
-		Assert.Equal("4.6.2", RegistryScanner6.FindEntry("4.6").ScriptPath);
-		Assert.False(RegistryScanner6.HasAnyInstall("4.6"));
+		Assert.Equal("4.6.2", GnuFortranScanner.FindEntry("4.6").ScriptPath);
+		Assert.False(GnuFortranScanner.HasAnyInstall("4.6"));
 	}
 
 	[Fact]

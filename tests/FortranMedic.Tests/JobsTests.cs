@@ -37,7 +37,7 @@ public class JobsTests
 		{
 			Call(form, "RunQuickCheck");
 		}
-		Assert.False(RegistryScanner6.FindEntry("4.6.4").IsInstalled);
+		Assert.False(GnuFortranScanner.FindEntry("4.6.4").IsInstalled);
 	}
 
 	[Fact]

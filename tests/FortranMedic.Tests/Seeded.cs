@@ -17,7 +17,7 @@ internal static class Seeded
 	{
 		using (RegistryKey root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
 		{
-			root.CreateSubKey(RegistryScanner6.CompilersKey + "\\" + version).Close();
+			root.CreateSubKey(GnuFortranScanner.CompilersKey + "\\" + version).Close();
 		}
 	}
 }

@@ -124,7 +124,7 @@ public class UserInfoCollector : ReportBase, IPipeline
 }
 
 /// <summary>Runs each GNU Fortran compiler found and reports the version it prints.</summary>
-public class ProcessRunner2 : ReportBase, IPipeline
+public class CompilerVersionRunner : ReportBase, IPipeline
 {
 	private readonly List<string> lines = new List<string>();
 
@@ -155,9 +155,9 @@ public class ProcessRunner2 : ReportBase, IPipeline
 	public override void RunFirst()
 	{
 		lines.Clear();
-		foreach (string header in RegistryScanner6.Headers())
+		foreach (string header in GnuFortranScanner.Headers())
 		{
-			CacheBootstrapper entry = RegistryScanner6.FindEntry(header);
+			CacheBootstrapper entry = GnuFortranScanner.FindEntry(header);
 			if (entry != null && entry.IsInstalled)
 			{
 				lines.Add(entry.Label + ": " + Run(entry.Label, "--version"));
@@ -442,7 +442,7 @@ public class HostEnvironment : ReportBase, IPipeline
 /// <summary>Whether the registry keys the checks and fixes use can be read and written.</summary>
 public class RegistryReport : ReportBase, IPipeline
 {
-	public static readonly string[] Keys = { RegistryScanner6.CompilersKey, RuntimeOptions.PrimaryKey, RegistryCatalog.UninstallKey };
+	public static readonly string[] Keys = { GnuFortranScanner.CompilersKey, RuntimeOptions.PrimaryKey, RegistryCatalog.UninstallKey };
 
 	private readonly List<string> lines = new List<string>();
 

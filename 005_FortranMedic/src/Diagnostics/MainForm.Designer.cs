@@ -116,7 +116,7 @@ public partial class MainForm : Form
 		AddHandler(ShowRecord);
 		ReportBase.Logged += OnRecord;
 		InstallChecker2.Notified += OnRecord;
-		RegistryScanner2.AddChangedHandler(OnRecord);
+		InstalledProgramList.AddChangedHandler(OnRecord);
 		ToolLogger.AddMessageLogged(OnRecord);
 		EntryStore.AddChangedHandler(OnRecord);
 		InstalledSoftwareScanner.AddChangeHandler(OnRecord);

@@ -4,7 +4,7 @@ using Microsoft.Win32;
 
 /// <summary>
 /// Runs a check for each product registered as a subkey of one registry key, in the 32 and 64-bit views,
-/// the way RegistryScanner2 does for RegistryConfig2.
+/// the way InstalledProgramList does for InstalledProgram.
 /// </summary>
 public abstract class ProductScanner : ReportBase, IPipeline
 {
@@ -23,7 +23,7 @@ public abstract class ProductScanner : ReportBase, IPipeline
 		products.Clear();
 		foreach (PlatformTarget platform in ReportBase.Is64BitSystem() ? new[] { PlatformTarget.X86, PlatformTarget.Amd64 } : new[] { PlatformTarget.X86 })
 		{
-			RegistryView view = RegistryScanner2.GetRegistryView(platform);
+			RegistryView view = InstalledProgramList.GetRegistryView(platform);
 			try
 			{
 				using (RegistryKey root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view))
@@ -72,7 +72,7 @@ public abstract class ProductScanner : ReportBase, IPipeline
 }
 
 /// <summary>The PSCAD installs (InstallLocator each).</summary>
-public class RegistryScanner : ProductScanner
+public class PscadInstallScanner : ProductScanner
 {
 	protected override string KeyPath { get { return @"SOFTWARE\Manitoba HVDC Research Centre\PSCAD"; } }
 
@@ -87,7 +87,7 @@ public class RegistryScanner : ProductScanner
 }
 
 /// <summary>The PSCAD initializer installs (Installer each).</summary>
-public class RegistryScanner4 : ProductScanner
+public class InitializerInstallScanner : ProductScanner
 {
 	protected override string KeyPath { get { return @"SOFTWARE\Manitoba HVDC Research Centre\Initializer"; } }
 
@@ -102,7 +102,7 @@ public class RegistryScanner4 : ProductScanner
 }
 
 /// <summary>The PSCAD components (RegistryConfigLoader each).</summary>
-public class RegistryScanner5 : ProductScanner
+public class ComponentInstallScanner : ProductScanner
 {
 	protected override string KeyPath { get { return @"SOFTWARE\Manitoba HVDC Research Centre\Components"; } }
 

@@ -2,11 +2,11 @@ using Microsoft.Win32;
 using System;
 using System.IO;
 
-public class RegistryConfig2 : ReportBase, IPipeline
+public class InstalledProgram : ReportBase, IPipeline
 {
     private static readonly string primaryValueName;
     private static readonly string secondaryValueName;
-    private static RegistryConfig2 instance;
+    private static InstalledProgram instance;
     private static readonly string dateFormat;
     private static readonly string reportPrefix;
     private static readonly string fileName;
@@ -28,7 +28,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
     [NonSerialized]
     internal string MessageFactory;
 
-    static RegistryConfig2()
+    static InstalledProgram()
     {
         primaryValueName = TimestampForm.DecodeString("", 11);
         secondaryValueName = TimestampForm.DecodeString("", 11);
@@ -38,7 +38,7 @@ public class RegistryConfig2 : ReportBase, IPipeline
         fileName = TimestampForm.DecodeString("", 11);
     }
 
-    public RegistryConfig2()
+    public InstalledProgram()
     {
         SetInstance(this);
         this.SetValueKey(null);
@@ -50,10 +50,10 @@ public class RegistryConfig2 : ReportBase, IPipeline
         this.entries = new EntryCache();
     }
 
-    public static RegistryConfig2 GetInstance() => 
+    public static InstalledProgram GetInstance() => 
         instance;
 
-    private static void SetInstance(RegistryConfig2 value)
+    private static void SetInstance(InstalledProgram value)
     {
         instance = value;
     }

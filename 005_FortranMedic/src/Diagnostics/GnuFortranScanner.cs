@@ -7,7 +7,7 @@ using Microsoft.Win32;
 /// Finds the GNU Fortran compilers registered for PSCAD (one registry key a version, in the 32 and 64-bit views),
 /// reads each install through CacheBootstrapper and reports them. The static members answer the other checks.
 /// </summary>
-public class RegistryScanner6 : ReportBase, IPipeline
+public class GnuFortranScanner : ReportBase, IPipeline
 {
 	/// <summary>The key under which each GNU Fortran version has its subkey.</summary>
 	public const string CompilersKey = @"SOFTWARE\Manitoba HVDC Research Centre\GFortran";

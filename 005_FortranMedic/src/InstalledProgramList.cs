@@ -13,14 +13,14 @@ using System.Collections;
 /// <summary>
 /// A class for handling applications installed on the system
 /// </summary>
-public class RegistryScanner2 : IPipeline
+public class InstalledProgramList : IPipeline
 {
     /// <summary>The sorted list of the installed programs</summary>
     SortedList programs;
     /// <summary>Gets the configuration key which is in the registry hive for the apps link</summary>
     static readonly string subKeyPath;
     /// <summary>The only instance of the installed programs manager</summary>
-    static RegistryScanner2 instance;
+    static InstalledProgramList instance;
     /// <summary>The records which are raised when the programs are processed</summary>
     ArrayList records;
     /// <summary>The handlers of the changed event</summary>
@@ -30,19 +30,19 @@ public class RegistryScanner2 : IPipeline
     /// <summary>
     /// Gets the instance of this class
     /// </summary>
-    public static RegistryScanner2 GetInstance()
+    public static InstalledProgramList GetInstance()
     {
         return instance;
     }
     // Sets the instance of this class
-    private static void SetInstance(RegistryScanner2 value)
+    private static void SetInstance(InstalledProgramList value)
     {
         instance = value;
     }
     /// <summary>
     /// The constructor of this class
     /// </summary>
-    public RegistryScanner2()
+    public InstalledProgramList()
     {
         records = new ArrayList();
         programs = null;
@@ -89,7 +89,7 @@ public class RegistryScanner2 : IPipeline
                 {
                     continue;
                 }
-                RegistryConfig2 program = new RegistryConfig2();
+                InstalledProgram program = new InstalledProgram();
                 try
                 {
                     string path = Path.Combine(subKeyPath, subkeyname);
@@ -116,7 +116,7 @@ public class RegistryScanner2 : IPipeline
         {
             try
             {
-                ((RegistryConfig2)programs.GetByIndex(index)).RunSecond();
+                ((InstalledProgram)programs.GetByIndex(index)).RunSecond();
             }
             catch
             {
@@ -142,7 +142,7 @@ public class RegistryScanner2 : IPipeline
             {
                 try
                 {
-                    ((RegistryConfig2)programs.GetByIndex(index)).RunThird();
+                    ((InstalledProgram)programs.GetByIndex(index)).RunThird();
                 }
                 catch
                 {
@@ -269,7 +269,7 @@ public class RegistryScanner2 : IPipeline
     {
         this.Raise(new LogRecord(ErrorCategory.Value3, value));
     }
-    static RegistryScanner2()
+    static InstalledProgramList()
     {
         subKeyPath = TimestampForm.DecodeString("", 4);
         instance = null;
