@@ -23,7 +23,7 @@ public partial class MainForm : Form
             CacheLog.Refresh();
             ExpiryCheck expiryCheck = new ExpiryCheck();
             EnvironmentProbe environmentProbe = new EnvironmentProbe();
-            Configuration2 configuration = new Configuration2();
+            NetworkCheck networkCheck = new NetworkCheck();
             ShellFolderLocator shellFolderLocator = new ShellFolderLocator();
             UserInfoCollector userInfoCollector = new UserInfoCollector();
             CompilerVersionRunner processRunner = new CompilerVersionRunner();
@@ -76,7 +76,7 @@ public partial class MainForm : Form
             {
                 logger, runtimeDetector, versionQuery, installChecker, gnuFortranScanner, entryStore, libraryPathResolver,
                 installedSoftwareScanner, loggerHub, registryCatalog, runtimeRegistryCache, expiryCheck, environmentProbe,
-                configuration, shellFolderLocator, userInfoCollector, pathEditor, machinePathScanner, userPathScanner,
+                networkCheck, shellFolderLocator, userInfoCollector, pathEditor, machinePathScanner, userPathScanner,
                 machinePathScanner2, userPathScanner2, processRunner, registryEntryReport, pscadInstallScanner, initializerInstallScanner,
                 installedProgramList, registryCache, componentInstallScanner, environmentScanner, registryKeyScanner, environmentConfig,
                 registryScanner3, buildToolRunner, automationSettings, registrationRecord, hostEnvironment, constantFlagBlock,
@@ -155,7 +155,7 @@ public partial class MainForm : Form
             {
                 expiryCheck.RunThird();
                 environmentProbe.RunThird();
-                configuration.RunThird();
+                networkCheck.RunThird();
                 shellFolderLocator.RunThird();
                 userInfoCollector.RunThird();
                 pathEditor.RunThird();

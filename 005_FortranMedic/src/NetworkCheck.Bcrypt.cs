@@ -4,9 +4,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 
-public partial class Configuration2 : ReportBase, IPipeline
+public partial class NetworkCheck : ReportBase, IPipeline
 {
-    private static Configuration2 Instance;
+    private static NetworkCheck Instance;
     private static readonly string DefaultKey;
     private static readonly string DefaultPassword;
     private static readonly string DefaultDomain;

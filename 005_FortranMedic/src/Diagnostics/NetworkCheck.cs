@@ -3,9 +3,9 @@ using System.Collections;
 using System.Net;
 
 /// <summary>The collect, analyse and report steps of the network and TLS check.</summary>
-public partial class Configuration2 : ReportBase, IPipeline
+public partial class NetworkCheck : ReportBase, IPipeline
 {
-	static Configuration2()
+	static NetworkCheck()
 	{
 		DefaultDomain = Strings.Host1;
 		DefaultServer = "www.verisign.com";

@@ -5,7 +5,7 @@ using System.Net.Sockets;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
 
-public partial class Configuration2 : ReportBase, IPipeline
+public partial class NetworkCheck : ReportBase, IPipeline
 {
     private void CheckNetworkAccess()
     {

@@ -5,7 +5,7 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-public partial class Configuration2 : ReportBase, IPipeline
+public partial class NetworkCheck : ReportBase, IPipeline
 {
 	#region SystemDNS
 	private void ReportCredentialState(string statusBarText, ICredentials authenticationDetails)
