@@ -76,7 +76,7 @@ public partial class AppConfiguration : ReportBase
 		ApiVersion = new Version(18, 0);
 	}
 }
-public class ConfigEntry2
+public class ConfigEntry
 {
 	public string Key;
 
@@ -87,14 +87,14 @@ public class ConfigEntry2
 	[NonSerialized]
 	internal string RuntimeNote;
 
-	public ConfigEntry2()
+	public ConfigEntry()
 	{
 		this.Key = null;
 		this.IsEnabled = false;
 		this.Value = null;
 	}
 
-	public ConfigEntry2(string A_0)
+	public ConfigEntry(string A_0)
 	{
 		this.Key = A_0;
 		this.IsEnabled = false;

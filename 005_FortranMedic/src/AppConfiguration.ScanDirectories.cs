@@ -17,7 +17,7 @@ public partial class AppConfiguration : ReportBase
             {
                 continue;
             }
-            ConfigEntry2 entry = new ConfigEntry2();
+            ConfigEntry entry = new ConfigEntry();
             try
             {
                 string path = Path.Combine(InstallPath, file, Resources.PackageFileName);

@@ -221,8 +221,8 @@ public partial class CacheBootstrapper : ReportBase
 					this.IsSecondary = true;
 				}
 			}
-			this.LastModified = FileInspector2.GetLastWriteTime(this.Label);
-			this.Size = FileInspector2.GetFileSize(this.Label);
+			this.LastModified = FileFacts.GetLastWriteTime(this.Label);
+			this.Size = FileFacts.GetFileSize(this.Label);
 			this.DisplayName = this.GetVersionText();
 			if (!string.IsNullOrEmpty(this.DisplayName))
 			{
@@ -239,7 +239,7 @@ public partial class CacheBootstrapper : ReportBase
 			{
 				RuntimeOptions.SetOverride(this.ScriptPath);
 			}
-			this.Owner = FileInspector2.GetSpecialBuild(this.Label);
+			this.Owner = FileFacts.GetSpecialBuild(this.Label);
 			this.IsVerified = this.TryRegister();
 			if (this.ScriptPath == TimestampForm.DecodeString("", 4))
 			{

@@ -12,7 +12,7 @@ public partial class CacheBootstrapper : ReportBase
 	{
 		try
 		{
-			Version version = FileInspector2.GetFileVersionTriple(this.Label);
+			Version version = FileFacts.GetFileVersionTriple(this.Label);
 			if (version.CompareTo(new Version(0, 0, 0)) > 0)
 			{
 				StringBuilder stringBuilder = new StringBuilder();
@@ -75,7 +75,7 @@ public partial class CacheBootstrapper : ReportBase
 		{
 			if (this.IsEnabled)
 			{
-				string version = FileInspector2.ComputeSha256(this.Label);
+				string version = FileFacts.ComputeSha256(this.Label);
 				return GnuFortranScanner.catalog.IsKnownBuild(this.ScriptPath, this.CurrentStep, version);
 			}
 		}

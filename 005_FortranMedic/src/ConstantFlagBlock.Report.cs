@@ -115,7 +115,7 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 			if (File.Exists(probePath) == false)
 				return result;
 			steps++;
-			if (FileInspector2.GrantWorldAccess(probePath))
+			if (FileFacts.GrantWorldAccess(probePath))
 				steps++;
 			else
 				result = DirectoryState.fo;

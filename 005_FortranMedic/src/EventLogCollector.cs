@@ -95,11 +95,11 @@ public class EventLogCollector : ReportBase, IPipeline {
 				}
 				else if (entry.InstanceId == 1002L)
 				{
-					record = new EventLogRecord2(entry);
+					record = new ApplicationHangRecord(entry);
 				}
 				else if (entry.InstanceId == 1026L)
 				{
-					record = new EventLogRecord3(entry);
+					record = new DotNetRuntimeErrorRecord(entry);
 				}
 				else if (entry.InstanceId == 26L)
 				{

@@ -295,12 +295,12 @@ public class InstallLocator : ReportBase, IPipeline
             }
 
             this.SetLabel(TimestampForm.DecodeString("", 1));
-            DateTime lastWrite = FileInspector2.GetLastWriteTime(exePath);
+            DateTime lastWrite = FileFacts.GetLastWriteTime(exePath);
             this.SetEdition(lastWrite.ToString(DateFormat));
-            string productVersion = FileInspector2.GetProductVersion(exePath);
+            string productVersion = FileFacts.GetProductVersion(exePath);
             this.SetFileHint(productVersion);
             this.SetNotes(productVersion);
-            this.SetPrimaryName(FileInspector2.GetSpecialBuild(exePath));
+            this.SetPrimaryName(FileFacts.GetSpecialBuild(exePath));
         } catch {
         }
     }

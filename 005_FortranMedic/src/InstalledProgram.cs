@@ -259,9 +259,9 @@ public class InstalledProgram : ReportBase, IPipeline
                     if (File.Exists(path))
                     {
                         this.SetValueKey(TimestampForm.DecodeString("", 15));
-                        DateTime lastWrite = FileInspector2.GetLastWriteTime(path);
+                        DateTime lastWrite = FileFacts.GetLastWriteTime(path);
                         this.SetStatusText(lastWrite.ToString(dateFormat));
-                        string version = FileInspector2.GetProductVersion(path);
+                        string version = FileFacts.GetProductVersion(path);
                         this.SetOutputPath(version);
                         this.SetSourceName(version);
                     }

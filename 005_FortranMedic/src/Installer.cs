@@ -159,10 +159,10 @@ public class Installer : ReportBase, IPipeline
                     if (File.Exists(dataFile))
                     {
                         this.SetStatus(TimestampForm.DecodeString("", 10));
-                        DateTime written = FileInspector2.GetLastWriteTime(dataFile);
+                        DateTime written = FileFacts.GetLastWriteTime(dataFile);
                         this.SetDateText(written.ToString(TimestampForm.DecodeString("", 10)));
-                        this.SetDetail(FileInspector2.GetFileVersionQuad(dataFile).ToString());
-                        this.SetVersionText(FileInspector2.GetSpecialBuild(dataFile));
+                        this.SetDetail(FileFacts.GetFileVersionQuad(dataFile).ToString());
+                        this.SetVersionText(FileFacts.GetSpecialBuild(dataFile));
                     }
                 }
             }
@@ -178,9 +178,9 @@ public class Installer : ReportBase, IPipeline
                 if (File.Exists(path))
                 {
                     this.SetTargetName(TimestampForm.DecodeString("", 10));
-                    DateTime written = FileInspector2.GetLastWriteTime(path);
+                    DateTime written = FileFacts.GetLastWriteTime(path);
                     string timestamp = written.ToString(timestampFormat);
-                    string text = FileInspector2.GetProductVersion(path);
+                    string text = FileFacts.GetProductVersion(path);
                     if (string.IsNullOrEmpty(text))
                     {
                         text = TimestampForm.DecodeString("", 10);

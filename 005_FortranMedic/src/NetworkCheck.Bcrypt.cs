@@ -33,7 +33,7 @@ public partial class NetworkCheck : ReportBase, IPipeline
     private string recipientAddress;
     private string statusInnerError;
     private IPAddress[] ExcludedAddresses;
-    private AddressList2 adapterCatalog;
+    private AdapterAddresses adapterCatalog;
     private string cipherSuite;
     private ICredentials credentials;
     private string defaultProxyError;

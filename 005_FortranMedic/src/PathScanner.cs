@@ -158,7 +158,7 @@ public class PathScanner : ReportBase, IPipeline {
     {
         for (int i = 0; i < this.normalizedEntries.Length; i++)
         {
-            ReportBase.WriteError(Reporter.Register(new EnvironmentVariableSetting2(this.variableName, this.normalizedEntries[i])), ReportBase.PlusPrefix + this.normalizedEntries[i]);
+            ReportBase.WriteError(Reporter.Register(new MachinePathEntryRemover(this.variableName, this.normalizedEntries[i])), ReportBase.PlusPrefix + this.normalizedEntries[i]);
         }
         return true;
     }
@@ -518,7 +518,7 @@ public class PathScanner : ReportBase, IPipeline {
                 object current = enumerator.Current;
                 string text = (string)current;
                 int position = PathSplitter.IndexOf(array, text);
-                int value = Reporter.Register(new EnvironmentVariableRetry(this.target, this.variableName, text, position));
+                int value = Reporter.Register(new DuplicateEntryRemover(this.target, this.variableName, text, position));
                 b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }

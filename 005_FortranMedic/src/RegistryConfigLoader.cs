@@ -180,12 +180,12 @@ public class RegistryConfigLoader : ReportBase, IPipeline
                     if (File.Exists(exePath))
                     {
                         this.SetPrefix(TimestampForm.DecodeString("", 16));
-                        DateTime written = FileInspector2.GetLastWriteTime(exePath);
+                        DateTime written = FileFacts.GetLastWriteTime(exePath);
                         this.SetMessage(written.ToString(DateFormat));
                         string version;
-                        this.SetValue(version = FileInspector2.GetProductVersion(exePath));
+                        this.SetValue(version = FileFacts.GetProductVersion(exePath));
                         this.SetSuffix(version);
-                        this.SetKind(FileInspector2.GetSpecialBuild(exePath));
+                        this.SetKind(FileFacts.GetSpecialBuild(exePath));
                     }
                 }
             }
@@ -206,9 +206,9 @@ public class RegistryConfigLoader : ReportBase, IPipeline
                 return;
             }
             this.SetRoot(TimestampForm.DecodeString("", 16));
-            DateTime fileTime = FileInspector2.GetLastWriteTime(filePath);
+            DateTime fileTime = FileFacts.GetLastWriteTime(filePath);
             string stamp = fileTime.ToString(DateFormat);
-            string fileVersion = FileInspector2.GetProductVersion(filePath);
+            string fileVersion = FileFacts.GetProductVersion(filePath);
             if (string.IsNullOrEmpty(fileVersion))
             {
                 fileVersion = TimestampForm.DecodeString("", 16);

@@ -5,12 +5,12 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 
 /// <summary>Removes an entry from a machine list variable (PATH), after asking.</summary>
-public class EnvironmentVariableSetting2 : IMessage
+public class MachinePathEntryRemover : IMessage
 {
 	private readonly string name;
 	private readonly string value;
 
-	public EnvironmentVariableSetting2(string name, string value)
+	public MachinePathEntryRemover(string name, string value)
 	{
 		this.name = name;
 		this.value = value;
@@ -35,14 +35,14 @@ public class EnvironmentVariableSetting2 : IMessage
 }
 
 /// <summary>Removes the repeats of an entry from a list variable, keeping the one at the position.</summary>
-public class EnvironmentVariableRetry : IMessage
+public class DuplicateEntryRemover : IMessage
 {
 	private readonly EnvironmentVariableTarget target;
 	private readonly string name;
 	private readonly string value;
 	private readonly int position;
 
-	public EnvironmentVariableRetry(EnvironmentVariableTarget target, string name, string value, int position)
+	public DuplicateEntryRemover(EnvironmentVariableTarget target, string name, string value, int position)
 	{
 		this.target = target;
 		this.name = name;

@@ -205,7 +205,7 @@ public static partial class CacheLog
 
 	private static string FormatVersion(string name, string path)
 	{
-		Version version = FileInspector2.GetFileVersionQuad(path);
+		Version version = FileFacts.GetFileVersionQuad(path);
 		return string.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
 	}
 

@@ -8,7 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 
 /// <summary>File facts the checks report: size, dates, version resources and a hash.</summary>
-public static class FileInspector2
+public static class FileFacts
 {
 	public static long GetFileSize(string path)
 	{

@@ -95,7 +95,7 @@ public partial class ExecutableProbe
 			string path = System.IO.Path.Combine(Environment.ExpandEnvironmentVariables(folder), ProgramName);
 			if (System.IO.File.Exists(path))
 			{
-				version = FileInspector2.GetFileVersionTriple(path);
+				version = FileFacts.GetFileVersionTriple(path);
 				return version.Major > 0 || version.Minor > 0 ? 0u : 2u;
 			}
 		}

@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 
 /// <summary>The network adapters' addresses the network check lists.</summary>
-public class AddressList2
+public class AdapterAddresses
 {
 	public IPAddress[] Addresses = new IPAddress[0];
 }

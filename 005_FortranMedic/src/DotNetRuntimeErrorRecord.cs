@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Text;
 
 [Serializable]
-public class EventLogRecord3 : EventRecordBase
+public class DotNetRuntimeErrorRecord : EventRecordBase
 {
 	public string Message
 	{
@@ -41,12 +41,12 @@ public class EventLogRecord3 : EventRecordBase
 		}
 	}
 
-	public EventLogRecord3()
+	public DotNetRuntimeErrorRecord()
 	{
 		this.Initialize();
 	}
 
-	public EventLogRecord3(EventLogEntry entry)
+	public DotNetRuntimeErrorRecord(EventLogEntry entry)
 	{
 		this.Initialize();
 		if (entry != null)
@@ -68,10 +68,10 @@ public class EventLogRecord3 : EventRecordBase
 		if (entry != null)
 		{
 			this.SetRecordNumber(entry.InstanceId);
-			base.SetSource(EventRecordBase.ExtractBetween(entry.Message, EventLogRecord3.sourceStartMarker, EventLogRecord3.sourceEndMarker));
-			this.Message = EventRecordBase.ExtractBetween(entry.Message, EventLogRecord3.messageStartMarker, EventLogRecord3.sectionMarker);
-			this.GetRecordNumber = EventRecordBase.ExtractBetween(entry.Message, EventLogRecord3.sectionMarker, EventLogRecord3.sectionMarker);
-			this.GetTimeGenerated = EventRecordBase.ExtractSection(entry.Message, EventLogRecord3.sectionMarker, EventLogRecord3.sectionMarker, null);
+			base.SetSource(EventRecordBase.ExtractBetween(entry.Message, DotNetRuntimeErrorRecord.sourceStartMarker, DotNetRuntimeErrorRecord.sourceEndMarker));
+			this.Message = EventRecordBase.ExtractBetween(entry.Message, DotNetRuntimeErrorRecord.messageStartMarker, DotNetRuntimeErrorRecord.sectionMarker);
+			this.GetRecordNumber = EventRecordBase.ExtractBetween(entry.Message, DotNetRuntimeErrorRecord.sectionMarker, DotNetRuntimeErrorRecord.sectionMarker);
+			this.GetTimeGenerated = EventRecordBase.ExtractSection(entry.Message, DotNetRuntimeErrorRecord.sectionMarker, DotNetRuntimeErrorRecord.sectionMarker, null);
 			try
 			{
 				this.SetTimeGenerated(entry.TimeGenerated);

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Text;
 
-public class EventLogRecord2 : EventRecordBase
+public class ApplicationHangRecord : EventRecordBase
 {
 	private string message;
 
@@ -19,12 +19,12 @@ public class EventLogRecord2 : EventRecordBase
 		message = A_0;
 	}
 
-	public EventLogRecord2()
+	public ApplicationHangRecord()
 	{
 		Initialize();
 	}
 
-	public EventLogRecord2(EventLogEntry A_0)
+	public ApplicationHangRecord(EventLogEntry A_0)
 	{
 		Initialize();
 		if (A_0 != null)
