@@ -174,15 +174,15 @@ public class DaytimeSync
 /// <summary>A registry value pair the quarantine check compares: where it is read and where it is copied.</summary>
 public class DirectoryPair
 {
-	public class Value2
+	public class RegistryValue
 	{
 		public string KeyPath;
 		public string ValueName;
 		public string Value;
 	}
 
-	public Value2 Source = new Value2();
-	public Value2 Target = new Value2();
+	public RegistryValue Source = new RegistryValue();
+	public RegistryValue Target = new RegistryValue();
 }
 
 /// <summary>An environment variable the path editor knows: its name, group and folder.</summary>
