@@ -94,9 +94,9 @@ public class ConfigEntry
 		this.Value = null;
 	}
 
-	public ConfigEntry(string A_0)
+	public ConfigEntry(string key)
 	{
-		this.Key = A_0;
+		this.Key = key;
 		this.IsEnabled = false;
 		this.Value = null;
 	}

@@ -14,9 +14,9 @@ public class ApplicationHangRecord : EventRecordBase
 		return message;
 	}
 
-	private void SetMessage(string A_0)
+	private void SetMessage(string value)
 	{
-		message = A_0;
+		message = value;
 	}
 
 	public ApplicationHangRecord()
@@ -24,12 +24,12 @@ public class ApplicationHangRecord : EventRecordBase
 		Initialize();
 	}
 
-	public ApplicationHangRecord(EventLogEntry A_0)
+	public ApplicationHangRecord(EventLogEntry entry)
 	{
 		Initialize();
-		if (A_0 != null)
+		if (entry != null)
 		{
-			Populate(A_0);
+			Populate(entry);
 		}
 	}
 
@@ -39,32 +39,32 @@ public class ApplicationHangRecord : EventRecordBase
 		SetMessage("");
 	}
 
-	protected override void Populate(EventLogEntry A_0)
+	protected override void Populate(EventLogEntry entry)
 	{
-		if (A_0 == null)
+		if (entry == null)
 		{
 			return;
 		}
-		SetRecordNumber(A_0.InstanceId);
-		if (StringArrayUtils.IsEmptyArray(A_0.ReplacementStrings))
+		SetRecordNumber(entry.InstanceId);
+		if (StringArrayUtils.IsEmptyArray(entry.ReplacementStrings))
 		{
 			base.SetSource("");
 		}
 		else
 		{
-			base.SetSource(A_0.ReplacementStrings[0]);
+			base.SetSource(entry.ReplacementStrings[0]);
 		}
-		if (string.IsNullOrEmpty(A_0.Message))
+		if (string.IsNullOrEmpty(entry.Message))
 		{
 			SetMessage("");
 		}
 		else
 		{
-			SetMessage(A_0.Message);
+			SetMessage(entry.Message);
 		}
 		try
 		{
-			SetTimeGenerated(A_0.TimeGenerated);
+			SetTimeGenerated(entry.TimeGenerated);
 		}
 		catch
 		{
@@ -80,19 +80,19 @@ public class ApplicationHangRecord : EventRecordBase
 		return true;
 	}
 
-	public override bool Matches(string A_0)
+	public override bool Matches(string text)
 	{
 		try
 		{
-			if (string.IsNullOrEmpty(A_0))
+			if (string.IsNullOrEmpty(text))
 			{
 				return false;
 			}
-			if (!string.IsNullOrEmpty(base.GetSource()) && base.GetSource().IndexOf(A_0, StringComparison.InvariantCultureIgnoreCase) >= 0)
+			if (!string.IsNullOrEmpty(base.GetSource()) && base.GetSource().IndexOf(text, StringComparison.InvariantCultureIgnoreCase) >= 0)
 			{
 				return true;
 			}
-			if (!string.IsNullOrEmpty(GetTimeGenerated()) && GetTimeGenerated().IndexOf(A_0, StringComparison.InvariantCultureIgnoreCase) >= 0)
+			if (!string.IsNullOrEmpty(GetTimeGenerated()) && GetTimeGenerated().IndexOf(text, StringComparison.InvariantCultureIgnoreCase) >= 0)
 			{
 				return true;
 			}
@@ -103,17 +103,17 @@ public class ApplicationHangRecord : EventRecordBase
 		return false;
 	}
 
-	public override bool MatchesFields(string A_0, string A_1)
+	public override bool MatchesFields(string first, string second)
 	{
 		try
 		{
-			if (string.IsNullOrEmpty(A_0) || string.IsNullOrEmpty(A_1))
+			if (string.IsNullOrEmpty(first) || string.IsNullOrEmpty(second))
 			{
 				return false;
 			}
 			if (!string.IsNullOrEmpty(base.GetSource())
-				&& base.GetSource().IndexOf(A_0, StringComparison.InvariantCultureIgnoreCase) >= 0
-				&& base.GetSource().IndexOf(A_1, StringComparison.InvariantCultureIgnoreCase) >= 0)
+				&& base.GetSource().IndexOf(first, StringComparison.InvariantCultureIgnoreCase) >= 0
+				&& base.GetSource().IndexOf(second, StringComparison.InvariantCultureIgnoreCase) >= 0)
 			{
 				return true;
 			}
@@ -121,8 +121,8 @@ public class ApplicationHangRecord : EventRecordBase
 			{
 				return false;
 			}
-			if (GetTimeGenerated().IndexOf(A_0, StringComparison.InvariantCultureIgnoreCase) >= 0
-				&& GetTimeGenerated().IndexOf(A_1, StringComparison.InvariantCultureIgnoreCase) >= 0)
+			if (GetTimeGenerated().IndexOf(first, StringComparison.InvariantCultureIgnoreCase) >= 0
+				&& GetTimeGenerated().IndexOf(second, StringComparison.InvariantCultureIgnoreCase) >= 0)
 			{
 				return true;
 			}
@@ -133,21 +133,21 @@ public class ApplicationHangRecord : EventRecordBase
 		return false;
 	}
 
-	public override string Describe(string A_0)
+	public override string Describe(string label)
 	{
 		StringBuilder stringBuilder = new StringBuilder();
-		if (A_0 == null)
+		if (label == null)
 		{
-			A_0 = "";
+			label = "";
 		}
 		try
 		{
 			string arg = TimestampForm.DecodeString("\\WoÈ8E®ª×¾\bÞN\f.F", 19);
-			string arg2 = A_0;
+			string arg2 = label;
 			DateTime dateTime = base.GetTimeGenerated();
 			stringBuilder.AppendFormat(arg, arg2, dateTime.ToString(TimestampForm.DecodeString("\\WoÈ8E®ª×¾\bÞN\f.F", 19)));
 			stringBuilder.AppendLine();
-			stringBuilder.AppendFormat(TimestampForm.DecodeString("\\WnØ9NºÄÆ³¤Ì\a\b", 19), A_0, base.GetSource());
+			stringBuilder.AppendFormat(TimestampForm.DecodeString("\\WnØ9NºÄÆ³¤Ì\a\b", 19), label, base.GetSource());
 			stringBuilder.AppendLine();
 			string text2 = GetTimeGenerated();
 			if (!string.IsNullOrEmpty(text2))
@@ -155,9 +155,9 @@ public class ApplicationHangRecord : EventRecordBase
 				string[] array = text2.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 				if (!StringArrayUtils.IsEmptyArray(array))
 				{
-					stringBuilder.AppendFormat(TimestampForm.DecodeString("\\WoÈ8E®", 19), A_0);
+					stringBuilder.AppendFormat(TimestampForm.DecodeString("\\WoÈ8E®", 19), label);
 					stringBuilder.AppendLine();
-					string text = A_0 + TimestampForm.DecodeString("\f", 19);
+					string text = label + TimestampForm.DecodeString("\f", 19);
 					string[] array2 = array;
 					for (int num = 0; num < array2.Length; num++)
 					{

@@ -4,10 +4,10 @@ using Microsoft.Win32;
 
 public partial class CacheBootstrapper : ReportBase
 {
-	public CacheBootstrapper(RegistrySettings A_0)
+	public CacheBootstrapper(RegistrySettings settings)
 	{
-		this.CachePath = A_0.Value;
-		this.ScriptPath = A_0.Key;
+		this.CachePath = settings.Value;
+		this.ScriptPath = settings.Key;
 		this.InstalledVersion = (System.Version)null;
 		if (!string.IsNullOrEmpty(this.ScriptPath) && this.ScriptPath.Contains(TimestampForm.DecodeString("", 1)))
 		{
@@ -18,9 +18,9 @@ public partial class CacheBootstrapper : ReportBase
 			}
 		}
 		this.Title = "";
-		this.BinaryPath = A_0.Section;
-		this.RegistryViewMode = A_0.View;
-		this.CurrentStep = A_0.Kind;
+		this.BinaryPath = settings.Section;
+		this.RegistryViewMode = settings.View;
+		this.CurrentStep = settings.Kind;
 		this.Info = ExportTarget.Value0;
 		this.IsSenary = false;
 		this.IsQuaternary = false;
@@ -35,8 +35,8 @@ public partial class CacheBootstrapper : ReportBase
 		this.Label = (string)null;
 		this.LastModified = System.DateTime.MinValue;
 		this.Size = 0L;
-		this.Description = A_0.Label;
-		this.Publisher = A_0.Label;
+		this.Description = settings.Label;
+		this.Publisher = settings.Label;
 		this.StatusText = (string)null;
 		this.ResetState();
 		this.progressTracker = new EntryCache();
@@ -117,7 +117,7 @@ public partial class CacheBootstrapper : ReportBase
 		this.errors = new System.Collections.ArrayList();
 	}
 
-	private static bool IsRegistryViewSupported(Microsoft.Win32.RegistryView A_0)
+	private static bool IsRegistryViewSupported(Microsoft.Win32.RegistryView view)
 	{
 		return true;
 	}

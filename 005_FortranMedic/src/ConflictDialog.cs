@@ -47,16 +47,16 @@ public class ConflictDialog : Form
 	[NonSerialized]
 	internal string savedName;
 
-	public ConflictDialog(bool A_0, string A_1, string A_2, bool A_3, string A_4, string A_5, string A_6, string A_7)
+	public ConflictDialog(bool firstAvailable, string firstName, string firstPath, bool secondAvailable, string secondName, string secondPath, string currentName, string sourceLabel)
 	{
-		this.firstAvailable = A_0;
-		this.firstName = A_1;
-		this.firstPath = A_2;
-		this.secondAvailable = A_3;
-		this.secondName = A_4;
-		this.secondPath = A_5;
-		this.currentName = A_6;
-		this.sourceLabel = A_7;
+		this.firstAvailable = firstAvailable;
+		this.firstName = firstName;
+		this.firstPath = firstPath;
+		this.secondAvailable = secondAvailable;
+		this.secondName = secondName;
+		this.secondPath = secondPath;
+		this.currentName = currentName;
+		this.sourceLabel = sourceLabel;
 		if (!string.IsNullOrEmpty(this.firstName))
 		{
 			this.firstResult = new bool?(true);
@@ -118,7 +118,7 @@ public class ConflictDialog : Form
 		this.secondCurrentRadio.Enabled = (this.secondAvailable && !secondIsCurrent);
 	}
 
-	private void okButton_Click(object A_0, EventArgs A_1)
+	private void okButton_Click(object sender, EventArgs e)
 	{
 		if (this.firstExistingRadio.Checked)
 		{
@@ -140,7 +140,7 @@ public class ConflictDialog : Form
 		base.Close();
 	}
 
-	private void cancelButton_Click(object A_0, EventArgs A_1)
+	private void cancelButton_Click(object sender, EventArgs e)
 	{
 		base.Close();
 	}

@@ -27,9 +27,9 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		return ConstantFlagBlock.instance;
 	}
 
-	private static void SetInstance(ConstantFlagBlock A_0)
+	private static void SetInstance(ConstantFlagBlock value)
 	{
-		ConstantFlagBlock.instance = A_0;
+		ConstantFlagBlock.instance = value;
 	}
 
 	public static string GetCommonDataPath()
@@ -49,9 +49,9 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		return this.statusText;
 	}
 
-	private void SetStatusText(string A_0)
+	private void SetStatusText(string value)
 	{
-		this.statusText = A_0;
+		this.statusText = value;
 	}
 
 	public Version GetMinimumVersion()
@@ -59,9 +59,9 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		return this.minimumVersion;
 	}
 
-	private void SetMinimumVersion(Version A_0)
+	private void SetMinimumVersion(Version value)
 	{
-		this.minimumVersion = A_0;
+		this.minimumVersion = value;
 	}
 
 	public ArrayList GetFeatureList()
@@ -69,9 +69,9 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		return this.featureList;
 	}
 
-	private void SetFeatureList(ArrayList A_0)
+	private void SetFeatureList(ArrayList value)
 	{
-		this.featureList = A_0;
+		this.featureList = value;
 	}
 
 	private static string GetPromptText()
@@ -97,9 +97,9 @@ public partial class ConstantFlagBlock : ReportBase, IPipeline
 		return this.isFipsEnabled;
 	}
 
-	private void SetIsActivated(bool? A_0)
+	private void SetIsActivated(bool? value)
 	{
-		this.isFipsEnabled = A_0;
+		this.isFipsEnabled = value;
 	}
 
 	private ArrayList messages = new ArrayList(10);

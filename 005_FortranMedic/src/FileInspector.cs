@@ -73,15 +73,15 @@ public class FileInspector
 		this.FileSize = null;
 	}
 
-	public void ReadFileInfo(string A_0)
+	public void ReadFileInfo(string folder)
 	{
 		try
 		{
-			if (string.IsNullOrEmpty(A_0))
+			if (string.IsNullOrEmpty(folder))
 			{
-				A_0 = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+				folder = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
 			}
-			this.FilePath = Path.Combine(A_0, "sx32w.dll");
+			this.FilePath = Path.Combine(folder, "sx32w.dll");
 			this.Exists = File.Exists(this.FilePath);
 			if (!this.Exists)
 			{

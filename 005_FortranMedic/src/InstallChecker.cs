@@ -9,11 +9,11 @@ public class InstallChecker : IMessage
 
 	private string title;
 
-	public InstallChecker(string A_0)
+	public InstallChecker(string name)
 	{
 		int stringId = 17;
 		this.title = TimestampForm.DecodeString("\0", stringId);
-		this.name = A_0;
+		this.name = name;
 		this.title = this.title.Replace(TimestampForm.DecodeString("\0", stringId), this.name);
 	}
 

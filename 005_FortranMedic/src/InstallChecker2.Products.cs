@@ -4,7 +4,7 @@ using System.Threading;
 
 public partial class InstallChecker2 : IPipeline
 {
-	public static bool HasProduct(TokenKind A_0)
+	public static bool HasProduct(TokenKind kind)
 	{
 		try
 		{
@@ -13,7 +13,7 @@ public partial class InstallChecker2 : IPipeline
 				foreach (DictionaryEntry entry in InstallChecker2.installedProducts)
 				{
 					SoftwareInventory value = (SoftwareInventory)entry.Value;
-					if (value != null && value.Product() == A_0 && value.IsDeep())
+					if (value != null && value.Product() == kind && value.IsDeep())
 					{
 						return true;
 					}
@@ -23,18 +23,18 @@ public partial class InstallChecker2 : IPipeline
 		catch
 		{
 		}
-		if (InstallChecker2.IsEditionPresent(A_0))
+		if (InstallChecker2.IsEditionPresent(kind))
 		{
 			return true;
 		}
 		return false;
 	}
 
-	private static bool IsEditionPresent(TokenKind A_0)
+	private static bool IsEditionPresent(TokenKind kind)
 	{
 		try
 		{
-			if ((int)A_0 < InstallChecker2.attemptCount)
+			if ((int)kind < InstallChecker2.attemptCount)
 			{
 				return false;
 			}
@@ -42,7 +42,7 @@ public partial class InstallChecker2 : IPipeline
 			{
 				string text = null;
 				string text2 = null;
-				switch (A_0)
+				switch (kind)
 				{
 				case TokenKind.Value23:
 					text = TimestampForm.DecodeString("", 6);
@@ -90,8 +90,8 @@ public partial class InstallChecker2 : IPipeline
 			}
 			if (CacheLog.GetReleases() != null && CacheLog.GetReleases().Count > 0)
 			{
-				int year = PlatformExtensions.GetReleaseYear(A_0);
-				PlatformTarget architecture = PlatformExtensions.GetArchitecture(A_0);
+				int year = PlatformExtensions.GetReleaseYear(kind);
+				PlatformTarget architecture = PlatformExtensions.GetArchitecture(kind);
 				foreach (ReleaseInfo release in CacheLog.GetReleases())
 				{
 					if (release != null && release.GetReleaseYear() == year && release.GetArchitecture() == architecture)
@@ -107,14 +107,14 @@ public partial class InstallChecker2 : IPipeline
 		return false;
 	}
 
-	public static bool IsVersionAtLeast(TokenKind A_0, Version A_1)
+	public static bool IsVersionAtLeast(TokenKind kind, Version version)
 	{
-		if (A_1 == null)
+		if (version == null)
 		{
 			return false;
 		}
-		int year = PlatformExtensions.GetReleaseYear(A_0);
-		string name = PlatformExtensions.ToName(A_0);
+		int year = PlatformExtensions.GetReleaseYear(kind);
+		string name = PlatformExtensions.ToName(kind);
 		if (CacheLog.GetReleases() == null || CacheLog.GetReleases().Count <= 0)
 		{
 			return false;
@@ -129,12 +129,12 @@ public partial class InstallChecker2 : IPipeline
 				}
 				if (year >= 2015)
 				{
-					if (licenseInfo.IsSupported(year, A_1))
+					if (licenseInfo.IsSupported(year, version))
 					{
 						return true;
 					}
 				}
-				else if (licenseInfo.MatchesRelease(year, A_1))
+				else if (licenseInfo.MatchesRelease(year, version))
 				{
 					return true;
 				}
@@ -172,14 +172,14 @@ public partial class InstallChecker2 : IPipeline
 		}
 	}
 
-	protected void OnNotified(LogRecord A_0)
+	protected void OnNotified(LogRecord record)
 	{
 		try
 		{
 			ChangeHandler handler = InstallChecker2.notified;
-			if (handler != null && A_0 != null)
+			if (handler != null && record != null)
 			{
-				handler(this, A_0);
+				handler(this, record);
 			}
 		}
 		catch
@@ -187,9 +187,9 @@ public partial class InstallChecker2 : IPipeline
 		}
 	}
 
-	protected void Publish(LogRecord A_0)
+	protected void Publish(LogRecord record)
 	{
-		this.OnNotified(A_0);
+		this.OnNotified(record);
 	}
 
 	protected void ReportDefault()
@@ -197,18 +197,18 @@ public partial class InstallChecker2 : IPipeline
 		this.Publish(new LogRecord(ErrorCategory.Value0, TimestampForm.DecodeString("", 1)));
 	}
 
-	protected void ReportWithFlag(string A_0, bool A_1)
+	protected void ReportWithFlag(string text, bool emphasis)
 	{
-		this.Publish(new LogRecord(ErrorCategory.Value0, A_0, A_1));
+		this.Publish(new LogRecord(ErrorCategory.Value0, text, emphasis));
 	}
 
-	protected void ReportMessage(string A_0)
+	protected void ReportMessage(string text)
 	{
-		this.Publish(new LogRecord(ErrorCategory.Value0, A_0));
+		this.Publish(new LogRecord(ErrorCategory.Value0, text));
 	}
 
-	protected void PublishFrom(object A_0, string A_1)
+	protected void PublishFrom(object source, string text)
 	{
-		this.Publish(new LogRecord(A_0, ErrorCategory.Value7, A_1));
+		this.Publish(new LogRecord(source, ErrorCategory.Value7, text));
 	}
 }

@@ -241,24 +241,24 @@ public class LibraryPathResolver : ReportBase, IPipeline
         }
     }
 
-    private string[] FindEntries(string A_0, string A_1)
+    private string[] FindEntries(string pathList, string text)
     {
         string[] result;
         string[] array;
         int i;
 
-        if (string.IsNullOrEmpty(A_0) || string.IsNullOrEmpty(A_1))
+        if (string.IsNullOrEmpty(pathList) || string.IsNullOrEmpty(text))
         {
             return new string[0];
         }
 
         try
         {
-            A_1 = A_1.ToLower();
-            array = PathSplitter.Split(A_0);
+            text = text.ToLower();
+            array = PathSplitter.Split(pathList);
             for (i = 0; i < array.Length; i++)
             {
-                if (!array[i].ToLower().Contains(A_1))
+                if (!array[i].ToLower().Contains(text))
                 {
                     array[i] = null;
                 }
@@ -272,22 +272,22 @@ public class LibraryPathResolver : ReportBase, IPipeline
         return result;
     }
 
-    private string[] FindPresentEntries(string[] A_0)
+    private string[] FindPresentEntries(string[] entries)
     {
         string[] array = new string[0];
         int num;
         int i;
 
-        if (StringArrayUtils.IsEmptyArray(A_0))
+        if (StringArrayUtils.IsEmptyArray(entries))
         {
             return array;
         }
 
-        num = A_0.Length;
+        num = entries.Length;
         array = new string[num];
         for (i = 0; i < num; i++)
         {
-            string value = A_0[i];
+            string value = entries[i];
             if (CacheLog.ContainsPath(value, true, true) || CacheLog.HasVariable(value) || CacheLog.IsPathPresent(value))
             {
                 array[i] = value;

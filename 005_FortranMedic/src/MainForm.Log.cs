@@ -102,22 +102,22 @@ public partial class MainForm : Form
 		while ((object)current != (object)previous);
 	}
 
-	protected void RaiseLogged(LogRecord A_0)
+	protected void RaiseLogged(LogRecord record)
 	{
 		try
 		{
 			HostAdapter log_LogEvent = handlers;
-			if (log_LogEvent != null && A_0 != null)
-				log_LogEvent.Invoke(this, A_0);
+			if (log_LogEvent != null && record != null)
+				log_LogEvent.Invoke(this, record);
 		}
 		catch
 		{
 		}
 	}
 
-	private void Dispatch(LogRecord A_0)
+	private void Dispatch(LogRecord record)
 	{
-		RaiseLogged(A_0);
+		RaiseLogged(record);
 	}
 
 	private void LogSessionStart()
@@ -130,38 +130,38 @@ public partial class MainForm : Form
 		Dispatch(new LogRecord(ErrorCategory.Value0, TimestampForm.DecodeString("", 6)));
 	}
 
-	private void LogWithFlag(string A_0, bool A_1)
+	private void LogWithFlag(string text, bool emphasis)
 	{
-		Dispatch(new LogRecord(ErrorCategory.Value0, A_0, A_1));
+		Dispatch(new LogRecord(ErrorCategory.Value0, text, emphasis));
 	}
 
-	private void LogInfo(string A_0)
+	private void LogInfo(string text)
 	{
-		Dispatch(new LogRecord(ErrorCategory.Value0, A_0));
+		Dispatch(new LogRecord(ErrorCategory.Value0, text));
 	}
 
-	private void LogInfoFrom(object A_0, string A_1)
+	private void LogInfoFrom(object source, string text)
 	{
-		Dispatch(new LogRecord(A_0, ErrorCategory.Value0, A_1));
+		Dispatch(new LogRecord(source, ErrorCategory.Value0, text));
 	}
 
-	protected void LogError(string A_0)
+	protected void LogError(string text)
 	{
-		Dispatch(new LogRecord((object)null, ErrorCategory.Value7, A_0));
+		Dispatch(new LogRecord((object)null, ErrorCategory.Value7, text));
 	}
 
-	protected void LogErrorFrom(object A_0, string A_1)
+	protected void LogErrorFrom(object source, string text)
 	{
-		Dispatch(new LogRecord(A_0, ErrorCategory.Value7, A_1));
+		Dispatch(new LogRecord(source, ErrorCategory.Value7, text));
 	}
 
-	private void LogWarning(string A_0)
+	private void LogWarning(string text)
 	{
-		Dispatch(new LogRecord(ErrorCategory.Value6, A_0));
+		Dispatch(new LogRecord(ErrorCategory.Value6, text));
 	}
 
-	private void LogDebug(string A_0)
+	private void LogDebug(string text)
 	{
-		Dispatch(new LogRecord(ErrorCategory.Value3, A_0));
+		Dispatch(new LogRecord(ErrorCategory.Value3, text));
 	}
 }

@@ -10,25 +10,25 @@ public class MessageWarning : IMessage
 
 	private string message;
 
-	public MessageWarning(string A_0)
+	public MessageWarning(string subject)
 	{
 		int stringId = 10;
 		this.defaultPrefix = TimestampForm.DecodeString("\0", stringId);
 		this.message = "";
-		this.subject = A_0;
+		this.subject = subject;
 		this.prefix = "";
 		this.message = this.defaultPrefix + TimestampForm.DecodeString("\0", stringId) + this.subject + TimestampForm.DecodeString("\0", stringId);
 	}
 
-	public MessageWarning(string A_0, string A_1)
+	public MessageWarning(string subject, string prefix)
 	{
 		int stringId = 7;
 		this.defaultPrefix = TimestampForm.DecodeString("\0", stringId);
 		this.message = "";
-		this.subject = A_0;
-		if (!string.IsNullOrEmpty(A_1))
+		this.subject = subject;
+		if (!string.IsNullOrEmpty(prefix))
 		{
-			this.prefix = A_1;
+			this.prefix = prefix;
 		}
 		else
 		{

@@ -3,9 +3,9 @@ using System.Windows.Forms;
 
 public static partial class PlatformExtensions
 {
-    public static int GetReleaseYear(this TokenKind A_0)
+    public static int GetReleaseYear(this TokenKind kind)
     {
-        switch (A_0)
+        switch (kind)
         {
             case TokenKind.Value20:
             case TokenKind.Value21:
@@ -50,14 +50,14 @@ public static partial class PlatformExtensions
         }
     }
 
-    public static String FormatSummary(this KeyBinding A_0)
+    public static String FormatSummary(this KeyBinding binding)
     {
-        return string.Format(TimestampForm.DecodeString("\u001a\n\u001e\r俥䉃䃽㽿", 3), A_0.GetName(), A_0.GetSubtitle());
+        return string.Format(TimestampForm.DecodeString("\u001a\n\u001e\r俥䉃䃽㽿", 3), binding.GetName(), binding.GetSubtitle());
     }
 
-    public static String GetTitle(this KeyBinding A_0)
+    public static String GetTitle(this KeyBinding binding)
     {
-        switch (A_0)
+        switch (binding)
         {
             default:
                 return TimestampForm.DecodeString("一一一一一一一一一一一一一一一一一一", 14);
@@ -98,9 +98,9 @@ public static partial class PlatformExtensions
         }
     }
 
-    public static string GetSubtitle(this KeyBinding A_0)
+    public static string GetSubtitle(this KeyBinding binding)
     {
-        switch (A_0)
+        switch (binding)
         {
             default:
                 return TimestampForm.DecodeString("一二三四五六七八九十十一十二十三十四十五十六十七十八十九十", 13);
@@ -141,9 +141,9 @@ public static partial class PlatformExtensions
         }
     }
 
-    public static String GetCaption(this KeyBinding A_0)
+    public static String GetCaption(this KeyBinding binding)
     {
-        switch (A_0)
+        switch (binding)
         {
             case KeyBinding.Value1:
             case KeyBinding.Value2:
@@ -187,9 +187,9 @@ public static partial class PlatformExtensions
         }
     }
 
-    public static string GetName(this KeyBinding A_0)
+    public static string GetName(this KeyBinding binding)
     {
-        switch (A_0)
+        switch (binding)
         {
             case KeyBinding.Value10:
             case KeyBinding.Value11:
@@ -235,14 +235,14 @@ public static partial class PlatformExtensions
         }
     }
 
-    public static string GetFormattedName(this KeyBinding A_0)
+    public static string GetFormattedName(this KeyBinding binding)
     {
-        return string.Format(TimestampForm.DecodeString("\u001a\n\u001e\r俥䉃䃽㽿", 18), A_0.GetName());
+        return string.Format(TimestampForm.DecodeString("\u001a\n\u001e\r俥䉃䃽㽿", 18), binding.GetName());
     }
 
-    public static Boolean IsEligible(this KeyBinding A_0)
+    public static Boolean IsEligible(this KeyBinding binding)
     {
-        switch (A_0)
+        switch (binding)
         {
             case KeyBinding.Value5:
             case KeyBinding.Value6:
@@ -265,9 +265,9 @@ public static partial class PlatformExtensions
         }
     }
 
-    public static Boolean IsSupported(this KeyBinding A_0)
+    public static Boolean IsSupported(this KeyBinding binding)
     {
-        switch (A_0)
+        switch (binding)
         {
             case KeyBinding.Value3:
             case KeyBinding.Value4:
@@ -292,9 +292,9 @@ public static partial class PlatformExtensions
         }
     }
 
-    public static Boolean IsAllowed(this KeyBinding A_0)
+    public static Boolean IsAllowed(this KeyBinding binding)
     {
-        switch (A_0)
+        switch (binding)
         {
             case KeyBinding.Value1:
                 return false;

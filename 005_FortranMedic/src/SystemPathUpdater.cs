@@ -10,11 +10,11 @@ public class SystemPathUpdater : IMessage
     [NonSerialized]
     internal string description;
 
-    public SystemPathUpdater(NotificationType A_0)
+    public SystemPathUpdater(NotificationType type)
     {
         System.Int32 key = 2;
         this.title = TimestampForm.DecodeString("", key);
-        kind = A_0;
+        kind = type;
     }
 
     public override Boolean Execute()
@@ -133,7 +133,7 @@ public class SystemPathUpdater : IMessage
         return result;
     }
 
-    private Boolean WriteSettingsFile(RuntimeLocator A_0)
+    private Boolean WriteSettingsFile(RuntimeLocator locator)
     {
         System.Int32 key = 12;
         System.IO.StreamWriter writer;
@@ -141,24 +141,24 @@ public class SystemPathUpdater : IMessage
         Boolean result;
 
         writer = null;
-        filePath = A_0.GetInstallPath();
+        filePath = locator.GetInstallPath();
 
         try
         {
-            filePath = System.IO.Path.Combine(A_0.GetBasePath(), A_0.GetInstallPath());
+            filePath = System.IO.Path.Combine(locator.GetBasePath(), locator.GetInstallPath());
             writer = new System.IO.StreamWriter(filePath);
             line = TimestampForm.DecodeString("", key);
             writer.WriteLine(line);
             line = TimestampForm.DecodeString("", key);
             writer.WriteLine(line);
 
-            if (A_0.IsDetected())
+            if (locator.IsDetected())
             {
-                line = TimestampForm.DecodeString("", key) + A_0.GetLibraryName();
+                line = TimestampForm.DecodeString("", key) + locator.GetLibraryName();
                 writer.WriteLine(line);
             }
 
-            line = TimestampForm.DecodeString("", key) + A_0.GetArchive() + TimestampForm.DecodeString("", key);
+            line = TimestampForm.DecodeString("", key) + locator.GetArchive() + TimestampForm.DecodeString("", key);
             writer.WriteLine(line);
             result = true;
         }

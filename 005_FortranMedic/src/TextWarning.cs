@@ -4,9 +4,9 @@ public class TextWarning : IMessage
 {
 	private string text;
 
-	public TextWarning(string A_0)
+	public TextWarning(string text)
 	{
-		this.text = A_0;
+		this.text = text;
 	}
 
 	public override bool Execute()
