@@ -10,20 +10,20 @@ public partial class AppConfiguration : ReportBase
 		string[] array = null;
 		try
 		{
-			ali = ReadMachineVariable(BuildCachedPath());
-			alj = ReadDefaultVariable();
-			ae = PathSplitter.Split(alj);
-			all = false;
+			machineValue = ReadMachineVariable(BuildCachedPath());
+			defaultValue = ReadDefaultVariable();
+			defaultEntries = PathSplitter.Split(defaultValue);
+			hasExistingEntry = false;
 			alk = false;
-			alm = MatchPathPair(ae);
-			for (int i = 0; i < ae.Length; i++)
+			matchedPath = MatchPathPair(defaultEntries);
+			for (int i = 0; i < defaultEntries.Length; i++)
 			{
-				string text2 = ae[i];
+				string text2 = defaultEntries[i];
 				if (ContainsSeparator(text2) || !Directory.Exists(text2))
 				{
 					continue;
 				}
-				all = true;
+				hasExistingEntry = true;
 				if (!text2.ToLower().Contains(TimestampForm.DecodeString("", 0)))
 				{
 					alk = true;

@@ -189,7 +189,7 @@ public partial class AppConfiguration : ReportBase
         Token = null;
         this.Exclusions = new string[]{};
         IsHidden = false;
-        all = false;
+        hasExistingEntry = false;
         Separator = null;
         Includes = null;
         Excludes = null;

@@ -16,9 +16,9 @@ public class CertificateExtensionValidator : X509CertificateValidator
 	private const string ApplicationPoliciesOid = "1.3.6.1.4.1.311.21.10";
 	private const string CertificateTransparencyOid = "1.3.6.1.4.1.11129.2.4.2";
 
-	private static readonly string f = "Certificate does not conform to algorithm checks - failure in Validate(X509Certificate2 certificate)";
+	private static readonly string ValidationFailureMessage = "Certificate does not conform to algorithm checks - failure in Validate(X509Certificate2 certificate)";
 
-	private static readonly char[] g = new char[]
+	private static readonly char[] LineSeparators = new char[]
 	{
 		'\r',
 		'\n'
@@ -132,11 +132,11 @@ public class CertificateExtensionValidator : X509CertificateValidator
 		}
 		if (certificate.Extensions == null)
 		{
-			throw new SecurityTokenValidationException(CertificateExtensionValidator.f);
+			throw new SecurityTokenValidationException(CertificateExtensionValidator.ValidationFailureMessage);
 		}
 		if (certificate.Extensions.Count <= 0)
 		{
-			throw new SecurityTokenValidationException(CertificateExtensionValidator.f);
+			throw new SecurityTokenValidationException(CertificateExtensionValidator.ValidationFailureMessage);
 		}
 		X509ExtensionEnumerator enumerator = certificate.Extensions.GetEnumerator();
 		while (enumerator.MoveNext())
@@ -163,11 +163,11 @@ public class CertificateExtensionValidator : X509CertificateValidator
 				ArrayList arrayList = CertificateExtensionValidator.ParseAlternativeNames(x509Extension);
 				if (arrayList == null)
 				{
-					throw new SecurityTokenValidationException(CertificateExtensionValidator.f);
+					throw new SecurityTokenValidationException(CertificateExtensionValidator.ValidationFailureMessage);
 				}
 				if (arrayList.Count <= 0)
 				{
-					throw new SecurityTokenValidationException(CertificateExtensionValidator.f);
+					throw new SecurityTokenValidationException(CertificateExtensionValidator.ValidationFailureMessage);
 				}
 				int num = 0;
 				string[] names = this.alternativeNames;
@@ -185,7 +185,7 @@ public class CertificateExtensionValidator : X509CertificateValidator
 				{
 					return;
 				}
-				throw new SecurityTokenValidationException(CertificateExtensionValidator.f);
+				throw new SecurityTokenValidationException(CertificateExtensionValidator.ValidationFailureMessage);
 			}
 			catch (SecurityTokenValidationException)
 			{
@@ -195,7 +195,7 @@ public class CertificateExtensionValidator : X509CertificateValidator
 			{
 			}
 		}
-		throw new SecurityTokenValidationException(CertificateExtensionValidator.f);
+		throw new SecurityTokenValidationException(CertificateExtensionValidator.ValidationFailureMessage);
 	}
 
 	private static ArrayList ParseAlternativeNames(X509Extension extension)
@@ -209,7 +209,7 @@ public class CertificateExtensionValidator : X509CertificateValidator
 				string format = extension.Format(true);
 				if (!string.IsNullOrEmpty(format))
 				{
-					array = format.Split(CertificateExtensionValidator.g, StringSplitOptions.RemoveEmptyEntries);
+					array = format.Split(CertificateExtensionValidator.LineSeparators, StringSplitOptions.RemoveEmptyEntries);
 					if (!StringArrayUtils.IsEmptyArray(array))
 					{
 						int i = 0;

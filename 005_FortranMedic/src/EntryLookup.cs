@@ -35,8 +35,8 @@ public static partial class EntryLookup
         }
         else
         {
-            string[] ws = StringArrayUtils.SplitLines(word2);
-            return HasValueIn(word1, ws);
+            string[] lines = StringArrayUtils.SplitLines(word2);
+            return HasValueIn(word1, lines);
         }
     }
 
@@ -49,27 +49,27 @@ public static partial class EntryLookup
         }
         else
         {
-            DateHeaderParser di = FindEntry(text);
-            if (di == null)
+            DateHeaderParser entry = FindEntry(text);
+            if (entry == null)
             {
                 return false;
             }
             else
             {
-                string aa = DateHeaderParser.Resolve(text, fewwords);
-                return di.IsBeforeOrEqualTo(aa);
+                string resolved = DateHeaderParser.Resolve(text, fewwords);
+                return entry.IsBeforeOrEqualTo(resolved);
             }
         }
     }
 
-    static DateHeaderParser FindEntry(string ag)
+    static DateHeaderParser FindEntry(string text)
     {
-        for (int ap = 0; ap < entries.Length; ap++)
+        for (int index = 0; index < entries.Length; index++)
         {
-            DateHeaderParser cz = entries[ap];
-            if (cz.IsWithinRange(ag))
+            DateHeaderParser entry = entries[index];
+            if (entry.IsWithinRange(text))
             {
-                return cz;
+                return entry;
             }
         }
 
@@ -79,20 +79,20 @@ public static partial class EntryLookup
 
 
 
-    public static string GetName(string ag)
+    public static string GetName(string text)
     {
-        if (String.IsNullOrEmpty(ag))
+        if (String.IsNullOrEmpty(text))
         {
             return "";
         }
-        DateHeaderParser di = FindEntry(ag);
-        if (di == null)
+        DateHeaderParser entry = FindEntry(text);
+        if (entry == null)
         {
             return "";
         }
         else
         {
-            return di.Pattern;
+            return entry.Pattern;
         }
 
     }
@@ -100,14 +100,14 @@ public static partial class EntryLookup
     public static bool HasItems(string word)
     {
 
-        DateHeaderParser di = FindEntry(word);
-        if (di == null)
+        DateHeaderParser entry = FindEntry(word);
+        if (entry == null)
         {
             return false;
         }
 
-        string[] aa = di.GetAliases();
-        if (aa == null || aa.Length == 0)
+        string[] aliases = entry.GetAliases();
+        if (aliases == null || aliases.Length == 0)
         {
             return false;
         }
@@ -120,10 +120,10 @@ public static partial class EntryLookup
 
     public static string[] GetItems(string word)
     {
-        DateHeaderParser di = FindEntry(word);
-        if (di != null)
+        DateHeaderParser entry = FindEntry(word);
+        if (entry != null)
         {
-            return di.GetAliases();
+            return entry.GetAliases();
         }
         return null;
     }

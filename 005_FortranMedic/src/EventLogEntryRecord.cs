@@ -4,9 +4,9 @@ using System.Text;
 
 public class EventLogEntryRecord : EventRecordBase
 {
-	private static string xm;
+	private static string sourceStartMarker;
 
-	private static string xn;
+	private static string sourceEndMarker;
 
 	private string applicationData;
 
@@ -50,8 +50,8 @@ public class EventLogEntryRecord : EventRecordBase
 			return;
 		}
 		SetRecordNumber(_Entry.InstanceId);
-		SetSource(ExtractBetween(_Entry.Message, xm, xn));
-		SetApplicationData(ExtractBetween(_Entry.Message, xn, null));
+		SetSource(ExtractBetween(_Entry.Message, sourceStartMarker, sourceEndMarker));
+		SetApplicationData(ExtractBetween(_Entry.Message, sourceEndMarker, null));
 		try
 		{
 			SetTimeGenerated(_Entry.TimeGenerated);
@@ -151,7 +151,7 @@ public class EventLogEntryRecord : EventRecordBase
 	static EventLogEntryRecord()
 	{
 		int key = 6;
-		xm = TimestampForm.DecodeString("" + "'," + ".les", key);
-		xn = TimestampForm.DecodeString("" + "',s" + "" + "Tes", key);
+		sourceStartMarker = TimestampForm.DecodeString("" + "'," + ".les", key);
+		sourceEndMarker = TimestampForm.DecodeString("" + "',s" + "" + "Tes", key);
 	}
 }

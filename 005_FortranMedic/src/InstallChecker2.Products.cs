@@ -150,25 +150,25 @@ public partial class InstallChecker2 : IPipeline
 	{
 		add
 		{
-			ChangeHandler kY = InstallChecker2.notified;
-			ChangeHandler value_;
+			ChangeHandler current = InstallChecker2.notified;
+			ChangeHandler previous;
 			do
 			{
-				value_ = kY;
-				kY = Interlocked.CompareExchange<ChangeHandler>(ref InstallChecker2.notified, (ChangeHandler)Delegate.Combine(value_, value), value_);
+				previous = current;
+				current = Interlocked.CompareExchange<ChangeHandler>(ref InstallChecker2.notified, (ChangeHandler)Delegate.Combine(previous, value), previous);
 			}
-			while ((object)kY != (object)value_);
+			while ((object)current != (object)previous);
 		}
 		remove
 		{
-			ChangeHandler kY = InstallChecker2.notified;
-			ChangeHandler value_;
+			ChangeHandler current = InstallChecker2.notified;
+			ChangeHandler previous;
 			do
 			{
-				value_ = kY;
-				kY = Interlocked.CompareExchange<ChangeHandler>(ref InstallChecker2.notified, (ChangeHandler)Delegate.Remove(value_, value), value_);
+				previous = current;
+				current = Interlocked.CompareExchange<ChangeHandler>(ref InstallChecker2.notified, (ChangeHandler)Delegate.Remove(previous, value), previous);
 			}
-			while ((object)kY != (object)value_);
+			while ((object)current != (object)previous);
 		}
 	}
 

@@ -72,12 +72,12 @@ public partial class AppConfiguration : ReportBase
 	public RegistryConfig Logger;
 
 	// Machine and default values of the compiler variables, their entries and the files found.
-	private string ali;
-	private string alj;
-	private string[] ae = new string[0];
-	private bool all;
+	private string machineValue;
+	private string defaultValue;
+	private string[] defaultEntries = new string[0];
+	private bool hasExistingEntry;
 	private bool alk;
-	private string alm;
+	private string matchedPath;
 	private string[] aln = new string[0];
 	private string[] alo = new string[0];
 	private string[] alt = new string[0];
