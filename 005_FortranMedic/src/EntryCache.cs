@@ -42,7 +42,7 @@ public class EntryCache
             {
                 for (int i = 0; i < settings.Count; i++)
                 {
-                    Add2((CacheEntry)settings[i]);
+                    Add((CacheEntry)settings[i]);
                 }
             }
         }
@@ -55,7 +55,7 @@ public class EntryCache
     /// Adds an entry when it has a key
     /// </summary>
     /// <param name="option">Entry to add</param>
-    public void Add2(CacheEntry option)
+    public void Add(CacheEntry option)
     {
         try
         {

@@ -174,8 +174,8 @@ public class PathScanner : ReportBase, IPipeline {
 
     private void CheckQuotes(string[] values)
     {
-        EntryCache b = new EntryCache();
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 15)));
+        EntryCache findings = new EntryCache();
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 15)));
         int num = 0;
         for (int j = 0; j < values.Length; j++)
         {
@@ -221,7 +221,7 @@ public class PathScanner : ReportBase, IPipeline {
                 {
                     string value3 = value.Replace(TimestampForm.DecodeString("", 15), "");
                     int value4 = Reporter.Register(new VariableAppender(this.target, this.variableName, value, value3));
-                    b.Add2(new CacheEntry(value4, ReportBase.BasePrefix + value));
+                    findings.Add(new CacheEntry(value4, ReportBase.BasePrefix + value));
                     num++;
                 }
             }
@@ -233,13 +233,13 @@ public class PathScanner : ReportBase, IPipeline {
         {
             return;
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private void CheckWhitespace(string[] values)
     {
-        EntryCache b = new EntryCache();
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 11)));
+        EntryCache findings = new EntryCache();
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 11)));
         int num = 0;
         for (int i = 0; i < values.Length; i++)
         {
@@ -254,20 +254,20 @@ public class PathScanner : ReportBase, IPipeline {
                 continue;
             }
             int value = Reporter.Register(new VariableAppender(this.target, this.variableName, text, trimmed));
-            b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
+            findings.Add(new CacheEntry(value, ReportBase.BasePrefix + text));
             num++;
         }
         if (num <= 0)
         {
             return;
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private void CheckSeparators(string[] values)
     {
-        EntryCache b = new EntryCache();
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 9)));
+        EntryCache findings = new EntryCache();
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 9)));
         int num = 0;
         for (int i = 0; i < values.Length; i++)
         {
@@ -283,14 +283,14 @@ public class PathScanner : ReportBase, IPipeline {
             string text2 = text.Trim();
             text2 = text2.Replace('/', '\\');
             int value = Reporter.Register(new VariableAppender(this.target, this.variableName, text, text2));
-            b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
+            findings.Add(new CacheEntry(value, ReportBase.BasePrefix + text));
             num++;
         }
         if (num <= 0)
         {
             return;
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private void CheckInstalledEntries(string[] values)
@@ -333,8 +333,8 @@ public class PathScanner : ReportBase, IPipeline {
         {
             text = TimestampForm.DecodeString("", 4);
         }
-        EntryCache b = new EntryCache();
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 4)));
+        EntryCache findings = new EntryCache();
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 4)));
         StringBuilder stringBuilder = new StringBuilder();
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4) + text);
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4));
@@ -356,7 +356,7 @@ public class PathScanner : ReportBase, IPipeline {
                 string text2 = (string)current;
                 if (!string.IsNullOrEmpty(text2))
                 {
-                    b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text2));
+                    findings.Add(new CacheEntry(value, ReportBase.BasePrefix + text2));
                 }
             }
         }
@@ -368,7 +368,7 @@ public class PathScanner : ReportBase, IPipeline {
                 disposable.Dispose();
             }
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private void CheckTargetEntries(EnvironmentVariableTarget variableTarget)
@@ -398,8 +398,8 @@ public class PathScanner : ReportBase, IPipeline {
             return;
         }
         string text = TimestampForm.DecodeString("", 4);
-        EntryCache b = new EntryCache();
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 4)));
+        EntryCache findings = new EntryCache();
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 4)));
         StringBuilder stringBuilder = new StringBuilder();
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4) + text);
         stringBuilder.AppendLine(TimestampForm.DecodeString("", 4));
@@ -421,7 +421,7 @@ public class PathScanner : ReportBase, IPipeline {
                 string text2 = (string)current;
                 if (!string.IsNullOrEmpty(text2))
                 {
-                    b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text2));
+                    findings.Add(new CacheEntry(value, ReportBase.BasePrefix + text2));
                 }
             }
         }
@@ -433,7 +433,7 @@ public class PathScanner : ReportBase, IPipeline {
                 disposable.Dispose();
             }
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private void CheckInvalidCharacters(string[] values)
@@ -453,15 +453,15 @@ public class PathScanner : ReportBase, IPipeline {
         {
             return;
         }
-        EntryCache b = new EntryCache();
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 4) + text + TimestampForm.DecodeString("", 4)));
+        EntryCache findings = new EntryCache();
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 4) + text + TimestampForm.DecodeString("", 4)));
         IEnumerator enumerator = arrayList.GetEnumerator();
         try
         {
             while (enumerator.MoveNext())
             {
                 string text2 = (string)enumerator.Current;
-                b.Add2(new CacheEntry(null, ReportBase.BasePrefix + text2));
+                findings.Add(new CacheEntry(null, ReportBase.BasePrefix + text2));
             }
         }
         finally
@@ -472,7 +472,7 @@ public class PathScanner : ReportBase, IPipeline {
                 disposable.Dispose();
             }
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private void CheckDuplicates(string[] values)
@@ -508,8 +508,8 @@ public class PathScanner : ReportBase, IPipeline {
         {
             return;
         }
-        EntryCache b = new EntryCache();
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 18)));
+        EntryCache findings = new EntryCache();
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 18)));
         IEnumerator enumerator = arrayList.GetEnumerator();
         try
         {
@@ -519,7 +519,7 @@ public class PathScanner : ReportBase, IPipeline {
                 string text = (string)current;
                 int position = PathSplitter.IndexOf(array, text);
                 int value = Reporter.Register(new DuplicateEntryRemover(this.target, this.variableName, text, position));
-                b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
+                findings.Add(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }
         finally
@@ -530,7 +530,7 @@ public class PathScanner : ReportBase, IPipeline {
                 disposable.Dispose();
             }
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private bool IsIgnoredPath(string path)
@@ -560,7 +560,7 @@ public class PathScanner : ReportBase, IPipeline {
 
     private void CheckMissingDirectories(string[] values)
     {
-        EntryCache b = new EntryCache();
+        EntryCache findings = new EntryCache();
         string[] array = PathSplitter.Expand(values);
         ArrayList arrayList = new ArrayList();
         for (int i = 0; i < array.Length; i++)
@@ -575,7 +575,7 @@ public class PathScanner : ReportBase, IPipeline {
         {
             return;
         }
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 16)));
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 16)));
         IEnumerator enumerator = arrayList.GetEnumerator();
         try
         {
@@ -584,7 +584,7 @@ public class PathScanner : ReportBase, IPipeline {
                 object current = enumerator.Current;
                 string text = (string)current;
                 int value = Reporter.Register(new EnvironmentOperation(this.target, this.variableName, text));
-                b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
+                findings.Add(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }
         finally
@@ -595,7 +595,7 @@ public class PathScanner : ReportBase, IPipeline {
                 disposable.Dispose();
             }
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private void CheckPlatformEntries(string[] values)
@@ -622,8 +622,8 @@ public class PathScanner : ReportBase, IPipeline {
         {
             return;
         }
-        EntryCache b = new EntryCache();
-        b.Add2(new CacheEntry(null, TimestampForm.DecodeString("", 16)));
+        EntryCache findings = new EntryCache();
+        findings.Add(new CacheEntry(null, TimestampForm.DecodeString("", 16)));
         IEnumerator enumerator = arrayList.GetEnumerator();
         try
         {
@@ -632,7 +632,7 @@ public class PathScanner : ReportBase, IPipeline {
                 object current = enumerator.Current;
                 string text = (string)current;
                 int value = Reporter.Register(new RemoteAppendToEnvVar(this.target, this.variableName, text));
-                b.Add2(new CacheEntry(value, ReportBase.BasePrefix + text));
+                findings.Add(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }
         finally
@@ -643,7 +643,7 @@ public class PathScanner : ReportBase, IPipeline {
                 disposable.Dispose();
             }
         }
-        this.results.AddRange(b.Items());
+        this.results.AddRange(findings.Items());
     }
 
     private void CheckDefaults(string[] values, string name, EnvironmentVariableTarget variableTarget)
