@@ -153,7 +153,7 @@ public partial class CacheBootstrapper : ReportBase
     private static int GetFileLength(string path, bool exists)
     {
       int length = 0;
-      FileInfo fileInfo = (FileInfo) null;
+      FileInfo fileInfo = null;
       try
       {
         if (!string.IsNullOrEmpty(path) && exists)

@@ -8,7 +8,7 @@ public partial class CacheBootstrapper : ReportBase
 	{
 		this.CachePath = settings.Value;
 		this.ScriptPath = settings.Key;
-		this.InstalledVersion = (System.Version)null;
+		this.InstalledVersion = null;
 		if (!string.IsNullOrEmpty(this.ScriptPath) && this.ScriptPath.Contains(TimestampForm.DecodeString("", 1)))
 		{
 			System.Version val3 = null;
@@ -27,17 +27,17 @@ public partial class CacheBootstrapper : ReportBase
 		this.IsInstalled = false;
 		this.IsPrimary = false;
 		this.IsSecondary = false;
-		this.LogPath = (string)null;
-		this.ConfigPath = (string)null;
-		this.ToolPath = (string)null;
-		this.OutputPath = (string)null;
-		this.Summary = (string)null;
-		this.Label = (string)null;
+		this.LogPath = null;
+		this.ConfigPath = null;
+		this.ToolPath = null;
+		this.OutputPath = null;
+		this.Summary = null;
+		this.Label = null;
 		this.LastModified = System.DateTime.MinValue;
 		this.Size = 0L;
 		this.Description = settings.Label;
 		this.Publisher = settings.Label;
-		this.StatusText = (string)null;
+		this.StatusText = null;
 		this.ResetState();
 		this.progressTracker = new EntryCache();
 		if (this.MatchesTertiaryValue())
@@ -129,9 +129,9 @@ public partial class CacheBootstrapper : ReportBase
 		{
 			this.IsInstalled = false;
 			this.IsPrimary = false;
-			this.OutputPath = (string)null;
-			this.Summary = (string)null;
-			this.Label = (string)null;
+			this.OutputPath = null;
+			this.Summary = null;
+			this.Label = null;
 			if (string.IsNullOrEmpty(this.ScriptPath))
 			{
 				throw new Exception(TimestampForm.DecodeString("", 4));
@@ -163,7 +163,7 @@ public partial class CacheBootstrapper : ReportBase
 					}
 					else
 					{
-						this.LogPath = (string)null;
+						this.LogPath = null;
 					}
 					try
 					{

@@ -5,8 +5,8 @@ public static class EnvVarEditor
   public static bool UpdateVariable(EnvironmentVariableTarget target, string name, string value, DisplayMode mode)
   {
     bool result = false;
-    string str1 = (string) null;
-    string str2 = (string) null;
+    string str1 = null;
+    string str2 = null;
     try
     {
       str2 = Environment.GetEnvironmentVariable(name, target);
@@ -44,8 +44,8 @@ public static class EnvVarEditor
   public static bool RemovePathEntry(EnvironmentVariableTarget target, string name, string value)
   {
     string[] remaining;
-    string str1 = (string) null;
-    string str2 = (string) null;
+    string str1 = null;
+    string str2 = null;
     try
     {
       str1 = Environment.GetEnvironmentVariable(name, target);
@@ -85,8 +85,8 @@ public static class EnvVarEditor
   public static bool RemoveListItem(EnvironmentVariableTarget target, string name, string value)
   {
     string[] strArray1;
-    string str1 = (string) null;
-    string str2 = (string) null;
+    string str1 = null;
+    string str2 = null;
     try
     {
       str1 = Environment.GetEnvironmentVariable(name, target);
@@ -126,8 +126,8 @@ public static class EnvVarEditor
   public static bool AddListItem(EnvironmentVariableTarget target, string name, string value, PathSplitter.ListPosition position)
   {
     string[] strArray1;
-    string str1 = (string) null;
-    string str2 = (string) null;
+    string str1 = null;
+    string str2 = null;
     try
     {
       str2 = Environment.GetEnvironmentVariable(name, target);
@@ -166,7 +166,7 @@ public static class EnvVarEditor
 
   public static bool TryClearVariable(EnvironmentVariableTarget target, string name)
   {
-    string str1 = (string) null;
+    string str1 = null;
     try
     {
       str1 = Environment.GetEnvironmentVariable(name, target);
@@ -194,8 +194,8 @@ public static class EnvVarEditor
     string newValue)
   {
     string[] strArray1;
-    string str1 = (string) null;
-    string str2 = (string) null;
+    string str1 = null;
+    string str2 = null;
     int index;
     try
     {

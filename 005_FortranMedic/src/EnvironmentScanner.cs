@@ -122,7 +122,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             {
             }
 
-            this.primaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, (string)null);
+            this.primaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, null);
             try
             {
                 variableValue = Environment.GetEnvironmentVariable(TimestampForm.DecodeString("", 13), EnvironmentVariableTarget.Machine);
@@ -131,7 +131,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             {
             }
 
-            this.secondaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, (string)null);
+            this.secondaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, null);
             try
             {
                 variableValue = Environment.GetEnvironmentVariable(TimestampForm.DecodeString("", 13), EnvironmentVariableTarget.Machine);
@@ -140,7 +140,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             {
             }
 
-            this.tertiaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, (string)null);
+            this.tertiaryEnvironmentPaths = base.FoldersHolding(variableValue, pattern, null);
             if (this.primaryEnvironmentPaths != null)
             {
                 this.environmentEntryCount += this.primaryEnvironmentPaths.Length;
@@ -712,7 +712,7 @@ public class EnvironmentScanner : ReportBase, IPipeline
             if (this.reportEntries != null && this.reportEntries.Count() > 0)
             {
                 ReportBase.WriteBlankLine();
-                ReportBase.WriteEntry((object)null, ReportBase.ShortIndent + TimestampForm.DecodeString("", 2));
+                ReportBase.WriteEntry(null, ReportBase.ShortIndent + TimestampForm.DecodeString("", 2));
                 for (int index = 0; index < this.reportEntries.Count(); index++)
                 {
                     CacheEntry entry = (CacheEntry)this.reportEntries.Items()[index];

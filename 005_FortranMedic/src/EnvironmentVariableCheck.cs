@@ -16,7 +16,7 @@ public class EnvironmentVariableCheck : IMessage
     internal string Label;
 
     public EnvironmentVariableCheck(EnvironmentVariableTarget target, string name, string value)
-        : this((string)null, target, name, value)
+        : this(null, target, name, value)
     {
     }
 

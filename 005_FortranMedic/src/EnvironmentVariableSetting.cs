@@ -17,7 +17,7 @@ public class EnvironmentVariableSetting : IMessage
     internal string CachedValue;
 
     public EnvironmentVariableSetting(EnvironmentVariableTarget target, string name, string value)
-        : this((string)null, target, name, value)
+        : this(null, target, name, value)
     {
     }
 

@@ -96,7 +96,7 @@ public class FileRecord : XmlDocumentLoader
     {
         int key = 17;
         base.Initialize();
-        this.SetFilePath((string)null);
+        this.SetFilePath(null);
         this.atLeastMinimum = false;
         this.SetLastWriteTime(TimestampForm.DecodeString("", key));
         this.SetSourcePath("");

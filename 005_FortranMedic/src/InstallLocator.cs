@@ -379,7 +379,7 @@ public class InstallLocator : ReportBase, IPipeline
 
             if (null != this.entries && this.entries.Count() > 0) {
                 ReportBase.NewLine();
-                ReportBase.WriteEntry((object)null, ReportBase.BasePrefix + TimestampForm.DecodeString("", 1));
+                ReportBase.WriteEntry(null, ReportBase.BasePrefix + TimestampForm.DecodeString("", 1));
                 for (int i = 0; i < this.entries.Count(); i++) {
                     CacheEntry entry = (CacheEntry)this.entries.Items()[i];
                     ReportBase.WriteEntry(entry.Value(), ReportBase.Indent + entry.Key());

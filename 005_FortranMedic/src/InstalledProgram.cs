@@ -336,7 +336,7 @@ public class InstalledProgram : ReportBase, IPipeline
             if (this.entries != null && this.entries.Count() > 0)
             {
                 ReportBase.WriteBlankLine();
-                ReportBase.WriteEntry((object)null, ReportBase.BasePrefix + TimestampForm.DecodeString("", 0));
+                ReportBase.WriteEntry(null, ReportBase.BasePrefix + TimestampForm.DecodeString("", 0));
                 for (int i = 0; i < this.entries.Count(); i++)
                 {
                     CacheEntry entry = (CacheEntry)this.entries.Items()[i];

@@ -271,7 +271,7 @@ public class Installer : ReportBase, IPipeline
             if (this.entries != null && this.entries.Count() > 0)
             {
                 ReportBase.AddSpacer();
-                ReportBase.AddItem((object)null, ReportBase.ListHeader + TimestampForm.DecodeString("", 9));
+                ReportBase.AddItem(null, ReportBase.ListHeader + TimestampForm.DecodeString("", 9));
                 for (int i = 0; i < this.entries.Count(); i++)
                 {
                     CacheEntry entry = (CacheEntry)this.entries.Items()[i];

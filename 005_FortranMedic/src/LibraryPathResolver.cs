@@ -339,7 +339,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             {
             }
 
-            this.installPaths = base.FoldersHolding(this.pathValue, TimestampForm.DecodeString("", 10), (string)null);
+            this.installPaths = base.FoldersHolding(this.pathValue, TimestampForm.DecodeString("", 10), null);
             this.foundCount += this.installPaths.Length;
 
             if (this.installPaths != null && this.installPaths.Length > 0)
@@ -351,7 +351,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
                 SetBasePath("");
             }
 
-            array = base.FoldersHolding(this.pathValue, TimestampForm.DecodeString("", 10), (string)null);
+            array = base.FoldersHolding(this.pathValue, TimestampForm.DecodeString("", 10), null);
             this.installPaths = PathSplitter.Concat(this.installPaths, array);
             this.installPaths = PathSplitter.WithoutRepeats(this.installPaths);
             this.v();
@@ -693,7 +693,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
         if (this.pendingEntries != null && this.pendingEntries.Count() > 0)
         {
             ReportBase.WriteBlankLine();
-            ReportBase.WriteEntry((object)null, TimestampForm.DecodeString("", 9));
+            ReportBase.WriteEntry(null, TimestampForm.DecodeString("", 9));
             for (i = 0; i < this.pendingEntries.Count(); i++)
             {
                 entry = (CacheEntry)this.pendingEntries.Items()[i];

@@ -167,15 +167,15 @@ public partial class MainForm : Form {
                 folderBrowserDialog.ShowNewFolderButton = true;
                 folderBrowserDialog.SelectedPath = excelFolderPath;
                 if ( folderBrowserDialog.ShowDialog() != DialogResult.OK ) {
-                    LogErrorFrom((object)null, TimestampForm.DecodeString("", 10));
+                    LogErrorFrom(null, TimestampForm.DecodeString("", 10));
                     return;
                 }
                 excelFolderPath = folderBrowserDialog.SelectedPath;
             }
         }
         catch ( System.Exception ex ) {
-            LogErrorFrom((object)null, TimestampForm.DecodeString("", 10));
-            LogErrorFrom((object)null, logPrefix + TimestampForm.DecodeString("", 10) + ex.Message);
+            LogErrorFrom(null, TimestampForm.DecodeString("", 10));
+            LogErrorFrom(null, logPrefix + TimestampForm.DecodeString("", 10) + ex.Message);
             return;
         }
 
@@ -183,17 +183,17 @@ public partial class MainForm : Form {
             excelFolderPath = excelFolderPath.Trim();
         }
         if ( String.IsNullOrEmpty(excelFolderPath) ) {
-            LogErrorFrom((object)null, TimestampForm.DecodeString("", 10));
+            LogErrorFrom(null, TimestampForm.DecodeString("", 10));
             return;
         }
         if ( excelFolderPath.IndexOfAny(System.IO.Path.GetInvalidPathChars()) != -1 ) {
-            LogErrorFrom((object)null, TimestampForm.DecodeString("", 10));
-            LogErrorFrom((object)null, logPrefix + TimestampForm.DecodeString("", 10) + excelFolderPath);
+            LogErrorFrom(null, TimestampForm.DecodeString("", 10));
+            LogErrorFrom(null, logPrefix + TimestampForm.DecodeString("", 10) + excelFolderPath);
             return;
         }
         if ( !Directory.Exists(excelFolderPath) ) {
-            LogErrorFrom((object)null, TimestampForm.DecodeString("", 10));
-            LogErrorFrom((object)null, logPrefix + TimestampForm.DecodeString("", 10) + excelFolderPath);
+            LogErrorFrom(null, TimestampForm.DecodeString("", 10));
+            LogErrorFrom(null, logPrefix + TimestampForm.DecodeString("", 10) + excelFolderPath);
             return;
         }
         RememberedFolder = excelFolderPath;

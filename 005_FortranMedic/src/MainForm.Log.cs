@@ -147,7 +147,7 @@ public partial class MainForm : Form
 
 	protected void LogError(string text)
 	{
-		Dispatch(new LogRecord((object)null, ErrorCategory.Value7, text));
+		Dispatch(new LogRecord(null, ErrorCategory.Value7, text));
 	}
 
 	protected void LogErrorFrom(object source, string text)

@@ -98,7 +98,7 @@ public class RegistryEntryReport : ReportBase, IPipeline
             if (entries != null && entries.Count() > 0)
             {
                 WriteBlankLine();
-                WriteItem((object)null, BasePrefix + TimestampForm.DecodeString("", 11));
+                WriteItem(null, BasePrefix + TimestampForm.DecodeString("", 11));
                 for (int i = 0; i < entries.Count(); i++)
                 {
                     CacheEntry entry = (CacheEntry)entries.Items()[i];

@@ -1187,7 +1187,7 @@ public abstract class RuntimeLocator : ReportBase
 			if (messageLog != null && messageLog.Count() > 0)
 			{
 				ReportBase.WriteBlankLine();
-				ReportBase.WriteEntry((object)null, ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
+				ReportBase.WriteEntry(null, ReportBase.ShortIndent + TimestampForm.DecodeString("", 9));
 				for (int i = 0; i < messageLog.Count(); i++)
 				{
 					CacheEntry entry = (CacheEntry)messageLog.Items()[i];
