@@ -354,7 +354,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
             array = base.FoldersHolding(this.pathValue, TimestampForm.DecodeString("", 10), null);
             this.installPaths = PathSplitter.Concat(this.installPaths, array);
             this.installPaths = PathSplitter.WithoutRepeats(this.installPaths);
-            this.v();
+            this.ReadRegistryEntries();
 
             if (this.installPaths != null && this.installPaths.Length > 0)
             {
@@ -370,7 +370,7 @@ public class LibraryPathResolver : ReportBase, IPipeline
         }
     }
 
-    protected override void v()
+    protected override void ReadRegistryEntries()
     {
         RegistryKey baseKey;
         RegistryKey subKey;

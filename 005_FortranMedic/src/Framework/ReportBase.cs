@@ -52,7 +52,7 @@ public abstract class ReportBase
 	{
 	}
 
-	protected virtual void v()
+	protected virtual void ReadRegistryEntries()
 	{
 	}
 
