@@ -28,6 +28,6 @@ public class CueTextBox : TextBox
 
 	private void SetCueBanner(string text)
 	{
-		SendMessage(base.Handle, 5377U, 0U, text);
+		SendMessage(base.Handle, EmSetCueBanner, 0U, text);
 	}
 }
