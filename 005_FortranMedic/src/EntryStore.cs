@@ -121,10 +121,9 @@ public class EntryStore : IPipeline
 			finally
 			{
 				IDisposable disposable = enumerator as IDisposable;
-				IDisposable disposable2 = disposable;
 				if (disposable != null)
 				{
-					disposable2.Dispose();
+					disposable.Dispose();
 				}
 			}
 		}
@@ -253,10 +252,9 @@ public class EntryStore : IPipeline
 				finally
 				{
 					IDisposable disposable = enumerator as IDisposable;
-					IDisposable disposable2 = disposable;
 					if (disposable != null)
 					{
-						disposable2.Dispose();
+						disposable.Dispose();
 					}
 				}
 			}
@@ -291,10 +289,9 @@ public class EntryStore : IPipeline
 				finally
 				{
 					IDisposable disposable = enumerator as IDisposable;
-					IDisposable disposable2 = disposable;
 					if (disposable != null)
 					{
-						disposable2.Dispose();
+						disposable.Dispose();
 					}
 				}
 			}
@@ -329,10 +326,9 @@ public class EntryStore : IPipeline
 				finally
 				{
 					IDisposable disposable = enumerator as IDisposable;
-					IDisposable disposable2 = disposable;
 					if (disposable != null)
 					{
-						disposable2.Dispose();
+						disposable.Dispose();
 					}
 				}
 			}

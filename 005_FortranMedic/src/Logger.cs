@@ -83,8 +83,7 @@ public class Logger : IPipeline
                 check.DetectFramework();
                 if (check.IsInstalled && !checks.ContainsKey(check.BuildDescription()))
                 {
-                    object value = check;
-                    checks.Add(check.BuildDescription(), value);
+                    checks.Add(check.BuildDescription(), check);
                 }
             }
             catch

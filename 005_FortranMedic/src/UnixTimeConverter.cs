@@ -36,17 +36,13 @@ public class UnixTimeConverter {
   }
 
   public static DateTime FromUnixTimeLocal(uint seconds) {
-    double value = seconds;
-    DateTime epoch = UnixEpoch;
-    DateTime result = epoch.AddSeconds(value);
+    DateTime result = UnixEpoch.AddSeconds(seconds);
     result = result.ToLocalTime();
     return result;
   }
 
   public static DateTime FromUnixTimeUtc(uint seconds) {
-    double value = seconds;
-    DateTime epoch = UnixEpoch;
-    DateTime result = epoch.AddSeconds(value);
+    DateTime result = UnixEpoch.AddSeconds(seconds);
     result = result.ToUniversalTime();
     return result;
   }
