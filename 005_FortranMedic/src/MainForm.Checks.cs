@@ -53,7 +53,7 @@ public partial class MainForm : Form
             LoggerHub loggerHub = new LoggerHub();
             EnvironmentConfig environmentConfig = new EnvironmentConfig();
             RegistryCatalog registryCatalog = new RegistryCatalog();
-            RegistryScanner3 registryScanner3 = new RegistryScanner3();
+            CompilerRegistrationCheck compilerRegistrationCheck = new CompilerRegistrationCheck();
             RuntimeRegistryCache runtimeRegistryCache = new RuntimeRegistryCache();
             RegistrationRecord registrationRecord = new RegistrationRecord();
             HostEnvironment hostEnvironment = new HostEnvironment();
@@ -79,7 +79,7 @@ public partial class MainForm : Form
                 networkCheck, shellFolderLocator, userInfoCollector, pathEditor, machinePathScanner, userPathScanner,
                 machinePathScanner2, userPathScanner2, processRunner, registryEntryReport, pscadInstallScanner, initializerInstallScanner,
                 installedProgramList, registryCache, componentInstallScanner, environmentScanner, registryKeyScanner, environmentConfig,
-                registryScanner3, buildToolRunner, automationSettings, registrationRecord, hostEnvironment, constantFlagBlock,
+                compilerRegistrationCheck, buildToolRunner, automationSettings, registrationRecord, hostEnvironment, constantFlagBlock,
                 registryReport, environmentReport, componentScanner, serviceStatusReporter, systemInfoCollector
             };
 
@@ -183,7 +183,7 @@ public partial class MainForm : Form
                 loggerHub.RunThird();
                 environmentConfig.RunThird();
                 registryCatalog.RunThird();
-                registryScanner3.RunThird();
+                compilerRegistrationCheck.RunThird();
                 runtimeRegistryCache.RunThird();
                 buildToolRunner.RunThird();
                 automationSettings.RunThird();

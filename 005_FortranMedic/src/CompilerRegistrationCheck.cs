@@ -3,7 +3,7 @@ using System.Collections;
 using System.IO;
 using Microsoft.Win32;
 
-public class RegistryScanner3 : ReportBase, IPipeline
+public class CompilerRegistrationCheck : ReportBase, IPipeline
 {
 	public static readonly string[] ProbeNames;
 
@@ -18,7 +18,7 @@ public class RegistryScanner3 : ReportBase, IPipeline
 	[NonSerialized]
 	internal string Label;
 
-	public RegistryScanner3()
+	public CompilerRegistrationCheck()
 	{
 		entries32 = new DirectoryPair[5];
 		entries64 = new DirectoryPair[5];
@@ -262,7 +262,7 @@ public class RegistryScanner3 : ReportBase, IPipeline
 		}
 	}
 
-	static RegistryScanner3()
+	static CompilerRegistrationCheck()
 	{
 		ProbeNames = new string[]
 		{
