@@ -518,7 +518,7 @@ public class PathScanner : ReportBase, IPipeline {
                 object current = enumerator.Current;
                 string text = (string)current;
                 int position = PathSplitter.IndexOf(array, text);
-                int value = Reporter.Register(new DuplicateEntryRemover(this.target, this.variableName, text, position));
+                int value = Reporter.Register(new EnvironmentVariableRetry(this.target, this.variableName, text, position));
                 findings.Add(new CacheEntry(value, ReportBase.BasePrefix + text));
             }
         }

@@ -46,7 +46,7 @@ public class ChecksTests
 		Assert.Equal(0, PathSplitter.IndexOf(items, "\"C:\\a\""));
 		Assert.Same(items, PathSplitter.Add(items, @"c:\b", PathSplitter.ListPosition.Start));
 		Assert.Equal(@"C:\N;C:\A;c:\a\;C:\B", PathSplitter.Join(PathSplitter.Add(items, @"C:\N", PathSplitter.ListPosition.Start)));
-		Assert.Equal(new[] { @"C:\A", @"C:\B" }, DuplicateEntryRemover.WithoutRepeats(items, @"C:\A", 0));
+		Assert.Equal(new[] { @"C:\A", @"C:\B" }, EnvironmentVariableRetry.WithoutRepeats(items, @"C:\A", 0));
 	}
 
 	[Fact]

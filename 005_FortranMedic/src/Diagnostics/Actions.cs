@@ -35,14 +35,14 @@ public class MachinePathEntryRemover : IMessage
 }
 
 /// <summary>Removes the repeats of an entry from a list variable, keeping the one at the position.</summary>
-public class DuplicateEntryRemover : IMessage
+public class EnvironmentVariableRetry : IMessage
 {
 	private readonly EnvironmentVariableTarget target;
 	private readonly string name;
 	private readonly string value;
 	private readonly int position;
 
-	public DuplicateEntryRemover(EnvironmentVariableTarget target, string name, string value, int position)
+	public EnvironmentVariableRetry(EnvironmentVariableTarget target, string name, string value, int position)
 	{
 		this.target = target;
 		this.name = name;
