@@ -41,7 +41,7 @@ public partial class MainForm : Form
             EntryStore entryStore = new EntryStore();
             GnuFortranScanner gnuFortranScanner = new GnuFortranScanner();
             RegistryEntryReport registryEntryReport = new RegistryEntryReport();
-            PscadInstallScanner pscadInstallScanner = new PscadInstallScanner();
+            RegistryScanner registryScanner = new RegistryScanner();
             InitializerInstallScanner initializerInstallScanner = new InitializerInstallScanner();
             RegistryCache registryCache = new RegistryCache();
             ComponentInstallScanner componentInstallScanner = new ComponentInstallScanner();
@@ -77,7 +77,7 @@ public partial class MainForm : Form
                 logger, runtimeDetector, versionQuery, installChecker, gnuFortranScanner, entryStore, libraryPathResolver,
                 installedSoftwareScanner, loggerHub, registryCatalog, runtimeRegistryCache, expiryCheck, environmentProbe,
                 networkCheck, shellFolderLocator, userInfoCollector, pathEditor, machinePathScanner, userPathScanner,
-                machinePathScanner2, userPathScanner2, processRunner, registryEntryReport, pscadInstallScanner, initializerInstallScanner,
+                machinePathScanner2, userPathScanner2, processRunner, registryEntryReport, registryScanner, initializerInstallScanner,
                 installedProgramList, registryCache, componentInstallScanner, environmentScanner, registryKeyScanner, environmentConfig,
                 compilerRegistrationCheck, buildToolRunner, automationSettings, registrationRecord, hostEnvironment, constantFlagBlock,
                 registryReport, environmentReport, componentScanner, serviceStatusReporter, systemInfoCollector
@@ -170,7 +170,7 @@ public partial class MainForm : Form
                 installChecker.RunThird();
                 registryEntryReport.RunThird();
                 gnuFortranScanner.RunThird();
-                pscadInstallScanner.RunThird();
+                registryScanner.RunThird();
                 initializerInstallScanner.RunThird();
                 registryCache.RunThird();
                 componentInstallScanner.RunThird();

@@ -72,7 +72,7 @@ public abstract class ProductScanner : ReportBase, IPipeline
 }
 
 /// <summary>The PSCAD installs (InstallLocator each).</summary>
-public class PscadInstallScanner : ProductScanner
+public class RegistryScanner : ProductScanner
 {
 	protected override string KeyPath { get { return @"SOFTWARE\Manitoba HVDC Research Centre\PSCAD"; } }
 
