@@ -25,8 +25,7 @@ public class SimpleWmiQuery
     ObjArray = null;
 
     // Starting timestamp.
-    DateTime st = DateTime.Now;
-    StartingTime = st;
+    StartingTime = DateTime.Now;
 
     // Few operating parameters.
     Status = 7;
@@ -209,15 +208,12 @@ public class SimpleWmiQuery
   // Fixing current datetime for the beginning of script.
   public void Start()
   {
-    DateTime st = DateTime.Now;
-    StartingTime = st;
+    StartingTime = DateTime.Now;
   }
 
   // Ending timestamp and getting milliseconds passed.
   public double End()
   {
-    DateTime en = DateTime.Now;
-    TimeSpan sp = en.Subtract(StartingTime);
-    return sp.TotalMilliseconds;
+    return DateTime.Now.Subtract(StartingTime).TotalMilliseconds;
   }
 }
