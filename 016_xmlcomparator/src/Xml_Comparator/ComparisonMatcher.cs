@@ -17,9 +17,6 @@ namespace Xml_Comparator
 
         public void performComparison( XElement primary, XElement secondary )
         {
-            var x = oHelper.getElementID( primary );
-            var y = oHelper.getElementID( secondary );
-            
             if(areMatch( primary, secondary )) {
                 ComparisonMatch match = new ComparisonMatch( primary, secondary );
                 primary.AddAnnotation( match );
