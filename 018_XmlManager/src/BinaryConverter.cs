@@ -179,7 +179,7 @@ public class BinaryConverter {
         }
 		
 	public static byte[] StructureToBytes(object anything, Type anyClass) {
-         var size = (int)Marshal.SizeOf(anything);
+         var size = Marshal.SizeOf(anything);
         System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(anything));
         Marshal.StructureToPtr(anything, ptr, false);
         var buffer = new byte[size];
