@@ -14,9 +14,9 @@ public sealed class AsymmetricKeyWrapper : AsymmetricAlgorithm
 
 	private bool useOaep = true;
 
-	private AsymmetricKeyWrapper(AsymmetricAlgorithm A_0)
+	private AsymmetricKeyWrapper(AsymmetricAlgorithm algorithm)
 	{
-		this.innerAlgorithm = A_0;
+		this.innerAlgorithm = algorithm;
 	}
 
 	public AsymmetricKeyWrapper()
@@ -106,32 +106,32 @@ public sealed class AsymmetricKeyWrapper : AsymmetricAlgorithm
 		return new AsymmetricKeyWrapper(asymmetricAlgorithm);
 	}
 
-	public static AsymmetricKeyWrapper CreateWithKeySize(string A_0, int A_1)
+	public static AsymmetricKeyWrapper CreateWithKeySize(string algorithmName, int keySize)
 	{
 		AsymmetricAlgorithm asymmetricAlgorithm;
-		if (string.Compare(A_0, SettingsFile.ConvertChars("⯸♶♤Ⓘ㹟脵㩲蹯擹栳㌸血㸴摸㩔⅚㾙㢃舀㰰昶ㄺぃ㜶熶摫㬯ㅩ┍㠾ぎ", 3), true) == 0)
+		if (string.Compare(algorithmName, SettingsFile.ConvertChars("⯸♶♤Ⓘ㹟脵㩲蹯擹栳㌸血㸴摸㩔⅚㾙㢃舀㰰昶ㄺぃ㜶熶摫㬯ㅩ┍㠾ぎ", 3), true) == 0)
 		{
-			asymmetricAlgorithm = new RSACryptoServiceProvider(A_1);
+			asymmetricAlgorithm = new RSACryptoServiceProvider(keySize);
 		}
-		else if (string.Compare(A_0, SettingsFile.ConvertChars("", 3), true) == 0)
+		else if (string.Compare(algorithmName, SettingsFile.ConvertChars("", 3), true) == 0)
 		{
-			asymmetricAlgorithm = new RSACryptoServiceProvider(A_1);
+			asymmetricAlgorithm = new RSACryptoServiceProvider(keySize);
 		}
 		else
 		{
-			asymmetricAlgorithm = AsymmetricAlgorithm.Create(A_0);
+			asymmetricAlgorithm = AsymmetricAlgorithm.Create(algorithmName);
 		}
 		if (asymmetricAlgorithm == null)
 		{
 			Version version = Environment.Version;
 			if (version.CompareTo(new Version(3, 5)) >= 0)
 			{
-				throw new Exception(SettingsFile.ConvertChars("₈⚴♦⾶㫮", 3) + A_0 + SettingsFile.ConvertChars("⸼◸≺₼㙾", 3));
+				throw new Exception(SettingsFile.ConvertChars("₈⚴♦⾶㫮", 3) + algorithmName + SettingsFile.ConvertChars("⸼◸≺₼㙾", 3));
 			}
 			throw new Exception(string.Concat(new string[]
 			{
 				SettingsFile.ConvertChars("₈⚴♦⾶㫮脵㩲喾㞺ㅻ㕽弐⹹⵫₾㏰㘰漎愐㐲尨⾸ㆸ爪㜳碝䜯䌑", 3),
-				A_0,
+				algorithmName,
 				SettingsFile.ConvertChars("鳒ⳳⴶ╿㚹脵", 3),
 				version.Major.ToString(),
 				SettingsFile.ConvertChars("鳒⾄⺇⮊└幤洅䞵", 3),
@@ -142,20 +142,20 @@ public sealed class AsymmetricKeyWrapper : AsymmetricAlgorithm
 		return new AsymmetricKeyWrapper(asymmetricAlgorithm);
 	}
 
-	public static AsymmetricKeyWrapper CreateNamed(string A_0)
+	public static AsymmetricKeyWrapper CreateNamed(string algorithmName)
 	{
-		AsymmetricAlgorithm asymmetricAlgorithm = AsymmetricAlgorithm.Create(A_0);
+		AsymmetricAlgorithm asymmetricAlgorithm = AsymmetricAlgorithm.Create(algorithmName);
 		if (asymmetricAlgorithm == null)
 		{
 			Version version = Environment.Version;
 			if (version.CompareTo(new Version(3, 5)) >= 0)
 			{
-				throw new Exception(SettingsFile.ConvertChars("₈⚴♦⾶㫮", 14) + A_0 + SettingsFile.ConvertChars("⨛⭑⤈⪋⯶⹴ⶰℳ㹲脵㩲喾㞺ㅻ㕽弐⹹⵫₾㏰㘰漎愐㐲尨⾸ㆸ爪㜳碝䜯䌑", 14));
+				throw new Exception(SettingsFile.ConvertChars("₈⚴♦⾶㫮", 14) + algorithmName + SettingsFile.ConvertChars("⨛⭑⤈⪋⯶⹴ⶰℳ㹲脵㩲喾㞺ㅻ㕽弐⹹⵫₾㏰㘰漎愐㐲尨⾸ㆸ爪㜳碝䜯䌑", 14));
 			}
 			throw new Exception(string.Concat(new string[]
 			{
 				SettingsFile.ConvertChars("₈⚴♦⾶㫮脵㩲蹯", 14),
-				A_0,
+				algorithmName,
 				SettingsFile.ConvertChars("鳒ⳳⴶ╿㚹脵", 14),
 				version.Major.ToString(),
 				SettingsFile.ConvertChars("鳒⾄⺇⮊└幤洅䞵", 14),
@@ -203,69 +203,69 @@ public sealed class AsymmetricKeyWrapper : AsymmetricAlgorithm
 		return null;
 	}
 
-	public byte[] Encrypt(string A_0)
+	public byte[] Encrypt(string text)
 	{
-		return AsymmetricKeyWrapper.EncryptText(A_0, this.innerAlgorithm, this.useOaep, false);
+		return AsymmetricKeyWrapper.EncryptText(text, this.innerAlgorithm, this.useOaep, false);
 	}
 
-	public string Decrypt(byte[] A_0)
+	public string Decrypt(byte[] data)
 	{
-		return AsymmetricKeyWrapper.DecryptBytes(A_0, this.innerAlgorithm, this.useOaep, true);
+		return AsymmetricKeyWrapper.DecryptBytes(data, this.innerAlgorithm, this.useOaep, true);
 	}
 
-	private static byte[] EncryptText(string A_0, AsymmetricAlgorithm A_1, bool A_2, bool A_3)
+	private static byte[] EncryptText(string text, AsymmetricAlgorithm algorithm, bool useOaep, bool includePrivateParameters)
 	{
-		if (A_1 == null)
+		if (algorithm == null)
 		{
 			throw new Exception(AsymmetricKeyWrapper.encryptErrorPrefix + SettingsFile.ConvertChars("﹊◓㋸㝬㻮㩏嚒㗕㮧㟽〵嵄杦ㄧ檅ㄲ吽嶆㯸㒧㎚杭㬦㷃扲嶐㍯愵㎼桋搷瑴", 8));
 		}
-		if (A_0 == null)
+		if (text == null)
 		{
 			return null;
 		}
-		if (A_0.Length == 0)
+		if (text.Length == 0)
 		{
 			return new byte[0];
 		}
-		byte[] array;
+		byte[] encrypted;
 		try
 		{
-			byte[] array2 = UnicodeCodec.EncodeUnicode(A_0);
-			string xmlString = A_1.ToXmlString(A_3);
+			byte[] plainBytes = UnicodeCodec.EncodeUnicode(text);
+			string xmlString = algorithm.ToXmlString(includePrivateParameters);
 			RSACryptoServiceProvider rsacryptoServiceProvider = new RSACryptoServiceProvider();
 			rsacryptoServiceProvider.FromXmlString(xmlString);
-			rsacryptoServiceProvider.KeySize = A_1.KeySize;
-			array = rsacryptoServiceProvider.Encrypt(array2, A_2);
+			rsacryptoServiceProvider.KeySize = algorithm.KeySize;
+			encrypted = rsacryptoServiceProvider.Encrypt(plainBytes, useOaep);
 		}
 		catch (Exception ex)
 		{
 			throw new Exception(AsymmetricKeyWrapper.encryptErrorPrefix + ex.Message);
 		}
-		return array;
+		return encrypted;
 	}
 
-	private static string DecryptBytes(byte[] A_0, AsymmetricAlgorithm A_1, bool A_2, bool A_3)
+	private static string DecryptBytes(byte[] data, AsymmetricAlgorithm algorithm, bool useOaep, bool includePrivateParameters)
 	{
-		if (A_1 == null)
+		if (algorithm == null)
 		{
 			throw new Exception(AsymmetricKeyWrapper.decryptErrorPrefix + SettingsFile.ConvertChars("﹊◓㋸㝬㻮㩏嚒㗕㮧㟽〵嵄杦ㄧ檅ㄲ吽嶆㯸㒧㎚杭㬦㷃扲嶐㍯愵㎼桋搷瑴", 18));
 		}
-		if (A_0 == null)
+		if (data == null)
 		{
 			return null;
 		}
-		if (A_0.Length == 0)
+		if (data.Length == 0)
 		{
 			return "";
 		}
 		string text;
 		try
 		{
-			string xmlString = A_1.ToXmlString(A_3);
+			string xmlString = algorithm.ToXmlString(includePrivateParameters);
 			RSACryptoServiceProvider rsacryptoServiceProvider = new RSACryptoServiceProvider();
 			rsacryptoServiceProvider.FromXmlString(xmlString);
-			rsacryptoServiceProvider.KeySize = A_1.KeySize;
-			text = UnicodeCodec.DecodeUnicode(rsacryptoServiceProvider.Decrypt(A_0, A_2));
+			rsacryptoServiceProvider.KeySize = algorithm.KeySize;
+			text = UnicodeCodec.DecodeUnicode(rsacryptoServiceProvider.Decrypt(data, useOaep));
 		}
 		catch (Exception ex)
 		{

@@ -37,9 +37,9 @@ public sealed class BehaviourSetting
 		return kind;
 	}
 
-	public void WriteValueType(ValueKind A_0)
+	public void WriteValueType(ValueKind kind)
 	{
-		string value = EnumExtensions.ToValueText(A_0);
+		string value = EnumExtensions.ToValueText(kind);
 		XmlHelper.SetAttributeOrThrow(this.node, SettingsFile.ConvertChars("", 11), value, false);
 	}
 
@@ -57,9 +57,9 @@ public sealed class BehaviourSetting
 		return result;
 	}
 
-	public void WriteString(string A_0)
+	public void WriteString(string value)
 	{
-		XmlHelper.SetAttributeOrThrow(this.node, SettingsFile.ConvertChars("", 11), A_0, false);
+		XmlHelper.SetAttributeOrThrow(this.node, SettingsFile.ConvertChars("", 11), value, false);
 	}
 
 	public string ReadRequiredString()
@@ -76,9 +76,9 @@ public sealed class BehaviourSetting
 		return text;
 	}
 
-	public void WriteStringValue(string A_0)
+	public void WriteStringValue(string value)
 	{
-		XmlHelper.SetAttributeOrThrow(this.node, SettingsFile.ConvertChars("", 15), A_0, false);
+		XmlHelper.SetAttributeOrThrow(this.node, SettingsFile.ConvertChars("", 15), value, false);
 	}
 
 	public bool ReadBool()
@@ -104,9 +104,9 @@ public sealed class BehaviourSetting
 		return result;
 	}
 
-	public void WriteBool(bool A_0)
+	public void WriteBool(bool flag)
 	{
-		string value = A_0.ToString();
+		string value = flag.ToString();
 		XmlHelper.SetAttributeOrThrow(this.node, SettingsFile.ConvertChars("", 3), value, false);
 	}
 
@@ -134,9 +134,9 @@ public sealed class BehaviourSetting
 		return result;
 	}
 
-	public void WriteLongValue(long A_0)
+	public void WriteLongValue(long number)
 	{
-		string value = A_0.ToString();
+		string value = number.ToString();
 		XmlHelper.SetAttributeOrThrow(this.node, SettingsFile.ConvertChars("", 7), value, false);
 	}
 
@@ -194,25 +194,25 @@ public sealed class BehaviourSetting
 		return result;
 	}
 
-	public void WriteDouble(double A_0)
+	public void WriteDouble(double number)
 	{
-		string value = A_0.ToString();
+		string value = number.ToString();
 		XmlHelper.SetAttributeOrThrow(this.node, SettingsFile.ConvertChars("", 0), value, false);
 	}
 
-	private BehaviourSetting(XmlNode A_0)
+	private BehaviourSetting(XmlNode node)
 	{
 		this.resolvedValues = new string[] { SettingsFile.ConvertChars("", 5) };
 		this.resolvedText = SettingsFile.ConvertChars("", 5);
-		this.node = A_0;
+		this.node = node;
 	}
 
-	public static BehaviourSetting Find(XmlNode A_0, string A_1)
+	public static BehaviourSetting Find(XmlNode parent, string name)
 	{
 		XmlNode xmlNode = null;
-		if (A_0 != null && !string.IsNullOrEmpty(A_1))
+		if (parent != null && !string.IsNullOrEmpty(name))
 		{
-			xmlNode = A_0.SelectSingleNode(SettingsFile.ConvertChars("", 0) + A_1 + SettingsFile.ConvertChars("", 0));
+			xmlNode = parent.SelectSingleNode(SettingsFile.ConvertChars("", 0) + name + SettingsFile.ConvertChars("", 0));
 			if (xmlNode != null)
 			{
 				return new BehaviourSetting(xmlNode);
@@ -221,13 +221,13 @@ public sealed class BehaviourSetting
 		return null;
 	}
 
-	public static BehaviourSetting FromNode(XmlNode A_0)
+	public static BehaviourSetting FromNode(XmlNode node)
 	{
-		if (A_0 == null)
+		if (node == null)
 		{
 			return null;
 		}
-		return new BehaviourSetting(A_0);
+		return new BehaviourSetting(node);
 	}
 
 	public const string BehaviourSetElement = "behaviourset";

@@ -9,35 +9,35 @@ public static partial class ExceptionFormatter
   #region Public Methods
 
   public static string BuildAddressInUseReport(
-    System.ServiceModel.AddressAlreadyInUseException A_0,
-    string A_1,
-    ExceptionFormatter.DetailLevel A_2)
+    System.ServiceModel.AddressAlreadyInUseException exception,
+    string context,
+    ExceptionFormatter.DetailLevel level)
   {
     const int format = 4;
     StringBuilder sb = new StringBuilder();
     sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
     try
     {
-      if (A_0 == null)
+      if (exception == null)
       {
         sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
       }
       else
       {
-        if (!string.IsNullOrEmpty(A_0.Message))
+        if (!string.IsNullOrEmpty(exception.Message))
         {
-          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.Message);
+          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.Message);
         }
         else
         {
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
         }
-        sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.TargetSite?.ToString());
+        sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.TargetSite?.ToString());
 
-        if (A_0.Data != null && A_0.Data.Count > 0)
+        if (exception.Data != null && exception.Data.Count > 0)
         {
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
-          IDictionaryEnumerator enumerator = A_0.Data.GetEnumerator();
+          IDictionaryEnumerator enumerator = exception.Data.GetEnumerator();
           try
           {
             while (enumerator.MoveNext())
@@ -56,11 +56,11 @@ public static partial class ExceptionFormatter
           }
         }
 
-        if (A_2 == ExceptionFormatter.DetailLevel.Full)
+        if (level == ExceptionFormatter.DetailLevel.Full)
         {
-          AppendStackTrace(ref sb, A_0.StackTrace, A_2);
+          AppendStackTrace(ref sb, exception.StackTrace, level);
         }
-        sb.Append(ExceptionFormatter.FormatInnerException(A_0.InnerException));
+        sb.Append(ExceptionFormatter.FormatInnerException(exception.InnerException));
       }
     }
     catch (Exception e)
@@ -71,42 +71,42 @@ public static partial class ExceptionFormatter
   }
 
   public static string BuildEndpointNotFoundReport(
-    System.ServiceModel.EndpointNotFoundException A_0,
-    string A_1)
+    System.ServiceModel.EndpointNotFoundException exception,
+    string context)
   {
-    return ExceptionFormatter.BuildEndpointNotFoundReport(A_0, A_1, ExceptionFormatter.DetailLevel.Full);
+    return ExceptionFormatter.BuildEndpointNotFoundReport(exception, context, ExceptionFormatter.DetailLevel.Full);
   }
 
   public static string BuildEndpointNotFoundReport(
-    System.ServiceModel.EndpointNotFoundException A_0,
-    string A_1,
-    ExceptionFormatter.DetailLevel A_2)
+    System.ServiceModel.EndpointNotFoundException exception,
+    string context,
+    ExceptionFormatter.DetailLevel level)
   {
     const int format = 2;
     StringBuilder sb = new StringBuilder();
     sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
     try
     {
-      if (A_0 == null)
+      if (exception == null)
       {
         sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
       }
       else
       {
-        if (!string.IsNullOrEmpty(A_0.Message))
+        if (!string.IsNullOrEmpty(exception.Message))
         {
-          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.Message);
+          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.Message);
         }
         else
         {
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
         }
-        sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.TargetSite?.ToString());
+        sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.TargetSite?.ToString());
 
-        if (A_0.Data != null && A_0.Data.Count > 0)
+        if (exception.Data != null && exception.Data.Count > 0)
         {
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
-          IDictionaryEnumerator enumerator = A_0.Data.GetEnumerator();
+          IDictionaryEnumerator enumerator = exception.Data.GetEnumerator();
           try
           {
             while (enumerator.MoveNext())
@@ -125,11 +125,11 @@ public static partial class ExceptionFormatter
           }
         }
 
-        if (A_2 == ExceptionFormatter.DetailLevel.Full)
+        if (level == ExceptionFormatter.DetailLevel.Full)
         {
-          AppendStackTrace(ref sb, A_0.StackTrace, A_2);
+          AppendStackTrace(ref sb, exception.StackTrace, level);
         }
-        sb.Append(ExceptionFormatter.FormatInnerException(A_0.InnerException));
+        sb.Append(ExceptionFormatter.FormatInnerException(exception.InnerException));
       }
     }
     catch (Exception e)
@@ -139,76 +139,76 @@ public static partial class ExceptionFormatter
     return sb.ToString();
   }
 
-  public static string BuildFaultReport(System.ServiceModel.FaultException A_0, string A_1)
+  public static string BuildFaultReport(System.ServiceModel.FaultException exception, string context)
   {
-    return ExceptionFormatter.BuildFaultReport(A_0, A_1, ExceptionFormatter.DetailLevel.Full);
+    return ExceptionFormatter.BuildFaultReport(exception, context, ExceptionFormatter.DetailLevel.Full);
   }
 
   public static string BuildFaultReport(
-    System.ServiceModel.FaultException A_0,
-    string A_1,
-    ExceptionFormatter.DetailLevel A_2)
+    System.ServiceModel.FaultException exception,
+    string context,
+    ExceptionFormatter.DetailLevel level)
   {
     const int format = 1;
     StringBuilder sb = new StringBuilder();
     sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
     try
     {
-      if (A_0 == null)
+      if (exception == null)
       {
         sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
       }
       else
       {
-        if (!string.IsNullOrEmpty(A_0.Message))
+        if (!string.IsNullOrEmpty(exception.Message))
         {
-          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.Message);
+          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.Message);
         }
         else
         {
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
         }
 
-        if (A_0.Action != null)
+        if (exception.Action != null)
         {
-          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.Action);
+          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.Action);
         }
 
-        if (A_0.Code != null)
+        if (exception.Code != null)
         {
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
-          bool isReceiverFault = A_0.Code.IsReceiverFault;
+          bool isReceiverFault = exception.Code.IsReceiverFault;
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + isReceiverFault.ToString());
-          bool isSenderFault = A_0.Code.IsSenderFault;
+          bool isSenderFault = exception.Code.IsSenderFault;
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + isSenderFault.ToString());
-          if (A_0.Code.Name != null)
+          if (exception.Code.Name != null)
           {
-            sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.Code.Name);
+            sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.Code.Name);
           }
-          if (A_0.Code.Namespace != null)
+          if (exception.Code.Namespace != null)
           {
-            sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.Code.Namespace);
+            sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.Code.Namespace);
           }
-          if (A_0.Code.SubCode != null)
+          if (exception.Code.SubCode != null)
           {
             sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
-            bool isReceiverFault2 = A_0.Code.SubCode.IsReceiverFault;
+            bool isReceiverFault2 = exception.Code.SubCode.IsReceiverFault;
             sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + isReceiverFault2.ToString());
-            bool isSenderFault2 = A_0.Code.SubCode.IsSenderFault;
+            bool isSenderFault2 = exception.Code.SubCode.IsSenderFault;
             sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + isSenderFault2.ToString());
-            if (A_0.Code.SubCode.Name != null)
+            if (exception.Code.SubCode.Name != null)
             {
-              sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.Code.SubCode.Name);
+              sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.Code.SubCode.Name);
             }
           }
         }
 
-        sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.TargetSite?.ToString());
+        sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.TargetSite?.ToString());
 
-        if (A_0.Data != null && A_0.Data.Count > 0)
+        if (exception.Data != null && exception.Data.Count > 0)
         {
           sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format));
-          IDictionaryEnumerator enumerator = A_0.Data.GetEnumerator();
+          IDictionaryEnumerator enumerator = exception.Data.GetEnumerator();
           try
           {
             while (enumerator.MoveNext())
@@ -227,17 +227,17 @@ public static partial class ExceptionFormatter
           }
         }
 
-        if (A_0.Message != null && A_0.Reason != null
-          && string.Compare(A_0.Message, A_0.Reason.ToString(), ignoreCase: true) != 0)
+        if (exception.Message != null && exception.Reason != null
+          && string.Compare(exception.Message, exception.Reason.ToString(), ignoreCase: true) != 0)
         {
-          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + A_0.Reason?.ToString());
+          sb.AppendLine(SettingsFile.ConvertChars(string.Empty, format) + exception.Reason?.ToString());
         }
 
-        if (A_2 == ExceptionFormatter.DetailLevel.Full)
+        if (level == ExceptionFormatter.DetailLevel.Full)
         {
-          AppendStackTrace(ref sb, A_0.StackTrace, A_2);
+          AppendStackTrace(ref sb, exception.StackTrace, level);
         }
-        sb.Append(ExceptionFormatter.FormatInnerException(A_0.InnerException));
+        sb.Append(ExceptionFormatter.FormatInnerException(exception.InnerException));
       }
     }
     catch (Exception e)

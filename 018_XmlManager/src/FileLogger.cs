@@ -77,9 +77,9 @@ public class FileLogger
         return logDirectory;
     }
 
-    private void SetLogDirectory(string A_0)
+    private void SetLogDirectory(string directory)
     {
-        logDirectory = A_0;
+        logDirectory = directory;
     }
 
     /// <summary>
@@ -90,9 +90,9 @@ public class FileLogger
         return logFilePath;
     }
 
-    private void SetLogFilePath(string A_0)
+    private void SetLogFilePath(string path)
     {
-        logFilePath = A_0;
+        logFilePath = path;
     }
 
     /// <summary>
@@ -106,13 +106,13 @@ public class FileLogger
     /// <summary>
     /// Sets the number of lines after which the log file is rotated
     /// </summary>
-    public static void SetMaxFileSize(int A_0)
+    public static void SetMaxFileSize(int size)
     {
-        if (A_0 < MinFileSize)
+        if (size < MinFileSize)
         {
-            A_0 = MinFileSize;
+            size = MinFileSize;
         }
-        maxFileSize = A_0;
+        maxFileSize = size;
     }
 
     /// <summary>
@@ -201,23 +201,23 @@ public class FileLogger
         isClosed = true;
     }
 
-    private void GrantAccess(string A_0)
+    private void GrantAccess(string path)
     {
         if (!accessGranted)
         {
             string ba = "";
-            FileInspector.TryGrantEveryoneAccess(A_0, out ba);
+            FileInspector.TryGrantEveryoneAccess(path, out ba);
             accessGranted = true;
         }
     }
 
-    private static void AppendBlankLine(string A_0)
+    private static void AppendBlankLine(string path)
     {
         FileStream fileStream = null;
         StreamWriter streamWriter = null;
         try
         {
-            fileStream = new FileStream(A_0, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+            fileStream = new FileStream(path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
             streamWriter = new StreamWriter(fileStream);
             streamWriter.WriteLine("");
         }
@@ -250,22 +250,22 @@ public class FileLogger
     /// <summary>
     /// Adds an entry in the log file if the log is enabled
     /// </summary>
-    /// <param name="A_0">Sender of the event</param>
-    /// <param name="A_1">Entry to write</param>
-    public void HandleEvent(object A_0, ExportItem A_1)
+    /// <param name="sender">Sender of the event</param>
+    /// <param name="entry">Entry to write</param>
+    public void HandleEvent(object sender, ExportItem entry)
     {
         if (!IsEnabled)
         {
             return;
         }
-        WriteEntry(A_1);
+        WriteEntry(entry);
     }
 
     /// <summary>
     /// Method for writing in the default listener 
     /// </summary>
-    /// <param name="A_0"></param>
-    public void WriteEntry(ExportItem A_0)
+    /// <param name="entry"></param>
+    public void WriteEntry(ExportItem entry)
     {
         if (IsEnabled)
         {
@@ -273,34 +273,34 @@ public class FileLogger
             {
                 return;
             }
-            if (A_0 == null)
+            if (entry == null)
             {
                 return;
             }
-            if (A_0.Kind() == RenewalPeriod.Item1) { return; }
-            if (A_0.Kind() == RenewalPeriod.Item2) { return; }
-            if (A_0.Kind() == RenewalPeriod.Item3) { return; }
-            if (string.IsNullOrEmpty(A_0.Title())) { return; }
+            if (entry.Kind() == RenewalPeriod.Item1) { return; }
+            if (entry.Kind() == RenewalPeriod.Item2) { return; }
+            if (entry.Kind() == RenewalPeriod.Item3) { return; }
+            if (string.IsNullOrEmpty(entry.Title())) { return; }
 
             try
             {
-                switch (A_0.Category())
+                switch (entry.Category())
                 {
                     case GroupKind.Item6:
-                        this.Write(A_0.Title(), EventLogEntryType.Warning);
+                        this.Write(entry.Title(), EventLogEntryType.Warning);
                         break;
                     case GroupKind.Item7:
-                        this.Write(A_0.Title(), EventLogEntryType.Error);
+                        this.Write(entry.Title(), EventLogEntryType.Error);
                         break;
                     default:
-                        this.Write(A_0.Title(), EventLogEntryType.Information); break;
+                        this.Write(entry.Title(), EventLogEntryType.Information); break;
                 }
             }
             catch { return; }
         }
     }
 
-    private void Write(string A_0, EventLogEntryType A_1)
+    private void Write(string message, EventLogEntryType entryType)
     {
         if (listener == null)
         {
@@ -310,7 +310,7 @@ public class FileLogger
         {
             return;
         }
-        if (string.IsNullOrEmpty(A_0))
+        if (string.IsNullOrEmpty(message))
         {
             return;
         }
@@ -319,13 +319,13 @@ public class FileLogger
         string[] array;
         if (SplitMessages == true)
         {
-            A_0 = A_0.Replace(WarningTag, WarningPrefix);
-            A_0 = A_0.Replace(ErrorTag, ErrorPrefix);
-            array = A_0.Split(new char[] { '\n', '\r' }, StringSplitOptions.None);
+            message = message.Replace(WarningTag, WarningPrefix);
+            message = message.Replace(ErrorTag, ErrorPrefix);
+            array = message.Split(new char[] { '\n', '\r' }, StringSplitOptions.None);
         }
         else
         {
-            array = A_0.Split(new char[]
+            array = message.Split(new char[]
             {
                 '\n',
                 '\r'
@@ -346,14 +346,14 @@ public class FileLogger
 
                 if (!string.IsNullOrEmpty(text))
                 {
-                    if (A_1 == EventLogEntryType.Error)
+                    if (entryType == EventLogEntryType.Error)
                     {
                         if (!text.StartsWith("ERROR:", StringComparison.InvariantCultureIgnoreCase))
                         {
                             str = "ERROR:";
                         }
                     }
-                    else if (A_1 == EventLogEntryType.Warning)
+                    else if (entryType == EventLogEntryType.Warning)
                     {
                         if (!text.StartsWith("WARNING:", StringComparison.InvariantCultureIgnoreCase))
                         {

@@ -33,7 +33,7 @@ public class FolderLocator
     internal string label;
 
     [DllImport("shell32.dll", CharSet = CharSet.Ansi, SetLastError = true)]
-    private static extern bool SHGetSpecialFolderPath(IntPtr A_0, [Out()] StringBuilder A_1, int A_2, bool A_3);
+    private static extern bool SHGetSpecialFolderPath(IntPtr owner, [Out()] StringBuilder path, int csidl, bool create);
 
     static FolderLocator()
     {
@@ -187,72 +187,72 @@ public class FolderLocator
         }
     }
 
-    public static string ResolveSpecialFolder(Environment.SpecialFolder A_0)
+    public static string ResolveSpecialFolder(Environment.SpecialFolder folder)
     {
         Attempts = 0;
         string folderPath = null;
-        if (A_0 == Environment.SpecialFolder.CommonDocuments && !string.IsNullOrEmpty(AppDataPath))
+        if (folder == Environment.SpecialFolder.CommonDocuments && !string.IsNullOrEmpty(AppDataPath))
         {
             folderPath = AppDataPath;
         }
-        else if (A_0 == Environment.SpecialFolder.LocalApplicationData && !string.IsNullOrEmpty(UserDataPath))
+        else if (folder == Environment.SpecialFolder.LocalApplicationData && !string.IsNullOrEmpty(UserDataPath))
         {
             folderPath = UserDataPath;
         }
         else
         {
-            folderPath = Environment.GetFolderPath(A_0);
+            folderPath = Environment.GetFolderPath(folder);
         }
-        if (IsUserOverridden && IsUserScoped((FolderKind)A_0))
+        if (IsUserOverridden && IsUserScoped((FolderKind)folder))
         {
             folderPath = ReplaceUserName(folderPath);
         }
         return folderPath;
     }
 
-    public static string ResolveKind(FolderKind A_0)
+    public static string ResolveKind(FolderKind kind)
     {
         Attempts = 0;
         string folderPath = null;
-        if (A_0 == FolderKind.CommonDocuments && !string.IsNullOrEmpty(AppDataPath))
+        if (kind == FolderKind.CommonDocuments && !string.IsNullOrEmpty(AppDataPath))
         {
             folderPath = AppDataPath;
         }
-        else if (A_0 == FolderKind.LocalApplicationData && !string.IsNullOrEmpty(UserDataPath))
+        else if (kind == FolderKind.LocalApplicationData && !string.IsNullOrEmpty(UserDataPath))
         {
             folderPath = UserDataPath;
         }
         else
         {
-            folderPath = GetKindPath(A_0);
+            folderPath = GetKindPath(kind);
         }
-        if (IsUserOverridden && IsUserScoped(A_0))
+        if (IsUserOverridden && IsUserScoped(kind))
         {
             folderPath = ReplaceUserName(folderPath);
         }
         return folderPath;
     }
 
-    private static string GetKindPath(FolderKind A_0)
+    private static string GetKindPath(FolderKind kind)
     {
         string folderPath = null;
-        if (A_0 == FolderKind.CommonStartMenu)
+        if (kind == FolderKind.CommonStartMenu)
         {
             folderPath = GetShellFolderPath(CsidlCommonStartMenu);
         }
-        else if (A_0 == FolderKind.CommonPrograms)
+        else if (kind == FolderKind.CommonPrograms)
         {
             folderPath = GetShellFolderPath(CsidlCommonPrograms);
         }
-        else if (A_0 == FolderKind.CommonDesktopDirectory)
+        else if (kind == FolderKind.CommonDesktopDirectory)
         {
             folderPath = GetShellFolderPath(CsidlCommonDesktopDirectory);
         }
-        else if (A_0 == FolderKind.ProgramFilesX86)
+        else if (kind == FolderKind.ProgramFilesX86)
         {
             folderPath = GetShellFolderPath(CsidlProgramFilesX86);
         }
-        else if (A_0 == FolderKind.CommonDocuments)
+        else if (kind == FolderKind.CommonDocuments)
         {
             try
             {
@@ -263,13 +263,13 @@ public class FolderLocator
                 folderPath = GetShellFolderPath(CsidlCommonDocuments);
             }
         }
-        else if (A_0 == FolderKind.WindowsFolder)
+        else if (kind == FolderKind.WindowsFolder)
         {
             folderPath = GetShellFolderPath(CsidlWindows);
         }
         else
         {
-            folderPath = Environment.GetFolderPath((Environment.SpecialFolder)A_0);
+            folderPath = Environment.GetFolderPath((Environment.SpecialFolder)kind);
         }
         return folderPath;
     }
@@ -329,27 +329,27 @@ public class FolderLocator
         return "";
     }
 
-    private static string CleanRegistryPath(string A_0)
+    private static string CleanRegistryPath(string path)
     {
-        if (string.IsNullOrEmpty(A_0))
+        if (string.IsNullOrEmpty(path))
         {
-            return A_0;
+            return path;
         }
-        A_0 = A_0.TrimEnd('/', '\\');
-        if (A_0.Contains(registryPathMarker))
+        path = path.TrimEnd('/', '\\');
+        if (path.Contains(registryPathMarker))
         {
-            A_0 = A_0.Replace(registryPathMarker, "");
+            path = path.Replace(registryPathMarker, "");
         }
-        return A_0;
+        return path;
     }
 
-    private static string GetShellFolderPath(int A_0)
+    private static string GetShellFolderPath(int csidl)
     {
         try
         {
             Attempts = 0;
             StringBuilder buffer = new StringBuilder(260);
-            if (!SHGetSpecialFolderPath(IntPtr.Zero, buffer, A_0, ForceCreate))
+            if (!SHGetSpecialFolderPath(IntPtr.Zero, buffer, csidl, ForceCreate))
             {
                 Attempts = Marshal.GetLastWin32Error();
                 string text = buffer.ToString();
@@ -403,29 +403,29 @@ public class FolderLocator
         return entries;
     }
 
-    private static string EnsureTrailingSeparator(string A_0)
+    private static string EnsureTrailingSeparator(string path)
     {
         string separator = new string('\\', 1);
-        if (string.IsNullOrEmpty(A_0))
+        if (string.IsNullOrEmpty(path))
         {
-            return A_0;
+            return path;
         }
-        if (!A_0.EndsWith(separator))
+        if (!path.EndsWith(separator))
         {
-            A_0 += separator;
+            path += separator;
         }
-        return A_0;
+        return path;
     }
 
-    public static bool IsFolderKindName(string A_0)
+    public static bool IsFolderKindName(string path)
     {
         try
         {
-            if (string.IsNullOrEmpty(A_0))
+            if (string.IsNullOrEmpty(path))
             {
                 return false;
             }
-            A_0 = EnsureTrailingSeparator(A_0);
+            path = EnsureTrailingSeparator(path);
             Array kinds = Enum.GetValues(typeof(FolderKind));
             if (kinds == null || kinds.Length <= 0)
             {
@@ -437,7 +437,7 @@ public class FolderLocator
                 {
                     string kindPath = ResolveKind((FolderKind)kinds.GetValue(i));
                     kindPath = EnsureTrailingSeparator(kindPath);
-                    if (string.Compare(A_0, kindPath, true) == 0)
+                    if (string.Compare(path, kindPath, true) == 0)
                     {
                         return true;
                     }
@@ -453,15 +453,15 @@ public class FolderLocator
         return false;
     }
 
-    public static bool IsSpecialFolderPath(string A_0)
+    public static bool IsSpecialFolderPath(string path)
     {
         try
         {
-            if (string.IsNullOrEmpty(A_0))
+            if (string.IsNullOrEmpty(path))
             {
                 return false;
             }
-            A_0 = EnsureTrailingSeparator(A_0);
+            path = EnsureTrailingSeparator(path);
             Array values = Enum.GetValues(typeof(FolderKind));
             if (values != null && values.Length > 0)
             {
@@ -471,7 +471,7 @@ public class FolderLocator
                     {
                         string kindPath = ResolveKind((FolderKind)values.GetValue(i));
                         kindPath = EnsureTrailingSeparator(kindPath);
-                        if (string.Compare(A_0, kindPath, true) == 0)
+                        if (string.Compare(path, kindPath, true) == 0)
                         {
                             return true;
                         }
@@ -492,7 +492,7 @@ public class FolderLocator
                 {
                     string folderPath = Environment.GetFolderPath((Environment.SpecialFolder)values.GetValue(i));
                     folderPath = EnsureTrailingSeparator(folderPath);
-                    if (string.Compare(A_0, folderPath, true) == 0)
+                    if (string.Compare(path, folderPath, true) == 0)
                     {
                         return true;
                     }
@@ -508,16 +508,16 @@ public class FolderLocator
         return false;
     }
 
-    public static bool IsValidFolderName(string A_0)
+    public static bool IsValidFolderName(string name)
     {
-        if (string.IsNullOrEmpty(A_0))
+        if (string.IsNullOrEmpty(name))
         {
             return false;
         }
-        A_0 = A_0.Trim();
-        A_0 = A_0.TrimEnd('\\', '/');
-        A_0 = A_0.TrimEnd(':');
-        if (A_0.Length != 1)
+        name = name.Trim();
+        name = name.TrimEnd('\\', '/');
+        name = name.TrimEnd(':');
+        if (name.Length != 1)
         {
             return false;
         }
@@ -529,9 +529,9 @@ public class FolderLocator
         return Environment.OSVersion.Version.Major >= 6;
     }
 
-    public static bool IsUserScoped(FolderKind A_0)
+    public static bool IsUserScoped(FolderKind kind)
     {
-        switch (A_0)
+        switch (kind)
         {
             case FolderKind.Desktop:
             case FolderKind.Programs:
@@ -557,15 +557,15 @@ public class FolderLocator
         }
     }
 
-    private static string ReplaceUserName(string A_0)
+    private static string ReplaceUserName(string path)
     {
         try
         {
-            if (string.IsNullOrEmpty(A_0))
+            if (string.IsNullOrEmpty(path))
             {
-                return A_0;
+                return path;
             }
-            string lowered = A_0.ToLower();
+            string lowered = path.ToLower();
             string replacement = SettingsFile.ConvertChars("", 8) + UserNameOverride + SettingsFile.ConvertChars("", 8);
             string original = SettingsFile.ConvertChars("", 8) + CurrentUserName + SettingsFile.ConvertChars("", 8);
             if (lowered.Contains(original))
@@ -578,11 +578,11 @@ public class FolderLocator
             {
                 return lowered.Replace(original, replacement);
             }
-            return A_0;
+            return path;
         }
         catch
         {
-            return A_0;
+            return path;
         }
     }
 

@@ -16,14 +16,14 @@ public partial class MessageResolver
         return path;
     }
 
-    public static bool IsSupportedCode(int A_0)
+    public static bool IsSupportedCode(int value)
     {
-        return MessageResolver.IsSupported(MessageResolver.ToCode(A_0));
+        return MessageResolver.IsSupported(MessageResolver.ToCode(value));
     }
 
-    public static bool IsSupported(ErrorCode2 A_0)
+    public static bool IsSupported(ErrorCode2 code)
     {
-        switch (A_0)
+        switch (code)
         {
             case ErrorCode2.Code20006:
             case ErrorCode2.Code23015:
@@ -77,7 +77,7 @@ public partial class MessageResolver
             case ErrorCode2.Code26550:
                 return false;
         }
-        int value = (int)A_0;
+        int value = (int)code;
         if ((uint)(value - 21017) <= 2u)
         {
             return false;
@@ -101,9 +101,9 @@ public partial class MessageResolver
         return true;
     }
 
-    public static bool IsAllowedKind(ErrorCode2 A_0)
+    public static bool IsAllowedKind(ErrorCode2 code)
     {
-        switch (A_0)
+        switch (code)
         {
             case ErrorCode2.Code10060:
             case ErrorCode2.Code12001:
@@ -119,16 +119,16 @@ public partial class MessageResolver
         return false;
     }
 
-    public static ErrorCode2 ToCode(int A_0)
+    public static ErrorCode2 ToCode(int value)
     {
         ErrorCode2 result;
-        if (A_0 < 0)
+        if (value < 0)
         {
             result = ErrorCode2.Code23000;
         }
         else
         {
-            result = (ErrorCode2)A_0;
+            result = (ErrorCode2)value;
         }
         return result;
     }
