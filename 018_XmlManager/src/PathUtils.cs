@@ -27,16 +27,16 @@ public class PathUtils
     }
     public static string[] SplitPath(string path)
     {
-        string[] array = null;
+        string[] parts = null;
         if (!string.IsNullOrEmpty(path))
         {
-            array = path.Split(Separators, StringSplitOptions.RemoveEmptyEntries);
+            parts = path.Split(Separators, StringSplitOptions.RemoveEmptyEntries);
         }
-        if (array != null)
+        if (parts != null)
         {
-            if (array.Length != 0)
+            if (parts.Length != 0)
             {
-                return array;
+                return parts;
             }
 
             return new string[0];
@@ -46,16 +46,16 @@ public class PathUtils
     }
     public static string[] SplitAndFilter(string path, string text, string secondText)
     {
-        string[] array = null;
+        string[] parts = null;
         if (!string.IsNullOrEmpty(path))
         {
-            array = path.Split(Separators, StringSplitOptions.RemoveEmptyEntries);
+            parts = path.Split(Separators, StringSplitOptions.RemoveEmptyEntries);
         }
-        if (array != null)
+        if (parts != null)
         {
-            if (array.Length != 0)
+            if (parts.Length != 0)
             {
-                return FilterBySubstring(array, text, secondText);
+                return FilterBySubstring(parts, text, secondText);
             }
 
             return new string[0];
@@ -65,7 +65,7 @@ public class PathUtils
     }
     public static string[] FilterBySubstring(string[] segments, string text, string secondText)
     {
-        int num = 0;
+        int count = 0;
         if (segments != null)
         {
             if (segments.Length != 0)
@@ -84,27 +84,27 @@ public class PathUtils
                     if (segments[i].ToLower().Contains(text)
                         && (string.IsNullOrEmpty(secondText) || segments[i].ToLower().Contains(secondText)))
                     {
-                        num++;
+                        count++;
                     }
                     else
                     {
                         segments[i] = null;
                     }
                 }
-                if (num == 0)
+                if (count == 0)
                 {
                     return new string[0];
                 }
-                string[] array2 = new string[num];
-                int num3 = 0;
+                string[] matches = new string[count];
+                int next = 0;
                 for (int i = 0; i < segments.Length; i++)
                 {
                     if (segments[i] != null)
                     {
-                        array2[num3++] = segments[i];
+                        matches[next++] = segments[i];
                     }
                 }
-                return array2;
+                return matches;
             }
 
             return new string[0];
@@ -114,14 +114,12 @@ public class PathUtils
     }
     public static bool ContainsSegment(string[] segments, string text)
     {
-        string[] array = null;
         string segment = null;
         if (segments != null && segments.Length != 0 && !string.IsNullOrEmpty(text))
         {
-            array = segments;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < segments.Length; i++)
             {
-                segment = array[i];
+                segment = segments[i];
                 if (!string.IsNullOrEmpty(segment) && string.Compare(text, segment, ignoreCase: true) == 0)
                 {
                     return true;
@@ -233,36 +231,36 @@ public class PathUtils
     }
     public static string[] Combine(string[] first, string[] second)
     {
-        string[] array = null;
+        string[] combined = null;
         string[] result;
-        int num = 0;
+        int total = 0;
         try
         {
             if (first != null && first.Length != 0)
             {
-                num += first.Length;
+                total += first.Length;
             }
             if (second != null && second.Length != 0)
             {
-                num += second.Length;
+                total += second.Length;
             }
-            array = new string[num];
-            int num2 = 0;
+            combined = new string[total];
+            int next = 0;
             if (first != null && first.Length != 0)
             {
                 for (int i = 0; i < first.Length; i++)
                 {
-                    array[num2++] = first[i];
+                    combined[next++] = first[i];
                 }
             }
             if (second != null && second.Length != 0)
             {
                 for (int i = 0; i < second.Length; i++)
                 {
-                    array[num2++] = second[i];
+                    combined[next++] = second[i];
                 }
             }
-            result = array;
+            result = combined;
         }
         catch
         {
@@ -287,17 +285,15 @@ public class PathUtils
     }
     public static string[] RemoveSegments(string[] segments, int startIndex)
     {
-        string[] array = null;
         if (segments != null)
         {
             if (segments.Length != 0)
             {
-                array = segments;
-                for (int i = startIndex; i < array.Length; i++)
+                for (int i = startIndex; i < segments.Length; i++)
                 {
-                    array[i] = null;
+                    segments[i] = null;
                 }
-                return RemoveEmptySegments(array);
+                return RemoveEmptySegments(segments);
             }
 
             return segments;
@@ -341,29 +337,29 @@ public class PathUtils
     }
     public static string[] RemoveEmptySegments(string[] segments)
     {
-        string[] array = null;
-        int num = 0;
+        string[] result = null;
+        int count = 0;
         if (segments != null && segments.Length != 0)
         {
             for (int i = 0; i < segments.Length; i++)
             {
                 if (!string.IsNullOrEmpty(segments[i]))
                 {
-                    num++;
+                    count++;
                 }
             }
-            array = new string[num];
+            result = new string[count];
             int j = 0;
-            int num3 = 0;
+            int next = 0;
             while (j < segments.Length)
             {
                 if (!string.IsNullOrEmpty(segments[j]))
                 {
-                    array[num3++] = segments[j];
+                    result[next++] = segments[j];
                 }
                 j++;
             }
-            return array;
+            return result;
         }
         return segments;
     }
