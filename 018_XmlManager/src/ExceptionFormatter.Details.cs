@@ -57,129 +57,129 @@ public static partial class ExceptionFormatter
         catch
         {
         }
-        TypeLoadException ex = aEx as TypeLoadException;
-        if (ex != null && ex.TypeName != null)
+        TypeLoadException typeLoad = aEx as TypeLoadException;
+        if (typeLoad != null && typeLoad.TypeName != null)
         {
-            aSB.AppendFormat("{0}.TypeName: {1}", aNode, ex.TypeName);
+            aSB.AppendFormat("{0}.TypeName: {1}", aNode, typeLoad.TypeName);
             aSB.AppendLine();
         }
-        TypeInitializationException ex2 = aEx as TypeInitializationException;
-        if (ex2 != null && ex2.TypeName != null)
+        TypeInitializationException typeInit = aEx as TypeInitializationException;
+        if (typeInit != null && typeInit.TypeName != null)
         {
-            aSB.AppendFormat("{0}.TypeName: {1}", aNode, ex2.TypeName);
+            aSB.AppendFormat("{0}.TypeName: {1}", aNode, typeInit.TypeName);
             aSB.AppendLine();
         }
-        COMException ex4 = aEx as COMException;
-        if (ex4 != null)
+        COMException com = aEx as COMException;
+        if (com != null)
         {
-            aSB.AppendFormat("{0}.ErrorCode: {1}", aNode, ex4.ErrorCode);
+            aSB.AppendFormat("{0}.ErrorCode: {1}", aNode, com.ErrorCode);
             aSB.AppendLine();
         }
-        FileLoadException ex5 = aEx as FileLoadException;
-        if (ex5 != null)
+        FileLoadException fileLoad = aEx as FileLoadException;
+        if (fileLoad != null)
         {
-            if (ex5.FileName != null)
+            if (fileLoad.FileName != null)
             {
-                aSB.AppendFormat("{0}.FileName: {1}", aNode, ex5.FileName);
+                aSB.AppendFormat("{0}.FileName: {1}", aNode, fileLoad.FileName);
                 aSB.AppendLine();
             }
-            if (ex5.FusionLog != null)
+            if (fileLoad.FusionLog != null)
             {
-                aSB.AppendFormat("{0}.FusionLog: {1}", aNode, ex5.FusionLog);
-                aSB.AppendLine();
-            }
-        }
-        FileNotFoundException ex6 = aEx as FileNotFoundException;
-        if (ex6 != null)
-        {
-            if (ex6.FileName != null)
-            {
-                aSB.AppendFormat("{0}.FileName: {1}", aNode, ex6.FileName);
-                aSB.AppendLine();
-            }
-            if (ex6.FusionLog != null)
-            {
-                aSB.AppendFormat("{0}.FusionLog: {1}", aNode, ex6.FusionLog);
+                aSB.AppendFormat("{0}.FusionLog: {1}", aNode, fileLoad.FusionLog);
                 aSB.AppendLine();
             }
         }
-        HttpListenerException ex7 = aEx as HttpListenerException;
-        if (ex7 != null)
+        FileNotFoundException fileNotFound = aEx as FileNotFoundException;
+        if (fileNotFound != null)
         {
-            aSB.AppendFormat("{0}.ErrorCode: {1}", aNode, ex7.ErrorCode);
-            aSB.AppendLine();
-            aSB.AppendFormat("{0}.NativeErrorCode: {1}", aNode, ex7.NativeErrorCode);
-            aSB.AppendLine();
-        }
-        FaultException ex8 = aEx as FaultException;
-        if (ex8 != null)
-        {
-            if (ex8.Action != null)
+            if (fileNotFound.FileName != null)
             {
-                aSB.AppendFormat("{0}.Action: {1}", aNode, ex8.Action);
+                aSB.AppendFormat("{0}.FileName: {1}", aNode, fileNotFound.FileName);
                 aSB.AppendLine();
             }
-            if (ex8.Code != null)
+            if (fileNotFound.FusionLog != null)
+            {
+                aSB.AppendFormat("{0}.FusionLog: {1}", aNode, fileNotFound.FusionLog);
+                aSB.AppendLine();
+            }
+        }
+        HttpListenerException httpListener = aEx as HttpListenerException;
+        if (httpListener != null)
+        {
+            aSB.AppendFormat("{0}.ErrorCode: {1}", aNode, httpListener.ErrorCode);
+            aSB.AppendLine();
+            aSB.AppendFormat("{0}.NativeErrorCode: {1}", aNode, httpListener.NativeErrorCode);
+            aSB.AppendLine();
+        }
+        FaultException fault = aEx as FaultException;
+        if (fault != null)
+        {
+            if (fault.Action != null)
+            {
+                aSB.AppendFormat("{0}.Action: {1}", aNode, fault.Action);
+                aSB.AppendLine();
+            }
+            if (fault.Code != null)
             {
                 aSB.AppendFormat("{0}.Code", aNode);
                 aSB.AppendLine();
-                aSB.AppendFormat("{0}IsReceiverFault: {1}", indent, ex8.Code.IsReceiverFault);
+                aSB.AppendFormat("{0}IsReceiverFault: {1}", indent, fault.Code.IsReceiverFault);
                 aSB.AppendLine();
-                aSB.AppendFormat("{0}IsSenderFault: {1}", indent, ex8.Code.IsSenderFault);
+                aSB.AppendFormat("{0}IsSenderFault: {1}", indent, fault.Code.IsSenderFault);
                 aSB.AppendLine();
-                if (ex8.Code.Name != null)
+                if (fault.Code.Name != null)
                 {
-                    aSB.AppendFormat("{0}Name: {1}", indent, ex8.Code.Name);
+                    aSB.AppendFormat("{0}Name: {1}", indent, fault.Code.Name);
                     aSB.AppendLine();
                 }
-                if (ex8.Code.Namespace != null)
+                if (fault.Code.Namespace != null)
                 {
-                    aSB.AppendFormat("{0}Namespace: {1}", indent, ex8.Code.Namespace);
+                    aSB.AppendFormat("{0}Namespace: {1}", indent, fault.Code.Namespace);
                     aSB.AppendLine();
                 }
-                if (ex8.Code.SubCode != null)
+                if (fault.Code.SubCode != null)
                 {
                     aSB.AppendFormat("{0}SubCode", indent);
                     aSB.AppendLine();
-                    aSB.AppendFormat("{0}IsReceiverFault: {1}", subIndent, ex8.Code.SubCode.IsReceiverFault);
+                    aSB.AppendFormat("{0}IsReceiverFault: {1}", subIndent, fault.Code.SubCode.IsReceiverFault);
                     aSB.AppendLine();
-                    aSB.AppendFormat("{0}IsSenderFault: {1}", subIndent, ex8.Code.SubCode.IsSenderFault);
+                    aSB.AppendFormat("{0}IsSenderFault: {1}", subIndent, fault.Code.SubCode.IsSenderFault);
                     aSB.AppendLine();
-                    if (ex8.Code.SubCode.Name != null)
+                    if (fault.Code.SubCode.Name != null)
                     {
-                        aSB.AppendFormat("{0}Name: {1}", subIndent, ex8.Code.SubCode.Name);
+                        aSB.AppendFormat("{0}Name: {1}", subIndent, fault.Code.SubCode.Name);
                         aSB.AppendLine();
                     }
                 }
             }
         }
-        SocketException ex9 = aEx as SocketException;
-        if (ex9 != null)
+        SocketException socket = aEx as SocketException;
+        if (socket != null)
         {
-            aSB.AppendFormat("{0}.ErrorCode: {1}", aNode, ex9.ErrorCode);
+            aSB.AppendFormat("{0}.ErrorCode: {1}", aNode, socket.ErrorCode);
             aSB.AppendLine();
-            aSB.AppendFormat("{0}.SocketErrorCode: {1}", aNode, ex9.SocketErrorCode);
+            aSB.AppendFormat("{0}.SocketErrorCode: {1}", aNode, socket.SocketErrorCode);
             aSB.AppendLine();
-            if (ex9.NativeErrorCode > 20000)
+            if (socket.NativeErrorCode > 20000)
             {
-                aSB.AppendFormat("{0}.NativeErrorCode: {1}", aNode, ex9.NativeErrorCode);
+                aSB.AppendFormat("{0}.NativeErrorCode: {1}", aNode, socket.NativeErrorCode);
             }
             else
             {
-                aSB.AppendFormat("{0}.NativeErrorCode: {1}", aNode, ex9.NativeErrorCode);
+                aSB.AppendFormat("{0}.NativeErrorCode: {1}", aNode, socket.NativeErrorCode);
             }
             aSB.AppendLine();
         }
-        WebException ex10 = aEx as WebException;
-        if (ex10 != null)
+        WebException web = aEx as WebException;
+        if (web != null)
         {
-            aSB.AppendFormat("{0}.TargetSite: {1}", aNode, ex10.TargetSite);
+            aSB.AppendFormat("{0}.TargetSite: {1}", aNode, web.TargetSite);
             aSB.AppendLine();
-            aSB.AppendFormat("{0}.Status: {1}", aNode, ex10.Status);
+            aSB.AppendFormat("{0}.Status: {1}", aNode, web.Status);
             aSB.AppendLine();
-            if (ex10.Response != null)
+            if (web.Response != null)
             {
-                HttpWebResponse httpWebResponse = ex10.Response as HttpWebResponse;
+                HttpWebResponse httpWebResponse = web.Response as HttpWebResponse;
                 if (httpWebResponse != null)
                 {
                     aSB.AppendFormat("{0}.Server: {1}", aNode, httpWebResponse.Server);
@@ -194,7 +194,7 @@ public static partial class ExceptionFormatter
                 }
                 else
                 {
-                    FtpWebResponse ftpWebResponse = ex10.Response as FtpWebResponse;
+                    FtpWebResponse ftpWebResponse = web.Response as FtpWebResponse;
                     if (ftpWebResponse != null)
                     {
                         if (ftpWebResponse.ResponseUri != null && ftpWebResponse.ResponseUri.AbsoluteUri != null)
