@@ -28,14 +28,14 @@ public class AccessChecker : ActionBase
 	public override bool Run()
 	{
 		bool result = false;
-		string arg = string.Format(SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), Environment.UserDomainName, Environment.UserName);
+		string userName = string.Format(SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), Environment.UserDomainName, Environment.UserName);
 		try
 		{
 			if (!silent && MessageBox.Show(prompt, SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), MessageBoxButtons.OKCancel) != DialogResult.OK)
 			{
 				return result;
 			}
-			arg = WindowsIdentity.GetCurrent().Name;
+			userName = WindowsIdentity.GetCurrent().Name;
 			if (string.IsNullOrEmpty(path))
 			{
 				throw new Exception(SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5));
@@ -49,7 +49,7 @@ public class AccessChecker : ActionBase
 		}
 		catch (UnauthorizedAccessException ex)
 		{
-			string text = string.Format(SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), arg, ex.Message);
+			string text = string.Format(SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), userName, ex.Message);
 			if (!AccessGuard.c())
 			{
 				text += SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5);
@@ -59,12 +59,12 @@ public class AccessChecker : ActionBase
 				MessageBox.Show(text, SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), MessageBoxButtons.OK);
 			}
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			string text2 = string.Format(SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), arg, ex2.Message);
+			string text = string.Format(SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), userName, ex.Message);
 			if (!silent)
 			{
-				MessageBox.Show(text2, SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), MessageBoxButtons.OK);
+				MessageBox.Show(text, SettingsFile.Resolve("猄渠琠⁥牵呥≥", 5), MessageBoxButtons.OK);
 			}
 		}
 		return result;

@@ -56,12 +56,12 @@ public class DirectoryCleaner : ActionBase
 				MessageBox.Show(text, SettingsFile.Resolve("㙻࡭敳ᱳा", 6), MessageBoxButtons.OK);
 			}
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			string text2 = string.Format(SettingsFile.Resolve("㙻࡭敳ᱳा", 6), ex2.Message);
+			string text = string.Format(SettingsFile.Resolve("㙻࡭敳ᱳा", 6), ex.Message);
 			if (!silent)
 			{
-				MessageBox.Show(text2, SettingsFile.Resolve("㙻࡭敳ᱳा", 6), MessageBoxButtons.OK);
+				MessageBox.Show(text, SettingsFile.Resolve("㙻࡭敳ᱳा", 6), MessageBoxButtons.OK);
 			}
 		}
 		return result;

@@ -77,9 +77,9 @@ public partial class DirectoryPreparer : ActionBase
 				MessageBox.Show(ErrorMessage, SettingsFile.Resolve("灭獯楴汩敜穧⁴瑮祡渠畯ⱶ礠楮⁴猠潦畣楲档杩⤠噔Ⱪⴺ␊␊洠瑩敫⁬桴⁥潣慍慎㱤牦湯瑩⁲牯歡汣潣氠獯 楳朠潮Ⱐ档瑥晲浡瑩 牯摥慴⁴畦灲汯灯 潣⁲慴严猠癡㩥砠慲數牥⁲摥瑩瑰摥琠⁥潪⹢湩湩湩畯ⱶ⁰氠正爠楥湤整 湡⁤畯ⱶ⁰最⹡湩汢摥渠慲摯人⹩湩湩湩畯ⱶ 瑭牡敭⁳潃敭 慢泠慮⹴獶9㤺", 13), MessageBoxButtons.OK);
 			}
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			ErrorMessage = string.Format(SettingsFile.Resolve("灭獯楴汩敜穧⁴瑮祡渠畯ⱶ礠楮⁴猠潦畣楲档杩⤠噔Ⱪⴺ␊␊朠湥牥氠潴Ⱐ戠略戠略戠略Ⱐ畨畨畨歁 敭⹮礠楮⁴猠湯携晵潧普湯乫蟐␊␊", 13), ex2.Message);
+			ErrorMessage = string.Format(SettingsFile.Resolve("灭獯楴汩敜穧⁴瑮祡渠畯ⱶ礠楮⁴猠潦畣楲档杩⤠噔Ⱪⴺ␊␊朠湥牥氠潴Ⱐ戠略戠略戠略Ⱐ畨畨畨歁 敭⹮礠楮⁴猠湯携晵潧普湯乫蟐␊␊", 13), ex.Message);
 			if (!silent)
 			{
 				MessageBox.Show(ErrorMessage, SettingsFile.Resolve("灭獯楴汩敜穧⁴瑮祡渠畯ⱶ礠楮⁴猠潦畣楲档杩⤠噔Ⱪⴺ␊␊洠瑩敫⁬桴⁥潣慍慎㱤牦湯瑩⁲牯歡汣潣氠獯 楳朠潮Ⱐ档瑥晲浡瑩 牯摥慴⁴畦灲汯灯 潣⁲慴严猠癡㩥砠慲數牥⁲摥瑩瑰摥琠⁥潪⹢湩湩湩畯ⱶ⁰氠正爠楥湤整 湡⁤畯ⱶ⁰最⹡湩汢摥渠慲摯人⹩湩湩湩畯ⱶ 瑭牡敭⁳潃敭 慢泠慮⹴獶9㤺", 13), MessageBoxButtons.OK);
