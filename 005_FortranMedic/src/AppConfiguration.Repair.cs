@@ -151,13 +151,14 @@ public partial class AppConfiguration : ReportBase
             }
         }
 
-        if (ArgumentText.StartsWith(TimestampForm.DecodeString("", key)) && LoggerHub.Permits(KeyBinding.Value6))
+        if (ArgumentText != null && ArgumentText.StartsWith(TimestampForm.DecodeString("", key)) && LoggerHub.Permits(KeyBinding.Value6))
         {
             messageId = Reporter.Register(new ErrorMessage(TimestampForm.DecodeString("", key)));
             Options.AddWithKey(messageId, ReportBase.BasePrefix + TimestampForm.DecodeString("", key) + ArgumentText + TimestampForm.DecodeString("", key));
         }
 
         if (Culture == TimestampForm.DecodeString("", key)
+            || ArgumentText != null && (ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
             || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
             || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
             || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
@@ -165,8 +166,7 @@ public partial class AppConfiguration : ReportBase
             || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
             || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
             || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
-            || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))
-            || ArgumentText.StartsWith(TimestampForm.DecodeString("", key)))
+            || ArgumentText.StartsWith(TimestampForm.DecodeString("", key))))
         {
             string[] headers = GnuFortranScanner.Headers();
             for (int index = 0; index < headers.Length; index++)

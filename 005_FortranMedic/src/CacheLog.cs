@@ -136,7 +136,7 @@ public static partial class CacheLog
                         if (version != null)
                         {
                             string versionKey = string.Format(TimestampForm.DecodeString("", stringKey), version.Major, version.Minor, version.Build, version.Revision);
-                            string label = string.Format(TimestampForm.DecodeString("", stringKey), version.ToString(4));
+                            string label = string.Format(TimestampForm.DecodeString("", stringKey), version.ToString());
                             if (!MatchesAnyEntry(versions, versionKey, label))
                             {
                                 LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey) + label);
@@ -166,7 +166,7 @@ public static partial class CacheLog
                         if (version != null)
                         {
                             string versionKey = string.Format(TimestampForm.DecodeString("", stringKey), version.Major, version.Minor, version.Build, version.Revision);
-                            string label = string.Format(TimestampForm.DecodeString("", stringKey), version.ToString(4));
+                            string label = string.Format(TimestampForm.DecodeString("", stringKey), version.ToString());
                             if (!MatchesAnyEntry(versions, versionKey, label))
                             {
                                 LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey) + label);
@@ -197,7 +197,7 @@ public static partial class CacheLog
                         {
                             string versionKey = string.Format(TimestampForm.DecodeString("", stringKey), version.Major, version.Minor, version.Build, version.Revision);
                             string normalized = NormalizeEntry(text);
-                            string label = string.Format(TimestampForm.DecodeString("", stringKey), normalized, version.ToString(4));
+                            string label = string.Format(TimestampForm.DecodeString("", stringKey), normalized, version.ToString());
                             if (!MatchesAnyEntry(versions, versionKey, label))
                             {
                                 LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey) + label);
@@ -236,7 +236,7 @@ public static partial class CacheLog
                         {
                             string versionKey = string.Format(TimestampForm.DecodeString("", stringKey), version.Major, version.Minor, version.Build, version.Revision);
                             string normalized = NormalizeEntry(text);
-                            string label = string.Format(TimestampForm.DecodeString("", stringKey), normalized, version.ToString(4));
+                            string label = string.Format(TimestampForm.DecodeString("", stringKey), normalized, version.ToString());
                             if (!MatchesAnyEntry(versions, versionKey, label))
                             {
                                 LogIfEnabled(TraceIndent + TimestampForm.DecodeString("", stringKey) + label);

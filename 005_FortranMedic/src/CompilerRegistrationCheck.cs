@@ -173,7 +173,7 @@ public class CompilerRegistrationCheck : ReportBase, IPipeline
 
 	public override void RunThird()
 	{
-		int width = ProbeNames[4].Length;
+		int width = ProbeNames[1].Length;
 		try
 		{
 			ReportBase.WriteBlankLine();

@@ -63,7 +63,7 @@ public static class FrameworkInfo
             var index = version.IndexOf(".", 1);
             if (index > 0)
             {
-                index = version.LastIndexOf(".", index);
+                index = version.LastIndexOf(" ", index);
                 if (index > 0)
                 {
                     version = version.Substring(index + 1);

@@ -43,6 +43,7 @@ public class PathInspector : IMessage
             }
 
             System.Diagnostics.Process.Start("explorer.exe", this._fileName);
+            bRgs = true;
 
         }
         catch (Exception ex)

@@ -200,7 +200,7 @@ public class PathScanner : ReportBase, IPipeline {
                 {
                     int length = value.Length;
                     int found = 0;
-                    if (!value.StartsWith(TimestampForm.DecodeString("", 15)) || value[0] == Quote)
+                    if (value.StartsWith(TimestampForm.DecodeString("", 15)) || value[0] == Quote)
                     {
                         found++;
                     }

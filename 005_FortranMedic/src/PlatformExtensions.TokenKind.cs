@@ -11,7 +11,7 @@ public static partial class PlatformExtensions
         if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0) return TokenKind.ValueI;
         if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0) return TokenKind.ValueH;
         if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0) return TokenKind.ValueL;
-        if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0) return TokenKind.ValueF;
+        if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0) return TokenKind.ValueK;
         if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0) return TokenKind.ValueJ;
         if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0) return TokenKind.ValueN;
         if (string.Compare(name, TimestampForm.DecodeString("", 0), true) == 0) return TokenKind.ValueM;

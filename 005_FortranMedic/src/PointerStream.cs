@@ -159,6 +159,6 @@ public sealed class PointerStream : Stream, IDisposable
 		{
 			dst = dataPointer.ToInt32() + bytesMoved;
 		}
-		dataPointer = Marshal.ReadIntPtr(dst, 0);
+		dataPointer = new IntPtr(dst);
 	}
 }

@@ -94,7 +94,7 @@ public class ReleaseInfo
 		for (int i = 0; i < tokens.Length; i++)
 		{
 			string token = tokens[i];
-			if (token == null || !token.StartsWith("x86"))
+			if (token == null || token.StartsWith("x86"))
 			{
 				continue;
 			}

@@ -51,7 +51,7 @@ public static class RuntimeGuard
 			return true;
 		}
 		EnsureRefreshed();
-		return RuntimeChecker.IsVersionInstalled(version);
+		return !RuntimeChecker.IsVersionInstalled(version);
 	}
 
 	public static bool IsHostAvailable(TokenKind kind)

@@ -215,7 +215,7 @@ public class SettingsStore
 				doc.Load(sSettPathFile);
 				xmlDoc = doc;
 
-				xmlNodeRoot = (xmlDoc.DocumentElement.SelectSingleNode($"Section[@name='{sSettingsRoot}']"));
+				xmlNodeRoot = (xmlDoc.DocumentElement.SelectSingleNode($"Section[@name='{sSettSectionName}']"));
 			}
 			else
 				throw new Exception("Settings is not found!");

@@ -133,7 +133,7 @@ public class VersionInfo
             int patchIndex = DelimitedText.IndexOfPrefix(parts, "-p");
             if (patchIndex > -1)
             {
-                return new VersionInfo(parts[patchIndex].Replace("-p", "") + "-p" + parts[patchIndex + 1]);
+                return new VersionInfo(parts[patchIndex].Replace("-p", "") + "-p" + (patchIndex + 1 < parts.Length ? parts[patchIndex + 1] : ""));
             }
         }
         return new VersionInfo();

@@ -114,7 +114,7 @@ public class WmiDownloadTracker
             this.SetIsComplete(false);
             return;
         }
-        if (this.Total() <= this.Downloaded())
+        if (this.Total() > this.Downloaded())
         {
             this.SetIsComplete(false);
             return;

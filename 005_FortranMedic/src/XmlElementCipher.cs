@@ -35,7 +35,7 @@ public class XmlElementCipher : CipherBase
                     UserDataProtector aes3 = new UserDataProtector();
                     XmlDocument xmlDocument4 = new System.Xml.XmlDocument();
                     xmlDocument4.LoadXml(text);
-                    string xPath5 = "/syncFolder/folder[@uniqueId=\"" + this.ElementPath;
+                    string xPath5 = "/syncFolder/folder[@uniqueId=\"" + this.ElementPath + "\"]";
                     XmlNode xNode6 = xmlDocument4.DocumentElement.SelectSingleNode(xPath5);
                     string plainText7 = xNode6.InnerXml;
                     string encryptedText8 = Base64Text.EncodeBase64(aes3.Protect(plainText7));
@@ -71,7 +71,7 @@ public class XmlElementCipher : CipherBase
                     UserDataProtector aes3 = new UserDataProtector();
                     XmlDocument xmlDocument4 = new System.Xml.XmlDocument();
                     xmlDocument4.LoadXml(text);
-                    string xPath5 = "/syncFolder/folder[@uniqueId=\"" + this.ElementPath;
+                    string xPath5 = "/syncFolder/folder[@uniqueId=\"" + this.ElementPath + "\"]";
                     XmlNode xNode6 = xmlDocument4.DocumentElement.SelectSingleNode(xPath5);
                     byte[] encryptedBytes7 = Base64Text.DecodeBase64(xNode6.InnerText);
                     string plainText8 = aes3.Unprotect(encryptedBytes7);

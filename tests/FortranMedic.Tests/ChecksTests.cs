@@ -97,4 +97,46 @@ public class ChecksTests
 		List<string> lines = Report(new RegistrationRecord());
 		Assert.Contains(lines, l => l.EndsWith(MainForm.RegistryValueName + " = 7"));
 	}
+
+	[Fact]
+	public void VersionTextsOfFrameworkReleasesAndCompilersAreRead()
+	{
+		Assert.Equal("4.8", FrameworkInfo.ParseFrameworkVersion());
+		ReleaseInfo release = ReleaseInfo.Parse("Visual C++ 2019 x86 14.29.30133");
+		Assert.Equal(2019, release.GetReleaseYear());
+		Assert.Equal(new Version(14, 29, 30133), release.GetVersion());
+		Assert.NotNull(VersionInfo.FromString(@"Intel\-p"));
+		Assert.True(RuntimeGuard.IsVersionMissing(new Version(99, 0)));
+	}
+
+	[Fact]
+	public void PointerStreamReadsOnThroughTheMemory()
+	{
+		IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(4);
+		try
+		{
+			System.Runtime.InteropServices.Marshal.Copy(new byte[] { 1, 2, 3, 4 }, 0, memory, 4);
+			PointerStream stream = new PointerStream(memory);
+			byte[] buffer = new byte[2];
+			Assert.Equal(2, stream.Read(buffer, 0, 2));
+			Assert.Equal(3, stream.ReadByte());
+			Assert.Equal(4, stream.ReadByte());
+			Assert.Equal(4, stream.Position);
+		}
+		finally
+		{
+			System.Runtime.InteropServices.Marshal.FreeHGlobal(memory);
+		}
+	}
+
+	[Fact]
+	public void ElementModeEncryptsTheNamedFolderOnly()
+	{
+		const string text = "<syncFolder><folder uniqueId=\"a\"><x>1</x></folder><folder uniqueId=\"b\"><x>2</x></folder></syncFolder>";
+		CipherBase cipher = CipherBase.Create(new AppConfig(CipherAlgorithm.DpapiUser, CipherMode.Element, "a"));
+		string encrypted = cipher.Encrypt(text);
+		Assert.DoesNotContain("<x>1</x>", encrypted);
+		Assert.Contains("<x>2</x>", encrypted);
+		Assert.Equal(text, cipher.Decrypt(encrypted));
+	}
 }
