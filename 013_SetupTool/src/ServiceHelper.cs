@@ -74,7 +74,7 @@ public static class ServiceHelper
                 MessageBox.Show(message, "", MessageBoxButtons.OK);
             }
 
-            result = ControlResult.Pending;
+            result = ControlResult.Success;
         }
         catch (Exception ex)
         {
@@ -93,7 +93,7 @@ public static class ServiceHelper
                 MessageBox.Show(message, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
-            result = ControlResult.Success;
+            result = ControlResult.Failed;
         }
 
         return result;

@@ -166,6 +166,8 @@ public sealed class LocalFileStore : SettingsStore2
                             name = null;
                         else if (name.EndsWith(extension))
                             name = name.Remove(name.Length - extension.Length);
+                        if (name != null && !string.IsNullOrEmpty(prefix) && name.StartsWith(prefix))
+                            name = name.Substring(prefix.Length);
                         names[count] = name;
                         count++;
                     }

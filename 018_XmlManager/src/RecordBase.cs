@@ -202,7 +202,8 @@ public abstract class RecordBase
         if (left == null || right == null)
             return false;
 
-        return string.Compare(left.Title, right.Title, true) == 0
+        return left.Enabled == right.Enabled
+            && string.Compare(left.Title, right.Title, true) == 0
             && string.Compare(left.Summary, right.Summary, true) == 0
             && left.Kind == right.Kind
             && string.Compare(left.Author, right.Author, true) == 0

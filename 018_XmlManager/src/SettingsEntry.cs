@@ -247,7 +247,7 @@ public sealed class SettingsEntry
 		{
 			return null;
 		}
-		string xpath = string.Format(SettingsFile.Resolve("", 19), XPathFormat, SummaryKey, name);
+		string xpath = string.Format(SettingsFile.Resolve("", 19), XPathFormat, NameKey, name);
 		XmlNode xmlNode = parent.SelectSingleNode(xpath);
 		if (xmlNode == null)
 		{

@@ -81,7 +81,7 @@ public static class WindowsVersionCheck {
 		{
 			return string.Compare(expected, name, true) == 0;
 		}
-		if (string.Compare(expected, SettingsFile.ConvertChars("", 17), true) != 0)
+		if (string.Compare(expected, SettingsFile.ConvertChars("", 17), true) == 0)
 		{
 			return true;
 		}

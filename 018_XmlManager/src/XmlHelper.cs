@@ -363,7 +363,7 @@ public static class XmlHelper
 				{
 				if (!string.IsNullOrEmpty(name))
 					{
-					element = AppendElement(parent, name);
+					element = SelectOrAppendElement(parent, name);
 					if (element.HasChildNodes && element.FirstChild.NodeType == XmlNodeType.CDATA)
 						{
 						section = (XmlCDataSection)element.FirstChild;

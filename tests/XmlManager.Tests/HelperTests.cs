@@ -56,4 +56,27 @@ public class HelperTests
         Assert.True(new AccessChecker("", folder, true).Run());
         Assert.True(Directory.Exists(folder));
     }
+
+    [Fact]
+    public void XmlHelpers_ReuseTheCDataElementAndCompareNames()
+    {
+        XmlDocument doc = new XmlDocument();
+        doc.LoadXml("<root/>");
+        XmlHelper.GetOrCreateCData(doc.DocumentElement, "data", "one", true);
+        XmlHelper.GetOrCreateCData(doc.DocumentElement, "data", "two", true);
+        Assert.Equal("<root><data><![CDATA[two]]></data></root>", doc.OuterXml);
+        Assert.False(WindowsVersionCheck.IsNameMatch("Server", "Workstation"));
+        Assert.True(WindowsVersionCheck.IsNameMatch("Server", "server"));
+    }
+
+    [Fact]
+    public void RecordsThatDifferInTheirEnabledFlagAreNotEqual()
+    {
+        RecordBase record = RecordBase.CreateDefault();
+        record.Title = "Licence client";
+        RecordBase copy = RecordBase.Clone(record);
+        Assert.True(RecordBase.AreEqual(record, copy));
+        copy.Enabled = !record.Enabled;
+        Assert.False(RecordBase.AreEqual(record, copy));
+    }
 }
