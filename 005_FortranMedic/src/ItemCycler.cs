@@ -72,6 +72,7 @@ public class ItemCycler : IMessage
             }
 
             System.Diagnostics.Process.Start("explorer.exe", sMyFileName);
+            bRgs = true;
 
         }
         catch (Exception ex)

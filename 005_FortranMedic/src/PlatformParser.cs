@@ -11,7 +11,7 @@ public static class PlatformParser
         if ( string.Compare ( value , "F2PY" , true ) == 0 ) { return TokenKind.Value8; }
         if ( string.Compare ( value , "TAUF" , true ) == 0 ) { return TokenKind.Value7; }
         if ( string.Compare ( value , "TAURUNF" , true ) == 0 ) { return TokenKind.Value11; }
-        if ( string.Compare ( value , "OLEXP53X" , true ) == 0 ) { return TokenKind.Value5; }
+        if ( string.Compare ( value , "OLEXP53X" , true ) == 0 ) { return TokenKind.Value10; }
         if ( string.Compare ( value , "MK2022" , true ) == 0 ) { return TokenKind.Value9; }
         if ( string.Compare ( value , "C2022" , true ) == 0 ) { return TokenKind.Value13; }
         if ( string.Compare ( value , "LINT" , true ) == 0 ) { return TokenKind.Value12; }

@@ -51,7 +51,7 @@ public class ProjectReader : XmlDocumentLoader
         {
             base.IsLoaded = false;
         }
-        else if (String.Compare(IsLoaded, "5.3", true) > 0)
+        else if (Version.TryParse(IsLoaded, out Version version) && version > new Version(5, 3))
         {
             base.IsLoaded = true;
         }

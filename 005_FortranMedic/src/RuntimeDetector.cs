@@ -71,6 +71,10 @@ public class RuntimeDetector : ReportBase, IPipeline
 							continue;
 						}
 						RegistryKey valuesKey = versionKey.OpenSubKey(TimestampForm.DecodeString("", 11));
+						if (valuesKey == null)
+						{
+							continue;
+						}
 						string[] valueNames = valuesKey.GetValueNames();
 						for (int valueIndex = 0; valueIndex < valueNames.Length; valueIndex++)
 						{

@@ -5,7 +5,7 @@ using System.Text;
 
 public class XmlConfigFile : LoggingBase
 {
-	public                    const   string                      EmptyDocumentXml = "<?xml version='1.0' encoding='utf-8'?>" + "<Main Version='1.00'></Main>";
+	public                    const   string                      EmptyDocumentXml = "<?xml version='1.0' encoding='utf-8'?>" + "<Main Version='1.00'><Groups></Groups></Main>";
 	
 	private                             string                      filePath;
 	
@@ -134,7 +134,7 @@ public class XmlConfigFile : LoggingBase
             try
             {
                 XmlDocument emptyDocument = (new XmlDocument());
-                emptyDocument.LoadXml("<?xml version='1.0' encoding='utf-8'?>" + "<Main Version='1.00'></Main>");
+                emptyDocument.LoadXml("<?xml version='1.0' encoding='utf-8'?>" + "<Main Version='1.00'><Groups></Groups></Main>");
                 emptyDocument.Save(path);
             }
             catch (Exception ex)

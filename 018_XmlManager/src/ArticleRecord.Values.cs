@@ -78,6 +78,7 @@ public partial class ArticleRecord
             xmlDocument.LoadXml(xml);
             XmlNode dataNode = XmlHelper.SelectOrAppendElement(configNode, SettingsFile.Resolve("", 5));
             XmlNode imported = dataNode.OwnerDocument.ImportNode(xmlDocument.DocumentElement, true);
+            dataNode.RemoveAll();
             dataNode.AppendChild(imported);
         }
         catch (Exception inner)

@@ -46,7 +46,7 @@ public class BinaryConverter {
     }
  
 	public static uint LocalToUnixTime(DateTime date) {
-        DateTime localAdjusted = date.ToUniversalTime();
+        DateTime localAdjusted = date;
         TimeSpan span = localAdjusted.Subtract(UnixEpoch);
         int dstValue = 0 - GetStandardUtcOffsetSeconds();
         return (uint)((int)span.TotalSeconds + dstValue);

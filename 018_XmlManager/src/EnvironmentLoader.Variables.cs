@@ -138,8 +138,8 @@ public static partial class EnvironmentLoader
 
     private static void LoadPathVariables()
     {
-        UserPaths = GetPathsByTarget(SettingsFile.Resolve("", 7), EnvironmentVariableTarget.Machine);
-        MachinePaths = GetPathsByTarget(SettingsFile.Resolve("", 7), EnvironmentVariableTarget.User);
+        UserPaths = GetPathsByTarget(SettingsFile.Resolve("", 7), EnvironmentVariableTarget.User);
+        MachinePaths = GetPathsByTarget(SettingsFile.Resolve("", 7), EnvironmentVariableTarget.Machine);
     }
 
     private static void CollectRegistryValues()

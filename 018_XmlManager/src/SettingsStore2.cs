@@ -156,9 +156,15 @@ public abstract class SettingsStore2
     {
         foreach (StorageLocation location in locations)
         {
-            SettingsStore2 store = CreateStore(location, format, containerName, fileName, subKeyName);
-            if (store != null && !string.IsNullOrEmpty(store.Read(name)))
-                return store;
+            try
+            {
+                SettingsStore2 store = CreateStore(location, format, containerName, fileName, subKeyName);
+                if (store != null && !string.IsNullOrEmpty(store.Read(name)))
+                    return store;
+            }
+            catch
+            {
+            }
         }
         return null;
     }
@@ -176,9 +182,15 @@ public abstract class SettingsStore2
         {
             foreach (StorageFormat format in formats)
             {
-                SettingsStore2 store = CreateStore(location, format, containerName, fileName, subKeyName);
-                if (store != null)
-                    store.Delete(name);
+                try
+                {
+                    SettingsStore2 store = CreateStore(location, format, containerName, fileName, subKeyName);
+                    if (store != null)
+                        store.Delete(name);
+                }
+                catch
+                {
+                }
             }
         }
     }

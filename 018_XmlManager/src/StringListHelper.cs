@@ -239,8 +239,8 @@ public class StringListHelper
     if (values.Length == 0)
       return values;
     string[] items = values;
-    for (int i = index; i < items.Length; i++)
-      items[i] = null;
+    for (int i = index; i < items.Length - 1; i++)
+      items[i] = items[i + 1];
     items[items.Length - 1] = null;
     return StringListHelper.RemoveEmpty(items);
   }

@@ -196,6 +196,10 @@ public sealed class SymmetricCipherWrapper : System.Security.Cryptography.Symmet
     }
     
     protected override void Dispose(bool disposing) {
+        if (disposing && inner != null) {
+            inner.Dispose();
+        }
+        base.Dispose(disposing);
     }
     
     public override void GenerateIV() {

@@ -75,7 +75,7 @@ public class VersionSpec {
         for (var i = 0; i < words.Length; i++)
         {
             string word = words[i];
-            if (word == null || !word.StartsWith("as"))
+            if (word == null || word.StartsWith("as"))
             {
                 continue;
             }

@@ -83,7 +83,10 @@ public class LauncherTests : IDisposable
     public void Batch_files_fill_each_host_to_its_cores_then_go_round_robin_skipping_zero_core_hosts()
     {
         var sim = Load(Clsx(6), Cfg("psexec", ("h1", 2), ("h2", 1), ("h3", 0)));
-        sim.createBatchFiles(null);
+        var report = new System.Windows.Forms.RichTextBox();
+        sim.createBatchFiles(report);
+        Assert.StartsWith("Created 2 Batch Files:", report.Text);
+        Assert.DoesNotContain("job.h3.bat", report.Text);
         Assert.Equal(new[] { 1, 2, 4, 6 }, Cases(Bat("h1")));
         Assert.Equal(new[] { 3, 5 }, Cases(Bat("h2")));
         Assert.False(File.Exists(Path.Combine(dir, "job.h3.bat")));
@@ -107,7 +110,7 @@ public class LauncherTests : IDisposable
     {
         string psexec = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/PsExec/psexec"));
         string local = Program.getLocalHostIPAddresses().First();
-        string cfg = Cfg(psexec, (local, 1), ("node2", 1), ("node3", 1));
+        string cfg = Cfg(psexec, (local, 1), ("node2", 1), ("node0", 0), ("node3", 1));
         string log = Path.Combine(dir, "psexec.log");
         Environment.SetEnvironmentVariable("PSEXEC_LOG", log);
         Assert.Equal(0, Program.Main(new[] { "-x", Clsx(3), "-c", cfg }));

@@ -107,6 +107,41 @@ public class ChecksTests
 		Assert.Equal(new Version(14, 29, 30133), release.GetVersion());
 		Assert.NotNull(VersionInfo.FromString(@"Intel\-p"));
 		Assert.True(RuntimeGuard.IsVersionMissing(new Version(99, 0)));
+		Assert.Equal(TokenKind.Value10, PlatformParser.Parse("OLEXP53X"));
+		Assert.Equal(XmlDocumentLoader.LoadState.Parsed, new ProjectReader("10.0", "").GetFailedState());
+	}
+
+	[Fact]
+	public void ConfigFileMadeOnFirstLoadTakesVersionEntries()
+	{
+		string path = Path.Combine(Path.GetTempPath(), "FortranMedicTests.config.xml");
+		File.Delete(path);
+		XmlConfigFile config = new XmlConfigFile();
+		Assert.True(config.LoadFile(path));
+		Assert.True(config.UpdateVersionEntry(new Version(1, 2, 3), PlatformTarget.X86, "server", "domain", ""));
+		Assert.True(config.Save());
+		Assert.Contains("<Group Version=\"1.2.3\"", File.ReadAllText(path));
+	}
+
+	[Fact]
+	public void OpenInFolderActionsReportThatExplorerStarted()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "FortranMedicTests.bin");
+		Directory.CreateDirectory(folder);
+		string explorer = Path.Combine(folder, "explorer.exe");
+		File.WriteAllText(explorer, "#!/bin/sh\n");
+		System.Diagnostics.Process.Start("chmod", "+x " + explorer).WaitForExit();
+		string path = Environment.GetEnvironmentVariable("PATH");
+		Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
+		try
+		{
+			Assert.True(new PathInspector(explorer).Execute());
+			Assert.True(new ItemCycler(new System.Collections.ArrayList { explorer }).Execute());
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("PATH", path);
+		}
 	}
 
 	[Fact]

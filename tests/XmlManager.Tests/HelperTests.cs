@@ -79,4 +79,34 @@ public class HelperTests
         copy.Enabled = !record.Enabled;
         Assert.False(RecordBase.AreEqual(record, copy));
     }
+
+    [Fact]
+    public void ListVersionAndTimeHelpers_ReadTheirInputRight()
+    {
+        Assert.Equal(new[] { "a", "c", "d" }, StringListHelper.RemoveAt(new[] { "a", "b", "c", "d" }, 1));
+        VersionSpec spec = VersionSpec.Parse("Studio 2019 16.11");
+        Assert.Equal(2019, spec.Year);
+        Assert.Equal(new Version(16, 11), spec.Release);
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Etc/GMT-2");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            Assert.Equal(1577836800u, BinaryConverter.LocalToUnixTime(new DateTime(2020, 1, 1, 2, 0, 0, DateTimeKind.Local)));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
+    [Fact]
+    public void CipherWrapper_ReleaseDisposesTheWrappedAlgorithm()
+    {
+        SymmetricCipherWrapper wrapper = SymmetricCipherWrapper.CreateDefault();
+        byte[] key = wrapper.Key;
+        wrapper.Release();
+        Assert.NotEqual(key, wrapper.Key);
+    }
 }

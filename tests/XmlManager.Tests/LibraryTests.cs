@@ -128,7 +128,8 @@ public class LibraryTests
         Assert.True(store.Save("first", "<a>1</a>"));
         Assert.Equal("<a>1</a>", store.Read("first"));
         Assert.Contains("first", store.ListNames());
-        store.Delete("first");
+        Assert.Null(SettingsStore2.FindStore("first", StorageFormat.XmlFile, "XmlManagerTests", "", ""));
+        SettingsStore2.RemoveFromStores("first", "", "XmlManagerTests", "");
         Assert.True(string.IsNullOrEmpty(store.Read("first")));
 
         // One file per name: the file suffix and the listing pattern are hidden, so the names are not listed.

@@ -76,7 +76,7 @@ namespace CLS_Simulations
             if (sBatchFiles.Count > 0)
             {
                 fmessage = string.Format("Created {0} Batch Files:\n", sBatchFiles.Count);
-                for (int i = 0; i < vCluster.Count; ++i)
+                for (int i = 0; i < sBatchFiles.Count; ++i)
                 {
                     fmessage = string.Format("{0} {1}\n", fmessage, sBatchFiles[i]);
                 }
@@ -114,7 +114,7 @@ namespace CLS_Simulations
                     local_task = launchAsTask(sBatchFiles[i]);
                 } else
                 {
-                    string hostname = vCluster[i].getHostname();
+                    string hostname = vCluster.Find(host => host.getBatchFileName() == sBatchFiles[i]).getHostname();
                     string command = string.Format("{0}", sPsExecPath);
                     string args = @"\\" + hostname + " \"" + sBatchFiles[i] + "\"";
                     remote_tasks.Add(Task.Run(() => launchRemoteProcesses(command, args, rtb)));

@@ -59,6 +59,7 @@ namespace CLS_Utility
         {
             if (vTasks.Count <= 0)
             {
+                batchFile = string.Empty;
                 return;
             }
             using ( StreamWriter bf = new StreamWriter(batchFile)) 
